@@ -1,0 +1,588 @@
+using adBazaERP.Encje;
+using adWspolne;
+using InsERT;
+using KompletacjaPLUS.Encje;
+using MontazystaGTv2.Baza;
+using MontazystaGTv2.Baza.Encje;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace KompletacjaPLUS.Interfejs
+{
+	public partial class F_Kaskadowy : Form
+	{
+		private void f_wykonaj_Click(object sender, EventArgs e)
+		{
+			if (Waliduj())
+			{
+				ZapiszUstawienia();
+				this.adXtraTabControl1.Enabled = false;
+				this.listBox1.Items.Clear();
+				this.adSliderPanel1.SlideTo(1);
+				this.adGrupa3.Enabled = true;
+				this.button1.Visible = false;
+				// About one second (100 × 10 ms) of message pumping lets the slider animation and
+				// the cleared log repaint before the blocking ERP startup. Without it the form can
+				// appear frozen mid-transition.
+				for (int i = 0; i < 100; i++)
+				{
+					System.Threading.Thread.Sleep(10);
+					System.Windows.Forms.Application.DoEvents();
+				}
+				string text = "";
+				Navireo navireo = null;
+				GT subiekt = null;
+				Subiekt subiekt2 = null;
+				if (Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT)
+				{
+					this.listBox1.Items.Add("Uruchamianie Subiekta GT");
+					System.Windows.Forms.Application.DoEvents();
+					// Scrolls the log so the newest entry is visible. For example, 20 items in a
+					// 100 px box with 10 px rows gives 20 − 10 + 1 = 11. Math.Max keeps the index
+					// at 0 while the list is shorter than the box.
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					try
+					{
+						// Any wait form left open is closed first, so only one splash is shown.
+						// Splash errors are swallowed because the splash is cosmetic and must not
+						// stop the assembly.
+						if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+						{
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
+						}
+						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Subiekta GT");
+						System.Windows.Forms.Application.DoEvents();
+					}
+					catch
+					{
+					}
+					// On failure the splash is closed before the message box, so the box is not
+					// hidden behind it. The method then returns without running any assembly.
+					if (!MontazystaGTv2.SferaCore.UruchomSfere(out text, out subiekt, out subiekt2, -1, this.bazaMGT.OryginalnyCS, this.user, false))
+					{
+						try
+						{
+							try
+							{
+								if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+									DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+								{
+									DevExpress.XtraSplashScreen.SplashScreenManager.CloseForm();
+								}
+							}
+							catch
+							{
+							}
+						}
+						catch
+						{
+						}
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						return;
+					}
+				}
+				if (Ustawienia.Handler.RodzajERP == RodzajERP.Navireo)
+				{
+					this.listBox1.Items.Add("Uruchamianie Navireo");
+					System.Windows.Forms.Application.DoEvents();
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					try
+					{
+						if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+						{
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
+						}
+						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Navireo");
+						System.Windows.Forms.Application.DoEvents();
+					}
+					catch
+					{
+					}
+					// Same startup sequence as for Subiekt GT, but only the Navireo handle is
+					// filled. The Subiekt handles stay null, and Kompletuj relies on that to
+					// choose the Navireo branch.
+					if (!MontazystaGTv2.SferaCore.UruchomNavireo(out text, out navireo, -1, this.bazaMGT.OryginalnyCS, this.user))
+					{
+						try
+						{
+							try
+							{
+								if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+									DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+								{
+									DevExpress.XtraSplashScreen.SplashScreenManager.CloseForm();
+								}
+							}
+							catch
+							{
+							}
+						}
+						catch
+						{
+						}
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						return;
+					}
+				}
+				if (Ustawienia.Handler.RodzajERP == RodzajERP.Nexo)
+				{
+					this.listBox1.Items.Add("Uruchamianie Sfery Nexo");
+					System.Windows.Forms.Application.DoEvents();
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					try
+					{
+						if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+						{
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
+						}
+						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
+						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Sfery Nexo");
+						System.Windows.Forms.Application.DoEvents();
+					}
+					catch
+					{
+					}
+					// Nexo opens its session from the stored SQL connection data and the selected
+					// user's GUID and plain password. Kompletuj later reads the resulting proxy
+					// from SferaSubiekt.SferaNX.proxy, not from a local variable.
+					if (!SferaSubiekt.SferaNX.UchwytNX(out text, Program.BazaGT.BazaSQL.serwer, Program.BazaGT.BazaSQL.baza, Program.BazaGT.BazaSQL.autentykcja,
+						Program.BazaGT.BazaSQL.user, Program.BazaGT.BazaSQL.haslo, Guid.Parse(Ustawienia.Handler.WybranyUzytkownik.GUID),
+						Ustawienia.Handler.WybranyUzytkownik_HasloJawne, false, false))
+					{
+						try
+						{
+							try
+							{
+								if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+									DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+								{
+									DevExpress.XtraSplashScreen.SplashScreenManager.CloseForm();
+								}
+							}
+							catch
+							{
+							}
+						}
+						catch
+						{
+						}
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						return;
+					}
+				}
+				// The wait form must be gone before Kompletuj starts, because Kompletuj can show
+				// message boxes and the shortage popup.
+				try
+				{
+					try
+					{
+						if (DevExpress.XtraSplashScreen.SplashScreenManager.Default != null &&
+							DevExpress.XtraSplashScreen.SplashScreenManager.Default.IsSplashFormVisible)
+						{
+							DevExpress.XtraSplashScreen.SplashScreenManager.CloseForm();
+						}
+					}
+					catch
+					{
+					}
+				}
+				catch
+				{
+				}
+				// A fresh list per run. It gathers every assembly made during this run, in
+				// creation order, and is used for printing and for rollback.
+				this.montaze = new List<MontazGT>();
+				// Root call with glowny = true. Only the top-level kit may be split into batches
+				// and uses the first warehouse selection for the target warehouse argument. The
+				// delivery code is passed only when its checkbox is set.
+				if (this.Kompletuj(subiekt2, navireo, SferaSubiekt.SferaNX.proxy, true, this.tenKomplet, this.f_ilosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value))
+				{
+					this.listBox1.Items.Add("Montaż kaskadowy zakończony");
+					System.Windows.Forms.Application.DoEvents();
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					// The order line is flagged only when the form was opened for a document line
+					// (pozycjaId > 0), and only after the whole cascade succeeded.
+					if (this.pozycjaId > 0)
+					{
+						new Flaga(Program.BazaGT)
+						{
+							Id = 0,
+							IdObiektu = pozycjaId,
+							Komentarz = "Montaż: " + Ustawienia.Handler.WybranyUzytkownik.ToString() + " - " + DateTime.Now.DataTimePL(),
+							Rodzaj = RodzajFlagi.PozycjaDokumentuGT_Montaz
+						}.Zapisz(null, false);
+					}
+					// The print offer covers Subiekt GT and Navireo only. Each assembly adds its
+					// RW document and then its PW document, in the order the assemblies were made.
+					if ((Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT || Ustawienia.Handler.RodzajERP == RodzajERP.Navireo) &&
+						System.Windows.Forms.MessageBox.Show("Wydrukować dokumenty PW/RW montażów?", "Wydruk dokumentów PW/RW montażów", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
+					{
+						SferaSubiekt.Sfera.DrukujDokumenty(this.montaze.SelectMany(x => new IDokumentERP[]
+						{
+							x.DokumentRW,
+							x.DokumentPW
+						}).ToArray(), true);
+					}
+				}
+				else
+				{
+					this.listBox1.Items.Add("Montaż kaskadowy przerwany");
+					System.Windows.Forms.Application.DoEvents();
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					this.button1.Visible = true;
+					// The rollback offer appears only if at least one assembly was created before
+					// the failure. Completed sub-assemblies are kept in the ERP until the user
+					// agrees to remove them.
+					if (montaze.Count > 0 &&
+						System.Windows.Forms.MessageBox.Show("Wycofać już powstałe montaże?", "Wycofywanie montaży", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
+					{
+						// Assemblies are undone newest first (descending Id). A parent assembly
+						// consumes the sub-kits made before it, so it must be removed before those
+						// sub-kits. A failed removal is logged and the loop goes on with the rest.
+						foreach (MontazGT montaz in this.montaze.OrderByDescending((MontazGT x) => x.Id))
+						{
+							if (((Ustawienia.Handler.RodzajERP != RodzajERP.Nexo && MontazystaGTv2.Montazysta.UsunWrazZDokumentami(montaz.Id, Program.BazaGT, navireo, subiekt2, true)) ||
+								(Ustawienia.Handler.RodzajERP == RodzajERP.Nexo && MontazystaGTv2.Montazysta.UsunWrazZDokumentami(montaz, Program.BazaGT, SferaSubiekt.SferaNX.proxy, true))))
+							{
+								this.listBox1.Items.Add(string.Concat(new string[]
+								{
+									"Wycofano montaż ",
+									montaz.Komplet.Symbol,
+									"-",
+									montaz.Komplet.Symbol,
+									" - ",
+									montaz.DokumentRW_NrPelny,
+									"-",
+									montaz.DokumentPW_NrPelny
+								}));
+								System.Windows.Forms.Application.DoEvents();
+								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							}
+							else
+							{
+								this.listBox1.Items.Add(string.Concat(new string[]
+								{
+									"Nie udało się wycofać montażu ",
+									montaz.Komplet.Symbol,
+									"-",
+									montaz.Komplet.Symbol,
+									" - ",
+									montaz.DokumentRW_NrPelny,
+									"-",
+									montaz.DokumentPW_NrPelny
+								}));
+								System.Windows.Forms.Application.DoEvents();
+								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							}
+						}
+					}
+				}
+				// The Subiekt GT and Navireo sessions are closed here after both success and
+				// failure. This runs only after the rollback, because the rollback still needs the
+				// sessions.
+				if (Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT)
+				{
+					MontazystaGTv2.SferaCore.ZamknijSfere(subiekt, subiekt2);
+				}
+				if (Ustawienia.Handler.RodzajERP == RodzajERP.Navireo)
+				{
+					MontazystaGTv2.SferaCore.ZamknijNavireo(navireo);
+				}
+			}
+		}
+		/// <summary>
+		/// Assembles one kit, first building any missing sub-kits by recursion. Every assembly it
+		/// creates is appended to montaze. It returns false on the first failure anywhere below,
+		/// and the assemblies already made are left in place for the caller to roll back.
+		/// </summary>
+		private bool Kompletuj(InsERT.Subiekt subiekt, InsERT.Navireo navireo, NexoSfera.SferaProxy nexo, bool glowny, ITowarERP komplet, decimal ilosc, string kodDostawy)
+		{
+			MontazGT montazGT;
+			int id = ((IMagazynERP)this.f_magazyn1.ValueControl.SelectedItem).Id;
+			int id2 = ((IMagazynERP)this.f_magazyn2.ValueControl.SelectedItem).Id;
+			// Index 0 in the category lists means no category, which is passed on as Id 0.
+			int klasyfikacjaRWId = (this.f_kategoriaRW.ValueControl.SelectedIndex <= 0) ? 0 : ((IKategoriaERP)this.f_kategoriaRW.ValueControl.SelectedItem).Id;
+			int klasyfikacjaPWId = (this.f_kategoriaPW.ValueControl.SelectedIndex <= 0) ? 0 : ((IKategoriaERP)this.f_kategoriaPW.ValueControl.SelectedItem).Id;
+			List<Tuple2<ITowarERP, decimal>> list;
+			bool flag;
+			bool result;
+			// First stock check. The list it returns holds the sub-kits that are short, each with
+			// the quantity to build. The check is made in the second warehouse selection (id2),
+			// where the components are taken from.
+			if (this.StanMagazynowy(out list, out flag, false, komplet, ilosc, kodDostawy, id2, false))
+			{
+				using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator = list.GetEnumerator())
+				{
+					while (enumerator.MoveNext())
+					{
+						Tuple2<ITowarERP, decimal> skladnik = enumerator.Current;
+						this.listBox1.Items.Add("Potrzeba zmontować " + skladnik.Item1.Symbol + "-" + skladnik.Item1.Nazwa);
+						System.Windows.Forms.Application.DoEvents();
+						listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+						// A sub-kit failure aborts the whole cascade at once. Parents above it are
+						// not attempted.
+						if (!this.Kompletuj(subiekt, navireo, nexo, false, skladnik.Item1, skladnik.Item2, kodDostawy))
+						{
+							result = false;
+							return result;
+						}
+					}
+				}
+				List<Tuple2<ITowarERP, decimal>> list2;
+				bool flag2;
+				// Second stock check, run after the sub-kits are built, carrying the flag from the
+				// first pass. Any sub-kits it still reports are built in the same way. If it
+				// fails, the shortage popup is shown and the kit is not assembled.
+				if (this.StanMagazynowy(out list2, out flag2, flag, komplet, ilosc, kodDostawy, id2, true))
+				{
+					using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator2 = list2.GetEnumerator())
+					{
+						while (enumerator2.MoveNext())
+						{
+							Tuple2<ITowarERP, decimal> skladnik2 = enumerator2.Current;
+							this.listBox1.Items.Add("Potrzeba zmontować " + skladnik2.Item1.Symbol + "-" + skladnik2.Item1.Nazwa);
+							System.Windows.Forms.Application.DoEvents();
+							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							if (!this.Kompletuj(subiekt, navireo, nexo, false, skladnik2.Item1, skladnik2.Item2, kodDostawy))
+							{
+								result = false;
+								return result;
+							}
+						}
+					}
+					List<Tuple2<ITowarERP, decimal, string, decimal>> list3 = new List<Tuple2<ITowarERP, decimal, string, decimal>>();
+					// Only the top-level kit is split, into batches of f_rozbijIlosc with the
+					// remainder last. For example, 25 with batch 10 gives 10, 10, 5. Each batch
+					// carries the same delivery code and a multiplier of 1.
+					if (glowny && this.f_rozbij.Value)
+					{
+						decimal num = this.f_ilosc.Value;
+						while (true)
+						{
+							if (num <= this.f_rozbijIlosc.Value)
+							{
+								list3.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, num, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
+								break;
+							}
+							list3.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, this.f_rozbijIlosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
+							num -= this.f_rozbijIlosc.Value;
+						}
+					}
+					if (subiekt != null)
+					{
+						string text = "";
+						// With no batches, one proportional assembly is made for the whole
+						// quantity. With batches, the overall variant receives the batch list. Its
+						// component list skips zero-quantity components and scales the rest by the
+						// kit count; for example, 2 per kit × 5 kits = 10.
+						if ((list3.Count == 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnie(
+							out text, out montazGT, subiekt, Program.BazaGT, this.user, 
+							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, this.f_uwagi2.Value, 
+							komplet, ilosc, this.f_uslugi.Value, 
+							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
+							1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+							new bool?(!this.f_pokazDokumenty.Value), true, flag2, false, false, 
+							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
+							list3.Count > 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnieCalosciowo(
+							out text, out montazGT, subiekt, Program.BazaGT, this.user, 
+							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+							this.f_uwagi2.Value, komplet, komplet.Skladniki
+							.Where((ISkladnikERP s) => s.Ilosc > 0m)
+							.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
+							ilosc, this.f_uslugi.Value, 
+							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
+							1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+							new bool?(!this.f_pokazDokumenty.Value), true, false, false, 
+							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, list3.ToArray(), flag2, null, null)))
+						{
+							this.montaze.Add(montazGT);
+							this.listBox1.Items.Add(string.Concat(new object[]
+							{
+								"Zmontowano ",
+								komplet.Symbol,
+								"-",
+								komplet.Nazwa,
+								" - ",
+								montazGT.DokumentRW.NrPelny,
+								" -> ",
+								montazGT.DokumentPW.NrPelny
+							}));
+							System.Windows.Forms.Application.DoEvents();
+							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							result = true;
+						}
+						else
+						{
+							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
+							System.Windows.Forms.Application.DoEvents();
+							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							// An error text containing "Określone rzutowanie" is shown only as
+							// "assembly interrupted", without the raw text. Any other error text
+							// is shown in full.
+							if (text.Contains("Określone rzutowanie"))
+							{
+								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+							else
+							{
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+							result = false;
+						}
+					}
+					else
+					{
+						// The branch is chosen by whichever session object is non-null. Exactly
+						// one is expected, set by the ERP kind chosen in the click handler.
+						if (navireo != null)
+						{
+							string text = "";
+							if ((list3.Count == 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnie(
+								out text, out montazGT, navireo, Program.BazaGT, this.user, 
+								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", 
+								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", 
+								(glowny ? id : id2), "", 
+								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+								new bool?(this.f_pokazDokumenty.Value), true, flag2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
+								null, null, null)) || (
+								list3.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
+								out text, out montazGT, navireo, Program.BazaGT, this.user, 
+								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
+								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
+								ilosc, this.f_uslugi.Value, 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+								new bool?(!this.f_pokazDokumenty.Value), true, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, 
+								list3.ToArray(), flag2, null, null)))
+							{
+								this.montaze.Add(montazGT);
+								this.listBox1.Items.Add(string.Concat(new object[]
+								{
+									"Zmontowano ",
+									komplet.Symbol,
+									"-",
+									komplet.Nazwa,
+									" - ",
+									montazGT.DokumentRW.NrPelny,
+									" -> ",
+									montazGT.DokumentPW.NrPelny
+								}));
+								System.Windows.Forms.Application.DoEvents();
+								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+								result = true;
+								return result;
+							}
+							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
+							System.Windows.Forms.Application.DoEvents();
+							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							if (text.Contains("Określone rzutowanie"))
+							{
+								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+							else
+							{
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+						}
+						// The Nexo call passes price level 0 in the single-assembly path but the
+						// selected price level in the batch path.
+						if (nexo != null)
+						{
+							string text = "";
+							if ((list3.Count == 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnie(
+								out text, out montazGT, nexo, Program.BazaGT, this.user, 
+								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
+								0, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+								this.f_pokazDokumenty.Value, true, flag2, false, false, 
+								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
+								list3.Count > 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnieCalosciowo(
+								out text, out montazGT, nexo, Program.BazaGT, this.user, 
+								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
+								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
+								ilosc, this.f_uslugi.Value, 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
+								!this.f_pokazDokumenty.Value, true, false, false, 
+								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, list3.ToArray(), flag2, null, null)))
+							{
+								this.montaze.Add(montazGT);
+								this.listBox1.Items.Add(string.Concat(new object[]
+								{
+									"Zmontowano ",
+									komplet.Symbol,
+									"-",
+									komplet.Nazwa,
+									" - ",
+									montazGT.DokumentRW.NrPelny,
+									" -> ",
+									montazGT.DokumentPW.NrPelny
+								}));
+								System.Windows.Forms.Application.DoEvents();
+								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+								result = true;
+								return result;
+							}
+							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
+							System.Windows.Forms.Application.DoEvents();
+							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+							if (text.Contains("Określone rzutowanie"))
+							{
+								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+							else
+							{
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+							}
+						}
+						// Reached when neither Navireo nor Nexo produced an assembly, including
+						// when both sessions are null.
+						result = false;
+					}
+				}
+				else
+				{
+					this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " przerwany z powodu braków magazynowych");
+					System.Windows.Forms.Application.DoEvents();
+					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+					// After the second check fails, the shortage popup is always shown. After the
+					// first check fails, it is shown only when f_pokazDokumenty is set.
+					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, id2, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
+					result = false;
+				}
+			}
+			else
+			{
+				this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " przerwany z powodu braków magazynowych");
+				System.Windows.Forms.Application.DoEvents();
+				listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
+				if (this.f_pokazDokumenty.Value)
+				{
+					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, id2, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
+				}
+				result = false;
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,67 @@
+using adBazaERP.Encje;
+
+namespace adBazaERP.Managery
+{
+    public interface IAdresyMgr
+    {
+        bool PobierzAdresy_WgTyp(out IAdresERP[] adresy, out string err, TypAdresuERP typ);
+    }
+
+    public interface IKontrahenciMgr
+    {
+    }
+
+    /// <summary>dokumenty; zapytania o nie robi DokumentyMgrExt</summary>
+    public interface IDokumentyMgr
+    {
+    }
+
+    public interface ITowaryMgr
+    {
+        bool PobierzTowar(out ITowarERP towar, out string err, int id);
+        /// <summary>
+        /// Towary ze stanami. rodzaj Nieznany = dowolny; grupa/cecha null = bez filtra; magazynId null = wszystkie magazyny
+        /// </summary>
+        bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
+            IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId);
+    }
+
+    public interface IUzytkownicyMgr
+    {
+        bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err);
+        bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err, StatusUzytkownikaERP status);
+        /// <summary>użytkownik razem z Dostepne_Magazyny</summary>
+        bool PobierzUzytkownika(out IUzytkownikERP uzytkownik, out string err, int id);
+    }
+
+    public interface IMagazynyMgr
+    {
+        bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
+    }
+
+    public interface IPoziomyCenMgr
+    {
+        bool PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err);
+    }
+
+    public interface IKategorieMgr
+    {
+        bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err);
+    }
+
+    public interface IGrupyTowarowMgr
+    {
+        bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err);
+    }
+
+    public interface ICechyTowaruMgr
+    {
+        bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err);
+    }
+
+    public interface ITowarParametryMgr
+    {
+        /// <summary>nazwy pól własnych towaru; przy błędzie parametr = null</summary>
+        bool PobierzParametr(out ITowarParametrERP parametr, out string err, int id);
+    }
+}

@@ -17,6 +17,8 @@ namespace adBazaERP.Encje
         string Nazwisko { get; }
         /// <summary>magazyny, do których użytkownik ma dostęp; nigdy null</summary>
         IEnumerable<IMagazynERP> Dostepne_Magazyny { get; }
+        /// <summary>true, gdy haslo jest hasłem użytkownika zapisanym w bazie ERP (sprawdza okno logowania)</summary>
+        bool SprawdzHaslo(string haslo);
     }
 
     public interface IAdresERP

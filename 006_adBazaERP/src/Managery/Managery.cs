@@ -1,3 +1,4 @@
+using System;
 using adBazaERP.Encje;
 
 namespace adBazaERP.Managery
@@ -14,6 +15,14 @@ namespace adBazaERP.Managery
     /// <summary>dokumenty; zapytania o nie robi DokumentyMgrExt</summary>
     public interface IDokumentyMgr
     {
+        /// <summary>
+        /// dokumenty z pozycjami wg filtrów; null = bez filtra; zakresy dat od-do włącznie;
+        /// uzytkownikId = wystawiający dokument użytkownik ERP
+        /// </summary>
+        bool PobierzDokumenty(out IDokumentERP[] dokumenty, out string err, TypDokumentuGT? typ, int? magazynId, int? uzytkownikId,
+            DateTime? dataWystOd, DateTime? dataWystDo, DateTime? terminOd, DateTime? terminDo, StatusDokumentuGT[] statusy);
+        /// <summary>jeden dokument z pozycjami</summary>
+        bool PobierzDokument(out IDokumentERP dokument, out string err, int id);
     }
 
     public interface ITowaryMgr

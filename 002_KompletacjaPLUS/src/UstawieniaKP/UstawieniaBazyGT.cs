@@ -1,6 +1,7 @@
 using System.Xml.Linq;
 using adUstawienia;
 using adWspolne;
+using Extensions = adWspolne.Extensions;
 
 namespace KompletacjaPLUS.UstawieniaKP{
     /// <summary>

@@ -24,5 +24,6 @@ namespace adBazaERP
         ICechyTowaruMgr CechyTowaru { get; }
         ITowarParametryMgr TowarParametry { get; }
         IDokumentyMgr Dokumenty { get; }
+        IKontrahenciMgr Kontrahenci { get; }
     }
 }

@@ -10,6 +10,8 @@ namespace adBazaERP.Managery
 
     public interface IKontrahenciMgr
     {
+        /// <summary>kontrahenci o podanych identyfikatorach (z adresem siedziby)</summary>
+        bool PobierzKontrahentow(out IKontrahentERP[] kontrahenci, out string err, int[] ids);
     }
 
     /// <summary>dokumenty; zapytania o nie robi DokumentyMgrExt</summary>

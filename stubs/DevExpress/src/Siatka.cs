@@ -396,6 +396,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 s.CurrentCell = s.Rows[value].Cells[k.Index];
                 s.ClearSelection();
                 s.Rows[value].Selected = true;
+                s.Invalidate();
             }
         }
 
@@ -494,9 +495,17 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         void Siatka_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            if (CustomDrawCell == null || e.RowIndex < 0 || e.ColumnIndex < 0)
+            if (e.RowIndex < 0 || e.ColumnIndex < 0)
                 return;
-            e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) != 0);
+            // Mono's cells paint the selection only for a selected cell, not for a cell of a selected row.
+            if ((e.State & DataGridViewElementStates.Selected) != 0)
+            {
+                e.CellStyle.BackColor = e.CellStyle.SelectionBackColor;
+                e.CellStyle.ForeColor = e.CellStyle.SelectionForeColor;
+            }
+            if (CustomDrawCell == null)
+                return;
+            e.PaintBackground(e.ClipBounds, false);
             var arg = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, Kolumna(e.ColumnIndex), e.RowIndex, e.Value, Convert.ToString(e.FormattedValue));
             CustomDrawCell(this, arg);
             if (!arg.Handled)

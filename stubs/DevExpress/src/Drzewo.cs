@@ -4,6 +4,7 @@
 // others at their column positions.
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -51,7 +52,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
 namespace DevExpress.XtraTreeList
 {
-    public class TreeList : UserControl
+    public class TreeList : UserControl, ISupportInitialize
     {
         readonly TreeView drzewo;
         readonly Panel naglowek;
@@ -80,6 +81,13 @@ namespace DevExpress.XtraTreeList
         }
 
         public void ExpandAll() => drzewo.ExpandAll();
+
+        public void BeginInit() => SuspendLayout();
+        public void EndInit()
+        {
+            ResumeLayout(true);
+            naglowek.Invalidate();
+        }
 
         /// <summary>Visible columns in display order with their left edge and width.</summary>
         (int indeks, int x, int szer)[] Uklad()

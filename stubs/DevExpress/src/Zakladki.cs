@@ -1,6 +1,7 @@
 // Stand-in for the commercial DevExpress WinForms suite (not served by any registry): the tab
 // control (DevExpress.XtraTab) on a plain WinForms TabControl.
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraTab
@@ -24,7 +25,7 @@ namespace DevExpress.XtraTab
     }
 
     /// <summary>A TabControl of XtraTabPages that reports a page change with the previous and the new page.</summary>
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
         XtraTabPage poprzednia;
 
@@ -36,13 +37,23 @@ namespace DevExpress.XtraTab
 
         public event TabPageChangedEventHandler SelectedPageChanged;
 
+        public void BeginInit() => SuspendLayout();
+        public void EndInit() => ResumeLayout(true);
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            poprzednia = SelectedTabPage;
+        }
+
+        // Only a change on the live control is reported, not the first page selected while the pages are added.
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
-            var biezaca = SelectedTabPage;
             var poprz = poprzednia;
-            poprzednia = biezaca;
-            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(poprz, biezaca));
+            poprzednia = SelectedTabPage;
+            if (IsHandleCreated && poprz != poprzednia)
+                SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(poprz, poprzednia));
         }
     }
 }

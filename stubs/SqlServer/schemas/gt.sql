@@ -50,7 +50,8 @@ CREATE TABLE tw_Parametr (
 )
 GO
 
--- kontrahenci i adresy (adr_IdObiektu = kh_Id dla adresu kontrahenta, 0 dla podmiotu własnego)
+-- kontrahenci i adresy: adr_TypAdresu 1 = siedziba kontrahenta (adr_IdObiektu = kh_Id),
+-- 8 = podmiot własny (TypAdresuERP.PodmiotWlasny, adr_IdObiektu = 0)
 CREATE TABLE kh__Kontrahent (
     kh_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     kh_Symbol nvarchar(20) NOT NULL
@@ -61,7 +62,6 @@ CREATE TABLE adr__Ewid (
     adr_IdObiektu int NOT NULL,
     adr_TypAdresu int NOT NULL,
     adr_Nazwa nvarchar(50) NOT NULL DEFAULT '',
-    adr_NazwaPelna nvarchar(255) NOT NULL DEFAULT '',
     adr_Adres nvarchar(100) NOT NULL DEFAULT '',
     adr_Kod nvarchar(10) NOT NULL DEFAULT '',
     adr_Miejscowosc nvarchar(40) NOT NULL DEFAULT '',
@@ -71,9 +71,7 @@ GO
 -- adresy historyczne: stan adresu z chwili wystawienia dokumentu (dok_OdbiorcaAdreshId)
 CREATE TABLE adr_Historia (
     adrh_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    adrh_IdAdresu int NULL,
     adrh_Nazwa nvarchar(50) NOT NULL DEFAULT '',
-    adrh_NazwaPelna nvarchar(255) NOT NULL DEFAULT '',
     adrh_Adres nvarchar(100) NOT NULL DEFAULT '',
     adrh_Kod nvarchar(10) NOT NULL DEFAULT '',
     adrh_Miejscowosc nvarchar(40) NOT NULL DEFAULT '',
@@ -160,7 +158,6 @@ CREATE TABLE pd_Uzytkownik (
     uz_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     uz_Imie nvarchar(30) NOT NULL DEFAULT '',
     uz_Nazwisko nvarchar(30) NOT NULL DEFAULT '',
-    uz_Identyfikator nvarchar(20) NOT NULL,
     uz_Haslo nvarchar(50) NOT NULL DEFAULT '',
     uz_Status int NOT NULL,
     uz_Guid nvarchar(36) NOT NULL
@@ -173,7 +170,10 @@ CREATE TABLE pd_UzytkownikMagazyn (
 )
 GO
 
--- dokumenty i ich pozycje (ob_DokHanId = dok_Id; ob_IloscMag w jednostce magazynowej)
+-- dokumenty i ich pozycje (ob_DokHanId = dok_Id; ob_IloscMag w jednostce magazynowej). dok_Typ: wartości
+-- TypDokumentuGT (1 FS, 2 WZ, 3 ZK, 4 rezerwacja); dokumenty, których program nie wylicza (RW, PW, MM...),
+-- dostają własne numery od ich autora. dok_PersonelId = pd_Uzytkownik wystawiający, dok_DoDokId = dokument
+-- powiązany (np. zamówienie, do którego wystawiono WZ).
 CREATE TABLE dok__Dokument (
     dok_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     dok_Typ int NOT NULL,
@@ -199,7 +199,6 @@ CREATE TABLE dok_Pozycja (
     ob_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     ob_DokHanId int NOT NULL,
     ob_TowId int NULL,
-    ob_TowRodzaj int NOT NULL DEFAULT 0,
     ob_Ilosc decimal(18,4) NOT NULL DEFAULT 0,
     ob_IloscMag decimal(18,4) NOT NULL DEFAULT 0,
     ob_Jm nvarchar(10) NOT NULL DEFAULT '',

@@ -1,0 +1,48 @@
+using System.Data.SqlClient;
+using adBazaERP;
+using adBazaERP.Encje;
+using adBazaERP.Managery;
+using adBazaGTv2.Encje;
+
+namespace adBazaGTv2.Managery
+{
+    public class AdresyGTMgr : MgrGT, IAdresyMgr
+    {
+        public AdresyGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzAdresy_WgTyp(out IAdresERP[] adresy, out string err, TypAdresuERP typ)
+        {
+            return Pobierz(out adresy, out err,
+                "SELECT adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP FROM adr__Ewid WHERE adr_TypAdresu = @typ ORDER BY adr_Id",
+                r => AdresGT.EncjaZRow(r), new SqlParameter("@typ", (int)typ));
+        }
+    }
+
+    public class KontrahenciGTMgr : MgrGT, IKontrahenciMgr
+    {
+        /// <summary>kontrahent z adresem siedziby (adr_TypAdresu 1)</summary>
+        internal const string KONTRAHENT =
+            "SELECT kh_Id, kh_Symbol, adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP FROM kh__Kontrahent " +
+            "LEFT JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1";
+
+        public KontrahenciGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzKontrahentow(out IKontrahentERP[] kontrahenci, out string err, int[] ids)
+        {
+            if (ids == null)
+            {
+                kontrahenci = null;
+                err = "Brak identyfikatorów kontrahentów";
+                return false;
+            }
+            if (ids.Length == 0)
+            {
+                kontrahenci = new IKontrahentERP[0];
+                err = "";
+                return true;
+            }
+            SqlParameter[] p = ParametryListy("kh", ids, out string lista);
+            return Pobierz(out kontrahenci, out err, KONTRAHENT + " WHERE kh_Id IN (" + lista + ")", KontrahentGT.EncjaZRow, p);
+        }
+    }
+}

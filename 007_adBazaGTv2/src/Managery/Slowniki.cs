@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using adBazaERP;
+using adBazaERP.Encje;
+using adBazaERP.Managery;
+using adBazaGTv2.Encje;
+using adWspolne;
+
+namespace adBazaGTv2.Managery
+{
+    public class MagazynyGTMgr : MgrGT, IMagazynyMgr
+    {
+        private const string MAGAZYN = "SELECT mag_Id, mag_Symbol, mag_Nazwa FROM sl_Magazyn";
+
+        public MagazynyGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err)
+        {
+            return Pobierz(out magazyny, out err, MAGAZYN + " ORDER BY mag_Symbol", MagazynGT.EncjaZRow);
+        }
+
+        /// <summary>magazyny, do których użytkownik ma dostęp (pd_UzytkownikMagazyn)</summary>
+        public bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId)
+        {
+            return Pobierz(out magazyny, out err,
+                MAGAZYN + " WHERE mag_Id IN (SELECT um_IdMagazynu FROM pd_UzytkownikMagazyn WHERE um_IdUzytkownika = @uz) ORDER BY mag_Symbol",
+                MagazynGT.EncjaZRow, new SqlParameter("@uz", uzytkownikId));
+        }
+    }
+
+    public class UzytkownicyGTMgr : MgrGT, IUzytkownicyMgr
+    {
+        private const string UZYTKOWNIK = "SELECT uz_Id, uz_Imie, uz_Nazwisko, uz_Haslo, uz_Guid FROM pd_Uzytkownik";
+        private readonly MagazynyGTMgr magazyny;
+
+        public UzytkownicyGTMgr(IBazaERP baza, MagazynyGTMgr magazyny) : base(baza)
+        {
+            this.magazyny = magazyny;
+        }
+
+        public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err)
+        {
+            return Pobierz(out uzytkownicy, out err, UZYTKOWNIK + " ORDER BY uz_Id", r => UzytkownikGT.EncjaZRow(r, magazyny));
+        }
+
+        public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err, StatusUzytkownikaERP status)
+        {
+            return Pobierz(out uzytkownicy, out err, UZYTKOWNIK + " WHERE uz_Status = @status ORDER BY uz_Id",
+                r => UzytkownikGT.EncjaZRow(r, magazyny), new SqlParameter("@status", (int)status));
+        }
+
+        public bool PobierzUzytkownika(out IUzytkownikERP uzytkownik, out string err, int id)
+        {
+            return PobierzJeden(out uzytkownik, out err, UZYTKOWNIK + " WHERE uz_Id = @id",
+                r => UzytkownikGT.EncjaZRow(r, magazyny), new SqlParameter("@id", id));
+        }
+    }
+
+    public class KategorieGTMgr : MgrGT, IKategorieMgr
+    {
+        public KategorieGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
+        {
+            return Pobierz(out kategorie, out err, "SELECT kat_Id, kat_Nazwa FROM sl_Kategoria ORDER BY kat_Id",
+                r => new KategoriaGT { Id = r["kat_Id"].NaInt(), Nazwa = r["kat_Nazwa"].NaString() });
+        }
+    }
+
+    public class GrupyTowarowGTMgr : MgrGT, IGrupyTowarowMgr
+    {
+        public GrupyTowarowGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
+        {
+            return Pobierz(out grupy, out err, "SELECT grt_Id, grt_Nazwa FROM sl_GrupaTw ORDER BY grt_Id",
+                r => new GrupaTowaruGT { Id = r["grt_Id"].NaInt(), Nazwa = r["grt_Nazwa"].NaString() });
+        }
+    }
+
+    public class CechyTowaruGTMgr : MgrGT, ICechyTowaruMgr
+    {
+        public CechyTowaruGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
+        {
+            return Pobierz(out cechy, out err, "SELECT ctw_Id, ctw_Nazwa FROM sl_CechaTw ORDER BY ctw_Id",
+                r => new CechaTowaruGT { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() });
+        }
+    }
+
+    public class TowarParametryGTMgr : MgrGT, ITowarParametryMgr
+    {
+        public TowarParametryGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzParametr(out ITowarParametrERP parametr, out string err, int id)
+        {
+            return PobierzJeden(out parametr, out err, "SELECT * FROM tw_Parametr WHERE twp_Id = @id",
+                TowarParametrGT.EncjaZRow, new SqlParameter("@id", id));
+        }
+    }
+
+    /// <summary>
+    /// Poziomy cen 1..10 nazwane w tw_Parametr (twp_NazwaCeny1..10); poziom bez nazwy nie jest używany
+    /// </summary>
+    public class PoziomyCenGTMgr : MgrGT, IPoziomyCenMgr
+    {
+        public PoziomyCenGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err)
+        {
+            poziomy = null;
+            if (!PobierzJeden(out DataRow dr, out err, "SELECT * FROM tw_Parametr WHERE twp_Id = 1", r => r))
+                return false;
+            var lista = new List<IPoziomCenyERP>();
+            for (int i = 1; i <= 10; i++)
+                if (dr["twp_NazwaCeny" + i].NaString() != "")
+                    lista.Add(new PoziomCenyGT { Id = i, Nazwa = dr["twp_NazwaCeny" + i].NaString() });
+            poziomy = lista.ToArray();
+            return true;
+        }
+    }
+}

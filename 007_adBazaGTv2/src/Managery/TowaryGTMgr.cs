@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using adBazaERP;
+using adBazaERP.Encje;
+using adBazaERP.Managery;
+using adBazaGTv2.Encje;
+using adWspolne;
+
+namespace adBazaGTv2.Managery
+{
+    /// <summary>
+    /// Towary z grupą, dostawcą (z adresem siedziby), cechami i stanami magazynowymi
+    /// </summary>
+    public class TowaryGTMgr : MgrGT, ITowaryMgr
+    {
+        private const string TOWAR =
+            "SELECT t.*, grt_Id, grt_Nazwa, kh_Id, kh_Symbol, adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP " +
+            "FROM tw__Towar t LEFT JOIN sl_GrupaTw ON grt_Id = t.tw_IdGrupa " +
+            "LEFT JOIN kh__Kontrahent ON kh_Id = t.tw_IdPodstDostawca LEFT JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1";
+        private const string STAN = "SELECT st_TowId, st_MagId, st_Stan, st_StanRez FROM tw_Stan";
+
+        public TowaryGTMgr(IBazaERP baza) : base(baza) { }
+
+        public bool PobierzTowar(out ITowarERP towar, out string err, int id)
+        {
+            towar = null;
+            if (!Wczytaj(out TowarGT[] towary, out err, "t.tw_Id = @id", () => new[] { new SqlParameter("@id", id) }, null))
+                return false;
+            if (towary.Length != 1)
+            {
+                err = "Nie znaleziono towaru o Id " + id;
+                return false;
+            }
+            towar = towary[0];
+            return true;
+        }
+
+        /// <summary>
+        /// Rodzaje pozorne: TowarLubKomplet = towar albo komplet; Surowiec = towar będący składnikiem
+        /// kompletu; KompletNajwyzszegoPoziomu = komplet, który nie jest składnikiem innego;
+        /// KompletNajnizszegoPoziomu = komplet bez kompletów wśród składników. Z magazynId
+        /// wczytywane są stany tylko tego magazynu.
+        /// </summary>
+        public bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
+            IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId)
+        {
+            var warunki = new List<string>();
+            var parametry = new List<Func<SqlParameter>>();
+            if (ids != null)
+            {
+                ParametryListy("tw", ids, out string lista);
+                warunki.Add(ids.Length == 0 ? "1 = 0" : "t.tw_Id IN (" + lista + ")");
+                parametry.AddRange(ids.Distinct().Select((id, i) => (Func<SqlParameter>)(() => new SqlParameter("@tw" + i, id))));
+            }
+            switch (rodzaj)
+            {
+                case RodzajTowaruERP.Nieznany:
+                    break;
+                case RodzajTowaruERP.TowarLubKomplet:
+                    warunki.Add("t.tw_Rodzaj IN (1, 8)");
+                    break;
+                case RodzajTowaruERP.Surowiec:
+                    warunki.Add("t.tw_Rodzaj = 1 AND EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
+                    break;
+                case RodzajTowaruERP.KompletNajwyzszegoPoziomu:
+                    warunki.Add("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
+                    break;
+                case RodzajTowaruERP.KompletNajnizszegoPoziomu:
+                    warunki.Add("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet k JOIN tw__Towar s ON s.tw_Id = k.kpl_IdSkladnik " +
+                        "WHERE k.kpl_IdKomplet = t.tw_Id AND s.tw_Rodzaj = 8)");
+                    break;
+                default:
+                    warunki.Add("t.tw_Rodzaj = @rodzaj");
+                    parametry.Add(() => new SqlParameter("@rodzaj", (int)rodzaj));
+                    break;
+            }
+            if (grupa != null)
+            {
+                warunki.Add("t.tw_IdGrupa = @grupa");
+                parametry.Add(() => new SqlParameter("@grupa", grupa.Id));
+            }
+            if (cecha != null)
+            {
+                warunki.Add("EXISTS (SELECT 1 FROM tw_CechaTw WHERE cht_IdTowar = t.tw_Id AND cht_IdCecha = @cecha)");
+                parametry.Add(() => new SqlParameter("@cecha", cecha.Id));
+            }
+            if (fraza != null)
+            {
+                warunki.Add("(t.tw_Symbol LIKE @fraza OR t.tw_Nazwa LIKE @fraza)");
+                parametry.Add(() => new SqlParameter("@fraza", "%" + fraza + "%"));
+            }
+
+            bool wynik = Wczytaj(out TowarGT[] t, out err, warunki.Count == 0 ? "1 = 1" : string.Join(" AND ", warunki),
+                () => parametry.Select(p => p()).ToArray(), magazynId);
+            towary = t;
+            return wynik;
+        }
+
+        /// <summary>
+        /// Towary spełniające warunek (na aliasie t) razem z cechami i stanami (trzy zapytania,
+        /// każde z tym samym warunkiem i nowymi parametrami)
+        /// </summary>
+        private bool Wczytaj(out TowarGT[] towary, out string err, string warunek, Func<SqlParameter[]> parametry, int? magazynId)
+        {
+            string wybrane = "(SELECT t.tw_Id FROM tw__Towar t WHERE " + warunek + ")";
+            if (!Pobierz(out towary, out err, TOWAR + " WHERE " + warunek, r => TowarGT.EncjaZRow(r, this), parametry()))
+                return false;
+
+            DataTable cechy = BazaSQL.Zapytanie("SELECT cht_IdTowar, ctw_Id, ctw_Nazwa FROM tw_CechaTw JOIN sl_CechaTw ON ctw_Id = cht_IdCecha " +
+                "WHERE cht_IdTowar IN " + wybrane + " ORDER BY cht_Id", parametry());
+            SqlParameter[] p = parametry();
+            if (magazynId != null)
+                p = p.Concat(new[] { new SqlParameter("@magazyn", magazynId.Value) }).ToArray();
+            if (!Pobierz(out StanGT[] stany, out err, STAN + " WHERE st_TowId IN " + wybrane + (magazynId != null ? " AND st_MagId = @magazyn" : ""),
+                StanGT.EncjaZRow, p) || cechy == null)
+            {
+                towary = null;
+                err = "Błąd odczytu cech i stanów towarów z bazy Subiekta GT";
+                return false;
+            }
+
+            var cechyTowarow = cechy.Rows.Cast<DataRow>().ToLookup(r => r["cht_IdTowar"].NaInt(),
+                r => (ICecha_TowarERP)new Cecha_TowarGT { CechaTowaru = new CechaTowaruGT { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() } });
+            var stanyTowarow = stany.ToLookup(s => s.Towar_Id);
+            foreach (TowarGT towar in towary)
+            {
+                towar.Cechy = cechyTowarow[towar.Id].ToList();
+                towar.StanyMagazynowe = stanyTowarow[towar.Id].Cast<IStanMagazynowyERP>().ToList();
+            }
+            return true;
+        }
+
+        internal List<IStanMagazynowyERP> WczytajStany(int towarId)
+        {
+            Pobierz(out StanGT[] stany, out string err, STAN + " WHERE st_TowId = @id", StanGT.EncjaZRow, new SqlParameter("@id", towarId));
+            return (stany ?? new StanGT[0]).Cast<IStanMagazynowyERP>().ToList();
+        }
+
+        internal List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId)
+        {
+            Pobierz(out StanGT[] stany, out string err, "SELECT std_TowId, std_MagId, std_KodDostawy, std_Stan FROM tw_StanDostawy WHERE std_TowId = @id",
+                StanGT.EncjaZRowKoduDostawy, new SqlParameter("@id", towarId));
+            return (stany ?? new StanGT[0]).Cast<IStanMagazynowyKoduDostawyERP>().ToList();
+        }
+
+        /// <summary>
+        /// Składniki kompletu w kolejności ich dodania; ten sam towar użyty w kilku składnikach
+        /// jest jednym obiektem (wspólne stany)
+        /// </summary>
+        internal List<ISkladnikERP> WczytajSkladniki(TowarGT komplet)
+        {
+            var skladniki = new List<ISkladnikERP>();
+            DataTable dt = BazaSQL.Zapytanie("SELECT kpl_IdSkladnik, kpl_Liczba FROM tw_Komplet WHERE kpl_IdKomplet = @id ORDER BY kpl_Id",
+                new[] { new SqlParameter("@id", komplet.Id) });
+            if (dt == null || dt.Rows.Count == 0)
+                return skladniki;
+            int[] ids = dt.Rows.Cast<DataRow>().Select(r => r["kpl_IdSkladnik"].NaInt()).ToArray();
+            if (!PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, ids, RodzajTowaruERP.Nieznany, null, null, null, null))
+                return skladniki;
+            foreach (DataRow r in dt.Rows)
+            {
+                ITowarERP towar = towary.FirstOrDefault(x => x.Id == r["kpl_IdSkladnik"].NaInt());
+                if (towar != null)
+                    skladniki.Add(new SkladnikGT { Komplet = komplet, SkladnikKompletu = towar, Ilosc = r["kpl_Liczba"].NaDecimal() });
+            }
+            return skladniki;
+        }
+    }
+}

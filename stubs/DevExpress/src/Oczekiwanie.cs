@@ -1,15 +1,16 @@
 // Stand-in for the commercial DevExpress WinForms suite (not served by any registry): the splash
 // screen manager (DevExpress.XtraSplashScreen) and the wait form (DevExpress.XtraWaitForm) on a
-// plain WinForms Form. The wait form is shown without blocking on the calling thread and painted
-// at once; calls from other threads are passed to the form's thread.
+// plain WinForms Form. The wait form runs on a thread of its own, so it shows and animates while
+// the caller's thread is busy; the manager passes every call to that thread.
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraWaitForm;
 
 namespace DevExpress.XtraWaitForm
 {
-    /// <summary>A small borderless window with a caption, a description and a running progress bar.</summary>
+    /// <summary>A small window with a caption, a description and a running progress bar.</summary>
     public class DemoWaitForm : Form
     {
         readonly Label tytul, opis;
@@ -25,8 +26,24 @@ namespace DevExpress.XtraWaitForm
             BackColor = Color.White;
             tytul = new Label { Text = "Proszę czekać", Font = new Font(Font.FontFamily, 10F, FontStyle.Bold), Location = new Point(12, 8), Size = new Size(276, 22) };
             opis = new Label { Text = "Ładowanie...", Location = new Point(12, 32), Size = new Size(276, 20) };
-            var pasek = new ProgressBar { Style = ProgressBarStyle.Marquee, Location = new Point(12, 58), Size = new Size(276, 14) };
-            Controls.AddRange(new Control[] { tytul, opis, pasek });
+            Controls.AddRange(new Control[] { tytul, opis });
+            DoubleBuffered = true;
+            var zegar = new System.Windows.Forms.Timer { Interval = 80, Enabled = true };
+            zegar.Tick += (s, e) => { krok = (krok + 1) % 24; Invalidate(Pasek); };
+            FormClosed += (s, e) => zegar.Dispose();
+        }
+
+        static readonly Rectangle Pasek = new Rectangle(12, 58, 276, 12);
+        int krok;
+
+        /// <summary>A block running along the bar shows that work goes on.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            e.Graphics.DrawRectangle(SystemPens.ControlDark, Pasek);
+            int szer = Pasek.Width / 4, x = Pasek.X + (Pasek.Width + szer) * krok / 24 - szer;
+            var blok = Rectangle.Intersect(new Rectangle(x, Pasek.Y + 2, szer, Pasek.Height - 3), Rectangle.Inflate(Pasek, -2, 0));
+            e.Graphics.FillRectangle(SystemBrushes.Highlight, blok);
         }
 
         public void SetCaption(string caption) => Ustaw(tytul, caption);
@@ -40,7 +57,6 @@ namespace DevExpress.XtraWaitForm
                 return;
             }
             l.Text = tekst;
-            Update();
         }
     }
 }
@@ -60,15 +76,28 @@ namespace DevExpress.XtraSplashScreen
 
         public static void ShowForm(Type formType, bool useFadeIn, bool useFadeOut) => ShowForm(null, formType, useFadeIn, useFadeOut);
 
+        /// <summary>
+        /// Shows the form on a thread of its own, so it keeps painting while the caller works;
+        /// returns once the form is on screen.
+        /// </summary>
         public static void ShowForm(Form parentForm, Type formType, bool useFadeIn, bool useFadeOut)
         {
             CloseForm();
-            var f = (Form)Activator.CreateInstance(formType);
             Rectangle obszar = parentForm != null && parentForm.Visible ? parentForm.Bounds : Screen.PrimaryScreen.WorkingArea;
-            f.Location = new Point(obszar.X + (obszar.Width - f.Width) / 2, obszar.Y + (obszar.Height - f.Height) / 2);
+            Form f = null;
+            var pokazana = new ManualResetEvent(false);
+            var watek = new Thread(() =>
+            {
+                f = (Form)Activator.CreateInstance(formType);
+                f.Location = new Point(obszar.X + (obszar.Width - f.Width) / 2, obszar.Y + (obszar.Height - f.Height) / 2);
+                f.Shown += (s, e) => pokazana.Set();
+                Application.Run(f);
+                pokazana.Set();
+            }) { IsBackground = true, Name = "SplashScreenManager" };
+            watek.SetApartmentState(ApartmentState.STA);
+            watek.Start();
+            pokazana.WaitOne();
             Default = new SplashScreenManager(f);
-            f.Show();
-            f.Update();
         }
 
         public static void CloseForm() => Default?.CloseWaitForm();
@@ -78,10 +107,8 @@ namespace DevExpress.XtraSplashScreen
 
         public void CloseWaitForm()
         {
-            if (forma.InvokeRequired)
+            if (!forma.IsDisposed)
                 forma.Invoke((Action)forma.Close);
-            else
-                forma.Close();
             if (Default == this)
                 Default = null;
         }

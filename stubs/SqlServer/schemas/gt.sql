@@ -49,6 +49,9 @@ CREATE TABLE tw_Parametr (
     twp_NazwaCeny10 nvarchar(50) NOT NULL DEFAULT ''
 )
 GO
+-- wiersz parametrów, jaki ma każda nowa baza: trzy nazwane poziomy cen
+INSERT INTO tw_Parametr (twp_Id, twp_NazwaCeny1, twp_NazwaCeny2, twp_NazwaCeny3) VALUES (1, 'Detaliczna', 'Hurtowa', 'Specjalna')
+GO
 
 -- kontrahenci i adresy: adr_TypAdresu 1 = siedziba kontrahenta (adr_IdObiektu = kh_Id),
 -- 8 = podmiot własny (TypAdresuERP.PodmiotWlasny, adr_IdObiektu = 0)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using adBazaERP;
@@ -19,29 +18,17 @@ namespace adBazaGTv2.Managery
         public bool PobierzDokumenty(out IDokumentERP[] dokumenty, out string err, TypDokumentuGT? typ, int? magazynId, int? uzytkownikId,
             DateTime? dataWystOd, DateTime? dataWystDo, DateTime? terminOd, DateTime? terminDo, StatusDokumentuGT[] statusy)
         {
-            var warunki = new List<string> { "1 = 1" };
-            var wartosci = new List<Tuple<string, object>>();
-            void Warunek(string warunek, string parametr, object wartosc)
-            {
-                if (wartosc == null)
-                    return;
-                warunki.Add(warunek);
-                wartosci.Add(Tuple.Create(parametr, wartosc));
-            }
-            Warunek("dok_Typ = @typ", "@typ", (int?)typ);
-            Warunek("dok_MagId = @mag", "@mag", magazynId);
-            Warunek("dok_PersonelId = @uz", "@uz", uzytkownikId);
-            Warunek("dok_DataWyst >= @wystOd", "@wystOd", dataWystOd);
-            Warunek("dok_DataWyst <= @wystDo", "@wystDo", dataWystDo);
-            Warunek("dok_TerminRealizacji >= @terminOd", "@terminOd", terminOd);
-            Warunek("dok_TerminRealizacji <= @terminDo", "@terminDo", terminDo);
+            var w = new Warunki();
+            w.Dodaj("dok_Typ = @typ", "@typ", (int?)typ);
+            w.Dodaj("dok_MagId = @mag", "@mag", magazynId);
+            w.Dodaj("dok_PersonelId = @uz", "@uz", uzytkownikId);
+            w.Dodaj("dok_DataWyst >= @wystOd", "@wystOd", dataWystOd);
+            w.Dodaj("dok_DataWyst <= @wystDo", "@wystDo", dataWystDo);
+            w.Dodaj("dok_TerminRealizacji >= @terminOd", "@terminOd", terminOd);
+            w.Dodaj("dok_TerminRealizacji <= @terminDo", "@terminDo", terminDo);
             if (statusy != null && statusy.Length > 0)
-            {
-                warunki.Add("dok_Status IN (" + string.Join(", ", statusy.Select((s, i) => "@st" + i)) + ")");
-                wartosci.AddRange(statusy.Select((s, i) => Tuple.Create("@st" + i, (object)(int)s)));
-            }
-            return Wczytaj(out dokumenty, out err, string.Join(" AND ", warunki),
-                () => wartosci.Select(w => new SqlParameter(w.Item1, w.Item2)).ToArray());
+                w.Lista("dok_Status", "st", statusy.Select(s => (int)s));
+            return Wczytaj(out dokumenty, out err, w.ToString(), w.Parametry);
         }
 
         public bool PobierzDokument(out IDokumentERP dokument, out string err, int id)

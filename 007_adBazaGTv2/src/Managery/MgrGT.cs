@@ -54,13 +54,41 @@ namespace adBazaGTv2.Managery
         }
 
         /// <summary>
-        /// Parametry @prefiks0, @prefiks1... dla listy IN; lista = ich nazwy po przecinku
+        /// Warunki WHERE połączone przez AND, z wartościami ich parametrów; Parametry() daje
+        /// za każdym razem nowe SqlParameter (jeden zestaw na jedno zapytanie)
         /// </summary>
-        protected static SqlParameter[] ParametryListy(string prefiks, IEnumerable<int> ids, out string lista)
+        protected class Warunki
         {
-            SqlParameter[] p = ids.Distinct().Select((id, i) => new SqlParameter("@" + prefiks + i, id)).ToArray();
-            lista = string.Join(", ", p.Select(x => x.ParameterName));
-            return p;
+            private readonly List<string> warunki = new List<string>();
+            private readonly List<KeyValuePair<string, object>> wartosci = new List<KeyValuePair<string, object>>();
+
+            /// <summary>warunek z jednym parametrem; pominięty, gdy wartość jest null</summary>
+            public void Dodaj(string warunek, string parametr = null, object wartosc = null)
+            {
+                if (parametr != null && wartosc == null)
+                    return;
+                warunki.Add(warunek);
+                if (parametr != null)
+                    wartosci.Add(new KeyValuePair<string, object>(parametr, wartosc));
+            }
+
+            /// <summary>kolumna IN (@prefiks0, @prefiks1...); pusta lista nie pasuje do niczego</summary>
+            public void Lista(string kolumna, string prefiks, IEnumerable<int> wartosciListy)
+            {
+                int[] ids = wartosciListy.Distinct().ToArray();
+                warunki.Add(ids.Length == 0 ? "1 = 0" : kolumna + " IN (" + string.Join(", ", ids.Select((x, i) => "@" + prefiks + i)) + ")");
+                wartosci.AddRange(ids.Select((x, i) => new KeyValuePair<string, object>("@" + prefiks + i, x)));
+            }
+
+            public SqlParameter[] Parametry()
+            {
+                return wartosci.Select(w => new SqlParameter(w.Key, w.Value)).ToArray();
+            }
+
+            public override string ToString()
+            {
+                return warunki.Count == 0 ? "1 = 1" : string.Join(" AND ", warunki);
+            }
         }
     }
 }

@@ -41,8 +41,9 @@ namespace adBazaGTv2.Managery
                 err = "";
                 return true;
             }
-            SqlParameter[] p = ParametryListy("kh", ids, out string lista);
-            return Pobierz(out kontrahenci, out err, KONTRAHENT + " WHERE kh_Id IN (" + lista + ")", KontrahentGT.EncjaZRow, p);
+            var w = new Warunki();
+            w.Lista("kh_Id", "kh", ids);
+            return Pobierz(out kontrahenci, out err, KONTRAHENT + " WHERE " + w, KontrahentGT.EncjaZRow, w.Parametry());
         }
     }
 }

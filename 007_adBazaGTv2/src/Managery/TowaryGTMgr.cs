@@ -47,54 +47,35 @@ namespace adBazaGTv2.Managery
         public bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
             IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId)
         {
-            var warunki = new List<string>();
-            var parametry = new List<Func<SqlParameter>>();
+            var w = new Warunki();
             if (ids != null)
-            {
-                ParametryListy("tw", ids, out string lista);
-                warunki.Add(ids.Length == 0 ? "1 = 0" : "t.tw_Id IN (" + lista + ")");
-                parametry.AddRange(ids.Distinct().Select((id, i) => (Func<SqlParameter>)(() => new SqlParameter("@tw" + i, id))));
-            }
+                w.Lista("t.tw_Id", "tw", ids);
             switch (rodzaj)
             {
                 case RodzajTowaruERP.Nieznany:
                     break;
                 case RodzajTowaruERP.TowarLubKomplet:
-                    warunki.Add("t.tw_Rodzaj IN (1, 8)");
+                    w.Dodaj("t.tw_Rodzaj IN (1, 8)");
                     break;
                 case RodzajTowaruERP.Surowiec:
-                    warunki.Add("t.tw_Rodzaj = 1 AND EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
+                    w.Dodaj("t.tw_Rodzaj = 1 AND EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
                     break;
                 case RodzajTowaruERP.KompletNajwyzszegoPoziomu:
-                    warunki.Add("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
+                    w.Dodaj("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet WHERE kpl_IdSkladnik = t.tw_Id)");
                     break;
                 case RodzajTowaruERP.KompletNajnizszegoPoziomu:
-                    warunki.Add("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet k JOIN tw__Towar s ON s.tw_Id = k.kpl_IdSkladnik " +
+                    w.Dodaj("t.tw_Rodzaj = 8 AND NOT EXISTS (SELECT 1 FROM tw_Komplet k JOIN tw__Towar s ON s.tw_Id = k.kpl_IdSkladnik " +
                         "WHERE k.kpl_IdKomplet = t.tw_Id AND s.tw_Rodzaj = 8)");
                     break;
                 default:
-                    warunki.Add("t.tw_Rodzaj = @rodzaj");
-                    parametry.Add(() => new SqlParameter("@rodzaj", (int)rodzaj));
+                    w.Dodaj("t.tw_Rodzaj = @rodzaj", "@rodzaj", (int)rodzaj);
                     break;
             }
-            if (grupa != null)
-            {
-                warunki.Add("t.tw_IdGrupa = @grupa");
-                parametry.Add(() => new SqlParameter("@grupa", grupa.Id));
-            }
-            if (cecha != null)
-            {
-                warunki.Add("EXISTS (SELECT 1 FROM tw_CechaTw WHERE cht_IdTowar = t.tw_Id AND cht_IdCecha = @cecha)");
-                parametry.Add(() => new SqlParameter("@cecha", cecha.Id));
-            }
-            if (fraza != null)
-            {
-                warunki.Add("(t.tw_Symbol LIKE @fraza OR t.tw_Nazwa LIKE @fraza)");
-                parametry.Add(() => new SqlParameter("@fraza", "%" + fraza + "%"));
-            }
+            w.Dodaj("t.tw_IdGrupa = @grupa", "@grupa", grupa?.Id);
+            w.Dodaj("EXISTS (SELECT 1 FROM tw_CechaTw WHERE cht_IdTowar = t.tw_Id AND cht_IdCecha = @cecha)", "@cecha", cecha?.Id);
+            w.Dodaj("(t.tw_Symbol LIKE @fraza OR t.tw_Nazwa LIKE @fraza)", "@fraza", fraza == null ? null : "%" + fraza + "%");
 
-            bool wynik = Wczytaj(out TowarGT[] t, out err, warunki.Count == 0 ? "1 = 1" : string.Join(" AND ", warunki),
-                () => parametry.Select(p => p()).ToArray(), magazynId);
+            bool wynik = Wczytaj(out TowarGT[] t, out err, w.ToString(), w.Parametry, magazynId);
             towary = t;
             return wynik;
         }

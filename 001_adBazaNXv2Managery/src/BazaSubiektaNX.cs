@@ -1,0 +1,75 @@
+using System;
+using System.Data.SqlClient;
+using System.Runtime.InteropServices;
+using adBaza;
+using adBazaERP;
+using adBazaERP.Managery;
+using adBazaNXv2.Managery;
+
+namespace adBazaNXv2
+{
+    /// <summary>
+    /// Baza Subiekta Nexo (tabele schematu ModelDanychContainer). Managery powstają od razu i czytają
+    /// BazaSQL przy każdym zapytaniu, więc działają na bazie połączonej przez PolaczZBazaSubiekta.
+    /// </summary>
+    [ComVisible(false)]
+    public class BazaSubiektaNX : IBazaERP
+    {
+        public BazaSubiektaNX()
+        {
+            Adresy = new AdresyNXMgr(this);
+            Kontrahenci = new KontrahenciNXMgr(this);
+            Uzytkownicy = new UzytkownicyNXMgr(this);
+            Towary = new TowaryNXMgr(this);
+            Magazyny = new MagazynyNXMgr(this);
+            PoziomyCen = new PoziomyCenNXMgr(this);
+            Kategorie = new KategorieNXMgr(this);
+            GrupyTowarow = new GrupyTowarowNXMgr(this);
+            CechyTowaru = new CechyTowaruNXMgr(this);
+            TowarParametry = new TowarParametryNXMgr(this);
+            Dokumenty = new DokumentyNXMgr(this);
+        }
+
+        /// <summary>przed połączeniem: pusta baza bez parametrów połączenia</summary>
+        public MSSQL BazaSQL { get; private set; } = new MSSQL();
+
+        public IAdresyMgr Adresy { get; }
+        public IKontrahenciMgr Kontrahenci { get; }
+        public IUzytkownicyMgr Uzytkownicy { get; }
+        public ITowaryMgr Towary { get; }
+        public IMagazynyMgr Magazyny { get; }
+        public IPoziomyCenMgr PoziomyCen { get; }
+        public IKategorieMgr Kategorie { get; }
+        public IGrupyTowarowMgr GrupyTowarow { get; }
+        public ICechyTowaruMgr CechyTowaru { get; }
+        public ITowarParametryMgr TowarParametry { get; }
+        public IDokumentyMgr Dokumenty { get; }
+
+        /// <summary>
+        /// Łączy z bazą wskazaną przez connectionString; sprawdzBaze = wymaga tabel Nexo
+        /// (ModelDanychContainer). Przy błędzie BazaSQL się nie zmienia.
+        /// </summary>
+        public bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt)
+        {
+            try
+            {
+                MSSQL baza = new MSSQL(connectionString);
+                using (SqlConnection con = new SqlConnection(baza.MsSQL_con.ConnectionString))
+                {
+                    con.Open();
+                    if (sprawdzBaze)
+                        using (SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM [ModelDanychContainer].[Podmioty]", con))
+                            cmd.ExecuteScalar();
+                }
+                BazaSQL = baza;
+                err = "";
+                return true;
+            }
+            catch (Exception ex)
+            {
+                err = "PolaczZBazaSubiekta(): " + ex.Message;
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System.Data.SqlClient;
+using System.Runtime.InteropServices;
+using adBazaERP;
+using adBazaERP.Encje;
+using adBazaERP.Managery;
+using adBazaNXv2.Encje;
+
+namespace adBazaNXv2.Managery
+{
+    [ComVisible(false)]
+    public class MagazynyNXMgr : MgrBazowy<MagazynNX, IMagazynERP>, IMagazynyMgr
+    {
+        private const string MAGAZYN = "SELECT Id, Symbol, Nazwa FROM [ModelDanychContainer].[Magazyny]";
+
+        public MagazynyNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err)
+        {
+            return Pobierz(out magazyny, out err, "PobierzMagazyny()", MAGAZYN + " ORDER BY Symbol", MagazynNX.EncjaZRow);
+        }
+
+        /// <summary>magazyny, do których operator ma dostęp (UzytkownikMagazyn)</summary>
+        public bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId)
+        {
+            return Pobierz(out magazyny, out err, "PobierzMagazynyUzytkownika()",
+                MAGAZYN + " WHERE Id IN (SELECT Magazyny_Id FROM [ModelDanychContainer].[UzytkownikMagazyn] WHERE Uzytkownicy_Id = @uz) ORDER BY Symbol",
+                MagazynNX.EncjaZRow, new SqlParameter("@uz", uzytkownikId));
+        }
+    }
+
+    /// <summary>
+    /// Operatorzy Nexo; status AKTYWNY = Aktywny, każdy inny = nieaktywny
+    /// </summary>
+    [ComVisible(false)]
+    public class UzytkownicyNXMgr : MgrBazowy<UzytkownikNX, IUzytkownikERP>, IUzytkownicyMgr
+    {
+        private const string UZYTKOWNIK = "SELECT Id, Guid, Imie, Nazwisko, Haslo FROM [ModelDanychContainer].[Uzytkownicy]";
+
+        public UzytkownicyNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err)
+        {
+            return Pobierz(out uzytkownicy, out err, "PobierzUzytkownikow()", UZYTKOWNIK + " ORDER BY Id", UzytkownikNX.EncjaZRow);
+        }
+
+        public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err, StatusUzytkownikaERP status)
+        {
+            return Pobierz(out uzytkownicy, out err, "PobierzUzytkownikow()",
+                UZYTKOWNIK + (status == StatusUzytkownikaERP.AKTYWNY ? " WHERE Aktywny = 1" : " WHERE Aktywny = 0") + " ORDER BY Id",
+                UzytkownikNX.EncjaZRow);
+        }
+
+        public bool PobierzUzytkownika(out IUzytkownikERP uzytkownik, out string err, int id)
+        {
+            return PobierzJeden(out uzytkownik, out err, "PobierzUzytkownika(" + id + ")", UZYTKOWNIK + " WHERE Id = @id",
+                UzytkownikNX.EncjaZRow, new SqlParameter("@id", id));
+        }
+    }
+
+    [ComVisible(false)]
+    public class PoziomyCenNXMgr : MgrBazowy<PoziomCenyNX, IPoziomCenyERP>, IPoziomyCenMgr
+    {
+        public PoziomyCenNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err)
+        {
+            return Pobierz(out poziomy, out err, "PobierzPoziomyCen()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[PoziomyCen] ORDER BY Id",
+                SlownikNX.EncjaZRow<PoziomCenyNX>);
+        }
+    }
+
+    [ComVisible(false)]
+    public class KategorieNXMgr : MgrBazowy<KategoriaNX, IKategoriaERP>, IKategorieMgr
+    {
+        public KategorieNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
+        {
+            return Pobierz(out kategorie, out err, "PobierzKategorie()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Kategorie] ORDER BY Id",
+                SlownikNX.EncjaZRow<KategoriaNX>);
+        }
+    }
+
+    [ComVisible(false)]
+    public class GrupyTowarowNXMgr : MgrBazowy<GrupaTowaruNX, IGrupaTowaruERP>, IGrupyTowarowMgr
+    {
+        public GrupyTowarowNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
+        {
+            return Pobierz(out grupy, out err, "PobierzGrupyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[GrupyAsortymentu] ORDER BY Id",
+                SlownikNX.EncjaZRow<GrupaTowaruNX>);
+        }
+    }
+
+    /// <summary>cechy asortymentu: słownik Cechy, wspólny z cechami podmiotów</summary>
+    [ComVisible(false)]
+    public class CechyTowaruNXMgr : MgrBazowy<CechaTowaruNX, ICechaTowaruERP>, ICechyTowaruMgr
+    {
+        public CechyTowaruNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
+        {
+            return Pobierz(out cechy, out err, "PobierzCechyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Cechy] ORDER BY Id",
+                SlownikNX.EncjaZRow<CechaTowaruNX>);
+        }
+    }
+
+    [ComVisible(false)]
+    public class TowarParametryNXMgr : MgrBazowy<TowarParametrNX, ITowarParametrERP>, ITowarParametryMgr
+    {
+        public TowarParametryNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzParametr(out ITowarParametrERP parametr, out string err, int id)
+        {
+            return PobierzJeden(out parametr, out err, "PobierzParametr(" + id + ")", @"
+                SELECT NazwaPole1, NazwaPole2, NazwaPole3, NazwaPole4, NazwaPole5, NazwaPole6, NazwaPole7, NazwaPole8
+                FROM [ModelDanychContainer].[PolaWlasneAsortymentu] WHERE Id = @id",
+                TowarParametrNX.EncjaZRow, new SqlParameter("@id", id));
+        }
+    }
+}

@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Runtime.InteropServices;
+using adBazaERP;
+using adBazaERP.Encje;
+using adBazaERP.Managery;
+using adBazaNXv2.Encje;
+using adWspolne;
+
+namespace adBazaNXv2.Managery
+{
+    /// <summary>
+    /// Manager asortymentu bazy NX: towary z grupą, podstawowym dostawcą (pierwszy wiersz
+    /// DaneAsortymentuDlaPodmiotow towaru), cechami i stanami; składniki kompletów
+    /// </summary>
+    [ComVisible(false)]
+    public class TowaryNXMgr : MgrBazowy<TowarNX, ITowarERP>, ITowaryMgr
+    {
+        private const string TOWAR = @"
+            SELECT a.Id AS tw_Id, a.Rodzaj AS tw_Rodzaj, a.Symbol AS tw_Symbol, a.Nazwa AS tw_Nazwa, a.Opis AS tw_Opis, a.Uwagi AS tw_Uwagi,
+                a.Jm AS tw_Jm, a.JmPrzelicznika AS tw_JmPrzelicznika, a.PrzelicznikJm AS tw_PrzelicznikJm, a.StanMinimalny AS tw_StanMin,
+                d.CzasDostawy AS tw_CzasDostawy, a.Pole1 AS tw_Pole1, a.Pole2 AS tw_Pole2, a.Pole3 AS tw_Pole3, a.Pole4 AS tw_Pole4,
+                a.Pole5 AS tw_Pole5, a.Pole6 AS tw_Pole6, a.Pole7 AS tw_Pole7, a.Pole8 AS tw_Pole8,
+                g.Id AS grt_Id, g.Nazwa AS grt_Nazwa,
+                p.Id AS kh_Id, p.Sygnatura_PelnaSygnatura AS kh_Symbol, p.NazwaSkrocona AS kh_Nazwa, p.NIP AS kh_NIP
+            FROM [ModelDanychContainer].[Asortymenty] a
+            LEFT OUTER JOIN [ModelDanychContainer].[GrupyAsortymentu] g ON g.Id = a.Grupa_Id
+            LEFT OUTER JOIN [ModelDanychContainer].[DaneAsortymentuDlaPodmiotow] d ON d.Id =
+                (SELECT MIN(x.Id) FROM [ModelDanychContainer].[DaneAsortymentuDlaPodmiotow] x WHERE x.Asortyment_Id = a.Id)
+            LEFT OUTER JOIN [ModelDanychContainer].[Podmioty] p ON p.Id = d.Podmiot_Id
+            WHERE ";
+        private const string STAN = @"
+            SELECT s.Asortyment_Id, s.Magazyn_Id, '' AS KodDostawy, s.Stan, s.Rezerwacja
+            FROM [ModelDanychContainer].[StanyMagazynowe] s WHERE ";
+        private const string STAN_DOSTAWY = @"
+            SELECT s.Asortyment_Id, s.Magazyn_Id, s.KodDostawy, s.Stan, 0 AS Rezerwacja
+            FROM [ModelDanychContainer].[StanyDostaw] s WHERE ";
+
+        public TowaryNXMgr(IBazaERP erp) : base(erp) { }
+
+        public bool PobierzTowar(out ITowarERP towar, out string err, int id)
+        {
+            towar = null;
+            if (!PobierzTowaryZeStanami(out ITowarERP[] towary, out err, new[] { id }, RodzajTowaruERP.Nieznany, null, null, null, null))
+                return false;
+            if (towary.Length != 1)
+            {
+                err = "PobierzTowar(" + id + "): dt.Rows.Count != 1";
+                return false;
+            }
+            towar = towary[0];
+            return true;
+        }
+
+        /// <summary>
+        /// Towary wg filtrów razem z cechami i stanami (w magazynie magazynId albo we wszystkich).
+        /// Rodzaje pozorne: TowarLubKomplet, Surowiec (towar będący składnikiem kompletu),
+        /// KompletNajwyzszegoPoziomu (komplet niebędący składnikiem), KompletNajnizszegoPoziomu
+        /// (komplet bez kompletów wśród składników).
+        /// </summary>
+        public bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
+            IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId)
+        {
+            towary = new ITowarERP[0];
+            err = "";
+            if (ids != null && ids.Length == 0)
+                return true;
+
+            var w = new Warunki();
+            if (ids != null)
+                w.Dodaj("a.Id IN (" + w.Lista(ids.Distinct()) + ")");
+            const string SKLADNIKI = "(SELECT sk.Skladnik_Id FROM [ModelDanychContainer].[SkladnikiKompletu] sk)";
+            switch (rodzaj)
+            {
+                case RodzajTowaruERP.Nieznany:
+                    break;
+                case RodzajTowaruERP.TowarLubKomplet:
+                    w.Dodaj("(a.Rodzaj = " + w.Parametr((int)RodzajTowaruERP.Towar) + " OR a.Rodzaj = " + w.Parametr((int)RodzajTowaruERP.Komplet) + ")");
+                    break;
+                case RodzajTowaruERP.Surowiec:
+                    w.Dodaj("a.Rodzaj = " + w.Parametr((int)RodzajTowaruERP.Towar) + " AND a.Id IN " + SKLADNIKI);
+                    break;
+                case RodzajTowaruERP.KompletNajwyzszegoPoziomu:
+                    w.Dodaj("a.Rodzaj = " + w.Parametr((int)RodzajTowaruERP.Komplet) + " AND a.Id NOT IN " + SKLADNIKI);
+                    break;
+                case RodzajTowaruERP.KompletNajnizszegoPoziomu:
+                    string komplet = w.Parametr((int)RodzajTowaruERP.Komplet);
+                    w.Dodaj("a.Rodzaj = " + komplet + @" AND NOT EXISTS (SELECT 1 FROM [ModelDanychContainer].[SkladnikiKompletu] sk
+                        JOIN [ModelDanychContainer].[Asortymenty] ska ON ska.Id = sk.Skladnik_Id WHERE sk.Komplet_Id = a.Id AND ska.Rodzaj = " + komplet + ")");
+                    break;
+                default:
+                    w.Dodaj("a.Rodzaj = " + w.Parametr((int)rodzaj));
+                    break;
+            }
+            if (grupa != null)
+                w.Dodaj("a.Grupa_Id = " + w.Parametr(grupa.Id));
+            if (cecha != null)
+                w.Dodaj("a.Id IN (SELECT ca.Asortymenty_Id FROM [ModelDanychContainer].[CechaAsortyment] ca WHERE ca.Cechy_Id = " + w.Parametr(cecha.Id) + ")");
+            if (!string.IsNullOrEmpty(fraza))
+            {
+                string f = w.Parametr(fraza);
+                w.Dodaj("(a.Symbol LIKE '%' + " + f + " + '%' OR a.Nazwa LIKE '%' + " + f + " + '%')");
+            }
+            string wybrane = "(SELECT a.Id FROM [ModelDanychContainer].[Asortymenty] a WHERE " + w + ")";
+            SqlParameter[] parametryStanow = w.Parametry();
+            if (magazynId != null)
+                parametryStanow = parametryStanow.Concat(new[] { new SqlParameter("@mag", magazynId.Value) }).ToArray();
+
+            if (!Pobierz(out TowarNX[] lista, out err, "PobierzTowaryZeStanami()", TOWAR + w, TowarNX.EncjaZRow, w.Parametry())
+                || !Pobierz(out StanNX[] stany, out err, "PobierzTowaryZeStanami()", STAN + "s.Asortyment_Id IN " + wybrane + (magazynId == null ? "" : " AND s.Magazyn_Id = @mag"),
+                    StanNX.EncjaZRow, parametryStanow)
+                || !Pobierz(out KeyValuePair<int, CechaTowaruNX>[] cechy, out err, "PobierzTowaryZeStanami()", @"
+                    SELECT ca.Asortymenty_Id, c.Id, c.Nazwa FROM [ModelDanychContainer].[CechaAsortyment] ca
+                    JOIN [ModelDanychContainer].[Cechy] c ON c.Id = ca.Cechy_Id
+                    WHERE ca.Asortymenty_Id IN " + wybrane,
+                    (r, b) => new KeyValuePair<int, CechaTowaruNX>(r["Asortymenty_Id"].NaInt(), SlownikNX.EncjaZRow<CechaTowaruNX>(r, b)), w.Parametry()))
+                return false;
+
+            var stanyTowaru = stany.ToLookup(s => s.Asortyment_Id);
+            var cechyTowaru = cechy.ToLookup(c => c.Key, c => (ICecha_TowarERP)new Cecha_TowarNX { CechaTowaru = c.Value });
+            foreach (TowarNX t in lista)
+            {
+                t.StanyMagazynowe = stanyTowaru[t.Id].ToList<IStanMagazynowyERP>();
+                t.Cechy = cechyTowaru[t.Id].ToList();
+            }
+            towary = lista;
+            return true;
+        }
+
+        /// <summary>składniki kompletu w kolejności ich dodania; przy błędzie brak składników</summary>
+        public List<ISkladnikERP> WczytajSkladniki(TowarNX komplet)
+        {
+            var skladniki = new List<ISkladnikERP>();
+            if (Pobierz(out KeyValuePair<int, decimal>[] wiersze, out string err, "WczytajSkladniki()",
+                    "SELECT Skladnik_Id, Ilosc FROM [ModelDanychContainer].[SkladnikiKompletu] WHERE Komplet_Id = @id ORDER BY Id",
+                    (r, b) => new KeyValuePair<int, decimal>(r["Skladnik_Id"].NaInt(), r["Ilosc"].NaDecimal()), new SqlParameter("@id", komplet.Id))
+                && PobierzTowaryZeStanami(out ITowarERP[] towary, out err, wiersze.Select(x => x.Key).ToArray(), RodzajTowaruERP.Nieznany, null, null, null, null))
+            {
+                foreach (var w in wiersze)
+                {
+                    ITowarERP skladnik = towary.FirstOrDefault(t => t.Id == w.Key);
+                    if (skladnik != null)
+                        skladniki.Add(new SkladnikNX { Komplet = komplet, SkladnikKompletu = skladnik, Ilosc = w.Value });
+                }
+            }
+            return skladniki;
+        }
+
+        /// <summary>stany towaru we wszystkich magazynach; przy błędzie pusta lista</summary>
+        public List<IStanMagazynowyERP> WczytajStany(int towarId)
+        {
+            return Pobierz(out StanNX[] stany, out string err, "WczytajStany()", STAN + "s.Asortyment_Id = @id", StanNX.EncjaZRow, new SqlParameter("@id", towarId))
+                ? stany.ToList<IStanMagazynowyERP>() : new List<IStanMagazynowyERP>();
+        }
+
+        /// <summary>stany towaru wg kodów dostaw; przy błędzie pusta lista</summary>
+        public List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId)
+        {
+            return Pobierz(out StanNX[] stany, out string err, "WczytajStanyKodowDostaw()", STAN_DOSTAWY + "s.Asortyment_Id = @id", StanNX.EncjaZRow, new SqlParameter("@id", towarId))
+                ? stany.ToList<IStanMagazynowyKoduDostawyERP>() : new List<IStanMagazynowyKoduDostawyERP>();
+        }
+    }
+}

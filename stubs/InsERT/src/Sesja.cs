@@ -1,0 +1,116 @@
+// Stands in for the ERP's automation API (InsERT): the automation object, the Subiekt GT / Navireo session
+// and the goods manager, working on the stand-in ERP database.
+using System;
+using System.Data.SqlClient;
+
+namespace InsERT
+{
+    /// <summary>tworzy obiekt automatu, jak CoCreateInstance klasy GT programu</summary>
+    public static class Automat
+    {
+        public static GT UtworzGT()
+        {
+            return Kom.Owin<GT>(new AutomatGT());
+        }
+    }
+
+    internal class AutomatGT : GT
+    {
+        public string Baza { get; set; }
+        public int Operator { get; set; } = -1;
+
+        public Subiekt UruchomSubiekta()
+        {
+            return Kom.Owin<Subiekt>(Uruchom("inspdm"));
+        }
+
+        public Navireo UruchomNavireo()
+        {
+            return Kom.Owin<Navireo>(Uruchom("inspdmQuattro"));
+        }
+
+        /// <summary>sesja na bazie oznaczonej właściwością rozszerzoną programu, dla operatora (lub pierwszego aktywnego)</summary>
+        private Sesja Uruchom(string znacznik)
+        {
+            using (var con = Sql.Otworz(Baza))
+            {
+                var wl = Sql.Tabela(con, null, "SELECT name, value FROM fn_listextendedproperty(default, default, default, default, default, default, default) WHERE name = @n", "@n", znacznik);
+                if (wl.Rows.Count == 0 || wl.Rows[0]["value"].ToString() != "true")
+                    throw new InvalidOperationException("Baza nie jest bazą programu");
+                var uz = Sql.Tabela(con, null, "SELECT uz_Id, uz_Imie, uz_Nazwisko FROM pd_Uzytkownik WHERE (uz_Id = @id OR @id <= 0) AND uz_Status = 1 ORDER BY uz_Id", "@id", Operator);
+                if (uz.Rows.Count == 0)
+                    throw new UnauthorizedAccessException("Nieznany operator");
+                object mag = Sql.Wartosc(con, null, "SELECT MIN(mag_Id) FROM sl_Magazyn");
+                return new Sesja(Baza, (int)uz.Rows[0]["uz_Id"], (uz.Rows[0]["uz_Imie"] + " " + uz.Rows[0]["uz_Nazwisko"]).Trim(), mag == null ? 0 : (int)mag);
+            }
+        }
+    }
+
+    /// <summary>sesja programu; ta sama dla Subiekta GT i Navireo</summary>
+    internal class Sesja : Subiekt, Navireo, SuDokumentyManager, TowaryManager
+    {
+        public readonly string Baza;
+        public readonly int OperatorId;
+        public readonly string OperatorNazwa;
+        public int MagazynId { get; set; }
+
+        public Sesja(string baza, int operatorId, string operatorNazwa, int magazynId)
+        {
+            Baza = baza;
+            OperatorId = operatorId;
+            OperatorNazwa = operatorNazwa;
+            MagazynId = magazynId;
+        }
+
+        public SuDokumentyManager SuDokumentyManager => Kom.Owin<SuDokumentyManager>(this);
+        public TowaryManager TowaryManager => Kom.Owin<TowaryManager>(this);
+
+        public void Zakoncz() { }
+
+        public SuDokument WczytajDokument(object id)
+        {
+            return Kom.Owin<SuDokument>(Dokument.Wczytaj(this, Convert.ToInt32(id)));
+        }
+
+        public SuDokument DodajMM() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypMM));
+        public SuDokument DodajRW() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypRW));
+        public SuDokument DodajPW() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypPW));
+
+        public Towar WczytajTowarWg(object wartosc, TowarParamWyszukEnum wg)
+        {
+            using (var con = Sql.Otworz(Baza))
+            {
+                var dt = wg == TowarParamWyszukEnum.Symbol
+                    ? Sql.Tabela(con, null, "SELECT tw_Id, tw_Symbol, tw_Rodzaj FROM tw__Towar WHERE tw_Symbol = @w", "@w", Convert.ToString(wartosc))
+                    : Sql.Tabela(con, null, "SELECT tw_Id, tw_Symbol, tw_Rodzaj FROM tw__Towar WHERE tw_Id = @w", "@w", Convert.ToInt32(wartosc));
+                if (dt.Rows.Count == 0)
+                    throw new ArgumentException("Nie znaleziono towaru " + wartosc);
+                return Kom.Owin<Towar>(new TowarSfery(this, (int)dt.Rows[0]["tw_Id"], (string)dt.Rows[0]["tw_Symbol"], (int)dt.Rows[0]["tw_Rodzaj"]));
+            }
+        }
+    }
+
+    internal class TowarSfery : Towar
+    {
+        private readonly Sesja sesja;
+        public int Identyfikator { get; }
+        public string Symbol { get; }
+        public int Rodzaj { get; set; }
+
+        public TowarSfery(Sesja sesja, int id, string symbol, int rodzaj)
+        {
+            this.sesja = sesja;
+            Identyfikator = id;
+            Symbol = symbol;
+            Rodzaj = rodzaj;
+        }
+
+        public void Zapisz()
+        {
+            using (var con = Sql.Otworz(sesja.Baza))
+                Sql.Wykonaj(con, null, "UPDATE tw__Towar SET tw_Rodzaj = @r WHERE tw_Id = @id", "@r", Rodzaj, "@id", Identyfikator);
+        }
+
+        public void Zamknij() { }
+    }
+}

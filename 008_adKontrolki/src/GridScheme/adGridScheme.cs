@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace adKontrolki.GridScheme
+{
+    /// <summary>
+    /// Lista z paskiem filtrów. Pasek czyta się jak zdanie: NapisFiltrów, potem filtry
+    /// Filtr1..Filtr5, w osobnych wierszach filtry dat FiltrDaty1..5 (ukryte, dopóki ekran ich nie
+    /// pokaże) i Filtr6..Filtr10 (gdy DodatkoweFiltry). Zmiana filtra, przycisk odświeżania i
+    /// pierwsze pokazanie (gdy filtry nie są jeszcze wczytane) zgłaszają ZaladujListe. Kolumna 0
+    /// tabeli to obiekt wiersza: WybranyWiersz / WybraneWiersze zwracają go.
+    /// </summary>
+    public class adGridScheme : UserControl
+    {
+        readonly adFiltr[] filtry = Enumerable.Range(1, 10).Select(i => new adFiltr { Name = "adFiltr" + i }).ToArray();
+        readonly adFiltrDaty[] filtryDaty = Enumerable.Range(1, 5).Select(i => new adFiltrDaty { Name = "adFiltrDaty" + i, Visible = false }).ToArray();
+        readonly TableLayoutPanel pasek = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 4, RowCount = 1, BackColor = Color.White };
+        readonly FlowLayoutPanel wiersze = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, Dock = DockStyle.Fill, Margin = Padding.Empty };
+        readonly FlowLayoutPanel wiersz1 = Wiersz(), wierszDaty = Wiersz(), wiersz2 = Wiersz();
+        readonly Label napisFiltrow = new Label { AutoSize = true, Margin = new Padding(0, 3, 4, 3) };
+        readonly Label licznik = new Label { AutoSize = true, Anchor = AnchorStyles.Right, ForeColor = Color.DimGray };
+        readonly HashSet<string> ukryte = new HashSet<string>();
+        readonly Dictionary<string, adFiltr> filtryKolumn = new Dictionary<string, adFiltr>();
+        bool dodatkowe, zamien, wczytane, zapisanyWczytany;
+        string zapisany;
+        List<UkladKolumny> uklad;
+
+        public adGridScheme()
+        {
+            GridControl = new GridControl { Dock = DockStyle.Fill, Name = "gridControl1" };
+            GridButton = new adGridButton { GridControl = GridControl, Size = new Size(42, 33), Name = "adGridButton1" };
+            Save = new adSave { Size = new Size(24, 25), Name = "adSave1" };
+            GridButton.Click += (s, e) => WywolajZaladujListe();
+            foreach (adFiltr f in filtry.Concat(filtryDaty))
+            {
+                f.adGridView = GridControl;
+                f.Zmieniono += (s, e) => WywolajZaladujListe();
+            }
+            wiersz1.Controls.AddRange(filtry.Take(5).ToArray());
+            wierszDaty.Controls.AddRange(filtryDaty);
+            wiersz2.Controls.AddRange(filtry.Skip(5).ToArray());
+            wiersz2.Visible = false;
+            pasek.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            pasek.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            pasek.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            pasek.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
+            pasek.Controls.Add(GridButton, 0, 0);
+            pasek.Controls.Add(wiersze, 1, 0);
+            pasek.Controls.Add(licznik, 2, 0);
+            pasek.Controls.Add(Save, 3, 0);
+            UlozWiersze();
+            Controls.Add(GridControl);
+            Controls.Add(pasek);
+            GridView.DataSourceChanged += (s, e) => licznik.Text = "Pozycji: " + ((GridControl.DataSource as DataTable)?.Rows.Count ?? 0);
+        }
+
+        static FlowLayoutPanel Wiersz() => new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
+
+        public event EventHandler ZaladujListe;
+        public event EventHandler ZaladujDane;
+
+        public GridControl GridControl { get; }
+        public GridView GridView => GridControl.MainView;
+        public adGridButton GridButton { get; }
+        public adSave Save { get; }
+
+        public adFiltr Filtr1 => filtry[0];
+        public adFiltr Filtr2 => filtry[1];
+        public adFiltr Filtr3 => filtry[2];
+        public adFiltr Filtr4 => filtry[3];
+        public adFiltr Filtr5 => filtry[4];
+        public adFiltr Filtr6 => filtry[5];
+        public adFiltr Filtr7 => filtry[6];
+        public adFiltr Filtr8 => filtry[7];
+        public adFiltr Filtr9 => filtry[8];
+        public adFiltr Filtr10 => filtry[9];
+        public adFiltrDaty FiltrDaty1 => filtryDaty[0];
+        public adFiltrDaty FiltrDaty2 => filtryDaty[1];
+        public adFiltrDaty FiltrDaty3 => filtryDaty[2];
+        public adFiltrDaty FiltrDaty4 => filtryDaty[3];
+        public adFiltrDaty FiltrDaty5 => filtryDaty[4];
+
+        /// <summary>pokazuje drugi wiersz filtrów (Filtr6..Filtr10)</summary>
+        public bool DodatkoweFiltry { get => dodatkowe; set { dodatkowe = value; wiersz2.Visible = value; } }
+
+        /// <summary>wiersz filtrów dat przed wierszem Filtr1..Filtr5</summary>
+        public bool ZamienFiltry { get => zamien; set { zamien = value; UlozWiersze(); } }
+
+        public bool UkryjBelke { get => !pasek.Visible; set => pasek.Visible = !value; }
+
+        /// <summary>liczba pozycji listy na pasku</summary>
+        public bool Licznik { get => licznik.Visible; set => licznik.Visible = value; }
+
+        public string NapisFiltrów { get => napisFiltrow.Text; set => napisFiltrow.Text = value; }
+
+        /// <summary>hasło strony pomocy (F1)</summary>
+        public string HasloWiki { get; set; } = "";
+
+        /// <summary>dopisywany do nazwy zapisanego układu, gdy ta sama lista ma kilka układów</summary>
+        public string SufixUkladu { get; set; } = "";
+
+        /// <summary>przycisk zapisu zapisuje też wybrane opcje filtrów; przywracane, gdy ekran wczyta filtry</summary>
+        public bool ZapisFiltrow { get; set; }
+
+        /// <summary>
+        /// Ekran ustawia po dodaniu opcji filtrów (kontrolka nigdy tego nie zeruje). Przy ZapisFiltrow
+        /// ustawienie na true przywraca zapisane wybory filtrów.
+        /// </summary>
+        public bool FiltryWczytane
+        {
+            get => wczytane;
+            set
+            {
+                bool zmiana = value && !wczytane;
+                wczytane = value;
+                if (zmiana && ZapisFiltrow)
+                    PrzywrocFiltry();
+            }
+        }
+
+        /// <summary>true, gdy ostatnie ZaladujDane skończyło się bez wyjątku</summary>
+        public bool WorkerReady { get; private set; }
+
+        /// <summary>tabela ustawiana przez obsługę ZaladujDane</summary>
+        public DataTable Tabela { get; set; }
+
+        /// <summary>zgłasza ZaladujDane i czeka na koniec; wyjątek obsługi = WorkerReady false, Tabela null</summary>
+        public void WywolajZaladujDane()
+        {
+            WorkerReady = false;
+            try
+            {
+                ZaladujDane?.Invoke(this, EventArgs.Empty);
+                WorkerReady = true;
+            }
+            catch (Exception)
+            {
+                Tabela = null;
+            }
+        }
+
+        void WywolajZaladujListe()
+        {
+            Cursor kursor = Cursor.Current;
+            Cursor.Current = Cursors.WaitCursor;
+            try { ZaladujListe?.Invoke(this, EventArgs.Empty); }
+            finally { Cursor.Current = kursor; }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (!DesignMode && !FiltryWczytane)
+                WywolajZaladujListe();
+        }
+
+        protected override void OnHelpRequested(HelpEventArgs hevent)
+        {
+            base.OnHelpRequested(hevent);
+            Kontrolki.OtworzWiki(HasloWiki);
+            hevent.Handled = true;
+        }
+
+        void UlozWiersze()
+        {
+            wiersze.Controls.Clear();
+            if (zamien)
+                wiersze.Controls.AddRange(new Control[] { wierszDaty, wiersz1, wiersz2 });
+            else
+                wiersze.Controls.AddRange(new Control[] { wiersz1, wierszDaty, wiersz2 });
+            // napis filtrów zaczyna pierwszy wiersz
+            FlowLayoutPanel pierwszy = (FlowLayoutPanel)wiersze.Controls[0];
+            pierwszy.Controls.Add(napisFiltrow);
+            pierwszy.Controls.SetChildIndex(napisFiltrow, 0);
+        }
+
+        // ---- kolumny ----
+
+        /// <summary>ukrywa kolumny tak, że przywrócenie układu ich nie pokaże</summary>
+        public void UkryjCalkowicieKolumny(params int[] kolumny)
+        {
+            foreach (GridColumn k in Kolumny(kolumny))
+            {
+                k.Visible = false;
+                ukryte.Add(k.FieldName);
+            }
+        }
+
+        /// <summary>
+        /// Łączy kolumny z filtrami paska (w parach wg pozycji): kolumna, którą zawęża filtr paska,
+        /// nie ma własnego filtrowania listy.
+        /// </summary>
+        public void WylaczFiltry(int[] kolumny, params adFiltr[] filtry)
+        {
+            for (int i = 0; i < kolumny.Length && i < filtry.Length; i++)
+                filtryKolumn[GridView.Columns[kolumny[i]].FieldName] = filtry[i];
+        }
+
+        public void UstawTypDecimal(params int[] kolumny) => Format(kolumny, FormatType.Numeric, "#,##0.###");
+
+        public void UstawTypDaty(params int[] kolumny) => Format(kolumny, FormatType.DateTime, "yyyy-MM-dd");
+
+        /// <summary>kolumny rysowane jak odnośnik</summary>
+        public void PodlinkujKolumny(params int[] kolumny)
+        {
+            foreach (GridColumn k in Kolumny(kolumny))
+            {
+                k.AppearanceCell.ForeColor = Color.RoyalBlue;
+                Czcionka(k, FontStyle.Underline);
+            }
+        }
+
+        /// <summary>kolumny z numerem dokumentu (pogrubione; Ctrl + dwuklik otwiera dokument w ekranie)</summary>
+        public void UstawTypDokumentu(params int[] kolumny)
+        {
+            foreach (GridColumn k in Kolumny(kolumny))
+                Czcionka(k, FontStyle.Bold);
+        }
+
+        IEnumerable<GridColumn> Kolumny(int[] kolumny) => kolumny.Where(i => i >= 0 && i < GridView.Columns.Count).Select(i => GridView.Columns[i]);
+
+        void Format(int[] kolumny, FormatType typ, string wzor)
+        {
+            foreach (GridColumn k in Kolumny(kolumny))
+            {
+                k.DisplayFormat.FormatType = typ;
+                k.DisplayFormat.FormatString = wzor;
+            }
+        }
+
+        void Czcionka(GridColumn k, FontStyle styl)
+        {
+            Font f = k.AppearanceCell.Font ?? GridControl.Font;
+            k.AppearanceCell.Font = new Font(f, f.Style | styl);
+        }
+
+        // ---- wiersze ----
+
+        /// <summary>obiekt z kolumny 0 wiersza z fokusem; null, gdy nie ma</summary>
+        public T WybranyWiersz<T>() where T : class => ObiektWiersza<T>(GridView.FocusedRowHandle);
+
+        /// <summary>obiekty z kolumny 0 zaznaczonych wierszy (pusta tablica, gdy nie ma)</summary>
+        public T[] WybraneWiersze<T>() where T : class =>
+            GridView.GetSelectedRows().Select(ObiektWiersza<T>).Where(o => o != null).ToArray();
+
+        T ObiektWiersza<T>(int wiersz) where T : class => (GridView.GetRow(wiersz) as DataRowView)?.Row[0] as T;
+
+        // ---- układ kolumn ----
+
+        class UkladKolumny
+        {
+            public string Pole;
+            public int Pozycja, Szerokosc;
+            public bool Widoczna;
+        }
+
+        /// <summary>zapamiętuje szerokość, kolejność i widoczność kolumn (wg nazw), gdy lista ma kolumny</summary>
+        public void ZalpamietajUklad()
+        {
+            if (GridView.Columns.Count > 0)
+                uklad = GridView.Columns.Select(k => new UkladKolumny { Pole = k.FieldName, Pozycja = k.VisibleIndex, Szerokosc = k.Width, Widoczna = k.Visible }).ToList();
+        }
+
+        /// <summary>
+        /// Przywraca zapamiętany układ na kolumnach o tych samych nazwach; bez zapamiętanego
+        /// bierze układ zapisany przyciskiem zapisu.
+        /// </summary>
+        public void PrzywrocUklad()
+        {
+            if (uklad == null)
+                uklad = Zapisany.Where(w => w[0] == "K" && w.Length == 5)
+                    .Select(w => new UkladKolumny { Pozycja = int.Parse(w[1]), Szerokosc = int.Parse(w[2]), Widoczna = w[3] == "1", Pole = w[4] }).ToList();
+            foreach (UkladKolumny u in uklad.OrderBy(u => u.Pozycja))
+            {
+                GridColumn k = GridView.Columns[u.Pole];
+                if (k == null)
+                    continue;
+                k.Visible = u.Widoczna && !ukryte.Contains(u.Pole);
+                if (!k.Visible)
+                    continue;
+                k.Width = u.Szerokosc;
+                k.VisibleIndex = u.Pozycja;
+            }
+        }
+
+        /// <summary>zapisuje układ kolumn (i przy ZapisFiltrow wybory filtrów) na stałe</summary>
+        internal void ZapiszUstawienia()
+        {
+            ZalpamietajUklad();
+            var wiersze = (uklad ?? new List<UkladKolumny>()).Select(u => $"K\t{u.Pozycja}\t{u.Szerokosc}\t{(u.Widoczna ? 1 : 0)}\t{u.Pole}");
+            if (ZapisFiltrow)
+                wiersze = wiersze.Concat(NazwaneFiltry()
+                    .Where(f => !Equals(f.Value.WybranaOpcja.Wartosc, adFiltrDaty.adRodzajDaty.Zakres))
+                    .Select(f => $"F\t{f.Key}\t{f.Value.WybranaOpcja.Napis}"));
+            zapisany = string.Join("\n", wiersze);
+            zapisanyWczytany = true;
+            ZapiszUklad(zapisany);
+        }
+
+        void PrzywrocFiltry()
+        {
+            var filtryWgNazwy = NazwaneFiltry().ToDictionary(f => f.Key, f => f.Value);
+            foreach (string[] w in Zapisany.Where(w => w[0] == "F" && w.Length == 3))
+                if (filtryWgNazwy.TryGetValue(w[1], out adFiltr f))
+                    f.UstawWgNapisu(w[2]);
+        }
+
+        IEnumerable<KeyValuePair<string, adFiltr>> NazwaneFiltry() =>
+            filtry.Select((f, i) => new KeyValuePair<string, adFiltr>("Filtr" + (i + 1), f))
+                .Concat(filtryDaty.Select((f, i) => new KeyValuePair<string, adFiltr>("FiltrDaty" + (i + 1), f)));
+
+        /// <summary>wiersze zapisanych ustawień rozbite na pola (odczyt raz, przy pierwszej potrzebie)</summary>
+        IEnumerable<string[]> Zapisany
+        {
+            get
+            {
+                if (!zapisanyWczytany)
+                {
+                    zapisanyWczytany = true;
+                    zapisany = WczytajUklad();
+                }
+                return (zapisany ?? "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(w => w.Split('\t'));
+            }
+        }
+
+        /// <summary>nazwa zapisanego układu: ekran (najbliższa kontrolka użytkownika lub okno), lista i SufixUkladu</summary>
+        protected string KluczUkladu
+        {
+            get
+            {
+                Control ekran = Parent;
+                while (ekran != null && !(ekran is UserControl) && !(ekran is Form))
+                    ekran = ekran.Parent;
+                return (ekran?.Name ?? "") + "." + Name + SufixUkladu;
+            }
+        }
+
+        /// <summary>odczyt zapisanych ustawień (null = brak); ta lista ich nie przechowuje</summary>
+        protected virtual string WczytajUklad() => null;
+
+        /// <summary>trwały zapis ustawień; ta lista ich nie przechowuje</summary>
+        protected virtual void ZapiszUklad(string ustawienia)
+        {
+        }
+    }
+
+    /// <summary>przycisk odświeżenia listy; po przeładowaniu wraca fokus do listy GridControl</summary>
+    public class adGridButton : Button
+    {
+        public GridControl GridControl { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            GridControl?.Focus();
+        }
+    }
+
+    /// <summary>przycisk zapisu układu kolumn (i filtrów) listy Grid; Grid null = lista, w której leży</summary>
+    public class adSave : Button
+    {
+        public adSave()
+        {
+            FlatStyle = FlatStyle.Flat;
+            FlatAppearance.BorderSize = 0;
+            new ToolTip().SetToolTip(this, "Zapisz układ listy");
+        }
+
+        public adGridScheme Grid { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            adGridScheme lista = Grid;
+            for (Control c = Parent; lista == null && c != null; c = c.Parent)
+                lista = c as adGridScheme;
+            lista?.ZapiszUstawienia();
+        }
+
+        protected override void OnPaint(PaintEventArgs pevent)
+        {
+            base.OnPaint(pevent);
+            // dyskietka
+            var r = new Rectangle(Width / 2 - 7, Height / 2 - 7, 14, 14);
+            pevent.Graphics.FillRectangle(Brushes.SteelBlue, r);
+            pevent.Graphics.FillRectangle(Brushes.White, r.X + 3, r.Y + 1, 8, 5);
+            pevent.Graphics.FillRectangle(Brushes.LightGray, r.X + 3, r.Y + 9, 8, 5);
+        }
+    }
+}

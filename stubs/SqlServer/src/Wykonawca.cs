@@ -1,0 +1,270 @@
+// Stand-in for Microsoft SQL Server: runs a T-SQL batch statement by statement on one PostgreSQL session.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using Npgsql;
+using NpgsqlTypes;
+
+namespace SqlServerStandIn
+{
+    /// <summary>Receives what a batch produces (the TDS session writes it as tokens).</summary>
+    interface IOdbiorca
+    {
+        void Wynik(Wynik w);
+        void Gotowe(int polecenie, long wiersze, bool liczba);
+        void Transakcja(byte typ, long nowa, long stara);
+    }
+
+    class Wykonawca
+    {
+        public const int CmdSelect = 0xC1, CmdInsert = 0xC3, CmdDelete = 0xC4, CmdUpdate = 0xC5, CmdInne = 0;
+        public NpgsqlConnection Pg;
+        public string Katalog;
+        public NpgsqlTransaction Tx;
+        public long Deskryptor;
+        static long licznik;
+        bool nocount;
+
+        public Wykonawca(NpgsqlConnection pg, string katalog) { Pg = pg; Katalog = katalog; }
+
+        public void Wykonaj(string sql, IDictionary<string, object> parametry, IOdbiorca o) =>
+            WykonajTokeny(Przepisywacz.Tokeny(sql), parametry, o);
+
+        void WykonajTokeny(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        {
+            foreach (var ins in Przepisywacz.Instrukcje(t))
+                Instrukcja(ins, p, o);
+        }
+
+        // ------------------------------------------------------------ transactions
+        public void Rozpocznij(IsolationLevel poziom, IOdbiorca o)
+        {
+            if (Tx != null) return;
+            Tx = Pg.BeginTransaction(poziom);
+            Deskryptor = System.Threading.Interlocked.Increment(ref licznik);
+            o?.Transakcja(8, Deskryptor, 0);
+        }
+
+        public void Zakoncz(bool zatwierdz, IOdbiorca o)
+        {
+            if (Tx == null) throw new BladTsql(3902, "The " + (zatwierdz ? "COMMIT" : "ROLLBACK") + " TRANSACTION request has no corresponding BEGIN TRANSACTION.");
+            if (zatwierdz) Tx.Commit(); else Tx.Rollback();
+            Tx.Dispose(); Tx = null;
+            o?.Transakcja((byte)(zatwierdz ? 9 : 10), 0, Deskryptor);
+            Deskryptor = 0;
+        }
+
+        public void Resetuj()
+        {
+            if (Tx != null) { try { Tx.Rollback(); } catch (Exception) { } Tx = null; Deskryptor = 0; }
+            nocount = false;
+        }
+
+        // ------------------------------------------------------------ one statement
+        void Instrukcja(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        {
+            var x = t[0];
+            if (x.Jest("IF"))
+            {
+                int b = Przepisywacz.KoniecWarunku(t, 1);
+                var warunek = new List<Tok> { new Tok(RT.Slowo, "SELECT"), new Tok(RT.Slowo, "CASE"), new Tok(RT.Slowo, "WHEN") };
+                warunek.AddRange(t.GetRange(1, b - 1));
+                warunek.AddRange(Przepisywacz.Tokeny("THEN 1 ELSE 0 END"));
+                bool tak = Convert.ToInt32(Skalar(warunek, p)) == 1;
+                int e = Przepisywacz.KoniecInstrukcji(t, b);
+                int k = e;
+                while (k < t.Count && t[k].Sym(";")) k++;
+                if (tak) Blok(t.GetRange(b, e - b), p, o);
+                else if (k < t.Count && t[k].Jest("ELSE")) Blok(t.GetRange(k + 1, t.Count - k - 1), p, o);
+                return;
+            }
+            if (x.Jest("BEGIN", "COMMIT", "ROLLBACK") && (t.Count == 1 || t[1].Jest("TRAN", "TRANSACTION", "WORK") || !x.Jest("BEGIN")))
+            {
+                if (x.Jest("BEGIN")) Rozpocznij(IsolationLevel.ReadCommitted, o);
+                else Zakoncz(x.Jest("COMMIT"), o);
+                o?.Gotowe(CmdInne, 0, false);
+                return;
+            }
+            if (x.Jest("BEGIN")) { Blok(t, p, o); return; }
+            if (x.Jest("SET"))
+            {
+                if (t.Count > 2 && t[1].Jest("NOCOUNT")) nocount = t[2].Jest("ON");
+                if (t.Count > 3 && t[1].Jest("IDENTITY_INSERT") && t.Last().Jest("OFF"))
+                    Przesun(t.GetRange(2, t.Count - 3));
+                o?.Gotowe(CmdInne, 0, false);
+                return;
+            }
+            if (x.Jest("PRINT", "USE"))
+            {
+                if (x.Jest("USE") && !string.Equals(t[1].T, Katalog, StringComparison.OrdinalIgnoreCase))
+                    throw new BladTsql(40508, "USE statement is not supported to switch between databases. Use a new connection to connect to a different database.");
+                o?.Gotowe(CmdInne, 0, false);
+                return;
+            }
+            if (x.Jest("CREATE", "DROP") && t.Count == 3 && t[1].Jest("DATABASE"))
+            {
+                if (Tx != null) throw new BladTsql(226, x.G + " DATABASE statement not allowed within multi-statement transaction.");
+                if (x.Jest("CREATE") && !Bazy.Utworz(t[2].T))
+                    throw new BladTsql(1801, "Database '" + t[2].T + "' already exists. Choose a different database name.");
+                if (x.Jest("DROP") && !Bazy.Usun(t[2].T))
+                    throw new BladTsql(3701, "Cannot drop the database '" + t[2].T + "', because it does not exist or you do not have permission.");
+                o?.Gotowe(CmdInne, 0, false);
+                return;
+            }
+            if (x.Jest("EXEC", "EXECUTE") || x.Jest("SP_ADDEXTENDEDPROPERTY"))
+            {
+                int i = x.Jest("EXEC", "EXECUTE") ? 1 : 0;
+                if (i + 2 < t.Count && t[i].Jest("SYS", "DBO") && t[i + 1].Sym(".")) i += 2;
+                if (!t[i].Jest("SP_ADDEXTENDEDPROPERTY"))
+                    throw new BladTsql(2812, "Could not find stored procedure '" + t[i].T + "'.");
+                WlasciwoscRozszerzona(t.GetRange(i + 1, t.Count - i - 1), p, o);
+                return;
+            }
+            Zwykla(t, p, o);
+        }
+
+        void Blok(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        {
+            if (t.Count > 0 && t[0].Jest("BEGIN") && !(t.Count > 1 && t[1].Jest("TRAN", "TRANSACTION")))
+                t = t.GetRange(1, t.Count - 2);
+            WykonajTokeny(t, p, o);
+        }
+
+        /// <summary>SET IDENTITY_INSERT t OFF: the identity continues after the highest stored value, as on SQL Server</summary>
+        void Przesun(List<Tok> tabela)
+        {
+            var nazwa = Przepisywacz.Przepisz(tabela, Katalog).Sql;
+            using var kol = new NpgsqlCommand("SELECT a.attname FROM pg_attribute a WHERE a.attrelid = $1::regclass AND a.attidentity <> ''", Pg, Tx);
+            kol.Parameters.Add(new NpgsqlParameter { Value = nazwa });
+            var k = kol.ExecuteScalar() as string;
+            if (k == null) return;
+            using var s = new NpgsqlCommand($"SELECT setval(pg_get_serial_sequence($1, $2), COALESCE((SELECT max({Przepisywacz.Nazwa(k)}) FROM {nazwa}), 0) + 1, false)", Pg, Tx);
+            s.Parameters.Add(new NpgsqlParameter { Value = nazwa });
+            s.Parameters.Add(new NpgsqlParameter { Value = k });
+            s.ExecuteScalar();
+        }
+
+        /// <summary>sp_addextendedproperty @name = …, @value = … (database level)</summary>
+        void WlasciwoscRozszerzona(List<Tok> args, IDictionary<string, object> p, IOdbiorca o)
+        {
+            var nazwane = new Dictionary<string, List<Tok>>(StringComparer.OrdinalIgnoreCase);
+            var kolejne = new List<List<Tok>>();
+            var biezacy = new List<Tok>();
+            args.Add(new Tok(RT.Symbol, ","));
+            foreach (var a in args)
+            {
+                if (!a.Sym(",")) { biezacy.Add(a); continue; }
+                if (biezacy.Count > 2 && biezacy[0].R == RT.Zmienna && biezacy[1].Sym("="))
+                    nazwane[biezacy[0].T.TrimStart('@')] = biezacy.Skip(2).ToList();
+                else if (biezacy.Count > 0) kolejne.Add(biezacy);
+                biezacy = new List<Tok>();
+            }
+            string[] porzadek = { "name", "value", "level0type", "level0name", "level1type", "level1name" };
+            for (int i = 0; i < kolejne.Count && i < porzadek.Length; i++) nazwane[porzadek[i]] = kolejne[i];
+            List<Tok> Arg(string n) => nazwane.TryGetValue(n, out var v) ? v : new List<Tok> { new Tok(RT.Slowo, "NULL") };
+            var ins = Przepisywacz.Tokeny("INSERT INTO tsql.wlasciwosci (objtype, objname, name, value) VALUES (");
+            ins.AddRange(Arg("level1type")); ins.Add(new Tok(RT.Symbol, ","));
+            ins.AddRange(Arg("level1name")); ins.Add(new Tok(RT.Symbol, ","));
+            ins.AddRange(Arg("name")); ins.Add(new Tok(RT.Symbol, ","));
+            ins.AddRange(Arg("value")); ins.Add(new Tok(RT.Symbol, ")"));
+            Zwykla(ins, p, null);
+            o?.Gotowe(CmdInne, 0, false);
+        }
+
+        object Skalar(List<Tok> t, IDictionary<string, object> p)
+        {
+            object wynik = null;
+            Uruchom(t, p, w => { if (w.Wiersze.Count > 0) wynik = w.Wiersze[0][0]; }, (c, n, l) => { });
+            return wynik;
+        }
+
+        void Zwykla(List<Tok> t, IDictionary<string, object> p, IOdbiorca o) =>
+            Uruchom(t, p, w => o?.Wynik(w), (c, n, l) => o?.Gotowe(c, n, l));
+
+        void Uruchom(List<Tok> t, IDictionary<string, object> p, Action<Wynik> wynik, Action<int, long, bool> gotowe)
+        {
+            var prz = Przepisywacz.Przepisz(t, Katalog);
+            var pisownia = Przepisywacz.Pisownia(t);
+            using var cmd = new NpgsqlCommand(prz.Sql, Pg, Tx);
+            foreach (var n in prz.Parametry)
+            {
+                object v = null;
+                if (p == null || !p.TryGetValue(n, out v))
+                    throw new BladTsql(137, "Must declare the scalar variable \"" + n + "\".");
+                cmd.Parameters.Add(Parametr(v));
+            }
+            int polecenie = t[0].Jest("INSERT") ? CmdInsert : t[0].Jest("UPDATE") ? CmdUpdate : t[0].Jest("DELETE") ? CmdDelete :
+                t[0].Jest("SELECT", "WITH") ? CmdSelect : CmdInne;
+            var slownik = Bazy.Slownik(Pg, Katalog);
+            if (Tx != null) Tx.Save("tsql");
+            try
+            {
+                using (var r = cmd.ExecuteReader())
+                {
+                    do
+                    {
+                        if (r.FieldCount > 0)
+                        {
+                            var w = Wynik.Czytaj(r, n => pisownia.TryGetValue(n, out var s) ? s : slownik.TryGetValue(n, out s) ? s : n);
+                            wynik(w);
+                            gotowe(polecenie == CmdInne ? CmdSelect : polecenie, w.Wiersze.Count, !nocount);
+                        }
+                        else gotowe(polecenie, Math.Max(0, r.RecordsAffected), !nocount && polecenie != CmdInne);
+                    } while (r.NextResult());
+                }
+                if (Tx != null) Tx.Release("tsql");
+            }
+            catch (PostgresException e)
+            {
+                if (Tx != null) Tx.Rollback("tsql");
+                throw Blad(e);
+            }
+            if (prz.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, prz.NoweNazwy);
+        }
+
+        static NpgsqlParameter Parametr(object v)
+        {
+            if (v is byte[] b) return new NpgsqlParameter { Value = b, NpgsqlDbType = NpgsqlDbType.Bytea };
+            string s = v switch
+            {
+                null => null,
+                DBNull _ => null,
+                string x => x,
+                bool x => x ? "1" : "0",
+                DateTime x => x.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture),
+                double x => x.ToString("R", CultureInfo.InvariantCulture),
+                IFormattable x => x.ToString(null, CultureInfo.InvariantCulture),
+                _ => v.ToString(),
+            };
+            return new NpgsqlParameter { Value = (object)s ?? DBNull.Value, NpgsqlDbType = NpgsqlDbType.Unknown };
+        }
+
+        /// <summary>PostgreSQL error → SQL Server's number and text where the code can see them</summary>
+        static BladTsql Blad(PostgresException e)
+        {
+            string obiekt = e.TableName ?? e.ConstraintName ?? "";
+            switch (e.SqlState)
+            {
+                case "42P07": return new BladTsql(2714, "There is already an object named '" + Obiekt(e.MessageText) + "' in the database.");
+                case "42P01": return new BladTsql(208, "Invalid object name '" + Obiekt(e.MessageText) + "'.");
+                case "42703": return new BladTsql(207, "Invalid column name '" + Obiekt(e.MessageText) + "'.");
+                case "23505": return new BladTsql(2627, "Violation of PRIMARY KEY or UNIQUE constraint '" + obiekt + "'. Cannot insert duplicate key. " + e.Detail);
+                case "23502": return new BladTsql(515, "Cannot insert the value NULL into column '" + e.ColumnName + "', table '" + obiekt + "'; column does not allow nulls.");
+                case "23503": return new BladTsql(547, "The statement conflicted with the FOREIGN KEY constraint \"" + obiekt + "\".");
+                case "22012": return new BladTsql(8134, "Divide by zero error encountered.");
+                case "42601": return new BladTsql(102, "Incorrect syntax: " + e.MessageText);
+                case "40001": case "40P01": return new BladTsql(1205, "Transaction was deadlocked on resources with another process: " + e.MessageText);
+                case "3D000": return new BladTsql(911, e.MessageText);
+            }
+            return new BladTsql(50000, e.MessageText + (e.Hint != null ? " (" + e.Hint + ")" : ""));
+        }
+
+        static string Obiekt(string tekst)
+        {
+            int a = tekst.IndexOf('"'), b = tekst.IndexOf('"', a + 1);
+            return a >= 0 && b > a ? tekst.Substring(a + 1, b - a - 1) : tekst;
+        }
+    }
+}

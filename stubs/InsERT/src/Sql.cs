@@ -1,4 +1,5 @@
-// Stands in for the ERP's automation API (InsERT): SQL access of the stand-in to the stand-in ERP database.
+// Stands in for the ERP automation APIs (InsERT, and NexoSfera, which compiles this file too): SQL access of the
+// stand-ins to the stand-in ERP database.
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using adBazaERP;
+using InsERT;
+
+namespace MontazystaGTv2
+{
+    /// <summary>zapisany dokument ERP</summary>
+    internal class DokumentERP
+    {
+        public int Id;
+        public string NrPelny;
+    }
+
+    /// <summary>dokumenty montażu w jednym programie ERP, przez jego automat</summary>
+    internal interface IERP : IDisposable
+    {
+        /// <summary>
+        /// zapisuje RW (przyjecie false) albo PW z pozycjami (towar, ilość w jednostce magazynowej);
+        /// brak towaru na stanie: wyjątek z opisem braków
+        /// </summary>
+        DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
+            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy);
+        /// <summary>usuwa dokument, przywracając stany</summary>
+        void Usun(int dokumentId);
+        /// <summary>pokazuje dokument użytkownikowi</summary>
+        void Pokaz(int dokumentId);
+    }
+
+    /// <summary>Subiekt GT i Navireo: automat InsERT (sesja podana albo otwarta tu i tu zamykana)</summary>
+    internal class ERPSfery : IERP
+    {
+        private readonly SuDokumentyManager dokumenty;
+        private readonly TowaryManager towary;
+        private readonly Action<int> ustawMagazyn;
+        private readonly Action zamknij;
+
+        private ERPSfery(SuDokumentyManager dokumenty, TowaryManager towary, Action<int> ustawMagazyn, Action zamknij)
+        {
+            this.dokumenty = dokumenty;
+            this.towary = towary;
+            this.ustawMagazyn = ustawMagazyn;
+            this.zamknij = zamknij;
+        }
+
+        /// <summary>sesja Subiekta albo Navireo; bez żadnej otwiera sesję na bazie ERP dla użytkownika</summary>
+        public static ERPSfery Z(Subiekt subiekt, Navireo navireo, IBazaERP baza, int uzytkownikId)
+        {
+            if (subiekt != null)
+                return new ERPSfery(subiekt.SuDokumentyManager, subiekt.TowaryManager, m => subiekt.MagazynId = m, null);
+            if (navireo != null)
+                return new ERPSfery(navireo.SuDokumentyManager, navireo.TowaryManager, m => navireo.MagazynId = m, null);
+            GT gt = SferaCore.Automat(baza.BazaSQL.MsSQL_con.ConnectionString, uzytkownikId > 0 ? uzytkownikId : -1);
+            try
+            {
+                Subiekt s = gt.UruchomSubiekta();
+                return new ERPSfery(s.SuDokumentyManager, s.TowaryManager, m => s.MagazynId = m, () => SferaCore.ZamknijSfere(gt, s));
+            }
+            catch (InvalidOperationException)
+            {
+                // baza Navireo
+                Navireo n = gt.UruchomNavireo();
+                Marshal.ReleaseComObject(gt);
+                return new ERPSfery(n.SuDokumentyManager, n.TowaryManager, m => n.MagazynId = m, () => SferaCore.ZamknijNavireo(n));
+            }
+        }
+
+        public DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
+            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy)
+        {
+            ustawMagazyn(magazynId);
+            SuDokument dok = przyjecie ? dokumenty.DodajPW() : dokumenty.DodajRW();
+            try
+            {
+                dok.MagazynNadawczyId = magazynId;
+                if (data != null)
+                {
+                    dok.DataWystawienia = data.Value;
+                    dok.DataMagazynowa = data.Value;
+                }
+                dok.Uwagi = uwagi ?? "";
+                dok.KategoriaId = kategoriaId;
+                dok.PoziomCen = poziomCen;
+                SuPozycje lista = dok.Pozycje;
+                foreach (var p in pozycje)
+                {
+                    var poz = (SuPozycja)lista.Dodaj(p.Item1);
+                    poz.IloscJm = p.Item2;
+                    poz.KodDostawy = kodDostawy;
+                    Marshal.ReleaseComObject(poz);
+                }
+                Marshal.ReleaseComObject(lista);
+                try
+                {
+                    dok.Zapisz();
+                }
+                catch
+                {
+                    throw new InvalidOperationException(OpisBrakow(dok));
+                }
+                return new DokumentERP { Id = (int)dok.Identyfikator, NrPelny = dok.NumerPelny };
+            }
+            finally
+            {
+                dok.Zamknij();
+                Marshal.ReleaseComObject(dok);
+            }
+        }
+
+        private string OpisBrakow(SuDokument dok)
+        {
+            SuBraki braki = dok.PozycjeBrakujace;
+            var opis = new List<string>();
+            for (int i = 1; i <= braki.Liczba; i++)
+            {
+                var brak = (SuBrak)braki.get_Element(i);
+                Towar towar = towary.WczytajTowarWg(brak.TowarId, TowarParamWyszukEnum.Identyfikator);
+                opis.Add(towar.Symbol + " - brakuje " + brak.Brak.ToString("0.####"));
+                Marshal.ReleaseComObject(towar);
+                Marshal.ReleaseComObject(brak);
+            }
+            Marshal.ReleaseComObject(braki);
+            return opis.Count == 0 ? "Nie udało się zapisać dokumentu." : "Brak towaru w magazynie:" + Environment.NewLine + string.Join(Environment.NewLine, opis);
+        }
+
+        public void Usun(int dokumentId)
+        {
+            SuDokument dok = dokumenty.WczytajDokument(dokumentId);
+            try
+            {
+                dok.Usun(false);
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(dok);
+            }
+        }
+
+        public void Pokaz(int dokumentId)
+        {
+            SuDokument dok = dokumenty.WczytajDokument(dokumentId);
+            try
+            {
+                dok.Wyswietl(true);
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(dok);
+            }
+        }
+
+        public void Dispose()
+        {
+            Marshal.ReleaseComObject(dokumenty);
+            Marshal.ReleaseComObject(towary);
+            zamknij?.Invoke();
+        }
+    }
+
+    /// <summary>Subiekt Nexo: sesja Sfery podana przez program</summary>
+    internal class ERPNexo : IERP
+    {
+        private readonly NexoSfera.SferaProxy sfera;
+
+        public ERPNexo(NexoSfera.SferaProxy sfera)
+        {
+            this.sfera = sfera;
+        }
+
+        public DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
+            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy)
+        {
+            NexoSfera.DokumentMagazynowy dok = przyjecie ? sfera.DodajPW(magazynId) : sfera.DodajRW(magazynId);
+            if (data != null)
+                dok.DataWystawienia = data.Value;
+            dok.Uwagi = uwagi ?? "";
+            dok.KategoriaId = kategoriaId;
+            foreach (var p in pozycje)
+                dok.DodajPozycje(p.Item1, p.Item2, kodDostawy);
+            dok.Zapisz();
+            return new DokumentERP { Id = dok.Id, NrPelny = dok.NumerPelny };
+        }
+
+        public void Usun(int dokumentId)
+        {
+            sfera.WczytajDokument(dokumentId).Usun();
+        }
+
+        /// <summary>Sfera Nexo nie ma okna dokumentu: dokument widać w Subiekcie Nexo</summary>
+        public void Pokaz(int dokumentId) { }
+
+        public void Dispose() { }
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Runtime.InteropServices;
+using adBazaERP.Encje;
+using InsERT;
+
+namespace MontazystaGTv2
+{
+    /// <summary>
+    /// Sesje automatu Subiekta GT i Navireo (Sfera): uruchomienie na bazie z connection stringa
+    /// jako wskazany użytkownik i zamknięcie (także sesji niepełnych, po błędzie).
+    /// </summary>
+    public static class SferaCore
+    {
+        /// <summary>magazynId: magazyn sesji, -1 = domyślny; widoczny: okno programu (automat go nie ma)</summary>
+        public static bool UruchomSfere(out string blad, out GT gt, out Subiekt subiekt, int magazynId, string connectionString, IUzytkownikERP uzytkownik, bool widoczny = false)
+        {
+            blad = "";
+            subiekt = null;
+            gt = null;
+            try
+            {
+                gt = Automat(connectionString, uzytkownik == null ? -1 : uzytkownik.Id);
+                subiekt = gt.UruchomSubiekta();
+                if (magazynId > 0)
+                    subiekt.MagazynId = magazynId;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                blad = "Nie udało się uruchomić Subiekta GT. " + Opis(ex);
+                return false;
+            }
+        }
+
+        public static bool UruchomNavireo(out string blad, out Navireo navireo, int magazynId, string connectionString, IUzytkownikERP uzytkownik)
+        {
+            blad = "";
+            navireo = null;
+            GT gt = null;
+            try
+            {
+                gt = Automat(connectionString, uzytkownik == null ? -1 : uzytkownik.Id);
+                navireo = gt.UruchomNavireo();
+                if (magazynId > 0)
+                    navireo.MagazynId = magazynId;
+                return true;
+            }
+            catch (Exception ex)
+            {
+                blad = "Nie udało się uruchomić Navireo. " + Opis(ex);
+                return false;
+            }
+            finally
+            {
+                if (gt != null)
+                    Marshal.ReleaseComObject(gt);
+            }
+        }
+
+        public static void ZamknijSfere(GT gt, Subiekt subiekt)
+        {
+            if (subiekt != null)
+            {
+                try { subiekt.Zakoncz(); }
+                catch { }
+                Marshal.ReleaseComObject(subiekt);
+            }
+            if (gt != null)
+                Marshal.ReleaseComObject(gt);
+        }
+
+        public static void ZamknijNavireo(Navireo navireo)
+        {
+            if (navireo != null)
+            {
+                try { navireo.Zakoncz(); }
+                catch { }
+                Marshal.ReleaseComObject(navireo);
+            }
+        }
+
+        internal static GT Automat(string connectionString, int operatorId)
+        {
+            GT gt = InsERT.Automat.UtworzGT();
+            gt.Baza = connectionString;
+            gt.Operator = operatorId;
+            return gt;
+        }
+
+        // automat zgłasza błąd przez rodzaj wyjątku (COM nie przenosi jego tekstu)
+        private static string Opis(Exception ex)
+        {
+            if (ex is UnauthorizedAccessException)
+                return "Nieznany lub nieaktywny operator.";
+            if (ex is InvalidOperationException)
+                return "Wskazana baza nie jest bazą programu.";
+            return ex.Message;
+        }
+    }
+}

@@ -31,7 +31,6 @@ using static KompletacjaPLUS.Ustawienia;
 
 namespace KompletacjaPLUS
 {
-    enum RodzajERP { NONE, BLAD, SubiektGT, Navireo, Nexo }
 
 
     static class Program
@@ -200,7 +199,7 @@ namespace KompletacjaPLUS
                 Ustawienia.Handler.Licencja_Firma = adresERP;
 
 
-                Licencja lice = new Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
+                adLicencja.Licencja lice = new adLicencja.Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
 
                 if (!lice.Wczytaj(out err, Ustawienia.Handler.Parametry.ObecnaLicencja.Decode()))
                 {
@@ -464,8 +463,9 @@ namespace KompletacjaPLUS
 
         public static void Reset()
         {
-            string ProgramPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\ProdukcjaSmart.exe";
-            Process.Start(ProgramPath);
+            string ProgramPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "ProdukcjaSmart.exe");
+            if (Type.GetType("Mono.Runtime") != null) Process.Start("mono", "\"" + ProgramPath + "\"");
+            else Process.Start(ProgramPath);
             // Gives the new process a moment to start before this one shuts down.
             Thread.Sleep(500);
             Zamknij();

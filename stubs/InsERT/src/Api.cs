@@ -131,6 +131,8 @@ namespace InsERT
     public interface TowaryManager
     {
         Towar WczytajTowarWg(object wartosc, TowarParamWyszukEnum wg);
+        /// <summary>nowa kartoteka towaru, zapisywana z okna kartoteki (Wyswietl)</summary>
+        Towar DodajTowar();
     }
 
     [ComImport, Guid("EE42A426-3304-40FD-A142-697E37284618"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
@@ -142,5 +144,7 @@ namespace InsERT
         int Rodzaj { get; set; }
         void Zapisz();
         void Zamknij();
+        /// <summary>okno kartoteki towaru; gdy nie tylko do odczytu, zapisuje z niego towar</summary>
+        void Wyswietl(bool tylkoDoOdczytu);
     }
 }

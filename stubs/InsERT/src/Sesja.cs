@@ -88,13 +88,15 @@ namespace InsERT
                 return Kom.Owin<Towar>(new TowarSfery(this, (int)dt.Rows[0]["tw_Id"], (string)dt.Rows[0]["tw_Symbol"], (int)dt.Rows[0]["tw_Rodzaj"]));
             }
         }
+
+        public Towar DodajTowar() => Kom.Owin<Towar>(new TowarSfery(this, 0, "", 1));
     }
 
     internal class TowarSfery : Towar
     {
         private readonly Sesja sesja;
-        public int Identyfikator { get; }
-        public string Symbol { get; }
+        public int Identyfikator { get; private set; }
+        public string Symbol { get; private set; }
         public int Rodzaj { get; set; }
 
         public TowarSfery(Sesja sesja, int id, string symbol, int rodzaj)
@@ -112,5 +114,32 @@ namespace InsERT
         }
 
         public void Zamknij() { }
+
+        public void Wyswietl(bool tylkoDoOdczytu)
+        {
+            string nazwa = "", jm = "szt.";
+            if (Identyfikator > 0)
+                using (var con = Sql.Otworz(sesja.Baza))
+                {
+                    var dt = Sql.Tabela(con, null, "SELECT tw_Nazwa, tw_JednMiary FROM tw__Towar WHERE tw_Id = @id", "@id", Identyfikator);
+                    nazwa = (string)dt.Rows[0]["tw_Nazwa"];
+                    jm = (string)dt.Rows[0]["tw_JednMiary"];
+                }
+            using (var okno = new OknoTowaru(this, nazwa, jm, tylkoDoOdczytu))
+                okno.ShowDialog();
+        }
+
+        /// <summary>zapis kartoteki z okna: nowy towar dostaje identyfikator</summary>
+        internal void ZapiszKartoteke(string symbol, string nazwa, string jm)
+        {
+            using (var con = Sql.Otworz(sesja.Baza))
+                if (Identyfikator == 0)
+                    Identyfikator = Convert.ToInt32(Sql.Wartosc(con, null, "INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_JednMiary) VALUES (@r, @s, @n, @j); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                        "@r", Rodzaj, "@s", symbol, "@n", nazwa, "@j", jm));
+                else
+                    Sql.Wykonaj(con, null, "UPDATE tw__Towar SET tw_Symbol = @s, tw_Nazwa = @n, tw_JednMiary = @j WHERE tw_Id = @id",
+                        "@s", symbol, "@n", nazwa, "@j", jm, "@id", Identyfikator);
+            Symbol = symbol;
+        }
     }
 }

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace KompletacjaPLUS.Interfejs
+{
+    /// <summary>
+    /// Main window: one tab per screen (assortment, document positions, held WZ documents). A screen
+    /// loads its list through adGridScheme1_ZaladujListe the first time its tab is shown; later the
+    /// screen's own refresh reloads it. Closing the window closes the program.
+    /// </summary>
+    public class F_Glowne : Form
+    {
+        private TabControl zakladki;
+        private Z_Asortyment z_Asortyment;
+        private Z_Dokumenty z_Dokumenty;
+        private Z_DokumentyWZ z_DokumentyWZ;
+
+        private readonly HashSet<TabPage> zaladowane = new HashSet<TabPage>();
+
+        public F_Glowne()
+        {
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            this.zakladki = new TabControl();
+            this.z_Asortyment = new Z_Asortyment();
+            this.z_Dokumenty = new Z_Dokumenty();
+            this.z_DokumentyWZ = new Z_DokumentyWZ();
+            this.SuspendLayout();
+
+            this.zakladki.Dock = DockStyle.Fill;
+            this.zakladki.Name = "zakladki";
+            this.zakladki.Controls.Add(Zakladka("Asortyment", this.z_Asortyment));
+            this.zakladki.Controls.Add(Zakladka("Pozycje dokumentów", this.z_Dokumenty));
+            this.zakladki.Controls.Add(Zakladka("Dokumenty WZ", this.z_DokumentyWZ));
+            this.zakladki.SelectedIndexChanged += new EventHandler(this.zakladki_SelectedIndexChanged);
+
+            this.Controls.Add(this.zakladki);
+            this.Name = "F_Glowne";
+            this.Text = "Produkcja Smart - " + Ustawienia.Handler.WybranyUzytkownik?.Imie + " " + Ustawienia.Handler.WybranyUzytkownik?.Nazwisko;
+            this.Size = new System.Drawing.Size(1100, 700);
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.WindowState = FormWindowState.Maximized;
+            this.Shown += new EventHandler(this.zakladki_SelectedIndexChanged);
+            this.FormClosed += new FormClosedEventHandler(this.F_Glowne_FormClosed);
+            this.ResumeLayout(false);
+        }
+
+        private static TabPage Zakladka(string tytul, UserControl ekran)
+        {
+            TabPage strona = new TabPage(tytul) { Name = ekran.GetType().Name };
+            ekran.Dock = DockStyle.Fill;
+            strona.Controls.Add(ekran);
+            return strona;
+        }
+
+        /// <summary>
+        /// Loads the screen of the selected tab once, on its first showing.
+        /// </summary>
+        private void zakladki_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            TabPage strona = zakladki.SelectedTab;
+            if (strona == null || !zaladowane.Add(strona))
+                return;
+
+            Cursor = Cursors.WaitCursor;
+            try
+            {
+                Control ekran = strona.Controls[0];
+                if (ekran is Z_Asortyment a) a.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
+                else if (ekran is Z_Dokumenty d) d.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
+                else if (ekran is Z_DokumentyWZ w) w.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        private void F_Glowne_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            Program.Zamknij();
+        }
+    }
+}

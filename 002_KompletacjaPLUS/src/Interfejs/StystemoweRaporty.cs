@@ -1,0 +1,4 @@
+namespace KompletacjaPLUS.Interfejs.StystemoweRaporty
+{
+    // Named by a using in Z_Asortyment; the namespace holds no types.
+}

@@ -1,0 +1,58 @@
+// Stands in for the ERP's automation API (InsERT): the goods card window of the host program (Towar.Wyswietl):
+// symbol, name and unit of a goods record; when not read-only, Zapisz stores it (a new record is added).
+using System;
+using System.Windows.Forms;
+
+namespace InsERT
+{
+    internal class OknoTowaru : Form
+    {
+        public OknoTowaru(TowarSfery towar, string nazwa, string jm, bool tylkoDoOdczytu)
+        {
+            Text = towar.Identyfikator == 0 ? "Nowy towar" : "Towar " + towar.Symbol;
+            Width = 420;
+            Height = 190;
+            StartPosition = FormStartPosition.CenterScreen;
+            var pola = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, Padding = new Padding(8) };
+            pola.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 100));
+            pola.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            TextBox Pole(string opis, string wartosc, int dlugosc)
+            {
+                var t = new TextBox { Text = wartosc, ReadOnly = tylkoDoOdczytu, MaxLength = dlugosc, Dock = DockStyle.Fill };
+                pola.Controls.Add(new Label { Text = opis, AutoSize = true, Anchor = AnchorStyles.Left });
+                pola.Controls.Add(t);
+                return t;
+            }
+            TextBox symbol = Pole("Symbol", towar.Symbol, 20), nazwaPole = Pole("Nazwa", nazwa, 50), jmPole = Pole("Jm", jm, 10);
+
+            var przyciski = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+            var zamknij = new Button { Text = "Zamknij", DialogResult = DialogResult.Cancel };
+            przyciski.Controls.Add(zamknij);
+            if (!tylkoDoOdczytu)
+            {
+                var zapisz = new Button { Text = "Zapisz" };
+                zapisz.Click += (s, e) =>
+                {
+                    if (symbol.Text.Trim().Length == 0 || nazwaPole.Text.Trim().Length == 0)
+                    {
+                        MessageBox.Show("Symbol i nazwa towaru są wymagane.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        return;
+                    }
+                    try
+                    {
+                        towar.ZapiszKartoteke(symbol.Text.Trim(), nazwaPole.Text.Trim(), jmPole.Text.Trim());
+                        DialogResult = DialogResult.OK;
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    }
+                };
+                przyciski.Controls.Add(zapisz);
+            }
+            Controls.Add(pola);
+            Controls.Add(przyciski);
+            CancelButton = zamknij;
+        }
+    }
+}

@@ -51,12 +51,18 @@ namespace adKontrolki.GridScheme
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             WrapContents = false;
             Margin = new Padding(0, 3, 0, 3);
-            wartosc.Font = new Font(wartosc.Font, FontStyle.Underline);
             wartosc.MouseUp += Wartosc_MouseUp;
             Controls.Add(napis);
             Controls.Add(wartosc);
+            OnFontChanged(EventArgs.Empty);
             wybrana = domyslna;
             PokazWybrana();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            wartosc.Font = new Font(Font, FontStyle.Underline);
         }
 
         /// <summary>zgłaszane po wyborze opcji przez użytkownika</summary>

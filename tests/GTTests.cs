@@ -281,7 +281,3 @@ public class GTTests
         Assert.False(Flaga.Kreacja(baza.BazaSQL));
     }
 }
-
-// Flaga.cs (linked from the app) imports this namespace of MontazystaGTv2; until that project
-// compiles and is referenced here, an empty declaration lets the file build.
-namespace MontazystaGTv2.Baza { }

@@ -223,6 +223,15 @@ namespace SqlServerStandIn
             if (partia.Any(x => x.Trim().Length > 0)) yield return string.Join("\n", partia);
         }
 
+        public static void UruchomSkrypt(string katalog, string skrypt)
+        {
+            Przygotuj(katalog);
+            using var c = Otworz(NazwaPg(katalog));
+            var w = new Wykonawca(c, katalog);
+            foreach (var partia in Partie(skrypt))
+                w.Wykonaj(partia, null, null);
+        }
+
         /// <summary>Creates the catalog when absent; for an ERP kind also its tables and its marker property.</summary>
         public static void UtworzErp(string katalog, string rodzaj)
         {

@@ -2,6 +2,7 @@
 // PostgreSQL 15, one PostgreSQL database per catalog.
 //   dotnet SqlServerStandIn.dll                         serve (port: SQLSTANDIN_PORT, default 1433)
 //   dotnet SqlServerStandIn.dll create <catalog> [gt|navireo|nexo]
+//   dotnet SqlServerStandIn.dll run <catalog> <script.sql>        (T-SQL batches separated by GO)
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -28,9 +29,14 @@ namespace SqlServerStandIn
                     Bazy.UtworzErp(args[1], rodzaj);
                     return 0;
                 }
+                if (args.Length == 3 && args[0] == "run")
+                {
+                    Bazy.UruchomSkrypt(args[1], args[2]);
+                    return 0;
+                }
                 if (args.Length > 0 && args[0] != "serve")
                 {
-                    Console.Error.WriteLine("Użycie: SqlServerStandIn [serve] | create <katalog> [gt|navireo|nexo]");
+                    Console.Error.WriteLine("Użycie: SqlServerStandIn [serve] | create <katalog> [gt|navireo|nexo] | run <katalog> <skrypt.sql>");
                     return 2;
                 }
                 int port = int.TryParse(Environment.GetEnvironmentVariable("SQLSTANDIN_PORT"), out int p) ? p : 1433;

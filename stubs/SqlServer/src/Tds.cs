@@ -158,10 +158,10 @@ namespace SqlServerStandIn
                 }
                 case TdsTyp.TEXT: case TdsTyp.NTEXT: case TdsTyp.IMAGE:
                 {
-                    n = U8();
-                    if (n == 0) return DBNull.Value;
-                    Poz += n + 8;
-                    var dane = Bajty(I32());
+                    // in a request the value is a 4-byte length and the data (no text pointer)
+                    n = I32();
+                    if (n < 0) return DBNull.Value;
+                    var dane = Bajty(n);
                     return t.Typ == TdsTyp.IMAGE ? dane : t.Typ == TdsTyp.NTEXT ? Encoding.Unicode.GetString(dane) : (object)Encoding.Latin1.GetString(dane);
                 }
             }

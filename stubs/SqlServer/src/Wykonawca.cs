@@ -26,6 +26,8 @@ namespace SqlServerStandIn
         public long Deskryptor;
         static long licznik;
         bool nocount;
+        /// <summary>SQLSTANDIN_LOG=1: every PostgreSQL error is written to stderr with the rewritten statement</summary>
+        static readonly bool Log = Environment.GetEnvironmentVariable("SQLSTANDIN_LOG") == "1";
 
         public Wykonawca(NpgsqlConnection pg, string katalog) { Pg = pg; Katalog = katalog; }
 
@@ -219,6 +221,7 @@ namespace SqlServerStandIn
             catch (PostgresException e)
             {
                 if (Tx != null) Tx.Rollback("tsql");
+                if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + prz.Sql);
                 throw Blad(e);
             }
             if (prz.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, prz.NoweNazwy);

@@ -1,0 +1,23 @@
+#!/usr/bin/env bash
+# Starts the program: installs what is missing, starts PostgreSQL and the SQL Server stand-in, builds,
+# creates the stand-in ERP database DEMO_GT when absent and runs ProdukcjaSmart.exe under Mono.
+set -u
+source "$(dirname "$0")/wspolne.sh"
+cd "$KORZEN"
+trap zatrzymaj EXIT
+instaluj || exit 1
+uruchom_pg || exit 1
+uruchom_standin || exit 1
+dotnet build ProdukcjaSmart.sln -nologo -v q 2>&1 | grep -E " error " | sort -u
+[ "${PIPESTATUS[0]}" -eq 0 ] || { echo "Budowa nie powiodła się"; exit 1; }
+if ! psql -qAt -d postgres -c "SELECT 1 FROM pg_database WHERE datname = 'demo_gt'" | grep -q 1; then
+    dotnet "$STANDIN_DLL" create DEMO_GT gt || exit 1
+    if [ -f stubs/SqlServer/schemas/demo_gt.sql ]; then
+        dotnet "$STANDIN_DLL" run DEMO_GT stubs/SqlServer/schemas/demo_gt.sql || exit 1
+    fi
+fi
+if [ -n "${DISPLAY:-}" ]; then
+    mono 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+else
+    xvfb-run -a mono 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+fi

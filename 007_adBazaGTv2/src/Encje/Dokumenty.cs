@@ -67,11 +67,6 @@ namespace adBazaGTv2.Encje
                 DoDokument_Id = dr["dok_DoDokId"].NaInt()
             };
         }
-
-        public override string ToString()
-        {
-            return NrPelny;
-        }
     }
 
     /// <summary>

@@ -61,7 +61,6 @@ namespace adBazaGTv2.Encje
     /// </summary>
     public class AdresGT : IAdresERP
     {
-        public int Id { get; set; }
         public string Nazwa { get; set; }
         public string NIP { get; set; }
         public string AdresCaly { get; set; }
@@ -72,18 +71,12 @@ namespace adBazaGTv2.Encje
         {
             return new AdresGT
             {
-                Id = dr[prefix + "Id"].NaInt(),
                 Nazwa = dr[prefix + "Nazwa"].NaString(),
                 NIP = dr[prefix + "NIP"].NaString(),
                 AdresCaly = dr[prefix + "Adres"].NaString(),
                 Kod = dr[prefix + "Kod"].NaString(),
                 Miejscowosc = dr[prefix + "Miejscowosc"].NaString()
             };
-        }
-
-        public override string ToString()
-        {
-            return Nazwa;
         }
     }
 
@@ -104,11 +97,6 @@ namespace adBazaGTv2.Encje
                 Symbol = dr["kh_Symbol"].NaString(),
                 AdresSiedziby = dr["adr_Id"].NaInt() != 0 ? AdresGT.EncjaZRow(dr) : null
             };
-        }
-
-        public override string ToString()
-        {
-            return Symbol;
         }
     }
 

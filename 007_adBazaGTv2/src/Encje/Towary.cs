@@ -157,10 +157,5 @@ namespace adBazaGTv2.Encje
                 Pole8 = dr["tw_Pole8"].NaString()
             };
         }
-
-        public override string ToString()
-        {
-            return Symbol + " - " + Nazwa;
-        }
     }
 }

@@ -13,7 +13,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzAdresy_WgTyp(out IAdresERP[] adresy, out string err, TypAdresuERP typ)
         {
             return Pobierz(out adresy, out err,
-                "SELECT adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP FROM adr__Ewid WHERE adr_TypAdresu = @typ ORDER BY adr_Id",
+                "SELECT adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP FROM adr__Ewid WHERE adr_TypAdresu = @typ ORDER BY adr_Id",
                 r => AdresGT.EncjaZRow(r), new SqlParameter("@typ", (int)typ));
         }
     }

@@ -127,6 +127,19 @@ namespace adKontrolki.GridScheme
             return o != null;
         }
 
+        /// <summary>
+        /// Wybiera (ze zgłoszeniem zmiany) opcję odpowiadającą wartości komórki listy: o tej samej
+        /// wartości albo o napisie równym tekstowi komórki (bez względu na wielkość liter).
+        /// </summary>
+        internal virtual void UstawWgKomorki(object wartoscKomorki)
+        {
+            string tekst = Convert.ToString(wartoscKomorki).Trim();
+            FiltrOpcja o = Opcje.FirstOrDefault(x => Equals(x.Wartosc, wartoscKomorki))
+                ?? Opcje.FirstOrDefault(x => string.Equals(x.Napis, tekst, StringComparison.CurrentCultureIgnoreCase));
+            if (o != null && o != WybranaOpcja)
+                Wybierz(o, true);
+        }
+
         /// <summary>opcje w kolejności menu: domyślna, potem dodane</summary>
         protected virtual IEnumerable<FiltrOpcja> Opcje => new[] { domyslna }.Concat(opcje);
 
@@ -252,6 +265,16 @@ namespace adKontrolki.GridScheme
                 case adRodzajDaty.NextWeek: return Tuple.Create<DateTime?, DateTime?>(d.AddDays(1), d.AddDays(7));
                 case adRodzajDaty.Zakres: return Tuple.Create(zakresOd, zakresDo);
                 default: return Tuple.Create<DateTime?, DateTime?>(null, null);
+            }
+        }
+
+        /// <summary>data z komórki: zakres od tej daty do tej daty</summary>
+        internal override void UstawWgKomorki(object wartoscKomorki)
+        {
+            if (wartoscKomorki is DateTime data)
+            {
+                UstawWartosc(adRodzajDaty.Zakres, true, data, data);
+                Wybierz(WybranaOpcja, true);
             }
         }
 

@@ -59,6 +59,11 @@ namespace adKontrolki.GridScheme
             UlozWiersze();
             Controls.Add(GridControl);
             Controls.Add(pasek);
+            GridView.RowCellClick += (s, e) =>
+            {
+                if (e.Clicks == 2 && ModifierKeys == Keys.None && e.Column != null && filtryKolumn.TryGetValue(e.Column.FieldName, out adFiltr f))
+                    f.UstawWgKomorki(e.CellValue);
+            };
             GridView.DataSourceChanged += (s, e) => licznik.Text = "Pozycji: " + ((GridControl.DataSource as DataTable)?.Rows.Count ?? 0);
         }
 
@@ -195,8 +200,8 @@ namespace adKontrolki.GridScheme
         }
 
         /// <summary>
-        /// Łączy kolumny z filtrami paska (w parach wg pozycji): kolumna, którą zawęża filtr paska,
-        /// nie ma własnego filtrowania listy.
+        /// Łączy kolumny z filtrami paska (w parach wg pozycji): taką kolumnę filtruje się filtrem
+        /// paska, nie listą; dwuklik na wartości w kolumnie ustawia filtr paska na tę wartość.
         /// </summary>
         public void WylaczFiltry(int[] kolumny, params adFiltr[] filtry)
         {

@@ -58,6 +58,8 @@ namespace InsERT
         SuDokument DodajMM();
         SuDokument DodajRW();
         SuDokument DodajPW();
+        /// <summary>nowe zamówienie do dostawcy</summary>
+        SuDokument DodajZD();
     }
 
     [ComImport, Guid("CD2CB2FE-5D10-43C1-A5B7-706D1143E75F"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
@@ -87,6 +89,8 @@ namespace InsERT
         void Wyswietl(bool tylkoDoOdczytu);
         void Zamknij();
         void Usun(bool pytaj);
+        /// <summary>kontrahent dokumentu (dostawca ZD); 0 = brak</summary>
+        int KontrahentId { get; set; }
     }
 
     [ComImport, Guid("7F3CC834-3378-4496-B5A6-ACB7B337163B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]

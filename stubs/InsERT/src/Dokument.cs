@@ -12,7 +12,7 @@ namespace InsERT
 {
     internal class Dokument : SuDokument
     {
-        public const int TypMM = 10, TypPW = 11, TypRW = 12;
+        public const int TypMM = 10, TypPW = 11, TypRW = 12, TypZD = 13;
         // dok_Status: wartości StatusDokumentuGT bazy
         private const int StatusWykonany = 2, StatusOdlozony = 4;
         // dok_Typ dokumentów wydających towar: FS, WZ, RW
@@ -34,6 +34,7 @@ namespace InsERT
         public string Uwagi { get; set; } = "";
         public int KategoriaId { get; set; }
         public int PoziomCen { get; set; }
+        public int KontrahentId { get; set; }
 
         public Dokument(Sesja sesja, int typ)
         {
@@ -120,6 +121,7 @@ namespace InsERT
                 case TypMM: return "MM";
                 case TypPW: return "PW";
                 case TypRW: return "RW";
+                case TypZD: return "ZD";
                 default: return "DOK";
             }
         }
@@ -245,10 +247,10 @@ namespace InsERT
                     "@t", typ, "@od", new DateTime(data.Year, 1, 1), "@do", new DateTime(data.Year + 1, 1, 1));
                 int nr = max == null ? 1 : Convert.ToInt32(max) + 1;
                 nrPelny = NazwaTypu() + " " + nr + "/" + data.Year;
-                id = Convert.ToInt32(Sql.Wartosc(con, tr, "INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_Nr, dok_NrPelny, dok_DataWyst, dok_MagId, dok_KatId, dok_PersonelId, dok_Wystawil, dok_Uwagi) " +
-                    "VALUES (@t, @s, @nr, @nrp, @d, @m, @k, @p, @w, @u); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                id = Convert.ToInt32(Sql.Wartosc(con, tr, "INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_Nr, dok_NrPelny, dok_DataWyst, dok_MagId, dok_KatId, dok_PersonelId, dok_Wystawil, dok_Uwagi, dok_PlatnikId, dok_OdbiorcaId) " +
+                    "VALUES (@t, @s, @nr, @nrp, @d, @m, @k, @p, @w, @u, @kh, @kh); SELECT CAST(SCOPE_IDENTITY() AS int)",
                     "@t", typ, "@s", status, "@nr", nr, "@nrp", nrPelny, "@d", data, "@m", MagazynNadawczyId, "@k", KategoriaId > 0 ? (object)KategoriaId : null,
-                    "@p", sesja.OperatorId, "@w", sesja.OperatorNazwa, "@u", Uwagi ?? ""));
+                    "@p", sesja.OperatorId, "@w", sesja.OperatorNazwa, "@u", Uwagi ?? "", "@kh", KontrahentId > 0 ? (object)KontrahentId : null));
             }
             else
                 Sql.Wykonaj(con, tr, "UPDATE dok__Dokument SET dok_Status = @s, dok_DataWyst = @d, dok_MagId = @m, dok_KatId = @k, dok_Uwagi = @u WHERE dok_Id = @id",

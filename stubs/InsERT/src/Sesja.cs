@@ -75,6 +75,7 @@ namespace InsERT
         public SuDokument DodajMM() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypMM));
         public SuDokument DodajRW() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypRW));
         public SuDokument DodajPW() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypPW));
+        public SuDokument DodajZD() => Kom.Owin<SuDokument>(new Dokument(this, Dokument.TypZD));
 
         public Towar WczytajTowarWg(object wartosc, TowarParamWyszukEnum wg)
         {

@@ -340,7 +340,7 @@ public class NXTests
         IDokumentERP wz = Assert.Single(odlozone);
         Assert.Equal(new[] { "WZ 1/2026", "Anna Nowak" }, new[] { wz.NrPelny, wz.Wystawil });
         Assert.Equal(new[] { "STOL:2", "MONTAZ:1" }, wz.PozycjeDokumentu.Select(p => p.Towar.Symbol + ":" + p.IloscMagazynowa.ToString("0")));
-        Assert.Equal(new[] { RodzajTowaruERP.Komplet, RodzajTowaruERP.Usluga }, wz.PozycjeDokumentu.Select(p => p.RodzajTowaru));
+        Assert.Equal(new[] { (int)RodzajTowaruERP.Komplet, (int)RodzajTowaruERP.Usluga }, wz.PozycjeDokumentu.Select(p => (int)p.RodzajTowaru));
         Assert.All(wz.PozycjeDokumentu, p => Assert.Same(wz, p.Handlowy));
         Assert.Equal(new[] { "ZK 1/2026", "Rezerwacja", "ZamowienieOdbiorcy", "NiezrealizowanySRezerwacja" },
             new[] { wz.DoDokument.NrPelny, wz.DoDokument.TypDokumentuGT.ToString(), wz.DoDokument.PodTypDokumentuGT.ToString(), wz.DoDokument.StatusDokumentuGT.ToString() });

@@ -29,7 +29,7 @@ namespace adKontrolki.GridScheme
         readonly Label licznik = new Label { AutoSize = true, Anchor = AnchorStyles.Right, ForeColor = Color.DimGray };
         readonly HashSet<string> ukryte = new HashSet<string>();
         readonly Dictionary<string, adFiltr> filtryKolumn = new Dictionary<string, adFiltr>();
-        bool dodatkowe, zamien, wczytane, zapisanyWczytany;
+        bool dodatkowe, zamien, ukryjBelke, licznikWidoczny = true, wczytane, zapisanyWczytany;
         string zapisany;
         List<UkladKolumny> uklad;
 
@@ -99,10 +99,10 @@ namespace adKontrolki.GridScheme
         /// <summary>wiersz filtrów dat przed wierszem Filtr1..Filtr5</summary>
         public bool ZamienFiltry { get => zamien; set { zamien = value; UlozWiersze(); } }
 
-        public bool UkryjBelke { get => !pasek.Visible; set => pasek.Visible = !value; }
+        public bool UkryjBelke { get => ukryjBelke; set { ukryjBelke = value; pasek.Visible = !value; } }
 
         /// <summary>liczba pozycji listy na pasku</summary>
-        public bool Licznik { get => licznik.Visible; set => licznik.Visible = value; }
+        public bool Licznik { get => licznikWidoczny; set { licznikWidoczny = value; licznik.Visible = value; } }
 
         public string NapisFiltrów { get => napisFiltrow.Text; set => napisFiltrow.Text = value; }
 

@@ -23,6 +23,8 @@ namespace SqlServerStandIn
                 Password = Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres",
                 Database = baza,
                 CommandTimeout = 0,
+                ConnectionIdleLifetime = 10,
+                ConnectionPruningInterval = 5,
             };
             return b.ConnectionString;
         }

@@ -51,7 +51,7 @@ namespace SqlServerStandIn
             catch (Exception e) { Console.Error.WriteLine("SqlServerStandIn: " + e); }
             finally
             {
-                try { w?.Resetuj(); w?.Pg.Dispose(); } catch (Exception) { }
+                try { w?.Resetuj(); w?.Zwolnij(); } catch (Exception) { }
                 klient.Close();
             }
         }
@@ -103,9 +103,7 @@ namespace SqlServerStandIn
                 return false;
             }
             Bazy.Przygotuj(katalog);
-            var pg = new NpgsqlConnection(Bazy.PolaczeniePg(Bazy.NazwaPg(katalog)));
-            pg.Open();
-            w = new Wykonawca(pg, katalog);
+            w = new Wykonawca(null, katalog);
 
             p.EnvChange(1, x => { x.BVarchar(katalog); x.BVarchar("master"); });
             p.EnvChange(7, x => { x.U8(5); x.Bajty(TdsTyp.Kolacja); x.U8(0); });
@@ -207,7 +205,7 @@ namespace SqlServerStandIn
             tokenDone = (byte)(rpc ? 0xFF : 0xFD);
             czekaDone = false;
             int status = 0;
-            try { akcja(); }
+            try { w.Otworz(); akcja(); }
             catch (Exception e)
             {
                 int numer = e is BladTsql b ? b.Numer : 50000;
@@ -216,6 +214,7 @@ namespace SqlServerStandIn
                 p.Blad(numer, e.Message);
                 status = TdsPisarz.DoneError;
             }
+            try { w.Zwolnij(); } catch (Exception) { }
             if (rpc)
             {
                 Odloz();

@@ -31,6 +31,22 @@ namespace SqlServerStandIn
 
         public Wykonawca(NpgsqlConnection pg, string katalog) { Pg = pg; Katalog = katalog; }
 
+        /// <summary>Takes a PostgreSQL connection from the pool for one request…</summary>
+        public void Otworz()
+        {
+            if (Pg != null) return;
+            Pg = new NpgsqlConnection(Bazy.PolaczeniePg(Bazy.NazwaPg(Katalog)));
+            Pg.Open();
+        }
+
+        /// <summary>…and gives it back after it, unless a transaction goes on (idle clients hold no PostgreSQL session).</summary>
+        public void Zwolnij()
+        {
+            if (Tx != null || Pg == null) return;
+            Pg.Dispose();
+            Pg = null;
+        }
+
         public void Wykonaj(string sql, IDictionary<string, object> parametry, IOdbiorca o) =>
             WykonajTokeny(Przepisywacz.Tokeny(sql), parametry, o);
 
@@ -222,7 +238,7 @@ namespace SqlServerStandIn
             {
                 if (Tx != null) Tx.Rollback("tsql");
                 if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + prz.Sql);
-                throw Blad(e);
+                throw Blad(e, slownik);
             }
             if (prz.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, prz.NoweNazwy);
         }
@@ -245,7 +261,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>PostgreSQL error → SQL Server's number and text where the code can see them</summary>
-        static BladTsql Blad(PostgresException e)
+        static BladTsql Blad(PostgresException e, IDictionary<string, string> slownik)
         {
             string obiekt = e.TableName ?? e.ConstraintName ?? "";
             switch (e.SqlState)
@@ -262,12 +278,13 @@ namespace SqlServerStandIn
                 case "3D000": return new BladTsql(911, e.MessageText);
             }
             return new BladTsql(50000, e.MessageText + (e.Hint != null ? " (" + e.Hint + ")" : ""));
-        }
 
-        static string Obiekt(string tekst)
-        {
-            int a = tekst.IndexOf('"'), b = tekst.IndexOf('"', a + 1);
-            return a >= 0 && b > a ? tekst.Substring(a + 1, b - a - 1) : tekst;
+            string Obiekt(string tekst)
+            {
+                int a = tekst.IndexOf('"'), b = tekst.IndexOf('"', a + 1);
+                var n = a >= 0 && b > a ? tekst.Substring(a + 1, b - a - 1) : tekst;
+                return slownik.TryGetValue(n, out var s) ? s : n;
+            }
         }
     }
 }

@@ -118,13 +118,12 @@ namespace adKontrolki.GridScheme
                 Wybierz(o, !bezZmiany);
         }
 
-        /// <summary>wybiera opcję o podanym napisie bez zgłaszania zmiany; false = nie ma takiej</summary>
-        internal bool UstawWgNapisu(string napisOpcji)
+        /// <summary>wybiera opcję o podanym napisie (jeśli jest) bez zgłaszania zmiany</summary>
+        internal void UstawWgNapisu(string napisOpcji)
         {
             FiltrOpcja o = Opcje.FirstOrDefault(x => x.Napis == napisOpcji);
             if (o != null)
                 Wybierz(o, false);
-            return o != null;
         }
 
         /// <summary>

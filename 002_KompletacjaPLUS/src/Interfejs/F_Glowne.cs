@@ -1,13 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace KompletacjaPLUS.Interfejs
 {
     /// <summary>
-    /// Main window: one tab per screen (assortment, document positions, held WZ documents). A screen
-    /// loads its list through adGridScheme1_ZaladujListe the first time its tab is shown; later the
-    /// screen's own refresh reloads it. Closing the window closes the program.
+    /// Main window: one tab per screen (assortment, document positions, held WZ documents). Each screen's
+    /// list raises its ZaladujListe, handled by adGridScheme1_ZaladujListe, when the screen is first shown,
+    /// that is when its tab is first selected. Closing the window closes the program.
     /// </summary>
     public class F_Glowne : Form
     {
@@ -15,8 +14,6 @@ namespace KompletacjaPLUS.Interfejs
         private Z_Asortyment z_Asortyment;
         private Z_Dokumenty z_Dokumenty;
         private Z_DokumentyWZ z_DokumentyWZ;
-
-        private readonly HashSet<TabPage> zaladowane = new HashSet<TabPage>();
 
         public F_Glowne()
         {
@@ -36,7 +33,6 @@ namespace KompletacjaPLUS.Interfejs
             this.zakladki.Controls.Add(Zakladka("Asortyment", this.z_Asortyment));
             this.zakladki.Controls.Add(Zakladka("Pozycje dokumentów", this.z_Dokumenty));
             this.zakladki.Controls.Add(Zakladka("Dokumenty WZ", this.z_DokumentyWZ));
-            this.zakladki.SelectedIndexChanged += new EventHandler(this.zakladki_SelectedIndexChanged);
 
             this.Controls.Add(this.zakladki);
             this.Name = "F_Glowne";
@@ -44,7 +40,6 @@ namespace KompletacjaPLUS.Interfejs
             this.Size = new System.Drawing.Size(1100, 700);
             this.StartPosition = FormStartPosition.CenterScreen;
             this.WindowState = FormWindowState.Maximized;
-            this.Shown += new EventHandler(this.zakladki_SelectedIndexChanged);
             this.FormClosed += new FormClosedEventHandler(this.F_Glowne_FormClosed);
             this.ResumeLayout(false);
         }
@@ -55,29 +50,6 @@ namespace KompletacjaPLUS.Interfejs
             ekran.Dock = DockStyle.Fill;
             strona.Controls.Add(ekran);
             return strona;
-        }
-
-        /// <summary>
-        /// Loads the screen of the selected tab once, on its first showing.
-        /// </summary>
-        private void zakladki_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            TabPage strona = zakladki.SelectedTab;
-            if (strona == null || !zaladowane.Add(strona))
-                return;
-
-            Cursor = Cursors.WaitCursor;
-            try
-            {
-                Control ekran = strona.Controls[0];
-                if (ekran is Z_Asortyment a) a.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
-                else if (ekran is Z_Dokumenty d) d.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
-                else if (ekran is Z_DokumentyWZ w) w.adGridScheme1_ZaladujListe(this, EventArgs.Empty);
-            }
-            finally
-            {
-                Cursor = Cursors.Default;
-            }
         }
 
         private void F_Glowne_FormClosed(object sender, FormClosedEventArgs e)

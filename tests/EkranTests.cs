@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using adBazaERP.Encje;
+using adKontrolkiADVv2;
+using KompletacjaPLUS;
+using KompletacjaPLUS.Interfejs;
+using Xunit;
+
+/// <summary>
+/// The main window behind the licence check, on a stand-in GT database: the three screens filled.
+/// </summary>
+[Collection("Program")]
+public class EkranTests
+{
+    // magazyn 1; grupa 1; klient 1; towary 1 blat, 2 stół, 3 krzesło, 4 szafa (2-4 komplety, min 5/2/0);
+    // ZK 1 niezrealizowany (pozycje 1 stół, 2 krzesło; stół z flagą montażu), ZK 2 zrealizowany, FS 3;
+    // WZ 4 odłożona, WZ 5 wykonana
+    const string Dane = @"
+        INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
+        INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (0, 8, 'Meble Test', '657-000-00-00');
+        INSERT INTO pd_Uzytkownik (uz_Imie, uz_Nazwisko, uz_Haslo, uz_Status, uz_Guid) VALUES ('Jan', 'Kowalski', 'demo', 1, '5d0f6a3e-1b7c-4a55-9a39-0c2f3f9e7d11');
+        INSERT INTO pd_UzytkownikMagazyn (um_IdUzytkownika, um_IdMagazynu) VALUES (1, 1);
+        INSERT INTO sl_GrupaTw (grt_Nazwa) VALUES ('Meble');
+        INSERT INTO kh__Kontrahent (kh_Symbol) VALUES ('KLIENT');
+        INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_Miejscowosc) VALUES (1, 1, 'Sklep Klient', 'Radom');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa) VALUES (1, 'BLAT', 'Blat', 1);
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa, tw_StanMin) VALUES (8, 'STOL', 'Stół', 1, 5);
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa, tw_StanMin) VALUES (8, 'KRZESLO', 'Krzesło', 1, 2);
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa) VALUES (8, 'SZAFA', 'Szafa', 1);
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 1, 10);
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (2, 1, 2);
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (3, 1, 6);
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (4, 1, 1);
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (3, 7, 'ZK 1/MAG', '{0}', 1, 1, 1, 1, 'Jan Kowalski');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (3, 9, 'ZK 2/MAG', '{0}', 1, 1, 1, 1, 'Jan Kowalski');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (1, 7, 'FS 1/MAG', '{0}', 1, 1, 1, 1, 'Jan Kowalski');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (2, 4, 'WZ 1/MAG', '{0}', 1, 1, 1, 1, 'Jan Kowalski');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (2, 2, 'WZ 2/MAG', '{0}', 1, 1, 1, 1, 'Jan Kowalski');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (1, 2, 3, 3, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (1, 3, 4, 4, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (2, 2, 1, 1, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (3, 2, 1, 1, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (4, 2, 1, 1, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (5, 3, 1, 1, 'szt.');";
+
+    static IEnumerable<Control> Wszystkie(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Wszystkie(x)));
+
+    static DataTable Lista(Control ekran) => (DataTable)Wszystkie(ekran).OfType<adGridSchemeAdv>().Single().GridControl.DataSource;
+
+    [Fact]
+    public void Okno_glowne_za_licencja_pokazuje_trzy_ekrany_z_danymi()
+    {
+        string cs = StandIn.NowaBaza("gt");
+        // issue dates as the ERP stores them: the day, without the time
+        StartAplikacji.Sql(cs, string.Format(Dane, DateTime.Today.ToString("yyyy-MM-dd")));
+        StartAplikacji.Polacz(cs);
+        StartAplikacji.Sql(cs, "INSERT INTO _montazystaGT_Flaga (Rodzaj, IdObiektu, Komentarz) VALUES (1, 1, 'Montaż: Jan Kowalski')");
+
+        // what Main does behind the licence check
+        Assert.True(Program.BazaGT.Adresy.PobierzAdresy_WgTyp(out IAdresERP[] adresy, out string err, TypAdresuERP.PodmiotWlasny), err);
+        Ustawienia.Handler.Licencja_Firma = adresy[0];
+        Assert.True(Program.BazaGT.Uzytkownicy.PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out err, StatusUzytkownikaERP.AKTYWNY), err);
+        Ustawienia.Handler.UstawUzytkownika(uzytkownicy.Single(), "demo");
+
+        using (F_Glowne glowne = new F_Glowne())
+        {
+            glowne.Show();
+            Application.DoEvents();
+            TabControl zakladki = Wszystkie(glowne).OfType<TabControl>().Single();
+
+            // assortment: kits of the first group in the first warehouse, with their stock
+            Z_Asortyment asortyment = Wszystkie(glowne).OfType<Z_Asortyment>().Single();
+            DataTable towary = Lista(asortyment);
+            Assert.Equal(new[] { "KRZESLO:6", "STOL:2", "SZAFA:1" }, towary.Rows.Cast<DataRow>().Select(r => r["Symbol"] + ":" + ((decimal)r["Stan"]).ToString("0")));
+
+            // stock below minimum keeps only the kit under its minimum (a kit without one is never counted)
+            adGridSchemeAdv siatka = Wszystkie(asortyment).OfType<adGridSchemeAdv>().Single();
+            siatka.Filtr5.UstawWartoscEquals(1, true);
+            asortyment.adGridScheme1_ZaladujListe(null, null);
+            Assert.Equal(new[] { "STOL" }, Lista(asortyment).Rows.Cast<DataRow>().Select(r => (string)r["Symbol"]));
+
+            // document positions: open customer orders, the flagged position with its flag
+            zakladki.SelectedIndex = 1;
+            Application.DoEvents();
+            DataTable pozycje = Lista(Wszystkie(glowne).OfType<Z_Dokumenty>().Single());
+            Assert.Equal(new[] { "ZK 1/MAG STOL Montaż: Jan Kowalski", "ZK 1/MAG KRZESLO " },
+                pozycje.Rows.Cast<DataRow>().Select(r => r["Nr pełny - Nr oryginału"] + " " + r["Symbol"] + " " + r["F"]));
+            Assert.Equal(RodzajFlagiMontazu(pozycje.Rows[0]), KompletacjaPLUS.Encje.RodzajFlagi.PozycjaDokumentuGT_Montaz);
+
+            // held WZ documents
+            zakladki.SelectedIndex = 2;
+            Application.DoEvents();
+            DataTable wz = Lista(Wszystkie(glowne).OfType<Z_DokumentyWZ>().Single());
+            Assert.Equal(new[] { "WZ 1/MAG" }, wz.Rows.Cast<DataRow>().Select(r => (string)r["Nr pełny - Nr oryginału"]));
+        }
+    }
+
+    static KompletacjaPLUS.Encje.RodzajFlagi RodzajFlagiMontazu(DataRow r) => ((KompletacjaPLUS.Encje.Flaga)((IPozycjaDokumentuERP)r[0]).Tag).Rodzaj;
+}

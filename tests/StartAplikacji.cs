@@ -1,0 +1,61 @@
+using System;
+using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using adKontrolkiADVv2;
+using KompletacjaPLUS;
+using MontazystaGTv2.Baza;
+using Xunit;
+
+/// <summary>
+/// Tests of the program's start and main window share the program's static state (Ustawienia.Handler,
+/// Program.BazaGT), so they run one after another.
+/// </summary>
+[CollectionDefinition("Program", DisableParallelization = true)]
+public class ProgramKolekcja { }
+
+/// <summary>
+/// What a new start of the program has: fresh settings and no ERP handle, with startup.xml kept in a
+/// folder of the test's own (Mono takes ApplicationData from XDG_CONFIG_HOME).
+/// </summary>
+static class StartAplikacji
+{
+    public static readonly string Katalog = Path.Combine(Path.GetTempPath(), "produkcja_testy_" + Guid.NewGuid().ToString("N"));
+
+    public static void NowyStart()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Katalog);
+        typeof(Ustawienia).GetField("handler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(Program).GetField("bazaGT", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    /// <summary>
+    /// Main up to the licence check, on a saved connection: connect, set the controls library up, start
+    /// the module and its flag table.
+    /// </summary>
+    public static void Polacz(string cs)
+    {
+        NowyStart();
+        Ustawienia.Handler.UstawieniaBazyGT.UstawDane(cs);
+        Assert.True(Program.BazaGT.PolaczZBazaSubiekta(cs, out string err, true, false), err);
+
+        KontrolkiADVv2.BazaProgramu = Program.BazaGT.BazaSQL;
+        KontrolkiADVv2.NazwaAplikacji = "Produkcja Smart";
+        KontrolkiADVv2.PrefixTabelBazy = "_montazystaGT";
+        KontrolkiADVv2.BazaSubiekt = Program.BazaGT;
+
+        Assert.True(BazaMGT.Uruchom(out BazaMGT baza, out err, cs), err);
+        if (baza.Baza.TabelaIstnieje(out bool czyIstnieje, out err, "_montazystaGT_Flaga") && !czyIstnieje)
+            KompletacjaPLUS.Encje.Flaga.Kreacja(baza.Baza);
+    }
+
+    public static void Sql(string cs, string sql)
+    {
+        using (var con = new SqlConnection(cs))
+        using (var cmd = new SqlCommand(sql, con))
+        {
+            con.Open();
+            cmd.ExecuteNonQuery();
+        }
+    }
+}

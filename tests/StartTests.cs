@@ -1,0 +1,65 @@
+using System;
+using adWspolne;
+using KompletacjaPLUS;
+using KompletacjaPLUS.Interfejs;
+using MontazystaGTv2.Baza.Encje;
+using Xunit;
+
+/// <summary>
+/// Program.Main before the main window: the saved connection, the ERP kind, the licence check.
+/// </summary>
+[Collection("Program")]
+public class StartTests
+{
+    [Theory]
+    [InlineData("gt", typeof(adBazaGTv2.BazaSubiektaGT))]
+    [InlineData("nexo", typeof(adBazaNXv2.BazaSubiektaNX))]
+    public void Polaczenie_zapisane_z_okna_polaczenia_czyta_nastepny_start(string rodzaj, Type implementacja)
+    {
+        StartAplikacji.NowyStart();
+        string cs = StandIn.NowaBaza(rodzaj);
+
+        // what Main does with the connection dialog's result: only an ERP database is taken
+        Assert.True(cs.SprawdzConnectionString(out bool obslugiwana, out bool nexo));
+        Assert.True(obslugiwana);
+        Ustawienia.Handler.UstawieniaBazyGT.UstawDane(cs);
+        Assert.True(Ustawienia.Handler.ZapiszUstawienia());
+
+        // the restarted program
+        StartAplikacji.NowyStart();
+        Assert.True(Ustawienia.Handler.WczytajUstawienia());
+        Assert.Equal(cs, Ustawienia.Handler.UstawieniaBazyGT.ConnectionString);
+        Assert.IsType(implementacja, Program.BazaGT);
+        Assert.True(Program.BazaGT.PolaczZBazaSubiekta(Ustawienia.Handler.UstawieniaBazyGT.ConnectionString, out string err, true, false), err);
+    }
+
+    [Theory]
+    [InlineData("gt", RodzajERP.SubiektGT)]
+    [InlineData("navireo", RodzajERP.Navireo)]
+    [InlineData("nexo", RodzajERP.Nexo)]
+    public void Rodzaj_ERP_jest_rozpoznany_z_bazy_i_zapisany(string rodzaj, RodzajERP oczekiwany)
+    {
+        StartAplikacji.Polacz(StandIn.NowaBaza(rodzaj));
+
+        Assert.Equal(oczekiwany, Ustawienia.Handler.RodzajERP);
+        Assert.True(PoleUstawienia.WczytajWgNazwa(out PoleUstawienia pole, Program.BazaGT, "Parametry_RodzajERP"));
+        Assert.Equal((int)oczekiwany, pole.Wartosc.NaInt());
+    }
+
+    [Fact]
+    public void Bez_licencji_klucz_z_okna_licencji_i_klucz_zapisany_sa_odrzucane()
+    {
+        StartAplikacji.Polacz(StandIn.NowaBaza("gt"));
+        Assert.Equal("", Ustawienia.Handler.Parametry.ObecnaLicencja);
+
+        Assert.False(F_DodajLicencje.ZapiszKlucz(out string blad, "ABCD-EFGH-IJKL-MNOP"));
+        Assert.False(string.IsNullOrEmpty(blad));
+        Assert.Equal("", Ustawienia.Handler.Parametry.ObecnaLicencja);
+
+        // a key already stored (encoded) is checked as Main checks it, and refused
+        Ustawienia.Handler.Parametry.ObecnaLicencja = "ABCD-EFGH-IJKL-MNOP".Encode();
+        adLicencja.Licencja lice = new adLicencja.Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
+        Assert.False(lice.Wczytaj(out string err, Ustawienia.Handler.Parametry.ObecnaLicencja.Decode()));
+        Assert.False(string.IsNullOrEmpty(err));
+    }
+}

@@ -354,7 +354,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 s.CellPainting += Siatka_CellPainting;
                 s.SelectionChanged += Siatka_SelectionChanged;
                 s.ColumnWidthChanged += Siatka_ColumnWidthChanged;
-                s.DataError += Siatka_DataError;
                 Zastosuj();
             }
         }
@@ -369,7 +368,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             s.CellPainting -= Siatka_CellPainting;
             s.SelectionChanged -= Siatka_SelectionChanged;
             s.ColumnWidthChanged -= Siatka_ColumnWidthChanged;
-            s.DataError -= Siatka_DataError;
             kontrolka = null;
         }
 
@@ -520,9 +518,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (e.Column.Tag is GridColumn k && k.Ogranicz(e.Column.Width) != e.Column.Width)
                 e.Column.Width = k.Ogranicz(e.Column.Width);
         }
-
-        // A value the column cannot format (e.g. the row's domain object) is shown as its text instead of a message box.
-        void Siatka_DataError(object sender, DataGridViewDataErrorEventArgs e) => e.ThrowException = false;
 
         public void BeginInit() => inicjalizacja = true;
 

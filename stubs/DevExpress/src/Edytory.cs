@@ -5,7 +5,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -71,7 +70,7 @@ namespace DevExpress.XtraEditors
             Appearance.Zmieniono = ZastosujWyglad;
         }
 
-        public new AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         public DXPopupMenu DropDownControl
         {
@@ -166,7 +165,7 @@ namespace DevExpress.XtraEditors
             UstawPasek();
         }
 
-        public new AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public Image CaptionImage { get => obrazek; set { obrazek = value; UstawPasek(); } }

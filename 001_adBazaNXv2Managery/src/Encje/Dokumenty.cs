@@ -70,11 +70,6 @@ namespace adBazaNXv2.Encje
                 DoDokument_Id = row["dok_DoDokId"].NaInt()
             };
         }
-
-        public override string ToString()
-        {
-            return NrPelny;
-        }
     }
 
     /// <summary>

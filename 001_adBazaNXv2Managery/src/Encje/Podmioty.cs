@@ -122,11 +122,6 @@ namespace adBazaNXv2.Encje
                 Symbol = row["adr_Symbol"].NaString()
             };
         }
-
-        public override string ToString()
-        {
-            return Nazwa;
-        }
     }
 
     /// <summary>
@@ -175,11 +170,6 @@ namespace adBazaNXv2.Encje
                 Nazwisko = row["kh_Nazwisko"].NaString(),
                 Jednorazowy = row["kh_Jednorazowy"].NaBool()
             };
-        }
-
-        public override string ToString()
-        {
-            return Symbol;
         }
     }
 

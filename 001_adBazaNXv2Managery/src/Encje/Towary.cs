@@ -157,7 +157,7 @@ namespace adBazaNXv2.Encje
                 {
                     Id = row["kh_Id"].NaInt(),
                     Symbol = row["kh_Symbol"].NaString(),
-                    AdresSiedziby = new AdresNX { IdObiektu = row["kh_Id"].NaInt(), TypAdresu = 1, Nazwa = row["kh_Nazwa"].NaString(), NIP = row["kh_NIP"].NaString() }
+                    AdresSiedziby = new AdresNX { Nazwa = row["kh_Nazwa"].NaString(), NIP = row["kh_NIP"].NaString() }
                 } : null,
                 Pole1 = row["tw_Pole1"].NaString(),
                 Pole2 = row["tw_Pole2"].NaString(),
@@ -168,11 +168,6 @@ namespace adBazaNXv2.Encje
                 Pole7 = row["tw_Pole7"].NaString(),
                 Pole8 = row["tw_Pole8"].NaString()
             };
-        }
-
-        public override string ToString()
-        {
-            return Symbol + " - " + Nazwa;
         }
     }
 }

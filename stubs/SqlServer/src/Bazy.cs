@@ -11,7 +11,7 @@ namespace SqlServerStandIn
 {
     static class Bazy
     {
-        const int Wersja = 3;
+        const int Wersja = 4;
 
         public static string PolaczeniePg(string baza)
         {
@@ -24,6 +24,7 @@ namespace SqlServerStandIn
                 Database = baza,
                 CommandTimeout = 0,
                 ConnectionIdleLifetime = 10,
+                IncludeErrorDetail = true,
                 ConnectionPruningInterval = 5,
             };
             return b.ConnectionString;
@@ -132,29 +133,33 @@ namespace SqlServerStandIn
                 "$f$BEGIN RETURN lastval(); EXCEPTION WHEN object_not_in_prerequisite_state THEN RETURN NULL; END$f$",
             "CREATE OR REPLACE FUNCTION object_id(text, text DEFAULT NULL) RETURNS integer LANGUAGE sql STABLE AS " +
                 "$f$SELECT to_regclass(regexp_replace(replace(replace(lower($1), '[', ''), ']', ''), '^dbo\\.', 'public.'))::oid::int$f$",
+            "CREATE OR REPLACE FUNCTION db_id(text DEFAULT NULL) RETURNS integer LANGUAGE sql STABLE AS " +
+                "'SELECT oid::int FROM pg_database WHERE datname = COALESCE(lower($1), current_database())'",
+            "CREATE OR REPLACE FUNCTION tsql.pisownia(text) RETURNS citext LANGUAGE sql STABLE AS " +
+                "'SELECT COALESCE((SELECT pisownia FROM tsql.nazwy WHERE nazwa = $1), $1)::citext'",
             "CREATE OR REPLACE FUNCTION fn_listextendedproperty(text, text, text, text, text, text, text) " +
                 "RETURNS TABLE(objtype citext, objname citext, name citext, value text) LANGUAGE sql STABLE AS " +
                 "$f$SELECT w.objtype, w.objname, w.name, w.value FROM tsql.wlasciwosci w WHERE $1 IS NULL OR w.name = $1$f$",
             // catalogue views with case-insensitive names, dbo for public
             "CREATE OR REPLACE VIEW tsql_is.tables AS SELECT table_catalog::citext AS table_catalog, " +
                 "(CASE table_schema WHEN 'public' THEN 'dbo' ELSE table_schema END)::citext AS table_schema, " +
-                "table_name::citext AS table_name, table_type::text AS table_type FROM information_schema.tables " +
+                "tsql.pisownia(table_name) AS table_name, table_type::text AS table_type FROM information_schema.tables " +
                 "WHERE table_schema NOT IN " + Pomin,
             "CREATE OR REPLACE VIEW tsql_is.columns AS SELECT table_catalog::citext AS table_catalog, " +
                 "(CASE table_schema WHEN 'public' THEN 'dbo' ELSE table_schema END)::citext AS table_schema, " +
-                "table_name::citext AS table_name, column_name::citext AS column_name, ordinal_position::int AS ordinal_position, " +
+                "tsql.pisownia(table_name) AS table_name, tsql.pisownia(column_name) AS column_name, ordinal_position::int AS ordinal_position, " +
                 "column_default::text AS column_default, is_nullable::text AS is_nullable, data_type::text AS data_type, " +
                 "character_maximum_length::int AS character_maximum_length, numeric_precision::int AS numeric_precision, " +
                 "numeric_scale::int AS numeric_scale FROM information_schema.columns WHERE table_schema NOT IN " + Pomin,
             "CREATE OR REPLACE VIEW tsql_sys.schemas AS SELECT (CASE nspname WHEN 'public' THEN 'dbo' ELSE nspname END)::citext AS name, " +
                 "oid::int AS schema_id FROM pg_namespace WHERE nspname NOT IN " + Pomin,
-            "CREATE OR REPLACE VIEW tsql_sys.objects AS SELECT c.relname::citext AS name, c.oid::int AS object_id, n.oid::int AS schema_id, " +
+            "CREATE OR REPLACE VIEW tsql_sys.objects AS SELECT tsql.pisownia(c.relname) AS name, c.oid::int AS object_id, n.oid::int AS schema_id, " +
                 "(CASE c.relkind WHEN 'v' THEN 'V' ELSE 'U' END)::text AS type, " +
                 "(CASE c.relkind WHEN 'v' THEN 'VIEW' ELSE 'USER_TABLE' END)::text AS type_desc " +
                 "FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE c.relkind IN ('r','p','v') AND n.nspname NOT IN " + Pomin,
             "CREATE OR REPLACE VIEW tsql_sys.tables AS SELECT name, object_id, schema_id, type, type_desc FROM tsql_sys.objects WHERE type = 'U'",
             "CREATE OR REPLACE VIEW tsql_sys.views AS SELECT name, object_id, schema_id, type, type_desc FROM tsql_sys.objects WHERE type = 'V'",
-            "CREATE OR REPLACE VIEW tsql_sys.columns AS SELECT a.attrelid::int AS object_id, a.attname::citext AS name, a.attnum::int AS column_id, " +
+            "CREATE OR REPLACE VIEW tsql_sys.columns AS SELECT a.attrelid::int AS object_id, tsql.pisownia(a.attname) AS name, a.attnum::int AS column_id, " +
                 "NOT a.attnotnull AS is_nullable, a.attidentity <> '' AS is_identity FROM pg_attribute a JOIN tsql_sys.objects o ON o.object_id = a.attrelid::int " +
                 "WHERE a.attnum > 0 AND NOT a.attisdropped",
         };

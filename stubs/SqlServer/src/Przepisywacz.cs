@@ -372,6 +372,16 @@ namespace SqlServerStandIn
                 switch (x.G)
                 {
                     case "ISNULL": t[i] = new Tok(RT.Slowo, "COALESCE"); break;
+                    case "COUNT":
+                    {
+                        // SQL Server's COUNT is int
+                        int k = Zamkniecie(t, i + 1);
+                        if (k + 1 < t.Count && t[k + 1].Jest("OVER")) break;
+                        t.Insert(k + 1, new Tok(RT.Surowy, "AS int)"));
+                        t.Insert(i, new Tok(RT.Surowy, "CAST("));
+                        i++;
+                        break;
+                    }
                     case "DB_NAME": t[i] = new Tok(RT.Literal, katalog); t.RemoveRange(i + 1, Zamkniecie(t, i + 1) - i); break;
                     case "FN_LISTEXTENDEDPROPERTY":
                         for (int j = i + 2; j < Zamkniecie(t, i + 1); j++)

@@ -39,9 +39,9 @@ namespace SqlServerStandIn
                     {
                         case TdsTyp.PreLogin: PreLogin(); break;
                         case TdsTyp.Login7: if (!Login(dane)) return; break;
-                        case TdsTyp.SqlBatch: Partia(dane); break;
-                        case TdsTyp.Rpc: Rpc(dane); break;
-                        case TdsTyp.Tm: Tm(dane); break;
+                        case TdsTyp.SqlBatch: Zadanie(() => Partia(dane)); break;
+                        case TdsTyp.Rpc: Zadanie(() => Rpc(dane)); break;
+                        case TdsTyp.Tm: Zadanie(() => Tm(dane)); break;
                         case TdsTyp.Attention: p.Done(0xFD, TdsPisarz.DoneAttn, 0, 0); p.Wyslij(s, pakiet); break;
                         default: return;
                     }
@@ -54,6 +54,27 @@ namespace SqlServerStandIn
                 try { w?.Resetuj(); w?.Zwolnij(); } catch (Exception) { }
                 klient.Close();
             }
+        }
+
+        /// <summary>Runs a request while watching for the client's attention (cancel): the running statement is
+        /// cancelled and the answer is only a DONE with the attention flag.</summary>
+        void Zadanie(Action akcja)
+        {
+            var zad = System.Threading.Tasks.Task.Run(akcja);
+            bool przerwane = false;
+            while (!zad.Wait(2))
+            {
+                if (klient.Available == 0) continue;
+                var dane = TdsPakiety.Czytaj(s, out byte typ, out _);
+                if (dane == null) { w.Anuluj(); zad.Wait(); throw new System.IO.IOException("klient rozłączony"); }
+                if (typ == TdsTyp.Attention) { przerwane = true; w.Anuluj(); }
+            }
+            if (przerwane)
+            {
+                p.Bufor.SetLength(0);
+                p.Done(0xFD, TdsPisarz.DoneAttn, 0, 0);
+            }
+            p.Wyslij(s, pakiet);
         }
 
         void PreLogin()
@@ -223,7 +244,6 @@ namespace SqlServerStandIn
             }
             else if (czekaDone && status == 0) { p.Done(0xFD, czekaStatus, czekaPolecenie, czekaWiersze); czekaDone = false; }
             else { Odloz(); p.Done(0xFD, status, 0, 0); }
-            p.Wyslij(s, pakiet);
         }
 
         /// <summary>Writes the DONE kept back, marked as followed by more.</summary>

@@ -74,6 +74,13 @@ namespace SqlServerStandIn
             Deskryptor = 0;
         }
 
+        volatile NpgsqlCommand biezace;
+
+        public void Anuluj()
+        {
+            try { if (Log) Console.Error.WriteLine("SqlServerStandIn: attention, " + (biezace == null ? "nothing running" : "cancelling")); biezace?.Cancel(); } catch (Exception e) { if (Log) Console.Error.WriteLine(e.Message); }
+        }
+
         public void Resetuj()
         {
             if (Tx != null) { try { Tx.Rollback(); } catch (Exception) { } Tx = null; Deskryptor = 0; }
@@ -217,6 +224,7 @@ namespace SqlServerStandIn
                 t[0].Jest("SELECT", "WITH") ? CmdSelect : CmdInne;
             var slownik = Bazy.Slownik(Pg, Katalog);
             if (Tx != null) Tx.Save("tsql");
+            biezace = cmd;
             try
             {
                 using (var r = cmd.ExecuteReader())
@@ -232,10 +240,12 @@ namespace SqlServerStandIn
                         else gotowe(polecenie, Math.Max(0, r.RecordsAffected), !nocount && polecenie != CmdInne);
                     } while (r.NextResult());
                 }
+                biezace = null;
                 if (Tx != null) Tx.Release("tsql");
             }
             catch (PostgresException e)
             {
+                biezace = null;
                 if (Tx != null) Tx.Rollback("tsql");
                 if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + prz.Sql);
                 throw Blad(e, slownik);

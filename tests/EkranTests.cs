@@ -88,7 +88,7 @@ public class EkranTests
             DataTable pozycje = Lista(Wszystkie(glowne).OfType<Z_Dokumenty>().Single());
             Assert.Equal(new[] { "ZK 1/MAG STOL Montaż: Jan Kowalski", "ZK 1/MAG KRZESLO " },
                 pozycje.Rows.Cast<DataRow>().Select(r => r["Nr pełny - Nr oryginału"] + " " + r["Symbol"] + " " + r["F"]));
-            Assert.Equal(RodzajFlagiMontazu(pozycje.Rows[0]), KompletacjaPLUS.Encje.RodzajFlagi.PozycjaDokumentuGT_Montaz);
+            Assert.Equal(KompletacjaPLUS.Encje.RodzajFlagi.PozycjaDokumentuGT_Montaz, ((KompletacjaPLUS.Encje.Flaga)((IPozycjaDokumentuERP)pozycje.Rows[0][0]).Tag).Rodzaj);
 
             // held WZ documents
             zakladki.SelectedIndex = 2;
@@ -97,6 +97,4 @@ public class EkranTests
             Assert.Equal(new[] { "WZ 1/MAG" }, wz.Rows.Cast<DataRow>().Select(r => (string)r["Nr pełny - Nr oryginału"]));
         }
     }
-
-    static KompletacjaPLUS.Encje.RodzajFlagi RodzajFlagiMontazu(DataRow r) => ((KompletacjaPLUS.Encje.Flaga)((IPozycjaDokumentuERP)r[0]).Tag).Rodzaj;
 }

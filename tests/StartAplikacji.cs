@@ -33,11 +33,11 @@ static class StartAplikacji
     /// Main up to the licence check, on a saved connection: connect, set the controls library up, start
     /// the module and its flag table.
     /// </summary>
-    public static void Polacz(string cs)
+    public static void Polacz(string cs, bool sprawdzBaze = true)
     {
         NowyStart();
         Ustawienia.Handler.UstawieniaBazyGT.UstawDane(cs);
-        Assert.True(Program.BazaGT.PolaczZBazaSubiekta(cs, out string err, true, false), err);
+        Assert.True(Program.BazaGT.PolaczZBazaSubiekta(cs, out string err, sprawdzBaze, false), err);
 
         KontrolkiADVv2.BazaProgramu = Program.BazaGT.BazaSQL;
         KontrolkiADVv2.NazwaAplikacji = "Produkcja Smart";

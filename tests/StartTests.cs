@@ -47,6 +47,15 @@ public class StartTests
     }
 
     [Fact]
+    public void Baza_bez_znacznika_ERP_daje_NONE_i_nic_nie_zapisuje()
+    {
+        StartAplikacji.Polacz(StandIn.NowaBaza(), false);
+
+        Assert.Equal(RodzajERP.NONE, Ustawienia.Handler.RodzajERP);
+        Assert.False(PoleUstawienia.WczytajWgNazwa(out PoleUstawienia pole, Program.BazaGT, "Parametry_RodzajERP"));
+    }
+
+    [Fact]
     public void Bez_licencji_klucz_z_okna_licencji_i_klucz_zapisany_sa_odrzucane()
     {
         StartAplikacji.Polacz(StandIn.NowaBaza("gt"));

@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using adBazaERP.Encje;
+using DevExpress.XtraEditors;
+using DevExpress.XtraReports.UI;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using KompletacjaPLUS;
+using KompletacjaPLUS.Interfejs;
+using Xunit;
+
+/// <summary>
+/// The kit jobs (cascade and direct assembly, ordering raw materials, where-used, kit tree, production
+/// card, goods into kits) through their windows' own buttons, on GT stand-in databases.
+/// </summary>
+[Collection("Program")]
+public class KitTests
+{
+    // magazyn 1 MAG; kontrahent 1 DOSTAWCA; użytkownik 1 Jan Kowalski (MAG); towary: 1 SRUBA, 2 BLAT,
+    // 3 NOGA (komplet: 2 SRUBA), 4 STOL (komplet: 4 NOGA, 6 SRUBA, 1 BLAT), 5 KOLEK; stan SRUBA {0},
+    // BLAT 10; dokument 1 ZK z pozycją 2 STOL, dokument 2 ZK z pozycją 3 NOGA
+    const string Dane = @"
+        INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
+        INSERT INTO kh__Kontrahent (kh_Symbol) VALUES ('DOSTAWCA');
+        INSERT INTO pd_Uzytkownik (uz_Imie, uz_Nazwisko, uz_Haslo, uz_Status, uz_Guid) VALUES ('Jan', 'Kowalski', 'demo', 1, '5d0f6a3e-1b7c-4a55-9a39-0c2f3f9e7d11');
+        INSERT INTO pd_UzytkownikMagazyn (um_IdUzytkownika, um_IdMagazynu) VALUES (1, 1);
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdPodstDostawca, tw_Uwagi) VALUES (1, 'SRUBA', 'Śruba M8', 1, 'ocynk');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdPodstDostawca) VALUES (1, 'BLAT', 'Blat dębowy', 1);
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'NOGA', 'Noga stołu');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'STOL', 'Stół');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (1, 'KOLEK', 'Kołek');
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 1, 2);
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (4, 3, 4);
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (4, 1, 6);
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (4, 2, 1);
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 1, {0});
+        INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (2, 1, 10);
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_OdbiorcaId) VALUES (3, 6, 'ZK 1/2026', '2026-12-01', 1, 1);
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag) VALUES (1, 4, 2, 2);
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_OdbiorcaId) VALUES (3, 6, 'ZK 2/2026', '2026-12-01', 1, 1);
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag) VALUES (2, 3, 3, 3);";
+
+    static string Start(int srub) => KitOkna.Start(string.Format(Dane, srub));
+
+    static int Flagi(string cs, int rodzaj, int pozycjaId) =>
+        Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Flaga WHERE Rodzaj = " + rodzaj + " AND IdObiektu = " + pozycjaId));
+
+    static string[] Log(Form f) => KitOkna.Pole<ListBox>(f, "listBox1").Items.Cast<object>().Select(x => x.ToString()).ToArray();
+
+    /// <summary>Cascade with the documents not shown; the form is closed after the run.</summary>
+    static List<string> Kaskada(string cs, IPozycjaDokumentuERP poz, Action<Form> ustaw, Func<Form, DialogResult> odpowiedz, out string[] log)
+    {
+        string[] zapis = null;
+        var tytuly = KitOkna.Wykonaj(
+            () => F_Kaskadowy.PopUp(cs, 4, 1, 1, 1, 1, false, poz),
+            f =>
+            {
+                if (!(f is F_Kaskadowy))
+                {
+                    KitOkna.Zamknij(f, odpowiedz(f));
+                    return;
+                }
+                ustaw(f);
+                KitOkna.Pole<SimpleButton>(f, "f_wykonaj").PerformClick();
+                zapis = Log(f);
+                f.Close();
+            });
+        log = zapis;
+        return tytuly;
+    }
+
+    [Fact]
+    public void Kaskada_montuje_najpierw_podkomplet_potem_komplet_i_oznacza_pozycje_zamowienia()
+    {
+        string cs = Start(100);
+        IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
+
+        var tytuly = Kaskada(cs, poz, f => { }, f => DialogResult.No, out string[] log);
+
+        Assert.Contains("Wydruk dokumentów PW/RW montażów", tytuly);
+        int noga = Array.FindIndex(log, l => l.StartsWith("Zmontowano NOGA"));
+        int stol = Array.FindIndex(log, l => l.StartsWith("Zmontowano STOL"));
+        Assert.True(noga >= 0 && stol > noga, string.Join(" | ", log));
+        // 8 nóg zmontowanych z 16 śrub i zużytych na 2 stoły razem z 12 śrubami i 2 blatami
+        Assert.Equal(2m, KitOkna.Stan(cs, 4));
+        Assert.Equal(0m, KitOkna.Stan(cs, 3));
+        Assert.Equal(72m, KitOkna.Stan(cs, 1));
+        Assert.Equal(8m, KitOkna.Stan(cs, 2));
+        Assert.Equal(1, Flagi(cs, 1, poz.Id));
+    }
+
+    [Fact]
+    public void Kaskada_przerwana_po_montazu_podkompletu_wycofuje_go()
+    {
+        // 10 śrub: 8 idzie na 4 nogi, na stół brakuje 6
+        string cs = Start(10);
+
+        var tytuly = Kaskada(cs, null, f => KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc").Value = 1,
+            f => f.Text == "Wycofywanie montaży" ? DialogResult.Yes : DialogResult.No, out string[] log);
+
+        Assert.Contains("Wycofywanie montaży", tytuly);
+        Assert.Contains(log, l => l.StartsWith("Zmontowano NOGA"));
+        Assert.Contains(log, l => l.StartsWith("Wycofano montaż NOGA"));
+        Assert.Equal(10m, KitOkna.Stan(cs, 1));
+        Assert.Equal(0m, KitOkna.Stan(cs, 3));
+        Assert.Equal(0m, KitOkna.Stan(cs, 4));
+        Assert.Equal(0, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
+    }
+
+    [Fact]
+    public void Kaskada_z_zerowa_iloscia_odmawia()
+    {
+        string cs = Start(100);
+
+        var tytuly = Kaskada(cs, null, f =>
+        {
+            var ilosc = KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc");
+            ilosc.Value = 1;
+            ilosc.Value = 0;
+        }, f => DialogResult.OK, out string[] log);
+        // the run did not start: its log stays empty
+        Assert.Contains("Brak ilości", tytuly);
+        Assert.Empty(log);
+        Assert.Equal(0, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
+    }
+
+    [Fact]
+    public void Montaz_bezposredni_z_pozycji_dokumentu_bierze_jej_ilosc_i_oznacza_pozycje()
+    {
+        string cs = Start(100);
+        Ustawienia.Handler.Parametry.Automatyczny = false;
+        IPozycjaDokumentuERP poz = KitOkna.Pozycja(2);
+        DialogResult wynik = DialogResult.None;
+
+        KitOkna.Wykonaj(() => wynik = F_Montaz.PopUp(poz.Towar_Id, poz.Handlowy.Magazyn_Id, poz), f =>
+        {
+            if (f is F_Montaz)
+                KitOkna.Pole<SimpleButton>(f, "f_montuj").PerformClick();
+            else
+                KitOkna.Zamknij(f, DialogResult.Cancel);
+        });
+
+        Assert.Equal(DialogResult.OK, wynik);
+        Assert.Equal(3m, KitOkna.Stan(cs, 3));
+        Assert.Equal(94m, KitOkna.Stan(cs, 1));
+        Assert.Equal(1, Flagi(cs, 1, poz.Id));
+    }
+
+    [Fact]
+    public void Zamawianie_zamawia_brakujace_surowce_u_dostawcy_i_oznacza_pozycje()
+    {
+        // 2 stoły: 8 nóg po 2 śruby i 12 śrub, razem 28; na stanie 1; blatów dość
+        string cs = Start(1);
+        IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
+        DialogResult wynik = DialogResult.None;
+
+        KitOkna.Wykonaj(() => wynik = F_Zamawianie.PopUp(new[] { poz }), f =>
+        {
+            if (f is F_Zamawianie)
+                KitOkna.Pole<SimpleButton>(f, "f_zamow").PerformClick();
+            else
+                KitOkna.Zamknij(f, DialogResult.Cancel);
+        });
+
+        Assert.Equal(DialogResult.OK, wynik);
+        Assert.Equal(1, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'ZD%' AND dok_PlatnikId = 1")));
+        Assert.Equal(27m, Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT SUM(p.ob_IloscMag) FROM dok_Pozycja p JOIN dok__Dokument d ON d.dok_Id = p.ob_DokHanId " +
+            "WHERE d.dok_NrPelny LIKE 'ZD%' AND p.ob_TowId = 1")));
+        Assert.Equal(1, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok_Pozycja p JOIN dok__Dokument d ON d.dok_Id = p.ob_DokHanId WHERE d.dok_NrPelny LIKE 'ZD%'")));
+        Assert.Equal(1, Flagi(cs, 2, poz.Id));
+    }
+
+    [Fact]
+    public void Gdzie_jest_skladnikiem_i_drzewo_kompletu_pokazuja_komplety_z_bazy()
+    {
+        Start(100);
+        string[] gdzie = null, drzewo = null;
+
+        KitOkna.Wykonaj(() => { F_JestSkladnikiem.PopUp(1); F_DrzewoKompletu.PopUp(4); }, f =>
+        {
+            string[] wezly = Wezly(KitOkna.Pole<TreeList>(f, "f_tree").Nodes, "").ToArray();
+            if (f is F_JestSkladnikiem) gdzie = wezly; else drzewo = wezly;
+            f.Close();
+        });
+
+        Assert.Equal(new[] { "NOGA 2.000 szt.", "-STOL 4.000 szt.", "STOL 6.000 szt." }, gdzie);
+        Assert.Equal(new[] { "STOL 1.000 szt.", "-NOGA 4.000 szt.", "--SRUBA 2.000 szt.", "-SRUBA 6.000 szt.", "-BLAT 1.000 szt." }, drzewo);
+    }
+
+    static IEnumerable<string> Wezly(TreeNodeCollection wezly, string wciecie)
+    {
+        foreach (TreeListNode w in wezly)
+        {
+            yield return wciecie + w.GetValue(0) + " " + w.GetValue(2) + " " + w.GetValue(3);
+            foreach (string d in Wezly(w.Nodes, wciecie + "-"))
+                yield return d;
+        }
+    }
+
+    [Fact]
+    public void Karta_produkcyjna_drukuje_komplet_i_skladniki_przeliczone_na_ilosc()
+    {
+        Start(100);
+        Assert.True(Program.BazaGT.Towary.PobierzTowar(out ITowarERP stol, out string err, 4), err);
+        string drukarka = "KitTest" + Guid.NewGuid().ToString("N");
+        string katalog = DevExpress.Printing.KolejkaWydruku.Katalog(drukarka);
+        string przed = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+
+        Assert.True(new Z_Asortyment().DrukujKarteProdukcyjna(out err, KompletacjaPLUS.Properties.Resources.KartaSmart, drukarka, stol, 3m,
+            new DateTime(2026, 12, 20), "Jan Kowalski"), err);
+
+        string po = DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+        string[] strony = Directory.GetFiles(katalog, "*.png");
+        Assert.Single(strony);
+        Assert.Equal(new[] { "DataWydruku", "Ilosc", "Jm", "LP", "nazwa", "Nazwa", "PracownikWydruku", "ProduktIlość", "ProduktNazwa", "ProduktSymbol", "Symbol", "Termin", "Uwagi" }.Where(p => p != "nazwa"),
+            System.Text.RegularExpressions.Regex.Matches(KompletacjaPLUS.Properties.Resources.KartaSmart, @"\[(\w+)\]").Cast<System.Text.RegularExpressions.Match>()
+                .Select(m => m.Groups[1].Value).Distinct().OrderBy(x => x, StringComparer.Ordinal));
+        Assert.Contains(new[] { przed, po }.Distinct(), data => Wzor(data).SequenceEqual(File.ReadAllBytes(strony[0])));
+    }
+
+    /// <summary>The page the card layout prints for the data the card of 3 STOL must carry, printed on data.</summary>
+    static byte[] Wzor(string data)
+    {
+        var oczekiwane = new KartaProdukcyjnaDOK
+        {
+            DataWydruku = data, PracownikWydruku = "Jan Kowalski", Wspolrzedne = "", Termin = "Termin: 2026-12-20",
+            NumerZKcaly = "", ProduktIlość = "3.000 szt.", ProduktSymbol = "STOL", ProduktNazwa = "Stół", Klient1 = "", Klient2 = "", Klient3 = "", Klient4 = "",
+            Pozycje = new List<PozycjaKartaProdukcyjnaDOK>
+            {
+                new PozycjaKartaProdukcyjnaDOK { LP = "1.", Symbol = "NOGA", Nazwa = "Noga stołu", Uwagi = "", Ilosc = "12.000", Jm = "szt.", Lokalizacja = "" },
+                new PozycjaKartaProdukcyjnaDOK { LP = "2.", Symbol = "SRUBA", Nazwa = "Śruba M8", Uwagi = "ocynk", Ilosc = "18.000", Jm = "szt.", Lokalizacja = "" },
+                new PozycjaKartaProdukcyjnaDOK { LP = "3.", Symbol = "BLAT", Nazwa = "Blat dębowy", Uwagi = "", Ilosc = "3.000", Jm = "szt.", Lokalizacja = "" }
+            }
+        };
+        string wzor = "KitWzor" + Guid.NewGuid().ToString("N");
+        using (var s = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(KompletacjaPLUS.Properties.Resources.KartaSmart)))
+        {
+            var raport = XtraReport.FromStream(s, true);
+            raport.DataSource = new BindingSource { DataSource = oczekiwane };
+            new ReportPrintTool(raport).Print(wzor);
+        }
+        return File.ReadAllBytes(Directory.GetFiles(DevExpress.Printing.KolejkaWydruku.Katalog(wzor), "*.png").Single());
+    }
+
+    [Fact]
+    public void Zamiana_towaru_na_komplet_z_menu_asortymentu()
+    {
+        string cs = Start(100);
+
+        var tytuly = KitOkna.Wykonaj(() =>
+        {
+            using (var okno = new Form { Text = "Asortyment", ClientSize = new System.Drawing.Size(900, 500) })
+            {
+                okno.Controls.Add(new Z_Asortyment { Dock = DockStyle.Fill });
+                okno.ShowDialog();
+            }
+        }, f =>
+        {
+            if (f.Text != "Asortyment")
+            {
+                KitOkna.Zamknij(f, f.Text == "Zamień towar na komplet" ? DialogResult.Yes : DialogResult.Cancel);
+                return;
+            }
+            var lista = KitOkna.Pole<adKontrolkiADVv2.adGridSchemeAdv>(f, "adGridScheme1");
+            lista.Filtr1.UstawWartoscEquals(RodzajTowaruERP.Towar, false);
+            lista.GridView.FocusedRowHandle = Enumerable.Range(0, lista.GridView.RowCount)
+                .Single(w => (((System.Data.DataRowView)lista.GridView.GetRow(w)).Row[0] as ITowarERP).Symbol == "KOLEK");
+            var menu = KitOkna.Pole<SimpleButton>(f, "f_dodajEdytuj").DropDownControl;
+            KitOkna.Kliknij(menu.Items.Single(i => i.Caption == "&Zamień towar na komplet"));
+            f.Close();
+        });
+
+        Assert.Contains("Zamień towar na komplet", tytuly);
+        Assert.Equal(8, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT tw_Rodzaj FROM tw__Towar WHERE tw_Symbol = 'KOLEK'")));
+        Assert.Equal(1, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT tw_Rodzaj FROM tw__Towar WHERE tw_Symbol = 'SRUBA'")));
+    }
+}

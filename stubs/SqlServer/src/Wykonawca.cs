@@ -248,7 +248,7 @@ namespace SqlServerStandIn
                 biezace = null;
                 if (Tx != null) Tx.Rollback("tsql");
                 if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + prz.Sql);
-                throw Blad(e, slownik);
+                throw Blad(e, n => pisownia.TryGetValue(n, out var x) ? x : slownik.TryGetValue(n, out x) ? x : n);
             }
             if (prz.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, prz.NoweNazwy);
         }
@@ -271,7 +271,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>PostgreSQL error → SQL Server's number and text where the code can see them</summary>
-        static BladTsql Blad(PostgresException e, IDictionary<string, string> slownik)
+        static BladTsql Blad(PostgresException e, Func<string, string> nazwa)
         {
             string obiekt = e.TableName ?? e.ConstraintName ?? "";
             switch (e.SqlState)
@@ -292,8 +292,7 @@ namespace SqlServerStandIn
             string Obiekt(string tekst)
             {
                 int a = tekst.IndexOf('"'), b = tekst.IndexOf('"', a + 1);
-                var n = a >= 0 && b > a ? tekst.Substring(a + 1, b - a - 1) : tekst;
-                return slownik.TryGetValue(n, out var s) ? s : n;
+                return nazwa(a >= 0 && b > a ? tekst.Substring(a + 1, b - a - 1) : tekst);
             }
         }
     }

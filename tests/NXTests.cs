@@ -13,24 +13,22 @@ using Xunit;
 /// </summary>
 public class NXTests
 {
-    /// <summary>nowa baza Nexo połączona przez BazaSubiektaNX</summary>
-    static BazaSubiektaNX Baza(out string cs)
-    {
-        cs = StandIn.NowaBaza("nexo");
-        var baza = new BazaSubiektaNX();
-        Assert.True(baza.PolaczZBazaSubiekta(cs, out string err, true, false), err);
-        return baza;
-    }
+    /// <summary>wspólne bazy testów, które tylko czytają: podmioty z operatorami, asortyment z dokumentami</summary>
+    static readonly Lazy<BazaSubiektaNX> BazaPodmiotow = new Lazy<BazaSubiektaNX>(() => Baza(Podmioty + Operatorzy));
+    static readonly Lazy<BazaSubiektaNX> BazaAsortymentu = new Lazy<BazaSubiektaNX>(() => Baza(Asortyment + Dokumenty));
 
+    /// <summary>nowa baza Nexo z danymi, połączona przez BazaSubiektaNX</summary>
     static BazaSubiektaNX Baza(string dane)
     {
-        var baza = Baza(out string cs);
+        string cs = StandIn.NowaBaza("nexo");
         using (var con = new SqlConnection(cs))
         using (var cmd = new SqlCommand(dane, con))
         {
             con.Open();
             cmd.ExecuteNonQuery();
         }
+        var baza = new BazaSubiektaNX();
+        Assert.True(baza.PolaczZBazaSubiekta(cs, out string err, true, false), err);
         return baza;
     }
 
@@ -74,7 +72,7 @@ public class NXTests
     [Fact]
     public void Podmiot_wlasny_z_NIP_i_pelna_nazwa_oraz_magazyny_jako_adresy_typu_7()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
 
         Assert.True(baza.Adresy.PobierzAdresy_WgTyp(out IAdresERP[] wlasne, out string err, TypAdresuERP.PodmiotWlasny), err);
         var wlasny = (AdresNX)Assert.Single(wlasne);
@@ -89,7 +87,7 @@ public class NXTests
     [Fact]
     public void Wszystkie_adresy_pomijaja_podmiot_bez_podtypu_a_osoba_ma_nazwe_skrocona()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var adresy = (AdresyNXMgr)baza.Adresy;
 
         Assert.True(adresy.PobierzAdresy(out IAdresERP[] wszystkie, out string err), err);
@@ -105,7 +103,7 @@ public class NXTests
     [Fact]
     public void Adres_wg_id_wg_wlasciciela_i_typu_oraz_wg_listy_wlascicieli()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var adresy = (AdresyNXMgr)baza.Adresy;
 
         Assert.True(adresy.PobierzAdres(out IAdresERP korespondencyjny, out string err, 3), err);
@@ -128,7 +126,7 @@ public class NXTests
     [Fact]
     public void Kontrahent_wg_id_symbolu_i_emaila_a_podmiot_w_dwoch_grupach_nie_jest_jeden()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var kh = (KontrahenciNXMgr)baza.Kontrahenci;
 
         Assert.True(kh.PobierzKontrahenta(out IKontrahentERP acme, out string err, 2), err);
@@ -153,7 +151,7 @@ public class NXTests
     [Fact]
     public void Kontrahent_wg_cyfr_NIP_wg_NIP_wprost_i_wg_frazy()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var kh = (KontrahenciNXMgr)baza.Kontrahenci;
 
         Assert.True(kh.PobierzKontrahentaWgNIP(out IKontrahentERP[] wgCyfr, out string err, "1234563218"), err);
@@ -176,7 +174,7 @@ public class NXTests
     [Fact]
     public void Listy_kontrahentow_wszyscy_wg_id_wg_cechy_i_dostawcy()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var kh = (KontrahenciNXMgr)baza.Kontrahenci;
 
         // jeden wiersz na grupę: Podwójny dwa razy
@@ -193,7 +191,7 @@ public class NXTests
     [Fact]
     public void Kontrahenci_wg_filtrow_maja_grupe_adres_siedziby_i_wszystkie_cechy()
     {
-        var baza = Baza(Podmioty);
+        var baza = BazaPodmiotow.Value;
         var kh = (KontrahenciNXMgr)baza.Kontrahenci;
 
         Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] hurt, out string err, true, false, null, new GrupaKontrahentaNX { Id = 1 }), err);
@@ -233,7 +231,7 @@ public class NXTests
     [Fact]
     public void Towary_ze_stanami_komplety_ze_skladnikami_dostawca_i_stany_wczytane_od_nowa_po_null()
     {
-        var baza = Baza(Asortyment);
+        var baza = BazaAsortymentu.Value;
 
         Assert.True(baza.Towary.PobierzTowaryZeStanami(out ITowarERP[] komplety, out string err, null, RodzajTowaruERP.Komplet, null, null, null, null), err);
         Assert.Equal(new[] { "STOL", "ZESTAW" }, komplety.Select(t => t.Symbol).OrderBy(s => s));
@@ -264,7 +262,7 @@ public class NXTests
     [Fact]
     public void Rodzaje_pozorne_grupa_i_cecha_wybieraja_towary()
     {
-        var baza = Baza(Asortyment);
+        var baza = BazaAsortymentu.Value;
         string Symbole(RodzajTowaruERP rodzaj, IGrupaTowaruERP grupa = null, ICechaTowaruERP cecha = null)
         {
             Assert.True(baza.Towary.PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, null, rodzaj, grupa, cecha, null, null), err);
@@ -283,7 +281,7 @@ public class NXTests
     [Fact]
     public void Slowniki_poziomy_cen_kategorie_grupy_cechy_i_nazwy_pol_wlasnych()
     {
-        var baza = Baza(Asortyment);
+        var baza = BazaAsortymentu.Value;
 
         Assert.True(baza.PoziomyCen.PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err), err);
         Assert.Equal(new[] { "Detaliczna", "Hurtowa" }, poziomy.Select(p => p.ToString()));
@@ -299,13 +297,16 @@ public class NXTests
         Assert.Null(parametr);
     }
 
+    // operatorzy: Anna (aktywna, magazyny PROD i MAG), Piotr (nieaktywny, bez magazynów)
+    const string Operatorzy = @"
+        INSERT INTO ModelDanychContainer.Uzytkownicy (Id, Guid, Imie, Nazwisko, Haslo, Aktywny) VALUES
+            (1, '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'Anna', 'Nowak', 'tajne', 'true'), (2, '7f9619ff-8b86-d011-b42d-00c04fc964ff', 'Piotr', 'Stary', '', 'false');
+        INSERT INTO ModelDanychContainer.UzytkownikMagazyn (Uzytkownicy_Id, Magazyny_Id) VALUES (1, 2), (1, 1);";
+
     [Fact]
     public void Uzytkownicy_aktywni_z_GUID_haslem_i_magazynami()
     {
-        var baza = Baza(Podmioty + @"
-            INSERT INTO ModelDanychContainer.Uzytkownicy (Id, Guid, Imie, Nazwisko, Haslo, Aktywny) VALUES
-                (1, '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'Anna', 'Nowak', 'tajne', 'true'), (2, '7f9619ff-8b86-d011-b42d-00c04fc964ff', 'Piotr', 'Stary', '', 'false');
-            INSERT INTO ModelDanychContainer.UzytkownikMagazyn (Uzytkownicy_Id, Magazyny_Id) VALUES (1, 2), (1, 1);");
+        var baza = BazaPodmiotow.Value;
 
         Assert.True(baza.Uzytkownicy.PobierzUzytkownikow(out IUzytkownikERP[] aktywni, out string err, StatusUzytkownikaERP.AKTYWNY), err);
         IUzytkownikERP anna = Assert.Single(aktywni);
@@ -323,17 +324,20 @@ public class NXTests
         Assert.Equal(new[] { "MAG - Magazyn główny", "PROD - Produkcja" }, magazyny.Select(m => m.ToString()));
     }
 
+    // dokumenty: ZK 1 (rezerwacja, zamówienie odbiorcy) i trzy WZ; WZ 1 wystawione do ZK 1
+    const string Dokumenty = @"
+        INSERT INTO ModelDanychContainer.Dokumenty (Typ, Podtyp, Status, NumerPelny, NumerOryginalny, DataWystawienia, TerminRealizacji, Magazyn_Id, Platnik_Id, Odbiorca_Id, OdbiorcaAdres_Id, Uzytkownik_Id, Wystawil, Uwagi, DoDokument_Id) VALUES
+            (4, 1, 8, 'ZK 1/2026', '', '2026-03-01 10:00', '2026-03-10', 1, 2, 2, 2, 1, 'Anna Nowak', 'pilne', NULL),
+            (2, NULL, 4, 'WZ 1/2026', '', '2026-03-02 15:30', NULL, 1, 2, 2, 2, 1, 'Anna Nowak', '', 1),
+            (2, NULL, 2, 'WZ 2/2026', '', '2026-03-05 09:00', NULL, 1, 3, 3, 5, 1, 'Anna Nowak', '', NULL),
+            (2, NULL, 4, 'WZ 3/2026', '', '2026-03-02 11:00', NULL, 2, 3, 3, 5, 1, 'Anna Nowak', '', NULL);
+        INSERT INTO ModelDanychContainer.PozycjeDokumentu (Dokument_Id, Lp, Asortyment_Id, Ilosc, Opis) VALUES
+            (1, 1, 3, 2, ''), (2, 2, 5, 1, 'montaż'), (2, 1, 3, 2, 'stoły'), (3, 1, 1, 10, '');";
+
     [Fact]
     public void Dokumenty_typu_statusu_magazynu_i_dat_z_pozycjami_i_dokumentem_powiazanym()
     {
-        var baza = Baza(Asortyment + @"
-            INSERT INTO ModelDanychContainer.Dokumenty (Typ, Podtyp, Status, NumerPelny, NumerOryginalny, DataWystawienia, TerminRealizacji, Magazyn_Id, Platnik_Id, Odbiorca_Id, OdbiorcaAdres_Id, Uzytkownik_Id, Wystawil, Uwagi, DoDokument_Id) VALUES
-                (4, 1, 8, 'ZK 1/2026', '', '2026-03-01 10:00', '2026-03-10', 1, 2, 2, 2, 1, 'Anna Nowak', 'pilne', NULL),
-                (2, NULL, 4, 'WZ 1/2026', '', '2026-03-02 15:30', NULL, 1, 2, 2, 2, 1, 'Anna Nowak', '', 1),
-                (2, NULL, 2, 'WZ 2/2026', '', '2026-03-05 09:00', NULL, 1, 3, 3, 5, 1, 'Anna Nowak', '', NULL),
-                (2, NULL, 4, 'WZ 3/2026', '', '2026-03-02 11:00', NULL, 2, 3, 3, 5, 1, 'Anna Nowak', '', NULL);
-            INSERT INTO ModelDanychContainer.PozycjeDokumentu (Dokument_Id, Lp, Asortyment_Id, Ilosc, Opis) VALUES
-                (1, 1, 3, 2, ''), (2, 2, 5, 1, 'montaż'), (2, 1, 3, 2, 'stoły'), (3, 1, 1, 10, '');");
+        var baza = BazaAsortymentu.Value;
 
         Assert.True(baza.Dokumenty.PobierzDokumenty(out IDokumentERP[] odlozone, out string err, TypDokumentuGT.WydanieMagazynowe, 1, null,
             new DateTime(2026, 3, 1), new DateTime(2026, 3, 2), null, null, new[] { StatusDokumentuGT.Odlozony }), err);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
 namespace adKontrolki.GridScheme
@@ -29,6 +30,7 @@ namespace adKontrolki.GridScheme
         readonly Label licznik = new Label { AutoSize = true, Anchor = AnchorStyles.Right, ForeColor = Color.DimGray };
         readonly HashSet<string> ukryte = new HashSet<string>();
         readonly Dictionary<string, adFiltr> filtryKolumn = new Dictionary<string, adFiltr>();
+        readonly Dictionary<string, FontStyle> styleKolumn = new Dictionary<string, FontStyle>();
         bool dodatkowe, zamien, ukryjBelke, licznikWidoczny = true, wczytane, zapisanyWczytany;
         string zapisany;
         List<UkladKolumny> uklad;
@@ -57,6 +59,12 @@ namespace adKontrolki.GridScheme
             pasek.Controls.Add(licznik, 2, 0);
             pasek.Controls.Add(Save, 3, 0);
             UlozWiersze();
+            // wiersze filtrów zawijają się do szerokości paska
+            wiersze.Resize += (s, e) =>
+            {
+                foreach (Control w in new[] { wiersz1, wierszDaty, wiersz2 })
+                    w.MaximumSize = new Size(Math.Max(100, wiersze.ClientSize.Width), 0);
+            };
             Controls.Add(GridControl);
             Controls.Add(pasek);
             GridView.RowCellClick += (s, e) =>
@@ -64,10 +72,11 @@ namespace adKontrolki.GridScheme
                 if (e.Clicks == 2 && ModifierKeys == Keys.None && e.Column != null && filtryKolumn.TryGetValue(e.Column.FieldName, out adFiltr f))
                     f.UstawWgKomorki(e.CellValue);
             };
+            GridView.CustomDrawCell += RysujStyl;
             GridView.DataSourceChanged += (s, e) => licznik.Text = "Pozycji: " + ((GridControl.DataSource as DataTable)?.Rows.Count ?? 0);
         }
 
-        static FlowLayoutPanel Wiersz() => new FlowLayoutPanel { AutoSize = true, WrapContents = false, Margin = Padding.Empty };
+        static FlowLayoutPanel Wiersz() => new FlowLayoutPanel { AutoSize = true, Margin = Padding.Empty };
 
         public event EventHandler ZaladujListe;
         public event EventHandler ZaladujDane;
@@ -213,21 +222,27 @@ namespace adKontrolki.GridScheme
 
         public void UstawTypDaty(params int[] kolumny) => Format(kolumny, FormatType.DateTime, "yyyy-MM-dd");
 
-        /// <summary>kolumny rysowane jak odnośnik</summary>
-        public void PodlinkujKolumny(params int[] kolumny)
-        {
-            foreach (GridColumn k in Kolumny(kolumny))
-            {
-                k.AppearanceCell.ForeColor = Color.RoyalBlue;
-                Czcionka(k, FontStyle.Underline);
-            }
-        }
+        /// <summary>kolumny rysowane jak odnośnik (niebieskie, podkreślone)</summary>
+        public void PodlinkujKolumny(params int[] kolumny) => Styl(kolumny, FontStyle.Underline);
 
         /// <summary>kolumny z numerem dokumentu (pogrubione; Ctrl + dwuklik otwiera dokument w ekranie)</summary>
-        public void UstawTypDokumentu(params int[] kolumny)
+        public void UstawTypDokumentu(params int[] kolumny) => Styl(kolumny, FontStyle.Bold);
+
+        void Styl(int[] kolumny, FontStyle styl)
         {
             foreach (GridColumn k in Kolumny(kolumny))
-                Czcionka(k, FontStyle.Bold);
+                styleKolumn[k.FieldName] = (styleKolumn.TryGetValue(k.FieldName, out FontStyle s) ? s : FontStyle.Regular) | styl;
+        }
+
+        /// <summary>rysuje tekst komórek kolumn ze stylem (odnośnik, dokument)</summary>
+        void RysujStyl(object sender, RowCellCustomDrawEventArgs e)
+        {
+            if (e.Handled || e.Column == null || !styleKolumn.TryGetValue(e.Column.FieldName, out FontStyle styl))
+                return;
+            using (var f = new Font(GridView.Appearance.Row.Font ?? DefaultFont, styl))
+                TextRenderer.DrawText(e.Graphics, e.DisplayText, f, e.Bounds, (styl & FontStyle.Underline) != 0 ? Color.RoyalBlue : GridControl.ForeColor,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
+            e.Handled = true;
         }
 
         IEnumerable<GridColumn> Kolumny(int[] kolumny) => kolumny.Where(i => i >= 0 && i < GridView.Columns.Count).Select(i => GridView.Columns[i]);
@@ -239,12 +254,6 @@ namespace adKontrolki.GridScheme
                 k.DisplayFormat.FormatType = typ;
                 k.DisplayFormat.FormatString = wzor;
             }
-        }
-
-        void Czcionka(GridColumn k, FontStyle styl)
-        {
-            Font f = k.AppearanceCell.Font ?? GridControl.Font;
-            k.AppearanceCell.Font = new Font(f, f.Style | styl);
         }
 
         // ---- wiersze ----

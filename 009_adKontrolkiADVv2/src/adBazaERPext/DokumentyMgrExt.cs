@@ -18,11 +18,14 @@ namespace adKontrolkiADVv2.adBazaERPext
             adFiltrDaty dataWystawienia, adFiltrDaty terminRealizacji, StatusDokumentuGT[] statusy)
         {
             if (!mgr.PobierzDokumenty(out dokumenty, out komunikat, typ, magazyn?.Id, uzytkownik?.Id,
-                dataWystawienia?.DataOd, dataWystawienia?.DataDo, terminRealizacji?.DataOd, terminRealizacji?.DataDo, statusy))
+                dataWystawienia?.DataOd, KoniecDnia(dataWystawienia?.DataDo), terminRealizacji?.DataOd, KoniecDnia(terminRealizacji?.DataDo), statusy))
                 return false;
             if (!string.IsNullOrWhiteSpace(wystawca) && dokumenty != null)
                 dokumenty = dokumenty.Where(d => string.Equals((d.Wystawil ?? "").Trim(), wystawca.Trim(), StringComparison.CurrentCultureIgnoreCase)).ToArray();
             return true;
         }
+
+        /// <summary>ostatnia sekunda dnia, żeby dokumenty z godziną w dniu końcowym też się mieściły</summary>
+        static DateTime? KoniecDnia(DateTime? data) => data?.Date.AddDays(1).AddSeconds(-1);
     }
 }

@@ -8,6 +8,12 @@ trap zatrzymaj EXIT
 instaluj || exit 1
 uruchom_pg || exit 1
 uruchom_standin || exit 1
+if [ "${CI:-}" = "true" ]; then
+    # databases left by earlier test runs (StandIn.NowaBaza names them T… / Nexo_T…)
+    for b in $(psql -qAt -d postgres -c "SELECT datname FROM pg_database WHERE datname ~ '^(nexo_)?t[0-9a-f]{12}$'"); do
+        psql -qAt -d postgres -c "DROP DATABASE \"$b\" WITH (FORCE)" >/dev/null
+    done
+fi
 dotnet build ProdukcjaSmart.sln -nologo -v q 2>&1 | grep -E "error|Warn.*error|Build succeeded|Time Elapsed" | sort -u
 [ "${PIPESTATUS[0]}" -eq 0 ] || { echo "Budowa nie powiodła się"; exit 1; }
 WYNIK="${TMPDIR:-/tmp}/produkcjasmart-testy.log"

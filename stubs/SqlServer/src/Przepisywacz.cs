@@ -184,6 +184,7 @@ namespace SqlServerStandIn
                 if (x.Jest("END")) { if (gl == 0) return j; gl--; continue; }
                 if (gl != 0) continue;
                 if (x.Sym(";") || x.Jest("ELSE")) return j;
+                if (x.Jest("VALUES")) glowna = true;
                 if (x.R != RT.Slowo || !Poczatki.Contains(x.G)) continue;
                 var p = t[j - 1];
                 string k = x.G;
@@ -195,10 +196,11 @@ namespace SqlServerStandIn
                                 (!glowna && (pierwsze == "INSERT" || pierwsze == "WITH"));
                         break;
                     case "INSERT": case "UPDATE": case "DELETE":
-                        dalej = p.Jest("ON", "FOR", "AFTER", "INSTEAD", "OF") || p.Sym(",") || (!glowna && pierwsze == "WITH") || pierwsze == "MERGE";
+                        dalej = ((pierwsze == "CREATE" || pierwsze == "ALTER") && (p.Jest("ON", "FOR", "AFTER", "INSTEAD", "OF") || p.Sym(",")))
+                                || (!glowna && pierwsze == "WITH") || pierwsze == "MERGE";
                         break;
                     case "SET":
-                        dalej = pierwsze == "UPDATE" || pierwsze == "ALTER" || pierwsze == "MERGE" || p.Jest("DELETE", "UPDATE");
+                        dalej = pierwsze == "UPDATE" || pierwsze == "ALTER" || pierwsze == "MERGE" || (pierwsze == "CREATE" && p.Jest("DELETE", "UPDATE"));
                         break;
                     case "DROP": case "ALTER":
                         dalej = pierwsze == "ALTER" || p.Jest("OR");

@@ -281,8 +281,8 @@ namespace KompletacjaPLUS.Interfejs
                     {
                         if (MontazystaGTv2.SferaCore.UruchomNavireo(out error, out navireo, -1, Ustawienia.Handler.UstawieniaBazyGT.ConnectionString, Ustawienia.Handler.WybranyUzytkownik))
                         {
-                            subiektDokumenty = subiekt.SuDokumentyManager;
-                            subiektTowary = subiekt.TowaryManager;
+                            subiektDokumenty = navireo.SuDokumentyManager;
+                            subiektTowary = navireo.TowaryManager;
                         }
                         else
                         {
@@ -431,7 +431,7 @@ namespace KompletacjaPLUS.Interfejs
 
                                                 mmpoz = mm.Pozycje;
 
-                                                foreach (Tuple<int, int, decimal> pozycja in list_MM)
+                                                foreach (Tuple<int, int, decimal> pozycja in list_MM.Where(x => x.Item1 == 1))
                                                 {
                                                     InsERT.SuPozycja mmpozycja = null;
                                                     try
@@ -514,7 +514,7 @@ namespace KompletacjaPLUS.Interfejs
                                             // count as success. If any assembly fails, the MM
                                             // created above is rolled back as well.
                                             realizacja = false;
-                                            foreach (Tuple<int, int, decimal> pozycja in list_MM)
+                                            foreach (Tuple<int, int, decimal> pozycja in list_MM.Where(x => x.Item1 == 8))
                                             {
                                                 adBazaERP.Encje.ITowarERP towarSymbol = null;
                                                 if (subiekt != null && Program.BazaGT.Towary.PobierzTowar(out towarSymbol, out error, pozycja.Item2) && towarSymbol != null)

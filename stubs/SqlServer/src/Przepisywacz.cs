@@ -546,9 +546,7 @@ namespace SqlServerStandIn
                 if (t[i].Jest("NOT") && i + 2 < t.Count && t[i + 1].Jest("FOR") && t[i + 2].Jest("REPLICATION")) { t.RemoveRange(i, 3); i--; continue; }
                 if (t[i].Jest("COLLATE") && i + 1 < t.Count) { t.RemoveRange(i, 2); i--; continue; }
             }
-            bool tabela = t[1].Jest("TABLE");
-            if (!tabela) return;
-            int nazwaOd = 2;
+            if (!t[1].Jest("TABLE")) return;
             int otw = t.FindIndex(x => x.Sym("("));
             if (t[0].Jest("CREATE"))
             {
@@ -559,7 +557,7 @@ namespace SqlServerStandIn
             else
             {
                 // ALTER TABLE x ADD a int, b int → ADD a int, ADD b int
-                int a = ZnajdzNaPoziomie(t, nazwaOd, t.Count, "ADD");
+                int a = ZnajdzNaPoziomie(t, 2, t.Count, "ADD");
                 if (a < 0 || t[a + 1].Jest(Ograniczenia)) return;
                 var wnetrze = new List<Tok> { new Tok(RT.Symbol, "(") };
                 wnetrze.AddRange(t.GetRange(a + 1, t.Count - a - 1));

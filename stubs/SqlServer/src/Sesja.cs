@@ -95,7 +95,6 @@ namespace SqlServerStandIn
 
         bool Login(byte[] d)
         {
-            var r = new TdsCzytnik(d);
             string Pole(int przes, bool haslo = false)
             {
                 int off = BitConverter.ToUInt16(d, przes), dl = BitConverter.ToUInt16(d, przes + 2);

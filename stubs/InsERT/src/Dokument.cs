@@ -30,7 +30,13 @@ namespace InsERT
         public int MagazynNadawczyId { get; set; }
         public int MagazynOdbiorczyId { get; set; }
         public object DataWystawienia { get; set; } = DateTime.Today;
-        public object DataMagazynowa { get; set; }
+        private object dataMagazynowa;
+        /// <summary>data magazynowa; bez niej data wystawienia</summary>
+        public object DataMagazynowa
+        {
+            get { return dataMagazynowa ?? DataWystawienia; }
+            set { dataMagazynowa = value; }
+        }
         public string Uwagi { get; set; } = "";
         public int KategoriaId { get; set; }
         public int PoziomCen { get; set; }
@@ -257,7 +263,7 @@ namespace InsERT
                     "@s", status, "@d", data, "@m", MagazynNadawczyId, "@k", KategoriaId > 0 ? (object)KategoriaId : null, "@u", Uwagi ?? "", "@id", id);
             Sql.Wykonaj(con, tr, "DELETE FROM ins_Dokument WHERE idk_DokId = @id", "@id", id);
             Sql.Wykonaj(con, tr, "INSERT INTO ins_Dokument (idk_DokId, idk_MagOdbId, idk_DataMag) VALUES (@id, @m, @d)",
-                "@id", id, "@m", typ == TypMM ? (object)MagazynOdbiorczyId : null, "@d", DataMagazynowa);
+                "@id", id, "@m", typ == TypMM ? (object)MagazynOdbiorczyId : null, "@d", dataMagazynowa);
             foreach (var p in pozycje)
             {
                 if (p.ObId != null)

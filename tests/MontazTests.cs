@@ -20,7 +20,8 @@ using Xunit;
 [Collection("Okna")]
 public class MontazTests
 {
-    // magazyny 1 MAG, 2 PROD; towary 1 śruba, 2 blat, 3 stół (komplet: 4 śruby, 1 blat, usługa montażu), 4 usługa;
+    // magazyny 1 MAG, 2 PROD; towary 1 śruba, 2 blat, 3 stół (komplet: 4 śruby, 1 blat, usługa montażu), 4 usługa,
+    // 5 zestaw (komplet: stół, 2 śruby);
     // stany w MAG: śruby 50 (z dostawy D/1: 30), blaty 10; użytkownik 1
     const string DaneGT = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
@@ -29,10 +30,13 @@ public class MontazTests
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (1, 'BLAT', 'Blat');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'STOL', 'Stół');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (2, 'MONTAZ', 'Montaż');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'ZESTAW', 'Zestaw');
         INSERT INTO tw_Cena (tc_IdTowar, tc_CenaNetto2) VALUES (3, 250);
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 1, 4);
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 2, 1);
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 4, 1);
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (5, 3, 1);
+        INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (5, 1, 2);
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 1, 50);
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (2, 1, 10);
         INSERT INTO tw_StanDostawy (std_TowId, std_MagId, std_KodDostawy, std_Stan) VALUES (1, 1, 'D/1', 30);
@@ -80,10 +84,10 @@ public class MontazTests
     }
 
     static bool MontujGT(out string blad, out MontazGT montaz, InsERT.Subiekt subiekt, IBazaERP baza, IUzytkownikERP uzytkownik, decimal ilosc,
-        bool ignorujStany = false, bool uslugi = false, string kod = null)
+        bool ignorujStany = false, int komplet = 3, int magazynPW = 2, string kodRW = null, string kodPW = null)
     {
-        return Montazysta.GT_MontujProporcjonalnie(out blad, out montaz, subiekt, baza, uzytkownik, PochodzenieMontazu.Kaskada, "Test", Towar(baza, 3), ilosc,
-            uslugi, 2, 1u, 1, "", kod, "", 2, "", kod, true, true, ignorujStany, false, false, 0, 0, 0, 0, null, null, null);
+        return Montazysta.GT_MontujProporcjonalnie(out blad, out montaz, subiekt, baza, uzytkownik, PochodzenieMontazu.Kaskada, "Test", Towar(baza, komplet), ilosc,
+            false, 2, 1u, 1, "", kodRW, "", magazynPW, "", kodPW, true, true, ignorujStany, false, false, 0, 0, 0, 0, null, null, null);
     }
 
     [Fact]
@@ -139,6 +143,33 @@ public class MontazTests
             Assert.Equal(0m, StanGT(cs, 2, 1));
             Assert.Equal(2m, StanGT(cs, 1, 1));
             Assert.Equal(12m, StanGT(cs, 3, 2));
+        }
+        finally
+        {
+            SferaCore.ZamknijSfere(gt, subiekt);
+        }
+    }
+
+    [Fact]
+    public void Kod_dostawy_RW_wydaje_podkomplety_z_tej_dostawy_a_surowce_z_calego_stanu()
+    {
+        var baza = BazaGT(out string cs, out IUzytkownikERP uzytkownik);
+        Assert.True(SferaCore.UruchomSfere(out string err, out InsERT.GT gt, out InsERT.Subiekt subiekt, -1, cs, uzytkownik), err);
+        try
+        {
+            // podkomplet: 2 stoły przyjęte do MAG z dostawą K/1, potem 2 zestawy z tej dostawy
+            Assert.True(MontujGT(out err, out MontazGT _, subiekt, baza, uzytkownik, 2m, magazynPW: 1, kodPW: "K/1"), err);
+            Assert.True(MontujGT(out err, out MontazGT _, subiekt, baza, uzytkownik, 2m, komplet: 5, kodRW: "K/1"), err);
+            Func<int, string, decimal> dostawa = (t, k) => Convert.ToDecimal(Wartosc(cs,
+                "SELECT COALESCE(SUM(std_Stan), 0) FROM tw_StanDostawy WHERE std_TowId = " + t + " AND std_MagId = 1 AND std_KodDostawy = '" + k + "'"));
+            Assert.Equal(0m, dostawa(3, "K/1"));
+            Assert.Equal(0m, StanGT(cs, 3, 1));
+            Assert.Equal(50m - 8m - 4m, StanGT(cs, 1, 1));
+            Assert.Equal(30m, dostawa(1, "D/1"));
+            Assert.Equal(2m, StanGT(cs, 5, 2));
+
+            Assert.False(MontujGT(out err, out MontazGT _, subiekt, baza, uzytkownik, 1m, komplet: 5, kodRW: "K/1"));
+            Assert.Contains("STOL - potrzeba 1, na stanie 0", err);
         }
         finally
         {

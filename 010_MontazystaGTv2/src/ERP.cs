@@ -17,11 +17,11 @@ namespace MontazystaGTv2
     internal interface IERP : IDisposable
     {
         /// <summary>
-        /// zapisuje RW (przyjecie false) albo PW z pozycjami (towar, ilość w jednostce magazynowej);
+        /// zapisuje RW (przyjecie false) albo PW z pozycjami (towar, ilość w jednostce magazynowej, kod dostawy albo null);
         /// brak towaru na stanie: wyjątek z opisem braków
         /// </summary>
         DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
-            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy);
+            IEnumerable<Tuple<int, decimal, string>> pozycje);
         /// <summary>usuwa dokument, przywracając stany</summary>
         void Usun(int dokumentId);
         /// <summary>pokazuje dokument użytkownikowi</summary>
@@ -67,7 +67,7 @@ namespace MontazystaGTv2
         }
 
         public DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
-            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy)
+            IEnumerable<Tuple<int, decimal, string>> pozycje)
         {
             ustawMagazyn(magazynId);
             SuDokument dok = przyjecie ? dokumenty.DodajPW() : dokumenty.DodajRW();
@@ -87,7 +87,7 @@ namespace MontazystaGTv2
                 {
                     var poz = (SuPozycja)lista.Dodaj(p.Item1);
                     poz.IloscJm = p.Item2;
-                    poz.KodDostawy = kodDostawy;
+                    poz.KodDostawy = p.Item3;
                     Marshal.ReleaseComObject(poz);
                 }
                 Marshal.ReleaseComObject(lista);
@@ -169,7 +169,7 @@ namespace MontazystaGTv2
         }
 
         public DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
-            IEnumerable<Tuple<int, decimal>> pozycje, string kodDostawy)
+            IEnumerable<Tuple<int, decimal, string>> pozycje)
         {
             NexoSfera.DokumentMagazynowy dok = przyjecie ? sfera.DodajPW(magazynId) : sfera.DodajRW(magazynId);
             if (data != null)
@@ -177,7 +177,7 @@ namespace MontazystaGTv2
             dok.Uwagi = uwagi ?? "";
             dok.KategoriaId = kategoriaId;
             foreach (var p in pozycje)
-                dok.DodajPozycje(p.Item1, p.Item2, kodDostawy);
+                dok.DodajPozycje(p.Item1, p.Item2, p.Item3);
             dok.Zapisz();
             return new DokumentERP { Id = dok.Id, NrPelny = dok.NumerPelny };
         }

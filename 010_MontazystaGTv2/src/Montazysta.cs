@@ -155,7 +155,7 @@ namespace MontazystaGTv2
         }
 
         /// <summary>
-        /// Montaż: sprawdzenie stanów składników w magazynie RW (wg kodu dostawy RW, gdy podany), potem para
+        /// Montaż: sprawdzenie stanów składników w magazynie RW (podkompletów wg kodu dostawy RW, gdy podany), potem para
         /// RW/PW na każdą partię i zapis montażu. Przy braku odmawia z opisem braków, chyba że ignorujStany:
         /// wtedy wydaje tyle, ile jest. Błąd w trakcie usuwa dokumenty już zapisane.
         /// </summary>
@@ -190,7 +190,8 @@ namespace MontazystaGTv2
                         blad = "Nie udało się odczytać stanu towaru " + s.Item1.Symbol + ". " + err;
                         return false;
                     }
-                    decimal stan = z.KodRW == null
+                    // kod dostawy RW dotyczy podkompletów (przyjętych z tym kodem), nie surowców
+                    decimal stan = z.KodRW == null || towar.Rodzaj != RodzajTowaruERP.Komplet
                         ? towar.StanyMagazynowe.Where(x => x.Magazyn_Id == z.MagazynRW).Sum(x => x.Stan)
                         : towar.StanyMagazynoweKodowDostaw.Where(x => x.Magazyn_Id == z.MagazynRW && x.KodDostawy == z.KodRW).Sum(x => x.Stan);
                     dostepne[s.Item1.Id] = Math.Max(stan, 0m);
@@ -207,7 +208,7 @@ namespace MontazystaGTv2
                 foreach (var partia in z.Partie)
                 {
                     decimal ile = partia.Item2 * partia.Item4;
-                    var pozycje = new List<Tuple<int, decimal>>();
+                    var pozycje = new List<Tuple<int, decimal, string>>();
                     foreach (var s in skladniki)
                     {
                         decimal wydaj = s.Item2 * ile / z.Ilosc;
@@ -217,12 +218,12 @@ namespace MontazystaGTv2
                             dostepne[s.Item1.Id] -= wydaj;
                         }
                         if (wydaj > 0m)
-                            pozycje.Add(Tuple.Create(s.Item1.Id, wydaj));
+                            pozycje.Add(Tuple.Create(s.Item1.Id, wydaj, s.Item1.Rodzaj == RodzajTowaruERP.Komplet ? z.KodRW : null));
                     }
-                    DokumentERP rw = erp.Zapisz(false, z.MagazynRW, z.DataRW, string.IsNullOrEmpty(z.UwagiRW) ? z.Uwagi : z.UwagiRW, z.KategoriaRW, 0, pozycje, z.KodRW);
+                    DokumentERP rw = erp.Zapisz(false, z.MagazynRW, z.DataRW, string.IsNullOrEmpty(z.UwagiRW) ? z.Uwagi : z.UwagiRW, z.KategoriaRW, 0, pozycje);
                     dokumenty.Add(rw);
                     DokumentERP pw = erp.Zapisz(true, z.MagazynPW, z.DataPW, string.IsNullOrEmpty(z.UwagiPW) ? z.Uwagi : z.UwagiPW, z.KategoriaPW, z.PoziomCen,
-                        new[] { Tuple.Create(z.Komplet.Id, ile) }, partia.Item3);
+                        new[] { Tuple.Create(z.Komplet.Id, ile, partia.Item3) });
                     dokumenty.Add(pw);
                     pary.Add(Tuple.Create(rw, pw));
                 }

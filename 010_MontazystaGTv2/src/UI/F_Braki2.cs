@@ -8,7 +8,7 @@ namespace MontazystaGTv2.UI
 {
     /// <summary>
     /// Braki składników kompletu w magazynie: dla każdego składnika potrzeba na podaną ilość kompletów, stan
-    /// (wg kodu dostawy, gdy wgKoduDostawy) i brak. Z pytaniem: Tak = montować mimo braków, Nie = przerwać;
+    /// (podkompletów wg kodu dostawy, gdy wgKoduDostawy) i brak. Z pytaniem: Tak = montować mimo braków, Nie = przerwać;
     /// bez pytania tylko informacja.
     /// </summary>
     public class F_Braki2 : Form
@@ -41,7 +41,8 @@ namespace MontazystaGTv2.UI
                 t.StanyMagazynowe = null;
                 t.StanyMagazynoweKodowDostaw = null;
                 decimal potrzeba = s.Ilosc / komplet.PrzelicznikJm * ilosc;
-                decimal stan = wgKoduDostawy
+                // wg kodu dostawy liczą się podkomplety (przyjęte z tym kodem), surowce wg całego stanu
+                decimal stan = wgKoduDostawy && t.Rodzaj == RodzajTowaruERP.Komplet
                     ? t.StanyMagazynoweKodowDostaw.Where(x => x.Magazyn_Id == magazynId && x.KodDostawy == kodDostawy).Sum(x => x.Stan)
                     : t.StanyMagazynowe.Where(x => x.Magazyn_Id == magazynId).Sum(x => x.Stan);
                 decimal brak = Math.Max(potrzeba - stan, 0m);

@@ -10,8 +10,8 @@ using Xunit;
 /// <summary>
 /// Plumbing of the kit-job tests: the program set up as Main leaves it after the licence check, and
 /// the windows a job opens answered without a person. A WinForms timer runs inside every modal loop
-/// of the test's thread; each newly shown form is handed to the test's answer once, on the form's
-/// own message loop (BeginInvoke), so the answer may itself open and answer further windows.
+/// of the test's thread; each newly shown form of that thread is handed to the test's answer once, on
+/// the form's own message loop (BeginInvoke), so the answer may itself open and answer further windows.
 /// </summary>
 static class KitOkna
 {
@@ -26,7 +26,8 @@ static class KitOkna
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (!f.Visible || !widziane.Add(f))
+                    // windows of other tests' threads are theirs to answer
+                    if (!f.Visible || f.InvokeRequired || !widziane.Add(f))
                         continue;
                     tytuly.Add(f.Text);
                     Form okno = f;

@@ -90,6 +90,9 @@ public class KitTests
         Assert.Equal(72m, KitOkna.Stan(cs, 1));
         Assert.Equal(8m, KitOkna.Stan(cs, 2));
         Assert.Equal(1, Flagi(cs, 1, poz.Id));
+        // the run saved the user's choices for the next cascade
+        Assert.Equal("1", KitOkna.Wartosc(cs, "SELECT Wartosc FROM _montazystaGT_Ustawienia WHERE Nazwa = 'PoziomCen' AND Uzytkownik_Id = 1"));
+        Assert.Equal("1", KitOkna.Wartosc(cs, "SELECT Wartosc FROM _montazystaGT_Ustawienia WHERE Nazwa = 'Parametry_Magazyn22Id' AND Uzytkownik_Id = 1"));
     }
 
     [Fact]

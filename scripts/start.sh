@@ -16,8 +16,11 @@ if ! psql -qAt -d postgres -c "SELECT 1 FROM pg_database WHERE datname = 'demo_g
         dotnet "$STANDIN_DLL" run DEMO_GT stubs/SqlServer/schemas/demo_gt.sql || exit 1
     fi
 fi
+# Program.Reset (after the connection dialog) starts a new instance and ends this one: wait for that
+# one too, so the display and the services stay up while it runs
+PROGRAM='mono "$0" "$@"; while pgrep -f "^[^ ]*mono[^ ]* [^ ]*ProdukcjaSmart[.]exe" >/dev/null; do sleep 1; done'
 if [ -n "${DISPLAY:-}" ]; then
-    mono 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+    bash -c "$PROGRAM" 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
 else
-    xvfb-run -a mono 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+    xvfb-run -a bash -c "$PROGRAM" 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
 fi

@@ -92,7 +92,7 @@ public class FundamentTests
     }
 
     [Fact]
-    public void Tekst_porownywany_bez_wielkosci_liter_LIKE_bez_znaku_ucieczki_a_bit_jak_liczba()
+    public void Tekst_porownywany_bez_wielkosci_liter_LIKE_z_klasami_bez_znaku_ucieczki_a_bit_jak_liczba()
     {
         var sql = new MSSQL(StandIn.NowaBaza());
         sql.Zapytanie("CREATE TABLE [dbo].[Podmioty]([Id] [int] NOT NULL, [NIP] [nvarchar](20) NULL, [Aktywny] [bit] NOT NULL)");
@@ -105,5 +105,7 @@ public class FundamentTests
         Assert.Equal(new[] { 1, 2 }, dt.Rows.Cast<DataRow>().Select(r => (int)r["Id"]));
         Assert.Equal(new[] { 0, 1 }, dt.Rows.Cast<DataRow>().Select(r => (int)r["Zablokowany"]));
         Assert.Equal(true, dt.Rows[0]["Aktywny"]);
+        // [...] is a character class, as on SQL Server
+        Assert.Equal(2, sql.Zapytanie("SELECT Id FROM Podmioty WHERE NIP LIKE 'PL [0-9]%'").Rows.Count);
     }
 }

@@ -11,7 +11,7 @@ namespace SqlServerStandIn
 {
     static class Bazy
     {
-        const int Wersja = 4;
+        const int Wersja = 6;
 
         public static string PolaczeniePg(string baza)
         {
@@ -122,6 +122,8 @@ namespace SqlServerStandIn
             Operator("+", "text", "text", "textcat"),
             "CREATE OR REPLACE FUNCTION isnumeric(text) RETURNS integer LANGUAGE sql IMMUTABLE AS " +
                 "$f$SELECT CASE WHEN $1 ~ '^[-0-9$+,.\\\\]$' OR $1 ~ '^\\s*[-+]?\\$?\\s*[-+]?([0-9][0-9,]*\\.?[0-9]*|\\.[0-9]+)([eEdD][-+]?[0-9]+)?\\s*$' THEN 1 ELSE 0 END$f$",
+            // a LIKE pattern as a SIMILAR TO pattern: %, _ and [...] keep their meaning, the rest is literal
+            @"CREATE OR REPLACE FUNCTION tsql_similar(text) RETURNS text LANGUAGE sql IMMUTABLE AS $f$SELECT regexp_replace($1, '([|*+?{}()\\])', '\\\1', 'g')$f$",
             "CREATE OR REPLACE FUNCTION \"substring\"(text, bigint, bigint) RETURNS text LANGUAGE sql IMMUTABLE AS 'SELECT pg_catalog.substr($1, $2::int, $3::int)'",
             "CREATE OR REPLACE FUNCTION len(text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT length(rtrim($1))'",
             "CREATE OR REPLACE FUNCTION charindex(text, text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT strpos(lower($2), lower($1))'",

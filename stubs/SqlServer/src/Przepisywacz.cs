@@ -508,7 +508,7 @@ namespace SqlServerStandIn
             t.AddRange(lista);
         }
 
-        /// <summary>LIKE p → LIKE p ESCAPE '' (T-SQL has no escape character)</summary>
+        /// <summary>LIKE p → SIMILAR TO tsql_similar(p): T-SQL has no escape character and has [a-z] classes</summary>
         static void Like(List<Tok> t)
         {
             for (int i = 0; i < t.Count; i++)
@@ -524,7 +524,9 @@ namespace SqlServerStandIn
                         break;
                 }
                 if (j < t.Count && t[j].Jest("ESCAPE")) continue;
-                t.Insert(j, new Tok(RT.Surowy, "ESCAPE ''"));
+                t.Insert(j, new Tok(RT.Symbol, ")"));
+                t.Insert(i + 1, new Tok(RT.Surowy, "tsql_similar("));
+                t[i] = new Tok(RT.Surowy, "SIMILAR TO");
             }
         }
 

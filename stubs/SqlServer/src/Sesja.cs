@@ -229,7 +229,7 @@ namespace SqlServerStandIn
             catch (Exception e)
             {
                 int numer = e is BladTsql b ? b.Numer : 50000;
-                if (numer == 50000 && !(e is PostgresException)) Console.Error.WriteLine("SqlServerStandIn: " + e);
+                if (!(e is BladTsql)) Console.Error.WriteLine("SqlServerStandIn: " + e);
                 Odloz();
                 p.Blad(numer, e.Message);
                 status = TdsPisarz.DoneError;

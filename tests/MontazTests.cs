@@ -26,6 +26,8 @@ public class MontazTests
     const string DaneGT = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('PROD', 'Produkcja');
+        INSERT INTO sl_Kategoria (kat_Nazwa) VALUES ('Rozchód');
+        INSERT INTO sl_Kategoria (kat_Nazwa) VALUES ('Przychód');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (1, 'SRUBA', 'Śruba');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (1, 'BLAT', 'Blat');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'STOL', 'Stół');
@@ -84,10 +86,10 @@ public class MontazTests
     }
 
     static bool MontujGT(out string blad, out MontazGT montaz, InsERT.Subiekt subiekt, IBazaERP baza, IUzytkownikERP uzytkownik, decimal ilosc,
-        bool ignorujStany = false, int komplet = 3, int magazynPW = 2, string kodRW = null, string kodPW = null)
+        bool ignorujStany = false, int komplet = 3, int magazynPW = 2, string kodRW = null, string kodPW = null, DateTime? data = null)
     {
         return Montazysta.GT_MontujProporcjonalnie(out blad, out montaz, subiekt, baza, uzytkownik, PochodzenieMontazu.Kaskada, "Test", Towar(baza, komplet), ilosc,
-            false, 2, 1u, 1, "", kodRW, "", magazynPW, "", kodPW, true, true, ignorujStany, false, false, 0, 0, 0, 0, null, null, null);
+            false, 2, 1u, 1, "", kodRW, "", magazynPW, "", kodPW, true, true, ignorujStany, false, false, data == null ? 0 : 1, data == null ? 0 : 2, 0, 0, null, data, data);
     }
 
     [Fact]
@@ -97,7 +99,7 @@ public class MontazTests
         Assert.True(SferaCore.UruchomSfere(out string err, out InsERT.GT gt, out InsERT.Subiekt subiekt, -1, cs, uzytkownik), err);
         try
         {
-            Assert.True(MontujGT(out err, out MontazGT montaz, subiekt, baza, uzytkownik, 3m), err);
+            Assert.True(MontujGT(out err, out MontazGT montaz, subiekt, baza, uzytkownik, 3m, data: new DateTime(2026, 11, 30)), err);
 
             // 3 stoły: 12 śrub i 3 blaty z MAG (usługa bez stanu i bez pozycji), 3 stoły w PROD po cenie z poziomu 2
             Assert.Equal(38m, StanGT(cs, 1, 1));
@@ -105,10 +107,14 @@ public class MontazTests
             Assert.Equal(3m, StanGT(cs, 3, 2));
             Assert.Equal(2, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM dok_Pozycja WHERE ob_DokHanId = " + montaz.DokumentRW.Id)));
             Assert.Equal(250m, Convert.ToDecimal(Wartosc(cs, "SELECT ob_CenaNetto FROM dok_Pozycja WHERE ob_DokHanId = " + montaz.DokumentPW.Id)));
-            string rok = "/" + DateTime.Today.Year;
+            string rok = "/2026";
             Assert.Equal("RW 1" + rok, montaz.DokumentRW.NrPelny);
             Assert.Equal("PW 1" + rok, montaz.DokumentPW.NrPelny);
             Assert.Equal(2, montaz.DokumentPW.Magazyn_Id);
+            // data, kategoria i uwagi montażu na obu dokumentach
+            Assert.Equal(new DateTime(2026, 11, 30), montaz.DokumentRW.DataWyst);
+            Assert.Equal("1|Test", (string)Wartosc(cs, "SELECT CAST(dok_KatId AS nvarchar(10)) + '|' + dok_Uwagi FROM dok__Dokument WHERE dok_Id = " + montaz.DokumentRW.Id));
+            Assert.Equal("2|Test", (string)Wartosc(cs, "SELECT CAST(dok_KatId AS nvarchar(10)) + '|' + dok_Uwagi FROM dok__Dokument WHERE dok_Id = " + montaz.DokumentPW.Id));
             Assert.Equal("RW 1" + rok + "|PW 1" + rok + "|3|0",
                 (string)Wartosc(cs, "SELECT DokumentRW_NrPelny + '|' + DokumentPW_NrPelny + '|' + CAST(Komplet_Id AS nvarchar(10)) + '|' + CAST(Pochodzenie AS nvarchar(10)) FROM _montazystaGT_Montaz WHERE Id = " + montaz.Id));
 

@@ -51,11 +51,11 @@ public class KitTests
     static string[] Log(Form f) => KitOkna.Pole<ListBox>(f, "listBox1").Items.Cast<object>().Select(x => x.ToString()).ToArray();
 
     /// <summary>Cascade with the documents not shown; the form is closed after the run.</summary>
-    static List<string> Kaskada(string cs, IPozycjaDokumentuERP poz, Action<Form> ustaw, Func<Form, DialogResult> odpowiedz, out string[] log)
+    static List<string> Kaskada(string cs, IPozycjaDokumentuERP poz, Action<Form> ustaw, Func<Form, DialogResult> odpowiedz, out string[] log, int kompletId = 4)
     {
         string[] zapis = null;
         var tytuly = KitOkna.Wykonaj(
-            () => F_Kaskadowy.PopUp(cs, 4, 1, 1, 1, 1, false, poz),
+            () => F_Kaskadowy.PopUp(cs, kompletId, 1, 1, 1, 1, false, poz),
             f =>
             {
                 if (!(f is F_Kaskadowy))
@@ -111,6 +111,28 @@ public class KitTests
         Assert.Equal(0m, KitOkna.Stan(cs, 3));
         Assert.Equal(0m, KitOkna.Stan(cs, 4));
         Assert.Equal(0, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
+    }
+
+    [Fact]
+    public void Kaskada_w_partiach_robi_pare_RW_PW_na_partie()
+    {
+        string cs = Start(100);
+        bool iloscWPartiiDostepna = false;
+
+        Kaskada(cs, null, f =>
+        {
+            KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc").Value = 5;
+            KitOkna.Pole<adKontrolki.Layout.adPoleCheckBox>(f, "f_rozbij").ValueControl.CheckState = CheckState.Checked;
+            var partia = KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_rozbijIlosc");
+            iloscWPartiiDostepna = partia.Enabled;
+            partia.Value = 2;
+        }, f => DialogResult.No, out string[] log, 3);
+
+        // 5 nóg w partiach 2, 2, 1
+        Assert.True(iloscWPartiiDostepna);
+        Assert.Equal(3, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'PW%'")));
+        Assert.Equal(5m, KitOkna.Stan(cs, 3));
+        Assert.Equal(90m, KitOkna.Stan(cs, 1));
     }
 
     [Fact]

@@ -342,6 +342,7 @@ namespace KompletacjaPLUS.Interfejs
             this.f_rozbijIlosc.SzerokoscNapisu = 100;
             this.f_rozbijIlosc.Enabled = false;
             this.f_rozbijIlosc.ValueControl.DecimalPlaces = 3;
+            this.f_rozbijIlosc.ValueControl.Minimum = new decimal(1);
             // 
             // xtraTabPage2
             // 

@@ -51,6 +51,28 @@ public class ProgramSferaTests
     }
 
     [Fact]
+    public void Sesja_Nexo_otwarta_dla_operatora_z_haslem_i_zamknieta()
+    {
+        var polaczenie = new System.Data.SqlClient.SqlConnectionStringBuilder(StandIn.NowaBaza("nexo"));
+        StartAplikacji.Sql(polaczenie.ConnectionString, "INSERT INTO ModelDanychContainer.Uzytkownicy (Id, Guid, Imie, Nazwisko, Haslo, Aktywny) VALUES (1, '5d0f6a3e-1b7c-4a55-9a39-0c2f3f9e7d11', 'Jan', 'Kowalski', 'demo', 1)");
+        Guid operatorGuid = Guid.Parse("5d0f6a3e-1b7c-4a55-9a39-0c2f3f9e7d11");
+        try
+        {
+            Assert.False(SferaNX.UchwytNX(out string err, polaczenie.DataSource, polaczenie.InitialCatalog, false, polaczenie.UserID, polaczenie.Password, operatorGuid, "zle", false, false));
+            Assert.False(string.IsNullOrEmpty(err));
+            Assert.Null(SferaNX.proxy);
+
+            Assert.True(SferaNX.UchwytNX(out err, polaczenie.DataSource, polaczenie.InitialCatalog, false, polaczenie.UserID, polaczenie.Password, operatorGuid, "demo", false, false), err);
+            Assert.True(SferaNX.proxy.Zainicjowana);
+        }
+        finally
+        {
+            SferaNX.ZamknijSfere();
+        }
+        Assert.Null(SferaNX.proxy);
+    }
+
+    [Fact]
     public void Dokumenty_drukowane_kazdy_osobno_na_drukarke()
     {
         string cs = KitOkna.Start(Dane + @"

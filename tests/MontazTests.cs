@@ -221,6 +221,18 @@ public class MontazTests
     }
 
     [Fact]
+    public void Sesja_Subiekta_GT_nie_startuje_na_bazie_Navireo_ani_bez_aktywnego_operatora()
+    {
+        Assert.False(SferaCore.UruchomSfere(out string err, out InsERT.GT gt, out InsERT.Subiekt subiekt, -1, StandIn.NowaBaza("navireo"), null));
+        Assert.Equal("Nie udało się uruchomić Subiekta GT. Wskazana baza nie jest bazą programu.", err);
+        Assert.Null(subiekt);
+        SferaCore.ZamknijSfere(gt, subiekt);
+        Assert.False(SferaCore.UruchomSfere(out err, out gt, out subiekt, -1, StandIn.NowaBaza("gt"), null));
+        Assert.Equal("Nie udało się uruchomić Subiekta GT. Nieznany lub nieaktywny operator.", err);
+        SferaCore.ZamknijSfere(gt, subiekt);
+    }
+
+    [Fact]
     public void Montaz_NX_przez_Sfere_zmienia_stany_w_bazie_Nexo_i_jest_wycofywany()
     {
         string cs = StandIn.NowaBaza("nexo");

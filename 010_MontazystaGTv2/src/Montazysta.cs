@@ -257,7 +257,7 @@ namespace MontazystaGTv2
             catch (Exception ex)
             {
                 blad = ex.Message;
-                // dokumenty już zapisane usuwane od najnowszego (PW przed RW, z którego przyjęto składniki)
+                // dokumenty już zapisane usuwane od najnowszego: każdy PW przed swoim RW
                 for (int i = dokumenty.Count - 1; i >= 0; i--)
                 {
                     try { erp.Usun(dokumenty[i].Id); }

@@ -87,14 +87,15 @@ namespace MontazystaGTv2
             return gt;
         }
 
-        // automat zgłasza błąd przez rodzaj wyjątku (COM nie przenosi jego tekstu)
+        // automat zgłasza błąd kodem wyjątku (COM nie przenosi jego tekstu)
         private static string Opis(Exception ex)
         {
-            if (ex is UnauthorizedAccessException)
-                return "Nieznany lub nieaktywny operator.";
-            if (ex is InvalidOperationException)
-                return "Wskazana baza nie jest bazą programu.";
-            return ex.Message;
+            switch ((uint)ex.HResult)
+            {
+                case 0x80070005: return "Nieznany lub nieaktywny operator.";
+                case 0x80131509: return "Wskazana baza nie jest bazą programu.";
+                default: return ex.Message;
+            }
         }
     }
 }

@@ -32,7 +32,7 @@ public static class StandIn
             string katSchematow = Path.Combine(Repozytorium(), "stubs", "SqlServer", "schemas");
             var skrypty = new List<string> { Path.Combine(katSchematow, pierwszy + ".sql") };
             skrypty.AddRange(Directory.GetFiles(katSchematow, pierwszy + ".*.sql").OrderBy(Path.GetFileName, StringComparer.Ordinal));
-            foreach (var skrypt in skrypty)
+            foreach (var skrypt in skrypty.Where(File.Exists))
                 foreach (var partia in Partie(File.ReadAllLines(skrypt)))
                     Wykonaj(cs, partia);
             if (rodzaj == "gt" || rodzaj == "navireo")

@@ -214,7 +214,7 @@ namespace SqlServerStandIn
             var kat = KatalogSchematow();
             var lista = new List<string> { Path.Combine(kat, pierwszy + ".sql") };
             lista.AddRange(Directory.GetFiles(kat, pierwszy + ".*.sql").OrderBy(x => Path.GetFileName(x), StringComparer.Ordinal));
-            return lista;
+            return lista.Where(File.Exists).ToList();
         }
 
         public static IEnumerable<string> Partie(string skrypt)
@@ -245,6 +245,7 @@ namespace SqlServerStandIn
         public static void UtworzErp(string katalog, string rodzaj)
         {
             if (!Utworz(katalog)) { Console.WriteLine("Baza " + katalog + " już istnieje"); return; }
+            Console.WriteLine("Utworzono bazę " + katalog + (rodzaj == null ? "" : " (" + rodzaj + ")"));
             if (string.IsNullOrEmpty(rodzaj)) return;
             using var c = Otworz(NazwaPg(katalog));
             var w = new Wykonawca(c, katalog);
@@ -253,7 +254,6 @@ namespace SqlServerStandIn
                     w.Wykonaj(partia, null, null);
             if (rodzaj == "gt" || rodzaj == "navireo")
                 w.Wykonaj("EXEC sp_addextendedproperty @name = N'" + (rodzaj == "gt" ? "inspdm" : "inspdmQuattro") + "', @value = N'true'", null, null);
-            Console.WriteLine("Utworzono bazę " + katalog + (rodzaj == null ? "" : " (" + rodzaj + ")"));
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Microsoft SQL Server: a TDS server on 127.0.0.1 that runs the T-SQL it receives on a local
 // PostgreSQL 15, one PostgreSQL database per catalog.
 //   dotnet SqlServerStandIn.dll                         serve (port: SQLSTANDIN_PORT, default 1433)
-//   dotnet SqlServerStandIn.dll create <catalog> [gt|navireo|nexo]
+//   dotnet SqlServerStandIn.dll create <catalog> [empty|gt|navireo|nexo]
 //   dotnet SqlServerStandIn.dll run <catalog> <script.sql>        (T-SQL batches separated by GO)
 using System;
 using System.Net;
@@ -19,10 +19,10 @@ namespace SqlServerStandIn
             {
                 if (args.Length >= 2 && args[0] == "create")
                 {
-                    string rodzaj = args.Length > 2 ? args[2].ToLowerInvariant() : null;
+                    string rodzaj = args.Length > 2 && args[2] != "empty" ? args[2].ToLowerInvariant() : null;
                     if (rodzaj != null && rodzaj != "gt" && rodzaj != "navireo" && rodzaj != "nexo")
                     {
-                        Console.Error.WriteLine("Rodzaj bazy: gt, navireo albo nexo");
+                        Console.Error.WriteLine("Rodzaj bazy: empty, gt, navireo albo nexo");
                         return 2;
                     }
                     Bazy.Utworz("master");
@@ -36,7 +36,7 @@ namespace SqlServerStandIn
                 }
                 if (args.Length > 0 && args[0] != "serve")
                 {
-                    Console.Error.WriteLine("Użycie: SqlServerStandIn [serve] | create <katalog> [gt|navireo|nexo] | run <katalog> <skrypt.sql>");
+                    Console.Error.WriteLine("Użycie: SqlServerStandIn [serve] | create <katalog> [empty|gt|navireo|nexo] | run <katalog> <skrypt.sql>");
                     return 2;
                 }
                 int port = int.TryParse(Environment.GetEnvironmentVariable("SQLSTANDIN_PORT"), out int p) ? p : 1433;

@@ -16,7 +16,6 @@ namespace InsERT
     /// <summary>według czego wyszukać towar</summary>
     public enum TowarParamWyszukEnum
     {
-        Symbol = 1,
         Identyfikator = 5
     }
 
@@ -96,17 +95,13 @@ namespace InsERT
     [ComImport, Guid("7F3CC834-3378-4496-B5A6-ACB7B337163B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface SuPozycje
     {
-        int Liczba { get; }
         /// <summary>dodaje pozycję towaru o podanym id; zwraca SuPozycja</summary>
         object Dodaj(object towarId);
-        /// <summary>pozycja o numerze 1..Liczba</summary>
-        object get_Element(object indeks);
     }
 
     [ComImport, Guid("061CF91C-D839-4588-A2C9-6D4B4DD2F4E8"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface SuPozycja
     {
-        int TowarId { get; }
         /// <summary>ilość w jednostce magazynowej</summary>
         decimal IloscJm { get; set; }
         decimal CenaNetto { get; set; }
@@ -126,7 +121,6 @@ namespace InsERT
     public interface SuBrak
     {
         int TowarId { get; }
-        int MagazynId { get; }
         /// <summary>brakująca ilość</summary>
         decimal Brak { get; }
     }

@@ -239,7 +239,7 @@ namespace InsERT
                     brak = Math.Max(brak, -(Convert.ToDecimal(stan ?? 0m) + z.Ilosc));
                 }
                 if (brak > 0)
-                    braki.Add(new BrakSfery { TowarId = g.Key.TowarId, MagazynId = g.Key.MagazynId, Brak = brak });
+                    braki.Add(new BrakSfery { TowarId = g.Key.TowarId, Brak = brak });
             }
             return braki;
         }
@@ -315,15 +315,12 @@ namespace InsERT
             this.dokument = dokument;
         }
 
-        public int Liczba => dokument.ListaPozycji.Count();
         public object Dodaj(object towarId) => Kom.Owin<SuPozycja>(dokument.DodajPozycje(Convert.ToInt32(towarId)));
-        public object get_Element(object indeks) => Kom.Owin<SuPozycja>(dokument.ListaPozycji.ElementAt(Convert.ToInt32(indeks) - 1));
     }
 
     internal class BrakSfery : SuBrak
     {
         public int TowarId { get; set; }
-        public int MagazynId { get; set; }
         public decimal Brak { get; set; }
     }
 

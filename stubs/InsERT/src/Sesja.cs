@@ -81,9 +81,7 @@ namespace InsERT
         {
             using (var con = Sql.Otworz(Baza))
             {
-                var dt = wg == TowarParamWyszukEnum.Symbol
-                    ? Sql.Tabela(con, null, "SELECT tw_Id, tw_Symbol, tw_Rodzaj FROM tw__Towar WHERE tw_Symbol = @w", "@w", Convert.ToString(wartosc))
-                    : Sql.Tabela(con, null, "SELECT tw_Id, tw_Symbol, tw_Rodzaj FROM tw__Towar WHERE tw_Id = @w", "@w", Convert.ToInt32(wartosc));
+                var dt = Sql.Tabela(con, null, "SELECT tw_Id, tw_Symbol, tw_Rodzaj FROM tw__Towar WHERE tw_Id = @w", "@w", Convert.ToInt32(wartosc));
                 if (dt.Rows.Count == 0)
                     throw new ArgumentException("Nie znaleziono towaru " + wartosc);
                 return Kom.Owin<Towar>(new TowarSfery(this, (int)dt.Rows[0]["tw_Id"], (string)dt.Rows[0]["tw_Symbol"], (int)dt.Rows[0]["tw_Rodzaj"]));

@@ -29,7 +29,8 @@ uruchom_pg() {
     wersja=$(ls /usr/lib/postgresql | sort -n | tail -1)
     if ! odpowiada 5432; then
         pg_lsclusters -h | grep -q "^$wersja main" || pg_createcluster "$wersja" main >/dev/null
-        pg_ctlcluster "$wersja" main start
+        # every test database keeps a few pooled sessions of the stand-in for a while
+        pg_ctlcluster "$wersja" main start -- -o "-c max_connections=300"
         URUCHOMIONY_PG="$wersja"
         for _ in $(seq 1 50); do odpowiada 5432 && break; sleep 0.2; done
     fi

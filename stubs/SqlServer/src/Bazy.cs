@@ -23,9 +23,9 @@ namespace SqlServerStandIn
                 Password = Environment.GetEnvironmentVariable("PGPASSWORD") ?? "postgres",
                 Database = baza,
                 CommandTimeout = 0,
-                ConnectionIdleLifetime = 10,
+                ConnectionIdleLifetime = 5,
                 IncludeErrorDetail = true,
-                ConnectionPruningInterval = 5,
+                ConnectionPruningInterval = 2,
             };
             return b.ConnectionString;
         }

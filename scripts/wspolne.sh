@@ -35,7 +35,7 @@ uruchom_pg() {
         for _ in $(seq 1 50); do odpowiada 5432 && break; sleep 0.2; done
     fi
     # the stand-in logs in over TCP with a password
-    runuser -u postgres -- psql -qAt -c "ALTER USER postgres PASSWORD '$PGPASSWORD'" >/dev/null
+    (cd / && runuser -u postgres -- psql -qAt -c "ALTER USER postgres PASSWORD '$PGPASSWORD'" >/dev/null)
 }
 
 uruchom_standin() {

@@ -28,7 +28,7 @@ namespace KompletacjaPLUS.SferaSubiekt
   </Lista>
 </Raport>";
 
-        public class WydrukDokumentu
+        private class WydrukDokumentu
         {
             public string NrPelny { get; set; }
             public string DataWystawienia { get; set; }
@@ -38,7 +38,7 @@ namespace KompletacjaPLUS.SferaSubiekt
             public List<WydrukPozycji> Pozycje { get; set; }
         }
 
-        public class WydrukPozycji
+        private class WydrukPozycji
         {
             public string LP { get; set; }
             public string Symbol { get; set; }

@@ -11,7 +11,7 @@ namespace SqlServerStandIn
 {
     static class Bazy
     {
-        const int Wersja = 6;
+        const int Wersja = 7;
 
         public static string PolaczeniePg(string baza)
         {
@@ -159,6 +159,7 @@ namespace SqlServerStandIn
                 "(CASE c.relkind WHEN 'v' THEN 'V' ELSE 'U' END)::text AS type, " +
                 "(CASE c.relkind WHEN 'v' THEN 'VIEW' ELSE 'USER_TABLE' END)::text AS type_desc " +
                 "FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE c.relkind IN ('r','p','v') AND n.nspname NOT IN " + Pomin,
+            "CREATE OR REPLACE VIEW tsql_sys.databases AS SELECT datname::citext AS name, oid::int AS database_id FROM pg_database WHERE datallowconn",
             "CREATE OR REPLACE VIEW tsql_sys.tables AS SELECT name, object_id, schema_id, type, type_desc FROM tsql_sys.objects WHERE type = 'U'",
             "CREATE OR REPLACE VIEW tsql_sys.views AS SELECT name, object_id, schema_id, type, type_desc FROM tsql_sys.objects WHERE type = 'V'",
             "CREATE OR REPLACE VIEW tsql_sys.columns AS SELECT a.attrelid::int AS object_id, tsql.pisownia(a.attname) AS name, a.attnum::int AS column_id, " +

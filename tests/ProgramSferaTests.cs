@@ -76,8 +76,8 @@ public class ProgramSferaTests
     public void Dokumenty_drukowane_kazdy_osobno_na_drukarke()
     {
         string cs = KitOkna.Start(Dane + @"
-            INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId) VALUES (2, 2, 'RW 1/MAG', '2026-01-05', 1);
-            INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId) VALUES (2, 2, 'PW 1/MAG', '2026-01-05', 1);
+            INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId) VALUES (12, 2, 'RW 1/MAG', '2026-01-05', 1);
+            INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId) VALUES (11, 2, 'PW 1/MAG', '2026-01-05', 1);
             INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (1, 1, 1, 1, 'szt.');
             INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (1, 2, 4, 4, 'szt.');
             INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (2, 1, 1, 1, 'szt.');");

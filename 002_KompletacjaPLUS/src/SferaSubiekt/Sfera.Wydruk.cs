@@ -49,37 +49,36 @@ namespace KompletacjaPLUS.SferaSubiekt
 
         /// <summary>
         /// Prints the documents in the given order on the default printer, each read again from the ERP with
-        /// its positions; osobno gives each document its own print job, otherwise all go as one job.
+        /// its positions; osobno gives each document its own print job, otherwise all go as one job. False
+        /// when a document or the warehouses cannot be read: then nothing is printed.
         /// </summary>
         public static bool DrukujDokumenty(IDokumentERP[] dokumenty, bool osobno)
         {
-            if (dokumenty == null || dokumenty.Length == 0)
+            if (!Program.BazaGT.Magazyny.PobierzMagazyny(out IMagazynERP[] magazyny, out string err))
                 return false;
 
-            Program.BazaGT.Magazyny.PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
-
             List<WydrukDokumentu> wydruki = new List<WydrukDokumentu>();
-            foreach (IDokumentERP d in dokumenty.Where(x => x != null))
+            foreach (IDokumentERP d in dokumenty)
             {
-                if (!Program.BazaGT.Dokumenty.PobierzDokument(out IDokumentERP dok, out err, d.Id) || dok == null)
-                    dok = d;
+                if (!Program.BazaGT.Dokumenty.PobierzDokument(out IDokumentERP dok, out err, d.Id))
+                    return false;
 
-                IMagazynERP mag = magazyny?.FirstOrDefault(m => m.Id == dok.Magazyn_Id);
+                IMagazynERP mag = magazyny.First(m => m.Id == dok.Magazyn_Id);
                 int lp = 0;
                 wydruki.Add(new WydrukDokumentu
                 {
                     NrPelny = dok.NrPelny,
                     DataWystawienia = dok.DataWyst.HasValue ? dok.DataWyst.Value.DataPL() : "",
-                    Magazyn = mag == null ? "" : mag.Symbol + " - " + mag.Nazwa,
+                    Magazyn = mag.Symbol + " - " + mag.Nazwa,
                     Wystawil = dok.Wystawil,
                     Uwagi = dok.Uwagi,
-                    Pozycje = (dok.PozycjeDokumentu ?? Enumerable.Empty<IPozycjaDokumentuERP>()).Select(p => new WydrukPozycji
+                    Pozycje = dok.PozycjeDokumentu.Select(p => new WydrukPozycji
                     {
                         LP = (++lp).ToString(),
-                        Symbol = p.Towar?.Symbol,
-                        Nazwa = p.Towar?.Nazwa,
+                        Symbol = p.Towar.Symbol,
+                        Nazwa = p.Towar.Nazwa,
                         Ilosc = p.IloscMagazynowa.ToString("0.####"),
-                        Jm = p.Towar?.Jm
+                        Jm = p.Towar.Jm
                     }).ToList()
                 });
             }

@@ -244,6 +244,7 @@ public class KitTests
             System.Text.RegularExpressions.Regex.Matches(KompletacjaPLUS.Properties.Resources.KartaSmart, @"\[(\w+)\]").Cast<System.Text.RegularExpressions.Match>()
                 .Select(m => m.Groups[1].Value).Distinct().OrderBy(x => x, StringComparer.Ordinal));
         Assert.Contains(new[] { przed, po }.Distinct(), data => Wzor(data).SequenceEqual(File.ReadAllBytes(strony[0])));
+        Directory.Delete(katalog, true);
     }
 
     /// <summary>The page the card layout prints for the data the card of 3 STOL must carry, printed on data.</summary>
@@ -267,7 +268,10 @@ public class KitTests
             raport.DataSource = new BindingSource { DataSource = oczekiwane };
             new ReportPrintTool(raport).Print(wzor);
         }
-        return File.ReadAllBytes(Directory.GetFiles(DevExpress.Printing.KolejkaWydruku.Katalog(wzor), "*.png").Single());
+        string katalog = DevExpress.Printing.KolejkaWydruku.Katalog(wzor);
+        byte[] strona = File.ReadAllBytes(Directory.GetFiles(katalog, "*.png").Single());
+        Directory.Delete(katalog, true);
+        return strona;
     }
 
     [Fact]

@@ -86,10 +86,10 @@ public class MontazTests
     }
 
     static bool MontujGT(out string blad, out MontazGT montaz, InsERT.Subiekt subiekt, IBazaERP baza, IUzytkownikERP uzytkownik, decimal ilosc,
-        bool ignorujStany = false, int komplet = 3, int magazynPW = 2, string kodRW = null, string kodPW = null, DateTime? data = null)
+        bool ignorujStany = false, int komplet = 3, int magazynPW = 2, string kodRW = null, string kodPW = null, DateTime? data = null, bool uslugi = false)
     {
         return Montazysta.GT_MontujProporcjonalnie(out blad, out montaz, subiekt, baza, uzytkownik, PochodzenieMontazu.Kaskada, "Test", Towar(baza, komplet), ilosc,
-            false, 2, 1u, 1, "", kodRW, "", magazynPW, "", kodPW, true, true, ignorujStany, false, false, data == null ? 0 : 1, data == null ? 0 : 2, 0, 0, null, data, data);
+            uslugi, 2, 1u, 1, "", kodRW, "", magazynPW, "", kodPW, true, true, ignorujStany, false, false, data == null ? 0 : 1, data == null ? 0 : 2, 0, 0, null, data, data);
     }
 
     [Fact]
@@ -124,6 +124,11 @@ public class MontazTests
             Assert.Equal(0m, StanGT(cs, 3, 2));
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument")));
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
+
+            // z usługami: usługa montażu na RW (3 razy), bez stanu
+            Assert.True(MontujGT(out err, out montaz, subiekt, baza, uzytkownik, 3m, uslugi: true), err);
+            Assert.Equal(3m, Convert.ToDecimal(Wartosc(cs, "SELECT ob_IloscMag FROM dok_Pozycja WHERE ob_TowId = 4 AND ob_DokHanId = " + montaz.DokumentRW.Id)));
+            Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM tw_Stan WHERE st_TowId = 4")));
         }
         finally
         {

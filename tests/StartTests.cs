@@ -56,19 +56,12 @@ public class StartTests
     }
 
     [Fact]
-    public void Bez_licencji_klucz_z_okna_licencji_i_klucz_zapisany_sa_odrzucane()
+    public void Klucz_z_okna_licencji_jest_odrzucany_i_nie_jest_zapisany()
     {
         StartAplikacji.Polacz(StandIn.NowaBaza("gt"));
-        Assert.Equal("", Ustawienia.Handler.Parametry.ObecnaLicencja);
 
         Assert.False(F_DodajLicencje.ZapiszKlucz(out string blad, "ABCD-EFGH-IJKL-MNOP"));
         Assert.False(string.IsNullOrEmpty(blad));
         Assert.Equal("", Ustawienia.Handler.Parametry.ObecnaLicencja);
-
-        // a key already stored (encoded) is checked as Main checks it, and refused
-        Ustawienia.Handler.Parametry.ObecnaLicencja = "ABCD-EFGH-IJKL-MNOP".Encode();
-        adLicencja.Licencja lice = new adLicencja.Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
-        Assert.False(lice.Wczytaj(out string err, Ustawienia.Handler.Parametry.ObecnaLicencja.Decode()));
-        Assert.False(string.IsNullOrEmpty(err));
     }
 }

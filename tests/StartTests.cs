@@ -56,12 +56,19 @@ public class StartTests
     }
 
     [Fact]
-    public void Klucz_z_okna_licencji_jest_odrzucany_i_nie_jest_zapisany()
+    public void Klucz_z_okna_licencji_nie_jest_zapisany_a_klucz_zapisany_nie_przechodzi_sprawdzenia()
     {
         StartAplikacji.Polacz(StandIn.NowaBaza("gt"));
 
         Assert.False(F_DodajLicencje.ZapiszKlucz(out string blad, "ABCD-EFGH-IJKL-MNOP"));
         Assert.False(string.IsNullOrEmpty(blad));
         Assert.Equal("", Ustawienia.Handler.Parametry.ObecnaLicencja);
+
+        // a key stored encoded, checked as Main checks it (Main itself ends with Application.Exit, so it is
+        // not run inside the test process)
+        Ustawienia.Handler.Parametry.ObecnaLicencja = "ABCD-EFGH-IJKL-MNOP".Encode();
+        adLicencja.Licencja lice = new adLicencja.Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
+        Assert.False(lice.Wczytaj(out string err, Ustawienia.Handler.Parametry.ObecnaLicencja.Decode()));
+        Assert.False(string.IsNullOrEmpty(err));
     }
 }

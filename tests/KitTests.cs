@@ -21,7 +21,7 @@ public class KitTests
 {
     // magazyn 1 MAG; kontrahent 1 DOSTAWCA; użytkownik 1 Jan Kowalski (MAG); towary: 1 SRUBA, 2 BLAT,
     // 3 NOGA (komplet: 2 SRUBA), 4 STOL (komplet: 4 NOGA, 6 SRUBA, 1 BLAT), 5 KOLEK; stan SRUBA {0},
-    // BLAT 10; dokument 1 ZK z pozycją 2 STOL, dokument 2 ZK z pozycją 3 NOGA
+    // BLAT 10; kategorie 1, 2; dokument 1 ZK z pozycją 2 STOL, dokument 2 ZK z pozycją 3 NOGA
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO kh__Kontrahent (kh_Symbol) VALUES ('DOSTAWCA');
@@ -38,6 +38,8 @@ public class KitTests
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (4, 2, 1);
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 1, {0});
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (2, 1, 10);
+        INSERT INTO sl_Kategoria (kat_Nazwa) VALUES ('Zużycie');
+        INSERT INTO sl_Kategoria (kat_Nazwa) VALUES ('Produkcja');
         INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_OdbiorcaId) VALUES (3, 6, 'ZK 1/2026', '2026-12-01', 1, 1);
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag) VALUES (1, 4, 2, 2);
         INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_OdbiorcaId) VALUES (3, 6, 'ZK 2/2026', '2026-12-01', 1, 1);
@@ -133,6 +135,34 @@ public class KitTests
         Assert.Equal(3, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'PW%'")));
         Assert.Equal(5m, KitOkna.Stan(cs, 3));
         Assert.Equal(90m, KitOkna.Stan(cs, 1));
+    }
+
+    [Fact]
+    public void Kaskada_z_kodem_dostawy_przyjmuje_podkomplety_w_dostawie_i_z_niej_je_wydaje()
+    {
+        string cs = Start(100);
+        bool kodDostepny = false;
+
+        Kaskada(cs, null, f =>
+        {
+            KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc").Value = 1;
+            KitOkna.Pole<adKontrolki.Layout.adPoleCheckBox>(f, "f_zKodemDostaw").ValueControl.Checked = true;
+            var kod = KitOkna.Pole<adKontrolki.Layout.adPoleText2>(f, "f_kodDostawy");
+            kodDostepny = kod.Enabled;
+            kod.Value = "D/1";
+            foreach (var (pole, id) in new[] { ("f_kategoriaRW", 1), ("f_kategoriaPW", 2) })
+            {
+                var lista = KitOkna.Pole<adKontrolki.Layout.adPoleList>(f, pole).ValueControl;
+                lista.SelectedItem = lista.Items.OfType<IKategoriaERP>().Single(k => k.Id == id);
+            }
+        }, f => DialogResult.No, out string[] log);
+
+        // 4 nogi przyjęte w dostawie D/1 i z niej wydane na stół, przyjęty w tej dostawie
+        Assert.True(kodDostepny);
+        Assert.Equal(0m, Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = 3 AND std_KodDostawy = 'D/1'")));
+        Assert.Equal(1m, Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = 4 AND std_KodDostawy = 'D/1'")));
+        Assert.Equal(2, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'RW%' AND dok_KatId = 1")));
+        Assert.Equal(2, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'PW%' AND dok_KatId = 2")));
     }
 
     [Fact]

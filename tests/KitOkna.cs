@@ -51,16 +51,16 @@ static class KitOkna
     public static void Zamknij(Form f, DialogResult odpowiedz) => f.DialogResult = odpowiedz;
 
     /// <summary>
-    /// A fresh GT stand-in database with data, the program started on it as Main starts it up to the
+    /// A fresh stand-in ERP database (GT unless told) with data, the program started on it as Main starts it up to the
     /// licence check, and user 1 logged in.
     /// </summary>
-    public static string Start(string dane)
+    public static string Start(string dane, string rodzaj = "gt", string haslo = "demo")
     {
-        string cs = StandIn.NowaBaza("gt");
+        string cs = StandIn.NowaBaza(rodzaj);
         StartAplikacji.Sql(cs, dane);
         StartAplikacji.Polacz(cs);
         Assert.True(Program.BazaGT.Uzytkownicy.PobierzUzytkownika(out IUzytkownikERP user, out string err, 1), err);
-        Ustawienia.Handler.UstawUzytkownika(user, "demo");
+        Ustawienia.Handler.UstawUzytkownika(user, haslo);
         return cs;
     }
 

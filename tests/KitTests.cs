@@ -45,10 +45,13 @@ public class KitTests
         INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_OdbiorcaId) VALUES (3, 6, 'ZK 2/2026', '2026-12-01', 1, 1);
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag) VALUES (2, 3, 3, 3);";
 
-    static string Start(int srub) => KitOkna.Start(string.Format(Dane, srub));
+    static string Start(int srub, string rodzaj = "gt") => KitOkna.Start(string.Format(Dane, srub), rodzaj);
 
     static int Flagi(string cs, int rodzaj, int pozycjaId) =>
         Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Flaga WHERE Rodzaj = " + rodzaj + " AND IdObiektu = " + pozycjaId));
+
+    /// <summary>Symbols of the kits assembled, in the order of the log.</summary>
+    static string[] Zmontowane(string[] log) => log.Where(l => l.StartsWith("Zmontowano ")).Select(l => l.Split(' ', '-')[1]).ToArray();
 
     static string[] Log(Form f) => KitOkna.Pole<ListBox>(f, "listBox1").Items.Cast<object>().Select(x => x.ToString()).ToArray();
 
@@ -74,18 +77,18 @@ public class KitTests
         return tytuly;
     }
 
-    [Fact]
-    public void Kaskada_montuje_najpierw_podkomplet_potem_komplet_i_oznacza_pozycje_zamowienia()
+    [Theory]
+    [InlineData("gt")]
+    [InlineData("navireo")]
+    public void Kaskada_montuje_najpierw_podkomplet_potem_komplet_i_oznacza_pozycje_zamowienia(string rodzaj)
     {
-        string cs = Start(100);
+        string cs = Start(100, rodzaj);
         IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
 
         var tytuly = Kaskada(cs, poz, f => { }, f => DialogResult.No, out string[] log);
 
         Assert.Contains("Wydruk dokumentów PW/RW montażów", tytuly);
-        int noga = Array.FindIndex(log, l => l.StartsWith("Zmontowano NOGA"));
-        int stol = Array.FindIndex(log, l => l.StartsWith("Zmontowano STOL"));
-        Assert.True(noga >= 0 && stol > noga, string.Join(" | ", log));
+        Assert.Equal(new[] { "NOGA", "STOL" }, Zmontowane(log));
         // 8 nóg zmontowanych z 16 śrub i zużytych na 2 stoły razem z 12 śrubami i 2 blatami
         Assert.Equal(2m, KitOkna.Stan(cs, 4));
         Assert.Equal(0m, KitOkna.Stan(cs, 3));
@@ -95,6 +98,28 @@ public class KitTests
         // the run saved the user's choices for the next cascade
         Assert.Equal("1", KitOkna.Wartosc(cs, "SELECT Wartosc FROM _montazystaGT_Ustawienia WHERE Nazwa = 'PoziomCen' AND Uzytkownik_Id = 1"));
         Assert.Equal("1", KitOkna.Wartosc(cs, "SELECT Wartosc FROM _montazystaGT_Ustawienia WHERE Nazwa = 'Parametry_Magazyn22Id' AND Uzytkownik_Id = 1"));
+    }
+
+    [Fact]
+    public void Kaskada_w_Nexo_montuje_przez_Sfere()
+    {
+        string cs = KitOkna.Start(@"
+            INSERT INTO ModelDanychContainer.Magazyny (Id, Nazwa, Symbol) VALUES (1, 'Magazyn główny', 'MAG');
+            INSERT INTO ModelDanychContainer.Asortymenty (Id, Rodzaj, Symbol, Nazwa, Jm, PrzelicznikJm) VALUES
+                (1, 1, 'SRUBA', 'Śruba', 'szt.', 1), (3, 8, 'NOGA', 'Noga', 'szt.', 1), (4, 8, 'STOL', 'Stół', 'szt.', 1);
+            INSERT INTO ModelDanychContainer.SkladnikiKompletu (Komplet_Id, Skladnik_Id, Ilosc) VALUES (3, 1, 2), (4, 3, 4), (4, 1, 6);
+            INSERT INTO ModelDanychContainer.StanyMagazynowe (Asortyment_Id, Magazyn_Id, Stan, Rezerwacja) VALUES (1, 1, 100, 0);
+            INSERT INTO ModelDanychContainer.PoziomyCen (Id, Nazwa) VALUES (1, 'Detaliczna');
+            INSERT INTO ModelDanychContainer.Uzytkownicy (Id, Guid, Imie, Nazwisko, Haslo, Aktywny) VALUES (1, '6f1c2d3e-0000-4000-8000-000000000002', 'Jan', 'Monter', 'tajne', 1);
+            INSERT INTO ModelDanychContainer.UzytkownikMagazyn (Uzytkownicy_Id, Magazyny_Id) VALUES (1, 1);", "nexo", "tajne");
+
+        Kaskada(cs, null, f => KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc").Value = 2, f => DialogResult.No, out string[] log);
+
+        Func<int, decimal> stan = t => Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT COALESCE(SUM(Stan), 0) FROM ModelDanychContainer.StanyMagazynowe WHERE Asortyment_Id = " + t));
+        Assert.Equal(new[] { "NOGA", "STOL" }, Zmontowane(log));
+        Assert.Equal(2m, stan(4));
+        Assert.Equal(0m, stan(3));
+        Assert.Equal(72m, stan(1));
     }
 
     [Fact]

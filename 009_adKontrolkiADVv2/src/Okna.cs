@@ -45,6 +45,7 @@ namespace adKontrolkiADVv2
             Pola.SetColumnSpan(naglowek, 2);
             Pola.Controls.Add(podtytul, 0, 1);
             Pola.SetColumnSpan(podtytul, 2);
+            Pola.RowCount = 2;
             Controls.Add(Pola);
             Controls.Add(Logo);
             Controls.Add(przyciski);

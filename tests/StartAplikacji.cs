@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using adKontrolkiADVv2;
 using KompletacjaPLUS;
 using MontazystaGTv2.Baza;
@@ -47,6 +50,34 @@ static class StartAplikacji
         Assert.True(BazaMGT.Uruchom(out BazaMGT baza, out err, cs), err);
         if (baza.Baza.TabelaIstnieje(out bool czyIstnieje, out err, "_montazystaGT_Flaga") && !czyIstnieje)
             KompletacjaPLUS.Encje.Flaga.Kreacja(baza.Baza);
+    }
+
+    /// <summary>
+    /// Program.Main as a new start, on an STA thread of its own; odpowiedz answers each window it shows.
+    /// Only for paths that end without Application.Exit (under Mono that ends other threads' message loops).
+    /// Returns the titles of the windows shown.
+    /// </summary>
+    public static List<string> Main(Action<Form> odpowiedz)
+    {
+        NowyStart();
+        List<string> tytuly = null;
+        Exception blad = null;
+        Thread watek = new Thread(() =>
+        {
+            try
+            {
+                tytuly = KitOkna.Wykonaj(() => typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), odpowiedz);
+            }
+            catch (Exception e)
+            {
+                blad = e;
+            }
+        });
+        watek.SetApartmentState(ApartmentState.STA);
+        watek.Start();
+        watek.Join();
+        Assert.Null(blad);
+        return tytuly;
     }
 
     public static void Sql(string cs, string sql)

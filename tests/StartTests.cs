@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
 using adWspolne;
 using KompletacjaPLUS;
 using KompletacjaPLUS.Interfejs;
@@ -31,6 +33,31 @@ public class StartTests
         Assert.Equal(cs, Ustawienia.Handler.UstawieniaBazyGT.ConnectionString);
         Assert.IsType(implementacja, Program.BazaGT);
         Assert.True(Program.BazaGT.PolaczZBazaSubiekta(Ustawienia.Handler.UstawieniaBazyGT.ConnectionString, out string err, true, false), err);
+    }
+
+    [Fact]
+    public void Bez_ustawien_okno_polaczenia_odrzuca_baze_spoza_ERP_i_powtarza_sie_az_do_anulowania()
+    {
+        var polaczenie = new System.Data.SqlClient.SqlConnectionStringBuilder(StandIn.NowaBaza());
+        System.IO.File.Delete(System.IO.Path.Combine(StartAplikacji.Katalog, "Produkcja Smart", "startup.xml"));
+        int okien = 0;
+        List<string> tytuly = StartAplikacji.Main(okno =>
+        {
+            if (okno is adKontrolkiADVv2.adPolaczenie2 && okien++ == 0)
+            {
+                KitOkna.Pole<TextBox>(okno, "f_serwer").Text = polaczenie.DataSource;
+                KitOkna.Pole<TextBox>(okno, "f_uzytkownik").Text = polaczenie.UserID;
+                KitOkna.Pole<TextBox>(okno, "f_haslo").Text = polaczenie.Password;
+                KitOkna.Pole<TextBox>(okno, "f_baza").Text = polaczenie.InitialCatalog;
+                KitOkna.Pole<Button>(okno, "f_ok").PerformClick();
+            }
+            else
+                KitOkna.Zamknij(okno, okno is adKontrolkiADVv2.adPolaczenie2 ? DialogResult.Cancel : DialogResult.OK);
+        });
+
+        string dialog = "Łączenie z bazą Subiekta GT/Navireo ERP/ Subiekta NEXO";
+        Assert.Equal(new[] { dialog, "Błąd bazy Insert", dialog }, tytuly);
+        Assert.False(Ustawienia.Handler.WczytajUstawienia());
     }
 
     [Theory]

@@ -60,6 +60,17 @@ public class StartTests
         Assert.False(Ustawienia.Handler.WczytajUstawienia());
     }
 
+    [Fact]
+    public void Nieudane_polaczenie_z_zapisana_baza_pyta_o_nowa_konfiguracje_i_otwiera_okno_polaczenia()
+    {
+        StartAplikacji.NowyStart();
+        Ustawienia.Handler.UstawieniaBazyGT.UstawDane(StandIn.Polaczenie("BRAK_" + Guid.NewGuid().ToString("N")));
+        Assert.True(Ustawienia.Handler.ZapiszUstawienia());
+
+        Assert.Equal(new[] { "Błąd bazy Subiekt GT", "Łączenie z bazą Subiekta GT/Navireo ERP/ Subiekta NEXO" },
+            StartAplikacji.Main(okno => KitOkna.Zamknij(okno, okno is adKontrolkiADVv2.adPolaczenie2 ? DialogResult.Cancel : DialogResult.Yes)));
+    }
+
     [Theory]
     [InlineData("gt", RodzajERP.SubiektGT)]
     [InlineData("navireo", RodzajERP.Navireo)]

@@ -64,7 +64,8 @@ public class StartTests
     public void Nieudane_polaczenie_z_zapisana_baza_pyta_o_nowa_konfiguracje_i_otwiera_okno_polaczenia()
     {
         StartAplikacji.NowyStart();
-        Ustawienia.Handler.UstawieniaBazyGT.UstawDane(StandIn.Polaczenie("BRAK_" + Guid.NewGuid().ToString("N")));
+        // no retries of the refused login, which would only slow the test down
+        Ustawienia.Handler.UstawieniaBazyGT.UstawDane(new System.Data.SqlClient.SqlConnectionStringBuilder(StandIn.Polaczenie("BRAK_" + Guid.NewGuid().ToString("N"))) { ConnectRetryCount = 0 }.ConnectionString);
         Assert.True(Ustawienia.Handler.ZapiszUstawienia());
 
         Assert.Equal(new[] { "Błąd bazy Subiekt GT", "Łączenie z bazą Subiekta GT/Navireo ERP/ Subiekta NEXO" },

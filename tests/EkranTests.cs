@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -46,9 +45,7 @@ public class EkranTests
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (4, 2, 1, 1, 'szt.');
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (5, 3, 1, 1, 'szt.');";
 
-    static IEnumerable<Control> Wszystkie(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Wszystkie(x)));
-
-    static DataTable Lista(Control ekran) => (DataTable)Wszystkie(ekran).OfType<adGridSchemeAdv>().Single().GridControl.DataSource;
+    static DataTable Lista(Control ekran) => (DataTable)StartAplikacji.Wszystkie(ekran).OfType<adGridSchemeAdv>().Single().GridControl.DataSource;
 
     [Fact]
     public void Okno_glowne_za_licencja_pokazuje_trzy_ekrany_z_danymi()
@@ -69,15 +66,15 @@ public class EkranTests
         {
             glowne.Show();
             Application.DoEvents();
-            TabControl zakladki = Wszystkie(glowne).OfType<TabControl>().Single();
+            TabControl zakladki = StartAplikacji.Wszystkie(glowne).OfType<TabControl>().Single();
 
             // assortment: kits of the first group in the first warehouse, with their stock
-            Z_Asortyment asortyment = Wszystkie(glowne).OfType<Z_Asortyment>().Single();
+            Z_Asortyment asortyment = StartAplikacji.Wszystkie(glowne).OfType<Z_Asortyment>().Single();
             DataTable towary = Lista(asortyment);
             Assert.Equal(new[] { "KRZESLO:6", "STOL:2", "SZAFA:1" }, towary.Rows.Cast<DataRow>().Select(r => r["Symbol"] + ":" + ((decimal)r["Stan"]).ToString("0")));
 
             // stock below minimum keeps only the kit under its minimum (a kit without one is never counted)
-            adGridSchemeAdv siatka = Wszystkie(asortyment).OfType<adGridSchemeAdv>().Single();
+            adGridSchemeAdv siatka = StartAplikacji.Wszystkie(asortyment).OfType<adGridSchemeAdv>().Single();
             siatka.Filtr5.UstawWartoscEquals(1, true);
             asortyment.adGridScheme1_ZaladujListe(null, null);
             Assert.Equal(new[] { "STOL" }, Lista(asortyment).Rows.Cast<DataRow>().Select(r => (string)r["Symbol"]));
@@ -85,7 +82,7 @@ public class EkranTests
             // document positions: open customer orders, the flagged position with its flag
             zakladki.SelectedIndex = 1;
             Application.DoEvents();
-            DataTable pozycje = Lista(Wszystkie(glowne).OfType<Z_Dokumenty>().Single());
+            DataTable pozycje = Lista(StartAplikacji.Wszystkie(glowne).OfType<Z_Dokumenty>().Single());
             Assert.Equal(new[] { "ZK 1/MAG STOL Montaż: Jan Kowalski", "ZK 1/MAG KRZESLO " },
                 pozycje.Rows.Cast<DataRow>().Select(r => r["Nr pełny - Nr oryginału"] + " " + r["Symbol"] + " " + r["F"]));
             Assert.Equal(KompletacjaPLUS.Encje.RodzajFlagi.PozycjaDokumentuGT_Montaz, ((KompletacjaPLUS.Encje.Flaga)((IPozycjaDokumentuERP)pozycje.Rows[0][0]).Tag).Rodzaj);
@@ -93,7 +90,7 @@ public class EkranTests
             // held WZ documents
             zakladki.SelectedIndex = 2;
             Application.DoEvents();
-            DataTable wz = Lista(Wszystkie(glowne).OfType<Z_DokumentyWZ>().Single());
+            DataTable wz = Lista(StartAplikacji.Wszystkie(glowne).OfType<Z_DokumentyWZ>().Single());
             Assert.Equal(new[] { "WZ 1/MAG" }, wz.Rows.Cast<DataRow>().Select(r => (string)r["Nr pełny - Nr oryginału"]));
         }
     }

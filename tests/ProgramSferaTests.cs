@@ -23,13 +23,11 @@ public class ProgramSferaTests
 
     static void Wypelnij(Form karta, string symbol, string nazwa)
     {
-        TextBox[] pola = Wszystkie(karta).OfType<TextBox>().ToArray();
+        TextBox[] pola = StartAplikacji.Wszystkie(karta).OfType<TextBox>().ToArray();
         pola[0].Text = symbol;
         pola[1].Text = nazwa;
-        Wszystkie(karta).OfType<Button>().Single(b => b.Text == "Zapisz").PerformClick();
+        StartAplikacji.Wszystkie(karta).OfType<Button>().Single(b => b.Text == "Zapisz").PerformClick();
     }
-
-    static Control[] Wszystkie(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Wszystkie(x))).ToArray();
 
     [Fact]
     public void Kartoteka_towaru_pokazana_dodana_i_poprawiona_w_ERP()
@@ -39,7 +37,7 @@ public class ProgramSferaTests
 
         bool zapis = true;
         Assert.Equal(new[] { "Towar BLAT" }, KitOkna.Wykonaj(() => Assert.True(Sfera.InformatorNaTowarze(out err, 1, null), err),
-            karta => { zapis = Wszystkie(karta).OfType<Button>().Any(b => b.Text == "Zapisz"); karta.Close(); }));
+            karta => { zapis = StartAplikacji.Wszystkie(karta).OfType<Button>().Any(b => b.Text == "Zapisz"); karta.Close(); }));
         Assert.False(zapis);
 
         Assert.Equal(new[] { "Nowy towar" }, KitOkna.Wykonaj(() => Assert.True(Sfera.DodajTowar(out err, RodzajTowaruERP.Towar, null), err),

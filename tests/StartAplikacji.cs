@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -79,6 +80,9 @@ static class StartAplikacji
         Assert.Null(blad);
         return tytuly;
     }
+
+    /// <summary>every control inside c, at any depth</summary>
+    public static IEnumerable<Control> Wszystkie(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Wszystkie(x)));
 
     public static void Sql(string cs, string sql)
     {

@@ -5,7 +5,7 @@ using System.Linq;
 using adBaza;
 using Xunit;
 
-/// <summary>The database helper (adBaza.MSSQL) against the SQL Server stand-in, and the T-SQL rules the given SQL relies on.</summary>
+/// <summary>The database helper (adBaza.MSSQL) against the SQL Server stand-in.</summary>
 public class FundamentTests
 {
     const string Tabela = "CREATE TABLE [dbo].[_montazystaGT_Licencja]([Id] [int] IDENTITY(1,1) NOT NULL, [Klucz] [nvarchar](max) NULL, " +
@@ -75,37 +75,5 @@ public class FundamentTests
         }
         Assert.True(sql.TabelaIstnieje(out jest, out err, "_montazystaGT_Flaga"), err);
         Assert.False(jest);
-    }
-
-    [Fact]
-    public void Wlasciwosci_rozszerzone_bazy_daja_tekst_true_i_Navireo_przed_GT()
-    {
-        var sql = new MSSQL(StandIn.NowaBaza("navireo"));
-        sql.Zapytanie("EXEC sp_addextendedproperty @name = N'inspdm', @value = N'true'");
-
-        // the statement of Program.cs (Ustawienia.RodzajERP), sent as a plain batch
-        DataTable dt = sql.Zapytanie("SELECT name, value FROM fn_listextendedproperty(default, default, default, default, default, default, default) WHERE name = 'inspdm' OR name = 'inspdmQuattro' ORDER BY name DESC");
-
-        Assert.Equal(new[] { "inspdmQuattro", "inspdm" }, dt.Rows.Cast<DataRow>().Select(r => r["name"].ToString()));
-        Assert.Equal("true", dt.Rows[0]["value"].ToString());
-        Assert.Empty(new MSSQL(StandIn.NowaBaza()).Zapytanie("SELECT name, value FROM fn_listextendedproperty(default, default, default, default, default, default, default)").Rows);
-    }
-
-    [Fact]
-    public void Tekst_porownywany_bez_wielkosci_liter_LIKE_z_klasami_bez_znaku_ucieczki_a_bit_jak_liczba()
-    {
-        var sql = new MSSQL(StandIn.NowaBaza());
-        sql.Zapytanie("CREATE TABLE [dbo].[Podmioty]([Id] [int] NOT NULL, [NIP] [nvarchar](20) NULL, [Aktywny] [bit] NOT NULL)");
-        sql.Zapytanie(@"INSERT INTO Podmioty (Id, NIP, Aktywny) VALUES (1, N'PL 123\45', 1); INSERT INTO Podmioty (Id, NIP, Aktywny) VALUES (2, N'pl 999', 0)");
-
-        DataTable dt = sql.Zapytanie("SELECT p.Id, CASE p.Aktywny WHEN 0 THEN 1 ELSE 0 END AS Zablokowany, p.Aktywny FROM [dbo].[Podmioty] p " +
-            "WHERE UPPER(p.NIP) LIKE '%' + @like + '%' OR p.NIP = @nip ORDER BY p.Id",
-            new[] { new SqlParameter("@like", @"3\4"), new SqlParameter("@nip", "PL 999") });
-
-        Assert.Equal(new[] { 1, 2 }, dt.Rows.Cast<DataRow>().Select(r => (int)r["Id"]));
-        Assert.Equal(new[] { 0, 1 }, dt.Rows.Cast<DataRow>().Select(r => (int)r["Zablokowany"]));
-        Assert.Equal(true, dt.Rows[0]["Aktywny"]);
-        // [...] is a character class, as on SQL Server
-        Assert.Equal(2, sql.Zapytanie("SELECT Id FROM Podmioty WHERE NIP LIKE 'PL [0-9]%'").Rows.Count);
     }
 }

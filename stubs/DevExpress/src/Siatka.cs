@@ -331,7 +331,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event RowCellCustomDrawEventHandler CustomDrawCell;
         /// <summary>Raised after the grid's DataSource changed and the columns were made.</summary>
         public event EventHandler DataSourceChanged;
-        public event EventHandler SelectionChanged;
 
         public GridControl GridControl
         {
@@ -352,7 +351,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 s.CellMouseClick += Siatka_CellMouseClick;
                 s.CellMouseDoubleClick += Siatka_CellMouseDoubleClick;
                 s.CellPainting += Siatka_CellPainting;
-                s.SelectionChanged += Siatka_SelectionChanged;
                 s.ColumnWidthChanged += Siatka_ColumnWidthChanged;
                 Zastosuj();
             }
@@ -366,7 +364,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             s.CellMouseClick -= Siatka_CellMouseClick;
             s.CellMouseDoubleClick -= Siatka_CellMouseDoubleClick;
             s.CellPainting -= Siatka_CellPainting;
-            s.SelectionChanged -= Siatka_SelectionChanged;
             s.ColumnWidthChanged -= Siatka_ColumnWidthChanged;
             kontrolka = null;
         }
@@ -510,8 +507,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 e.PaintContent(e.ClipBounds);
             e.Handled = true;
         }
-
-        void Siatka_SelectionChanged(object sender, EventArgs e) => SelectionChanged?.Invoke(this, e);
 
         void Siatka_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {

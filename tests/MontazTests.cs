@@ -17,7 +17,8 @@ using Xunit;
 /// Montażysta (MontazystaGTv2) na bazach stand-in SQL Servera wypełnionych przez test: montaż przez automat
 /// Subiekta GT (InsERT) i Sfery Nexo, wycofanie, braki, ustawienia programu
 /// </summary>
-[Collection("Okna")]
+// okna testów (F_Braki2, okna automatu) nie mogą się mieszać z oknami testów programu
+[Collection("Program")]
 public class MontazTests
 {
     // magazyny 1 MAG, 2 PROD; towary 1 śruba, 2 blat, 3 stół (komplet: 4 śruby, 1 blat, usługa montażu), 4 usługa,

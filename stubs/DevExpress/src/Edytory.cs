@@ -51,7 +51,7 @@ namespace DevExpress.Utils.Menu
 
 namespace DevExpress.XtraEditors
 {
-    public enum FindMode { Default, Always, FindClick }
+    public enum FindMode { Always }
 
     /// <summary>
     /// A button with an image left of its text. With a DropDownControl it gets an arrow part on
@@ -126,7 +126,7 @@ namespace DevExpress.XtraEditors
     {
     }
 
-    /// <summary>A check box editor; EditValue is its Checked state as an object.</summary>
+    /// <summary>A check box editor; EditValueChanged follows its Checked state.</summary>
     public class CheckEdit : CheckBox
     {
         public CheckEdit()
@@ -135,8 +135,6 @@ namespace DevExpress.XtraEditors
         }
 
         public RepositoryItemCheckEdit Properties { get; }
-
-        public object EditValue { get => Checked; set => Checked = value is bool b && b; }
 
         public event EventHandler EditValueChanged;
 
@@ -219,13 +217,12 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Repository
 {
-    /// <summary>The settings of a CheckEdit: Caption is the text next to the box, ReadOnly stops the user toggling it.</summary>
+    /// <summary>The settings of a CheckEdit: ReadOnly stops the user toggling it.</summary>
     public class RepositoryItemCheckEdit
     {
         readonly CheckBox wlasciciel;
         internal RepositoryItemCheckEdit(CheckBox wlasciciel) => this.wlasciciel = wlasciciel;
 
-        public string Caption { get => wlasciciel.Text; set => wlasciciel.Text = value; }
         public bool ReadOnly { get => !wlasciciel.AutoCheck; set => wlasciciel.AutoCheck = !value; }
     }
 }

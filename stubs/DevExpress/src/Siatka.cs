@@ -116,7 +116,6 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         public string FieldName => Kolumna.DataPropertyName;
-        public string Caption { get => Kolumna.HeaderText; set => Kolumna.HeaderText = value; }
         public bool Visible { get => Kolumna.Visible; set => Kolumna.Visible = value; }
 
         /// <summary>Position among the columns (display order); -1 when the column is hidden.</summary>
@@ -180,7 +179,7 @@ namespace DevExpress.XtraGrid.Columns
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowFilterPanelMode { Never }
 
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 

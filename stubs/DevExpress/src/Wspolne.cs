@@ -12,7 +12,7 @@ namespace DevExpress.Utils
 
     public enum WordWrap { Default, Wrap, NoWrap }
 
-    public enum FormatType { None, Numeric, DateTime, Custom }
+    public enum FormatType { None, Numeric, DateTime }
 
     /// <summary>How a grid column shows its values: a .NET format string applied to the cell value.</summary>
     public class FormatInfo
@@ -81,7 +81,7 @@ namespace DevExpress.Utils
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
+    public enum LookAndFeelStyle { Office2003, Skin }
 
     /// <summary>The look-and-feel settings of a control; the stand-in paints one plain style.</summary>
     public class UserLookAndFeel

@@ -104,7 +104,6 @@ namespace InsERT
     {
         /// <summary>ilość w jednostce magazynowej</summary>
         decimal IloscJm { get; set; }
-        decimal CenaNetto { get; set; }
         /// <summary>kod dostawy, z której wydać albo pod którym przyjąć</summary>
         string KodDostawy { get; set; }
     }
@@ -136,11 +135,9 @@ namespace InsERT
     [ComImport, Guid("EE42A426-3304-40FD-A142-697E37284618"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface Towar
     {
-        int Identyfikator { get; }
         string Symbol { get; }
         /// <summary>rodzaj: 1 towar, 2 usługa, 4 opakowanie, 8 komplet</summary>
         int Rodzaj { get; set; }
-        void Zapisz();
         void Zamknij();
         /// <summary>okno kartoteki towaru; gdy nie tylko do odczytu, zapisuje z niego towar</summary>
         void Wyswietl(bool tylkoDoOdczytu);

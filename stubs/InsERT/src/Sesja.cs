@@ -106,12 +106,6 @@ namespace InsERT
             Rodzaj = rodzaj;
         }
 
-        public void Zapisz()
-        {
-            using (var con = Sql.Otworz(sesja.Baza))
-                Sql.Wykonaj(con, null, "UPDATE tw__Towar SET tw_Rodzaj = @r WHERE tw_Id = @id", "@r", Rodzaj, "@id", Identyfikator);
-        }
-
         public void Zamknij() { }
 
         public void Wyswietl(bool tylkoDoOdczytu)

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace InsERT
 {
-    internal class OknoTowaru : Form
+    internal class OknoTowaru : OknoSfery
     {
         public OknoTowaru(TowarSfery towar, string nazwa, string jm, bool tylkoDoOdczytu)
         {
@@ -25,34 +25,13 @@ namespace InsERT
             }
             TextBox symbol = Pole("Symbol", towar.Symbol, 20), nazwaPole = Pole("Nazwa", nazwa, 50), jmPole = Pole("Jm", jm, 10);
 
-            var przyciski = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-            var zamknij = new Button { Text = "Zamknij", DialogResult = DialogResult.Cancel };
-            przyciski.Controls.Add(zamknij);
-            if (!tylkoDoOdczytu)
-            {
-                var zapisz = new Button { Text = "Zapisz" };
-                zapisz.Click += (s, e) =>
-                {
-                    if (symbol.Text.Trim().Length == 0 || nazwaPole.Text.Trim().Length == 0)
-                    {
-                        MessageBox.Show("Symbol i nazwa towaru są wymagane.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        return;
-                    }
-                    try
-                    {
-                        towar.ZapiszKartoteke(symbol.Text.Trim(), nazwaPole.Text.Trim(), jmPole.Text.Trim());
-                        DialogResult = DialogResult.OK;
-                    }
-                    catch (Exception ex)
-                    {
-                        MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    }
-                };
-                przyciski.Controls.Add(zapisz);
-            }
             Controls.Add(pola);
-            Controls.Add(przyciski);
-            CancelButton = zamknij;
+            Przyciski(tylkoDoOdczytu, () =>
+            {
+                if (symbol.Text.Trim().Length == 0 || nazwaPole.Text.Trim().Length == 0)
+                    throw new ArgumentException("Symbol i nazwa towaru są wymagane.");
+                towar.ZapiszKartoteke(symbol.Text.Trim(), nazwaPole.Text.Trim(), jmPole.Text.Trim());
+            });
         }
     }
 }

@@ -186,13 +186,12 @@ namespace DevExpress.XtraGrid.Views.Base
     /// <summary>Painting of one data cell; Handled = true means the handler painted it and the grid paints nothing more.</summary>
     public class RowCellCustomDrawEventArgs : EventArgs
     {
-        internal RowCellCustomDrawEventArgs(Graphics g, Rectangle bounds, GridColumn column, int rowHandle, object cellValue, string displayText)
+        internal RowCellCustomDrawEventArgs(Graphics g, Rectangle bounds, GridColumn column, int rowHandle, string displayText)
         {
             Graphics = g;
             Bounds = bounds;
             Column = column;
             RowHandle = rowHandle;
-            CellValue = cellValue;
             DisplayText = displayText;
         }
 
@@ -200,7 +199,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public Rectangle Bounds { get; }
         public GridColumn Column { get; }
         public int RowHandle { get; }
-        public object CellValue { get; }
         public string DisplayText { get; }
         public bool Handled { get; set; }
     }
@@ -500,7 +498,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (CustomDrawCell == null)
                 return;
             e.PaintBackground(e.ClipBounds, false);
-            var arg = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, Kolumna(e.ColumnIndex), e.RowIndex, e.Value, Convert.ToString(e.FormattedValue));
+            var arg = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, Kolumna(e.ColumnIndex), e.RowIndex, Convert.ToString(e.FormattedValue));
             CustomDrawCell(this, arg);
             if (!arg.Handled)
                 e.PaintContent(e.ClipBounds);

@@ -14,17 +14,9 @@ namespace DevExpress.XtraTab
 
     public class TabPageChangedEventArgs : EventArgs
     {
-        public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
-        {
-            PrevPage = prevPage;
-            Page = page;
-        }
-
-        public XtraTabPage PrevPage { get; }
-        public XtraTabPage Page { get; }
     }
 
-    /// <summary>A TabControl of XtraTabPages that reports a page change with the previous and the new page.</summary>
+    /// <summary>A TabControl of XtraTabPages that reports a change of the page.</summary>
     public class XtraTabControl : TabControl, ISupportInitialize
     {
         XtraTabPage poprzednia;
@@ -53,7 +45,7 @@ namespace DevExpress.XtraTab
             var poprz = poprzednia;
             poprzednia = SelectedTabPage;
             if (IsHandleCreated && poprz != poprzednia)
-                SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(poprz, poprzednia));
+                SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs());
         }
     }
 }

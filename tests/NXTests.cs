@@ -274,8 +274,8 @@ public class NXTests
         Assert.Equal("BLAT,SRUBA", Symbole(RodzajTowaruERP.Surowiec));
         Assert.Equal("ZESTAW", Symbole(RodzajTowaruERP.KompletNajwyzszegoPoziomu));
         Assert.Equal("STOL", Symbole(RodzajTowaruERP.KompletNajnizszegoPoziomu));
-        Assert.Equal("STOL,ZESTAW", Symbole(RodzajTowaruERP.Nieznany, new GrupaTowaruNX { Id = 1 }));
-        Assert.Equal("STOL", Symbole(RodzajTowaruERP.Nieznany, null, new CechaTowaruNX { Id = 3 }));
+        Assert.Equal("STOL,ZESTAW", Symbole(RodzajTowaruERP.Nieznany, new GrupaTowaruERP { Id = 1 }));
+        Assert.Equal("STOL", Symbole(RodzajTowaruERP.Nieznany, null, new CechaTowaruERP { Id = 3 }));
     }
 
     [Fact]

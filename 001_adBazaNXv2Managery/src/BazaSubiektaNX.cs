@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Runtime.InteropServices;
 using adBaza;
 using adBazaERP;
-using adBazaERP.Managery;
 using adBazaNXv2.Managery;
 
 namespace adBazaNXv2
@@ -13,7 +12,7 @@ namespace adBazaNXv2
     /// BazaSQL przy każdym zapytaniu, więc działają na bazie połączonej przez PolaczZBazaSubiekta.
     /// </summary>
     [ComVisible(false)]
-    public class BazaSubiektaNX : IBazaERP
+    public class BazaSubiektaNX : BazaERP
     {
         public BazaSubiektaNX()
         {
@@ -30,26 +29,11 @@ namespace adBazaNXv2
             Dokumenty = new DokumentyNXMgr(this);
         }
 
-        /// <summary>przed połączeniem: pusta baza bez parametrów połączenia</summary>
-        public MSSQL BazaSQL { get; private set; } = new MSSQL();
-
-        public IAdresyMgr Adresy { get; }
-        public IKontrahenciMgr Kontrahenci { get; }
-        public IUzytkownicyMgr Uzytkownicy { get; }
-        public ITowaryMgr Towary { get; }
-        public IMagazynyMgr Magazyny { get; }
-        public IPoziomyCenMgr PoziomyCen { get; }
-        public IKategorieMgr Kategorie { get; }
-        public IGrupyTowarowMgr GrupyTowarow { get; }
-        public ICechyTowaruMgr CechyTowaru { get; }
-        public ITowarParametryMgr TowarParametry { get; }
-        public IDokumentyMgr Dokumenty { get; }
-
         /// <summary>
         /// Łączy z bazą wskazaną przez connectionString; sprawdzBaze = wymaga tabel Nexo
         /// (ModelDanychContainer). Przy błędzie BazaSQL się nie zmienia.
         /// </summary>
-        public bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt)
+        public override bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt)
         {
             try
             {

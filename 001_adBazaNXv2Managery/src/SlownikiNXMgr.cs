@@ -58,56 +58,56 @@ namespace adBazaNXv2.Managery
     }
 
     [ComVisible(false)]
-    public class PoziomyCenNXMgr : MgrBazowy<PoziomCenyNX, IPoziomCenyERP>, IPoziomyCenMgr
+    public class PoziomyCenNXMgr : MgrBazowy<PoziomCenyERP, IPoziomCenyERP>, IPoziomyCenMgr
     {
         public PoziomyCenNXMgr(IBazaERP erp) : base(erp) { }
 
         public bool PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err)
         {
             return Pobierz(out poziomy, out err, "PobierzPoziomyCen()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[PoziomyCen] ORDER BY Id",
-                SlownikNX.EncjaZRow<PoziomCenyNX>);
+                SlownikNX.EncjaZRow<PoziomCenyERP>);
         }
     }
 
     [ComVisible(false)]
-    public class KategorieNXMgr : MgrBazowy<KategoriaNX, IKategoriaERP>, IKategorieMgr
+    public class KategorieNXMgr : MgrBazowy<KategoriaERP, IKategoriaERP>, IKategorieMgr
     {
         public KategorieNXMgr(IBazaERP erp) : base(erp) { }
 
         public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
         {
             return Pobierz(out kategorie, out err, "PobierzKategorie()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Kategorie] ORDER BY Id",
-                SlownikNX.EncjaZRow<KategoriaNX>);
+                SlownikNX.EncjaZRow<KategoriaERP>);
         }
     }
 
     [ComVisible(false)]
-    public class GrupyTowarowNXMgr : MgrBazowy<GrupaTowaruNX, IGrupaTowaruERP>, IGrupyTowarowMgr
+    public class GrupyTowarowNXMgr : MgrBazowy<GrupaTowaruERP, IGrupaTowaruERP>, IGrupyTowarowMgr
     {
         public GrupyTowarowNXMgr(IBazaERP erp) : base(erp) { }
 
         public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
         {
             return Pobierz(out grupy, out err, "PobierzGrupyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[GrupyAsortymentu] ORDER BY Id",
-                SlownikNX.EncjaZRow<GrupaTowaruNX>);
+                SlownikNX.EncjaZRow<GrupaTowaruERP>);
         }
     }
 
     /// <summary>cechy asortymentu: słownik Cechy, wspólny z cechami podmiotów</summary>
     [ComVisible(false)]
-    public class CechyTowaruNXMgr : MgrBazowy<CechaTowaruNX, ICechaTowaruERP>, ICechyTowaruMgr
+    public class CechyTowaruNXMgr : MgrBazowy<CechaTowaruERP, ICechaTowaruERP>, ICechyTowaruMgr
     {
         public CechyTowaruNXMgr(IBazaERP erp) : base(erp) { }
 
         public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
         {
             return Pobierz(out cechy, out err, "PobierzCechyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Cechy] ORDER BY Id",
-                SlownikNX.EncjaZRow<CechaTowaruNX>);
+                SlownikNX.EncjaZRow<CechaTowaruERP>);
         }
     }
 
     [ComVisible(false)]
-    public class TowarParametryNXMgr : MgrBazowy<TowarParametrNX, ITowarParametrERP>, ITowarParametryMgr
+    public class TowarParametryNXMgr : MgrBazowy<TowarParametrERP, ITowarParametrERP>, ITowarParametryMgr
     {
         public TowarParametryNXMgr(IBazaERP erp) : base(erp) { }
 
@@ -116,7 +116,7 @@ namespace adBazaNXv2.Managery
             return PobierzJeden(out parametr, out err, "PobierzParametr(" + id + ")", @"
                 SELECT NazwaPole1, NazwaPole2, NazwaPole3, NazwaPole4, NazwaPole5, NazwaPole6, NazwaPole7, NazwaPole8
                 FROM [ModelDanychContainer].[PolaWlasneAsortymentu] WHERE Id = @id",
-                TowarParametrNX.EncjaZRow, new SqlParameter("@id", id));
+                (r, b) => TowarParametrERP.EncjaZRow(r, ""), new SqlParameter("@id", id));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace adBazaNXv2.Managery
     /// DaneAsortymentuDlaPodmiotow towaru), cechami i stanami; składniki kompletów
     /// </summary>
     [ComVisible(false)]
-    public class TowaryNXMgr : MgrBazowy<TowarNX, ITowarERP>, ITowaryMgr
+    public class TowaryNXMgr : MgrBazowy<TowarNX, ITowarERP>, IDaneTowaruMgr
     {
         private const string TOWAR = @"
             SELECT a.Id AS tw_Id, a.Rodzaj AS tw_Rodzaj, a.Symbol AS tw_Symbol, a.Nazwa AS tw_Nazwa, a.Opis AS tw_Opis, a.Uwagi AS tw_Uwagi,
@@ -107,18 +107,18 @@ namespace adBazaNXv2.Managery
             if (magazynId != null)
                 parametryStanow = parametryStanow.Concat(new[] { new SqlParameter("@mag", magazynId.Value) }).ToArray();
 
-            if (!Pobierz(out TowarNX[] lista, out err, "PobierzTowaryZeStanami()", TOWAR + w, TowarNX.EncjaZRow, w.Parametry())
+            if (!Pobierz(out TowarNX[] lista, out err, "PobierzTowaryZeStanami()", TOWAR + w, (r, b) => TowarNX.EncjaZRow(r, this), w.Parametry())
                 || !Pobierz(out StanNX[] stany, out err, "PobierzTowaryZeStanami()", STAN + "s.Asortyment_Id IN " + wybrane + (magazynId == null ? "" : " AND s.Magazyn_Id = @mag"),
                     StanNX.EncjaZRow, parametryStanow)
-                || !Pobierz(out KeyValuePair<int, CechaTowaruNX>[] cechy, out err, "PobierzTowaryZeStanami()", @"
+                || !Pobierz(out KeyValuePair<int, CechaTowaruERP>[] cechy, out err, "PobierzTowaryZeStanami()", @"
                     SELECT ca.Asortymenty_Id, c.Id, c.Nazwa FROM [ModelDanychContainer].[CechaAsortyment] ca
                     JOIN [ModelDanychContainer].[Cechy] c ON c.Id = ca.Cechy_Id
                     WHERE ca.Asortymenty_Id IN " + wybrane,
-                    (r, b) => new KeyValuePair<int, CechaTowaruNX>(r["Asortymenty_Id"].NaInt(), SlownikNX.EncjaZRow<CechaTowaruNX>(r, b)), w.Parametry()))
+                    (r, b) => new KeyValuePair<int, CechaTowaruERP>(r["Asortymenty_Id"].NaInt(), SlownikNX.EncjaZRow<CechaTowaruERP>(r, b)), w.Parametry()))
                 return false;
 
-            var stanyTowaru = stany.ToLookup(s => s.Asortyment_Id);
-            var cechyTowaru = cechy.ToLookup(c => c.Key, c => (ICecha_TowarERP)new Cecha_TowarNX { CechaTowaru = c.Value });
+            var stanyTowaru = stany.ToLookup(s => s.Towar_Id);
+            var cechyTowaru = cechy.ToLookup(c => c.Key, c => (ICecha_TowarERP)new Cecha_TowarERP { CechaTowaru = c.Value });
             foreach (TowarNX t in lista)
             {
                 t.StanyMagazynowe = stanyTowaru[t.Id].ToList<IStanMagazynowyERP>();
@@ -128,23 +128,12 @@ namespace adBazaNXv2.Managery
             return true;
         }
 
-        /// <summary>składniki kompletu w kolejności ich dodania; przy błędzie brak składników</summary>
-        public List<ISkladnikERP> WczytajSkladniki(TowarNX komplet)
+        /// <summary>składniki kompletu w kolejności ich dodania; null przy błędzie</summary>
+        public KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId)
         {
-            var skladniki = new List<ISkladnikERP>();
-            if (Pobierz(out KeyValuePair<int, decimal>[] wiersze, out string err, "WczytajSkladniki()",
-                    "SELECT Skladnik_Id, Ilosc FROM [ModelDanychContainer].[SkladnikiKompletu] WHERE Komplet_Id = @id ORDER BY Id",
-                    (r, b) => new KeyValuePair<int, decimal>(r["Skladnik_Id"].NaInt(), r["Ilosc"].NaDecimal()), new SqlParameter("@id", komplet.Id))
-                && PobierzTowaryZeStanami(out ITowarERP[] towary, out err, wiersze.Select(x => x.Key).ToArray(), RodzajTowaruERP.Nieznany, null, null, null, null))
-            {
-                foreach (var w in wiersze)
-                {
-                    ITowarERP skladnik = towary.FirstOrDefault(t => t.Id == w.Key);
-                    if (skladnik != null)
-                        skladniki.Add(new SkladnikNX { Komplet = komplet, SkladnikKompletu = skladnik, Ilosc = w.Value });
-                }
-            }
-            return skladniki;
+            return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err, "WczytajSkladniki()",
+                "SELECT Skladnik_Id, Ilosc FROM [ModelDanychContainer].[SkladnikiKompletu] WHERE Komplet_Id = @id ORDER BY Id",
+                (r, b) => new KeyValuePair<int, decimal>(r["Skladnik_Id"].NaInt(), r["Ilosc"].NaDecimal()), new SqlParameter("@id", kompletId)) ? skladniki : null;
         }
 
         /// <summary>stany towaru we wszystkich magazynach; przy błędzie pusta lista</summary>

@@ -90,4 +90,78 @@ namespace adBazaERP.Encje
             }
         }
     }
+
+    /// <summary>
+    /// Nagłówek dokumentu; pozycje ustawia manager, dokument powiązany wczytuje przy pierwszym odczycie
+    /// </summary>
+    public class DokumentERP : IDokumentERP
+    {
+        private readonly IBazaERP baza;
+        private IDokumentERP doDokument;
+
+        public DokumentERP(IBazaERP baza)
+        {
+            this.baza = baza;
+        }
+
+        public int Id { get; set; }
+        public TypDokumentuGT TypDokumentuGT { get; set; }
+        public PodTypDokumentuGT PodTypDokumentuGT { get; set; }
+        public StatusDokumentuGT StatusDokumentuGT { get; set; }
+        public string NrPelny { get; set; }
+        public string NrPelnyOryg { get; set; }
+        public DateTime? DataWyst { get; set; }
+        public DateTime? TerminRealizacji { get; set; }
+        public string Wystawil { get; set; }
+        public string Uwagi { get; set; }
+        public int Magazyn_Id { get; set; }
+        public int Platnik_Id { get; set; }
+        public int Odbiorca_Id { get; set; }
+        public int OdbiorcaAdresH_Id { get; set; }
+        public int DoDokument_Id { get; set; }
+        public IEnumerable<IPozycjaDokumentuERP> PozycjeDokumentu { get; set; } = new List<IPozycjaDokumentuERP>();
+
+        public IDokumentERP DoDokument
+        {
+            get
+            {
+                if (doDokument == null && DoDokument_Id != 0 && baza.Dokumenty.PobierzDokument(out IDokumentERP d, out string err, DoDokument_Id))
+                    doDokument = d;
+                return doDokument;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Pozycja dokumentu; towar wczytuje przy pierwszym odczycie
+    /// </summary>
+    public class PozycjaDokumentuERP : IPozycjaDokumentuERP
+    {
+        private readonly IBazaERP baza;
+        private ITowarERP towar;
+
+        public PozycjaDokumentuERP(IBazaERP baza)
+        {
+            this.baza = baza;
+        }
+
+        public int Id { get; set; }
+        public int Handlowy_Id { get; set; }
+        public IDokumentERP Handlowy { get; set; }
+        public int Towar_Id { get; set; }
+        public RodzajTowaruERP RodzajTowaru { get; set; }
+        public decimal IloscMagazynowa { get; set; }
+        public string Opis { get; set; }
+        public object Tag { get; set; }
+
+        public ITowarERP Towar
+        {
+            get
+            {
+                if (towar == null && Towar_Id > 0 && baza.Towary.PobierzTowar(out ITowarERP t, out string err, Towar_Id))
+                    towar = t;
+                return towar;
+            }
+        }
+    }
 }

@@ -70,4 +70,91 @@ namespace adBazaERP.Encje
     public enum RodzajKontrahentaERP
     {
     }
+
+    /// <summary>
+    /// Pozycja słownika (Id i nazwa); nazwa jest też jej napisem
+    /// </summary>
+    public abstract class SlownikERP
+    {
+        public int Id { get; set; }
+        public string Nazwa { get; set; }
+
+        public override string ToString()
+        {
+            return Nazwa;
+        }
+    }
+
+    public class MagazynERP : SlownikERP, IMagazynERP
+    {
+        public string Symbol { get; set; }
+
+        public override string ToString()
+        {
+            return Symbol + " - " + Nazwa;
+        }
+    }
+
+    public class KategoriaERP : SlownikERP, IKategoriaERP { }
+
+    public class PoziomCenyERP : SlownikERP, IPoziomCenyERP { }
+
+    public class AdresERP : IAdresERP
+    {
+        public string Nazwa { get; set; }
+        public string NIP { get; set; }
+        public string AdresCaly { get; set; }
+        public string Kod { get; set; }
+        public string Miejscowosc { get; set; }
+    }
+
+    public class KontrahentERP : IKontrahentERP
+    {
+        public int Id { get; set; }
+        public string Symbol { get; set; }
+        public IAdresERP AdresSiedziby { get; set; }
+        public IGrupaKontrahentaERP GrupaKontrahenta { get; set; }
+        public ICecha_KontrahentERP[] Cechy { get; set; } = new ICecha_KontrahentERP[0];
+    }
+
+    /// <summary>
+    /// Użytkownik ERP; magazyny, do których ma dostęp, wczytuje przy pierwszym odczycie
+    /// </summary>
+    public class UzytkownikERP : IUzytkownikERP
+    {
+        private readonly IBazaERP baza;
+        private IEnumerable<IMagazynERP> magazyny;
+
+        public UzytkownikERP(IBazaERP baza)
+        {
+            this.baza = baza;
+        }
+
+        public int Id { get; set; }
+        public string GUID { get; set; }
+        public string Imie { get; set; }
+        public string Nazwisko { get; set; }
+        protected string Haslo { get; set; }
+
+        /// <summary>pusta, gdy odczyt się nie udał (następny odczyt próbuje znowu)</summary>
+        public IEnumerable<IMagazynERP> Dostepne_Magazyny
+        {
+            get
+            {
+                if (magazyny == null && baza.Magazyny.PobierzMagazynyUzytkownika(out IMagazynERP[] m, out string err, Id))
+                    magazyny = m;
+                return magazyny ?? new IMagazynERP[0];
+            }
+        }
+
+        public bool SprawdzHaslo(string haslo)
+        {
+            return (haslo ?? "") == Haslo;
+        }
+
+        public override string ToString()
+        {
+            return (Imie + " " + Nazwisko).Trim();
+        }
+    }
 }

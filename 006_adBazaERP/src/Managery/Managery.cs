@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using adBazaERP.Encje;
 
 namespace adBazaERP.Managery
@@ -37,6 +38,17 @@ namespace adBazaERP.Managery
             IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId);
     }
 
+    /// <summary>dane towaru, które TowarERP wczytuje przy pierwszym odczycie</summary>
+    public interface IDaneTowaruMgr : ITowaryMgr
+    {
+        /// <summary>składniki kompletu (Id towaru i ilość) w kolejności ich dodania; null przy błędzie</summary>
+        KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId);
+        /// <summary>stany towaru we wszystkich magazynach; przy błędzie pusta lista</summary>
+        List<IStanMagazynowyERP> WczytajStany(int towarId);
+        /// <summary>stany towaru wg kodów dostaw; przy błędzie pusta lista</summary>
+        List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId);
+    }
+
     public interface IUzytkownicyMgr
     {
         bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err);
@@ -48,6 +60,8 @@ namespace adBazaERP.Managery
     public interface IMagazynyMgr
     {
         bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
+        /// <summary>magazyny, do których użytkownik ma dostęp</summary>
+        bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId);
     }
 
     public interface IPoziomyCenMgr

@@ -50,7 +50,7 @@ namespace adBazaGTv2.Managery
         {
             dokumenty = null;
             if (!Pobierz(out DokumentGT[] naglowki, out err, "SELECT * FROM dok__Dokument WHERE " + warunek + " ORDER BY dok_Id",
-                    r => DokumentGT.EncjaZRow(r, this), parametry())
+                    r => DokumentGT.EncjaZRow(r, BazaERP), parametry())
                 || !Pobierz(out PozycjaDokumentuGT[] pozycje, out err,
                     "SELECT ob_Id, ob_DokHanId, ob_TowId, ob_IloscMag, ob_Opis, tw_Rodzaj FROM dok_Pozycja LEFT JOIN tw__Towar ON tw_Id = ob_TowId " +
                     "WHERE ob_DokHanId IN (SELECT dok_Id FROM dok__Dokument WHERE " + warunek + ") ORDER BY ob_Id",

@@ -32,28 +32,23 @@ namespace adBazaGTv2.Managery
     public class UzytkownicyGTMgr : MgrGT, IUzytkownicyMgr
     {
         private const string UZYTKOWNIK = "SELECT uz_Id, uz_Imie, uz_Nazwisko, uz_Haslo, uz_Guid FROM pd_Uzytkownik";
-        private readonly MagazynyGTMgr magazyny;
-
-        public UzytkownicyGTMgr(IBazaERP baza, MagazynyGTMgr magazyny) : base(baza)
-        {
-            this.magazyny = magazyny;
-        }
+        public UzytkownicyGTMgr(IBazaERP baza) : base(baza) { }
 
         public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err)
         {
-            return Pobierz(out uzytkownicy, out err, UZYTKOWNIK + " ORDER BY uz_Id", r => UzytkownikGT.EncjaZRow(r, magazyny));
+            return Pobierz(out uzytkownicy, out err, UZYTKOWNIK + " ORDER BY uz_Id", r => UzytkownikGT.EncjaZRow(r, BazaERP));
         }
 
         public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err, StatusUzytkownikaERP status)
         {
             return Pobierz(out uzytkownicy, out err, UZYTKOWNIK + " WHERE uz_Status = @status ORDER BY uz_Id",
-                r => UzytkownikGT.EncjaZRow(r, magazyny), new SqlParameter("@status", (int)status));
+                r => UzytkownikGT.EncjaZRow(r, BazaERP), new SqlParameter("@status", (int)status));
         }
 
         public bool PobierzUzytkownika(out IUzytkownikERP uzytkownik, out string err, int id)
         {
             return PobierzJeden(out uzytkownik, out err, UZYTKOWNIK + " WHERE uz_Id = @id",
-                r => UzytkownikGT.EncjaZRow(r, magazyny), new SqlParameter("@id", id));
+                r => UzytkownikGT.EncjaZRow(r, BazaERP), new SqlParameter("@id", id));
         }
     }
 
@@ -64,7 +59,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
         {
             return Pobierz(out kategorie, out err, "SELECT kat_Id, kat_Nazwa FROM sl_Kategoria ORDER BY kat_Id",
-                r => new KategoriaGT { Id = r["kat_Id"].NaInt(), Nazwa = r["kat_Nazwa"].NaString() });
+                r => new KategoriaERP { Id = r["kat_Id"].NaInt(), Nazwa = r["kat_Nazwa"].NaString() });
         }
     }
 
@@ -75,7 +70,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
         {
             return Pobierz(out grupy, out err, "SELECT grt_Id, grt_Nazwa FROM sl_GrupaTw ORDER BY grt_Id",
-                r => new GrupaTowaruGT { Id = r["grt_Id"].NaInt(), Nazwa = r["grt_Nazwa"].NaString() });
+                r => new GrupaTowaruERP { Id = r["grt_Id"].NaInt(), Nazwa = r["grt_Nazwa"].NaString() });
         }
     }
 
@@ -86,7 +81,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
         {
             return Pobierz(out cechy, out err, "SELECT ctw_Id, ctw_Nazwa FROM sl_CechaTw ORDER BY ctw_Id",
-                r => new CechaTowaruGT { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() });
+                r => new CechaTowaruERP { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() });
         }
     }
 
@@ -97,7 +92,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzParametr(out ITowarParametrERP parametr, out string err, int id)
         {
             return PobierzJeden(out parametr, out err, "SELECT * FROM tw_Parametr WHERE twp_Id = @id",
-                TowarParametrGT.EncjaZRow, new SqlParameter("@id", id));
+                r => TowarParametrERP.EncjaZRow(r, "twp_"), new SqlParameter("@id", id));
         }
     }
 
@@ -116,7 +111,7 @@ namespace adBazaGTv2.Managery
             var lista = new List<IPoziomCenyERP>();
             for (int i = 1; i <= 10; i++)
                 if (dr["twp_NazwaCeny" + i].NaString() != "")
-                    lista.Add(new PoziomCenyGT { Id = i, Nazwa = dr["twp_NazwaCeny" + i].NaString() });
+                    lista.Add(new PoziomCenyERP { Id = i, Nazwa = dr["twp_NazwaCeny" + i].NaString() });
             poziomy = lista.ToArray();
             return true;
         }

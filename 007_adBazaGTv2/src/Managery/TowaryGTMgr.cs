@@ -14,7 +14,7 @@ namespace adBazaGTv2.Managery
     /// <summary>
     /// Towary z grupą, dostawcą (z adresem siedziby), cechami i stanami magazynowymi
     /// </summary>
-    public class TowaryGTMgr : MgrGT, ITowaryMgr
+    public class TowaryGTMgr : MgrGT, IDaneTowaruMgr
     {
         private const string TOWAR =
             "SELECT t.*, grt_Id, grt_Nazwa, kh_Id, kh_Symbol, adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP " +
@@ -104,7 +104,7 @@ namespace adBazaGTv2.Managery
             }
 
             var cechyTowarow = cechy.Rows.Cast<DataRow>().ToLookup(r => r["cht_IdTowar"].NaInt(),
-                r => (ICecha_TowarERP)new Cecha_TowarGT { CechaTowaru = new CechaTowaruGT { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() } });
+                r => (ICecha_TowarERP)new Cecha_TowarERP { CechaTowaru = new CechaTowaruERP { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() } });
             var stanyTowarow = stany.ToLookup(s => s.Towar_Id);
             foreach (TowarGT towar in towary)
             {
@@ -114,40 +114,25 @@ namespace adBazaGTv2.Managery
             return true;
         }
 
-        internal List<IStanMagazynowyERP> WczytajStany(int towarId)
+        public List<IStanMagazynowyERP> WczytajStany(int towarId)
         {
             Pobierz(out StanGT[] stany, out string err, STAN + " WHERE st_TowId = @id", StanGT.EncjaZRow, new SqlParameter("@id", towarId));
             return (stany ?? new StanGT[0]).Cast<IStanMagazynowyERP>().ToList();
         }
 
-        internal List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId)
+        public List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId)
         {
             Pobierz(out StanGT[] stany, out string err, "SELECT std_TowId, std_MagId, std_KodDostawy, std_Stan FROM tw_StanDostawy WHERE std_TowId = @id",
                 StanGT.EncjaZRowKoduDostawy, new SqlParameter("@id", towarId));
             return (stany ?? new StanGT[0]).Cast<IStanMagazynowyKoduDostawyERP>().ToList();
         }
 
-        /// <summary>
-        /// Składniki kompletu w kolejności ich dodania; ten sam towar użyty w kilku składnikach
-        /// jest jednym obiektem (wspólne stany)
-        /// </summary>
-        internal List<ISkladnikERP> WczytajSkladniki(TowarGT komplet)
+        /// <summary>składniki kompletu (tw_Komplet) w kolejności ich dodania; null przy błędzie</summary>
+        public KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId)
         {
-            var skladniki = new List<ISkladnikERP>();
-            DataTable dt = BazaSQL.Zapytanie("SELECT kpl_IdSkladnik, kpl_Liczba FROM tw_Komplet WHERE kpl_IdKomplet = @id ORDER BY kpl_Id",
-                new[] { new SqlParameter("@id", komplet.Id) });
-            if (dt == null || dt.Rows.Count == 0)
-                return skladniki;
-            int[] ids = dt.Rows.Cast<DataRow>().Select(r => r["kpl_IdSkladnik"].NaInt()).ToArray();
-            if (!PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, ids, RodzajTowaruERP.Nieznany, null, null, null, null))
-                return skladniki;
-            foreach (DataRow r in dt.Rows)
-            {
-                ITowarERP towar = towary.FirstOrDefault(x => x.Id == r["kpl_IdSkladnik"].NaInt());
-                if (towar != null)
-                    skladniki.Add(new SkladnikGT { Komplet = komplet, SkladnikKompletu = towar, Ilosc = r["kpl_Liczba"].NaDecimal() });
-            }
-            return skladniki;
+            return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err,
+                "SELECT kpl_IdSkladnik, kpl_Liczba FROM tw_Komplet WHERE kpl_IdKomplet = @id ORDER BY kpl_Id",
+                r => new KeyValuePair<int, decimal>(r["kpl_IdSkladnik"].NaInt(), r["kpl_Liczba"].NaDecimal()), new SqlParameter("@id", kompletId)) ? skladniki : null;
         }
     }
 }

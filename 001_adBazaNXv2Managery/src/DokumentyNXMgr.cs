@@ -56,16 +56,8 @@ namespace adBazaNXv2.Managery
         {
             var w = new Warunki();
             w.Dodaj("d.Id = " + w.Parametr(id));
-            dokument = null;
-            if (!PobierzZPozycjami(out IDokumentERP[] dokumenty, out err, w, "PobierzDokument(" + id + ")"))
-                return false;
-            if (dokumenty.Length != 1)
-            {
-                err = "PobierzDokument(" + id + "): dt.Rows.Count != 1";
-                return false;
-            }
-            dokument = dokumenty[0];
-            return true;
+            bool wczytano = PobierzZPozycjami(out IDokumentERP[] dokumenty, out err, w, "PobierzDokument(" + id + ")");
+            return Jedna(wczytano, dokumenty, out dokument, ref err, "PobierzDokument(" + id + "): dt.Rows.Count != 1");
         }
 
         /// <summary>dokumenty spełniające warunki, każdy ze swoimi pozycjami w kolejności Lp</summary>

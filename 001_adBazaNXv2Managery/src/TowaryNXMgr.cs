@@ -41,16 +41,8 @@ namespace adBazaNXv2.Managery
 
         public bool PobierzTowar(out ITowarERP towar, out string err, int id)
         {
-            towar = null;
-            if (!PobierzTowaryZeStanami(out ITowarERP[] towary, out err, new[] { id }, RodzajTowaruERP.Nieznany, null, null, null, null))
-                return false;
-            if (towary.Length != 1)
-            {
-                err = "PobierzTowar(" + id + "): dt.Rows.Count != 1";
-                return false;
-            }
-            towar = towary[0];
-            return true;
+            bool wczytano = PobierzTowaryZeStanami(out ITowarERP[] towary, out err, new[] { id }, RodzajTowaruERP.Nieznany, null, null, null, null);
+            return Jedna(wczytano, towary, out towar, ref err, "PobierzTowar(" + id + "): dt.Rows.Count != 1");
         }
 
         /// <summary>

@@ -19,30 +19,29 @@ namespace adBazaGTv2.Managery
             DateTime? dataWystOd, DateTime? dataWystDo, DateTime? terminOd, DateTime? terminDo, StatusDokumentuGT[] statusy)
         {
             var w = new Warunki();
-            w.Dodaj("dok_Typ = @typ", "@typ", (int?)typ);
-            w.Dodaj("dok_MagId = @mag", "@mag", magazynId);
-            w.Dodaj("dok_PersonelId = @uz", "@uz", uzytkownikId);
-            w.Dodaj("dok_DataWyst >= @wystOd", "@wystOd", dataWystOd);
-            w.Dodaj("dok_DataWyst <= @wystDo", "@wystDo", dataWystDo);
-            w.Dodaj("dok_TerminRealizacji >= @terminOd", "@terminOd", terminOd);
-            w.Dodaj("dok_TerminRealizacji <= @terminDo", "@terminDo", terminDo);
+            if (typ != null)
+                w.Dodaj("dok_Typ = " + w.Parametr((int)typ.Value));
+            if (magazynId != null)
+                w.Dodaj("dok_MagId = " + w.Parametr(magazynId.Value));
+            if (uzytkownikId != null)
+                w.Dodaj("dok_PersonelId = " + w.Parametr(uzytkownikId.Value));
+            if (dataWystOd != null)
+                w.Dodaj("dok_DataWyst >= " + w.Parametr(dataWystOd.Value));
+            if (dataWystDo != null)
+                w.Dodaj("dok_DataWyst <= " + w.Parametr(dataWystDo.Value));
+            if (terminOd != null)
+                w.Dodaj("dok_TerminRealizacji >= " + w.Parametr(terminOd.Value));
+            if (terminDo != null)
+                w.Dodaj("dok_TerminRealizacji <= " + w.Parametr(terminDo.Value));
             if (statusy != null && statusy.Length > 0)
-                w.Lista("dok_Status", "st", statusy.Select(s => (int)s));
+                w.Dodaj("dok_Status IN (" + w.Lista(statusy.Select(s => (int)s).Distinct()) + ")");
             return Wczytaj(out dokumenty, out err, w.ToString(), w.Parametry);
         }
 
         public bool PobierzDokument(out IDokumentERP dokument, out string err, int id)
         {
-            dokument = null;
-            if (!Wczytaj(out IDokumentERP[] dokumenty, out err, "dok_Id = @id", () => new[] { new SqlParameter("@id", id) }))
-                return false;
-            if (dokumenty.Length != 1)
-            {
-                err = "Nie znaleziono dokumentu o Id " + id;
-                return false;
-            }
-            dokument = dokumenty[0];
-            return true;
+            bool wczytano = Wczytaj(out IDokumentERP[] dokumenty, out err, "dok_Id = @id", () => new[] { new SqlParameter("@id", id) });
+            return Jedna(wczytano, dokumenty, out dokument, ref err, "Nie znaleziono dokumentu o Id " + id);
         }
 
         /// <summary>dokumenty spełniające warunek i ich pozycje (drugie zapytanie z tym samym warunkiem)</summary>

@@ -1,4 +1,5 @@
 using System.Data.SqlClient;
+using System.Linq;
 using adBazaERP;
 using adBazaERP.Encje;
 using adBazaERP.Managery;
@@ -42,7 +43,7 @@ namespace adBazaGTv2.Managery
                 return true;
             }
             var w = new Warunki();
-            w.Lista("kh_Id", "kh", ids);
+            w.Dodaj("kh_Id IN (" + w.Lista(ids.Distinct()) + ")");
             return Pobierz(out kontrahenci, out err, KONTRAHENT + " WHERE " + w, KontrahentGT.EncjaZRow, w.Parametry());
         }
     }

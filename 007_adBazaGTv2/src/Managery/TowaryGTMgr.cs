@@ -26,16 +26,8 @@ namespace adBazaGTv2.Managery
 
         public bool PobierzTowar(out ITowarERP towar, out string err, int id)
         {
-            towar = null;
-            if (!Wczytaj(out TowarGT[] towary, out err, "t.tw_Id = @id", () => new[] { new SqlParameter("@id", id) }, null))
-                return false;
-            if (towary.Length != 1)
-            {
-                err = "Nie znaleziono towaru o Id " + id;
-                return false;
-            }
-            towar = towary[0];
-            return true;
+            bool wczytano = Wczytaj(out TowarGT[] towary, out err, "t.tw_Id = @id", () => new[] { new SqlParameter("@id", id) }, null);
+            return Jedna(wczytano, towary, out towar, ref err, "Nie znaleziono towaru o Id " + id);
         }
 
         /// <summary>
@@ -49,7 +41,7 @@ namespace adBazaGTv2.Managery
         {
             var w = new Warunki();
             if (ids != null)
-                w.Lista("t.tw_Id", "tw", ids);
+                w.Dodaj(ids.Length == 0 ? "1 = 0" : "t.tw_Id IN (" + w.Lista(ids.Distinct()) + ")");
             switch (rodzaj)
             {
                 case RodzajTowaruERP.Nieznany:
@@ -68,12 +60,18 @@ namespace adBazaGTv2.Managery
                         "WHERE k.kpl_IdKomplet = t.tw_Id AND s.tw_Rodzaj = 8)");
                     break;
                 default:
-                    w.Dodaj("t.tw_Rodzaj = @rodzaj", "@rodzaj", (int)rodzaj);
+                    w.Dodaj("t.tw_Rodzaj = " + w.Parametr((int)rodzaj));
                     break;
             }
-            w.Dodaj("t.tw_IdGrupa = @grupa", "@grupa", grupa?.Id);
-            w.Dodaj("EXISTS (SELECT 1 FROM tw_CechaTw WHERE cht_IdTowar = t.tw_Id AND cht_IdCecha = @cecha)", "@cecha", cecha?.Id);
-            w.Dodaj("(t.tw_Symbol LIKE @fraza OR t.tw_Nazwa LIKE @fraza)", "@fraza", fraza == null ? null : "%" + fraza + "%");
+            if (grupa != null)
+                w.Dodaj("t.tw_IdGrupa = " + w.Parametr(grupa.Id));
+            if (cecha != null)
+                w.Dodaj("EXISTS (SELECT 1 FROM tw_CechaTw WHERE cht_IdTowar = t.tw_Id AND cht_IdCecha = " + w.Parametr(cecha.Id) + ")");
+            if (fraza != null)
+            {
+                string f = w.Parametr("%" + fraza + "%");
+                w.Dodaj("(t.tw_Symbol LIKE " + f + " OR t.tw_Nazwa LIKE " + f + ")");
+            }
 
             bool wynik = Wczytaj(out TowarGT[] t, out err, w.ToString(), w.Parametry, magazynId);
             towary = t;

@@ -124,25 +124,16 @@ namespace MontazystaGTv2
             return opis.Count == 0 ? "Nie udało się zapisać dokumentu." : "Brak towaru w magazynie:" + Environment.NewLine + string.Join(Environment.NewLine, opis);
         }
 
-        public void Usun(int dokumentId)
-        {
-            SuDokument dok = dokumenty.WczytajDokument(dokumentId);
-            try
-            {
-                dok.Usun(false);
-            }
-            finally
-            {
-                Marshal.ReleaseComObject(dok);
-            }
-        }
+        public void Usun(int dokumentId) => ZDokumentem(dokumentId, dok => dok.Usun(false));
 
-        public void Pokaz(int dokumentId)
+        public void Pokaz(int dokumentId) => ZDokumentem(dokumentId, dok => dok.Wyswietl(true));
+
+        private void ZDokumentem(int dokumentId, Action<SuDokument> dzialanie)
         {
             SuDokument dok = dokumenty.WczytajDokument(dokumentId);
             try
             {
-                dok.Wyswietl(true);
+                dzialanie(dok);
             }
             finally
             {

@@ -8,7 +8,7 @@ using adBazaNXv2.Encje;
 namespace adBazaNXv2.Managery
 {
     [ComVisible(false)]
-    public class MagazynyNXMgr : MgrBazowy<MagazynNX, IMagazynERP>, IMagazynyMgr
+    public class MagazynyNXMgr : MgrBazowy<MagazynERP, IMagazynERP>, IMagazynyMgr
     {
         private const string MAGAZYN = "SELECT Id, Symbol, Nazwa FROM [ModelDanychContainer].[Magazyny]";
 
@@ -16,7 +16,7 @@ namespace adBazaNXv2.Managery
 
         public bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err)
         {
-            return Pobierz(out magazyny, out err, "PobierzMagazyny()", MAGAZYN + " ORDER BY Symbol", MagazynNX.EncjaZRow);
+            return Pobierz(out magazyny, out err, "PobierzMagazyny()", MAGAZYN + " ORDER BY Symbol", (r, b) => MagazynERP.EncjaZRow(r, ""));
         }
 
         /// <summary>magazyny, do których operator ma dostęp (UzytkownikMagazyn)</summary>
@@ -24,7 +24,7 @@ namespace adBazaNXv2.Managery
         {
             return Pobierz(out magazyny, out err, "PobierzMagazynyUzytkownika()",
                 MAGAZYN + " WHERE Id IN (SELECT Magazyny_Id FROM [ModelDanychContainer].[UzytkownikMagazyn] WHERE Uzytkownicy_Id = @uz) ORDER BY Symbol",
-                MagazynNX.EncjaZRow, new SqlParameter("@uz", uzytkownikId));
+                (r, b) => MagazynERP.EncjaZRow(r, ""), new SqlParameter("@uz", uzytkownikId));
         }
     }
 
@@ -65,7 +65,7 @@ namespace adBazaNXv2.Managery
         public bool PobierzPoziomyCen(out IPoziomCenyERP[] poziomy, out string err)
         {
             return Pobierz(out poziomy, out err, "PobierzPoziomyCen()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[PoziomyCen] ORDER BY Id",
-                SlownikNX.EncjaZRow<PoziomCenyERP>);
+                (r, b) => SlownikERP.EncjaZRow<PoziomCenyERP>(r, ""));
         }
     }
 
@@ -77,7 +77,7 @@ namespace adBazaNXv2.Managery
         public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
         {
             return Pobierz(out kategorie, out err, "PobierzKategorie()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Kategorie] ORDER BY Id",
-                SlownikNX.EncjaZRow<KategoriaERP>);
+                (r, b) => SlownikERP.EncjaZRow<KategoriaERP>(r, ""));
         }
     }
 
@@ -89,7 +89,7 @@ namespace adBazaNXv2.Managery
         public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
         {
             return Pobierz(out grupy, out err, "PobierzGrupyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[GrupyAsortymentu] ORDER BY Id",
-                SlownikNX.EncjaZRow<GrupaTowaruERP>);
+                (r, b) => SlownikERP.EncjaZRow<GrupaTowaruERP>(r, ""));
         }
     }
 
@@ -102,7 +102,7 @@ namespace adBazaNXv2.Managery
         public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
         {
             return Pobierz(out cechy, out err, "PobierzCechyTowarow()", "SELECT Id, Nazwa FROM [ModelDanychContainer].[Cechy] ORDER BY Id",
-                SlownikNX.EncjaZRow<CechaTowaruERP>);
+                (r, b) => SlownikERP.EncjaZRow<CechaTowaruERP>(r, ""));
         }
     }
 

@@ -106,7 +106,7 @@ namespace adBazaNXv2.Managery
                     SELECT ca.Asortymenty_Id, c.Id, c.Nazwa FROM [ModelDanychContainer].[CechaAsortyment] ca
                     JOIN [ModelDanychContainer].[Cechy] c ON c.Id = ca.Cechy_Id
                     WHERE ca.Asortymenty_Id IN " + wybrane,
-                    (r, b) => new KeyValuePair<int, CechaTowaruERP>(r["Asortymenty_Id"].NaInt(), SlownikNX.EncjaZRow<CechaTowaruERP>(r, b)), w.Parametry()))
+                    (r, b) => new KeyValuePair<int, CechaTowaruERP>(r["Asortymenty_Id"].NaInt(), SlownikERP.EncjaZRow<CechaTowaruERP>(r, "")), w.Parametry()))
                 return false;
 
             var stanyTowaru = stany.ToLookup(s => s.Towar_Id);

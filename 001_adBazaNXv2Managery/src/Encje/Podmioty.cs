@@ -6,25 +6,6 @@ using adWspolne;
 namespace adBazaNXv2.Encje
 {
     /// <summary>
-    /// Czytnik pozycji słowników bazy Nexo (Id i Nazwa z kolumn o tych nazwach)
-    /// </summary>
-    public static class SlownikNX
-    {
-        public static T EncjaZRow<T>(DataRow row, IBazaERP baza) where T : SlownikERP, new()
-        {
-            return new T { Id = row["Id"].NaInt(), Nazwa = row["Nazwa"].NaString() };
-        }
-    }
-
-    public class MagazynNX : MagazynERP
-    {
-        public static MagazynNX EncjaZRow(DataRow row, IBazaERP baza)
-        {
-            return new MagazynNX { Id = row["Id"].NaInt(), Symbol = row["Symbol"].NaString(), Nazwa = row["Nazwa"].NaString() };
-        }
-    }
-
-    /// <summary>
     /// Adres z unii adresów podmiotów i magazynów (kolumny adr_*); adr_TypAdresu: 1 podstawowy,
     /// 2 korespondencyjny, 3 dostaw, 7 magazynu, 8 podmiotu własnego
     /// </summary>
@@ -106,7 +87,7 @@ namespace adBazaNXv2.Encje
     {
         public static CechaKontrahentaNX EncjaZRow(DataRow row, IBazaERP baza)
         {
-            return new CechaKontrahentaNX { Id = row["ckh_Id"].NaInt(), Nazwa = row["ckh_Nazwa"].NaString() };
+            return EncjaZRow<CechaKontrahentaNX>(row, "ckh_");
         }
     }
 

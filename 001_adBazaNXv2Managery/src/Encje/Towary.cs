@@ -49,7 +49,7 @@ namespace adBazaNXv2.Encje
                 StanMin = row["tw_StanMin"].NaDecimal(),
                 CzasDostawy = row["tw_CzasDostawy"].NaInt(),
                 GrupaTowaru_Id = row["grt_Id"].NaInt(),
-                GrupaTowaru = row["grt_Id"].NaInt() != 0 ? new GrupaTowaruERP { Id = row["grt_Id"].NaInt(), Nazwa = row["grt_Nazwa"].NaString() } : null,
+                GrupaTowaru = row["grt_Id"].NaInt() != 0 ? SlownikERP.EncjaZRow<GrupaTowaruERP>(row, "grt_") : null,
                 PodstDostawca = row["kh_Id"].NaInt() != 0 ? new KontrahentERP
                 {
                     Id = row["kh_Id"].NaInt(),

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Data;
+using adWspolne;
 
 namespace adBazaERP.Encje
 {
@@ -79,6 +81,12 @@ namespace adBazaERP.Encje
         public int Id { get; set; }
         public string Nazwa { get; set; }
 
+        /// <summary>pozycja z kolumn prefix + Id i prefix + Nazwa</summary>
+        public static T EncjaZRow<T>(DataRow dr, string prefix) where T : SlownikERP, new()
+        {
+            return new T { Id = dr[prefix + "Id"].NaInt(), Nazwa = dr[prefix + "Nazwa"].NaString() };
+        }
+
         public override string ToString()
         {
             return Nazwa;
@@ -88,6 +96,12 @@ namespace adBazaERP.Encje
     public class MagazynERP : SlownikERP, IMagazynERP
     {
         public string Symbol { get; set; }
+
+        /// <summary>magazyn z kolumn prefix + Id, Symbol i Nazwa</summary>
+        public static MagazynERP EncjaZRow(DataRow dr, string prefix)
+        {
+            return new MagazynERP { Id = dr[prefix + "Id"].NaInt(), Symbol = dr[prefix + "Symbol"].NaString(), Nazwa = dr[prefix + "Nazwa"].NaString() };
+        }
 
         public override string ToString()
         {

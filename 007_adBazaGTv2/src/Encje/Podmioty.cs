@@ -5,14 +5,6 @@ using adWspolne;
 
 namespace adBazaGTv2.Encje
 {
-    public class MagazynGT : MagazynERP
-    {
-        public static MagazynGT EncjaZRow(DataRow dr)
-        {
-            return new MagazynGT { Id = dr["mag_Id"].NaInt(), Symbol = dr["mag_Symbol"].NaString(), Nazwa = dr["mag_Nazwa"].NaString() };
-        }
-    }
-
     /// <summary>
     /// Adres z adr__Ewid (prefiks "adr_") lub adres historyczny z adr_Historia (prefiks "adrh_")
     /// </summary>

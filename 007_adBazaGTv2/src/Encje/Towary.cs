@@ -42,7 +42,7 @@ namespace adBazaGTv2.Encje
                 JmPrzelicznika = dr["tw_JednMiaryPrzel"].NaString(),
                 PrzelicznikJm = dr["tw_Przelicznik"].NaDecimal(),
                 GrupaTowaru_Id = dr["tw_IdGrupa"].NaInt(),
-                GrupaTowaru = dr["grt_Id"].NaInt() != 0 ? new GrupaTowaruERP { Id = dr["grt_Id"].NaInt(), Nazwa = dr["grt_Nazwa"].NaString() } : null,
+                GrupaTowaru = dr["grt_Id"].NaInt() != 0 ? SlownikERP.EncjaZRow<GrupaTowaruERP>(dr, "grt_") : null,
                 StanMin = dr["tw_StanMin"].NaDecimal(),
                 PodstDostawca = dr["kh_Id"].NaInt() != 0 ? KontrahentGT.EncjaZRow(dr) : null,
                 CzasDostawy = dr["tw_CzasDostawy"].NaInt(),

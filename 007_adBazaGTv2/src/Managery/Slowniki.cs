@@ -17,7 +17,7 @@ namespace adBazaGTv2.Managery
 
         public bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err)
         {
-            return Pobierz(out magazyny, out err, MAGAZYN + " ORDER BY mag_Symbol", MagazynGT.EncjaZRow);
+            return Pobierz(out magazyny, out err, MAGAZYN + " ORDER BY mag_Symbol", r => MagazynERP.EncjaZRow(r, "mag_"));
         }
 
         /// <summary>magazyny, do których użytkownik ma dostęp (pd_UzytkownikMagazyn)</summary>
@@ -25,7 +25,7 @@ namespace adBazaGTv2.Managery
         {
             return Pobierz(out magazyny, out err,
                 MAGAZYN + " WHERE mag_Id IN (SELECT um_IdMagazynu FROM pd_UzytkownikMagazyn WHERE um_IdUzytkownika = @uz) ORDER BY mag_Symbol",
-                MagazynGT.EncjaZRow, new SqlParameter("@uz", uzytkownikId));
+                r => MagazynERP.EncjaZRow(r, "mag_"), new SqlParameter("@uz", uzytkownikId));
         }
     }
 
@@ -59,7 +59,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzKategorie(out IKategoriaERP[] kategorie, out string err)
         {
             return Pobierz(out kategorie, out err, "SELECT kat_Id, kat_Nazwa FROM sl_Kategoria ORDER BY kat_Id",
-                r => new KategoriaERP { Id = r["kat_Id"].NaInt(), Nazwa = r["kat_Nazwa"].NaString() });
+                r => SlownikERP.EncjaZRow<KategoriaERP>(r, "kat_"));
         }
     }
 
@@ -70,7 +70,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzGrupyTowarow(out IGrupaTowaruERP[] grupy, out string err)
         {
             return Pobierz(out grupy, out err, "SELECT grt_Id, grt_Nazwa FROM sl_GrupaTw ORDER BY grt_Id",
-                r => new GrupaTowaruERP { Id = r["grt_Id"].NaInt(), Nazwa = r["grt_Nazwa"].NaString() });
+                r => SlownikERP.EncjaZRow<GrupaTowaruERP>(r, "grt_"));
         }
     }
 
@@ -81,7 +81,7 @@ namespace adBazaGTv2.Managery
         public bool PobierzCechyTowarow(out ICechaTowaruERP[] cechy, out string err)
         {
             return Pobierz(out cechy, out err, "SELECT ctw_Id, ctw_Nazwa FROM sl_CechaTw ORDER BY ctw_Id",
-                r => new CechaTowaruERP { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() });
+                r => SlownikERP.EncjaZRow<CechaTowaruERP>(r, "ctw_"));
         }
     }
 

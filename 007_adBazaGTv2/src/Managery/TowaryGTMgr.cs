@@ -102,7 +102,7 @@ namespace adBazaGTv2.Managery
             }
 
             var cechyTowarow = cechy.Rows.Cast<DataRow>().ToLookup(r => r["cht_IdTowar"].NaInt(),
-                r => (ICecha_TowarERP)new Cecha_TowarERP { CechaTowaru = new CechaTowaruERP { Id = r["ctw_Id"].NaInt(), Nazwa = r["ctw_Nazwa"].NaString() } });
+                r => (ICecha_TowarERP)new Cecha_TowarERP { CechaTowaru = SlownikERP.EncjaZRow<CechaTowaruERP>(r, "ctw_") });
             var stanyTowarow = stany.ToLookup(s => s.Towar_Id);
             foreach (TowarGT towar in towary)
             {

@@ -123,7 +123,7 @@ namespace adBazaNXv2.Managery
         /// <summary>składniki kompletu w kolejności ich dodania; null przy błędzie</summary>
         public KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId)
         {
-            return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err, "WczytajSkladniki()",
+            return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err, "WczytajSkladnikiKompletu()",
                 "SELECT Skladnik_Id, Ilosc FROM [ModelDanychContainer].[SkladnikiKompletu] WHERE Komplet_Id = @id ORDER BY Id",
                 (r, b) => new KeyValuePair<int, decimal>(r["Skladnik_Id"].NaInt(), r["Ilosc"].NaDecimal()), new SqlParameter("@id", kompletId)) ? skladniki : null;
         }

@@ -32,6 +32,7 @@ namespace adBazaGTv2.Managery
     public class UzytkownicyGTMgr : MgrGT, IUzytkownicyMgr
     {
         private const string UZYTKOWNIK = "SELECT uz_Id, uz_Imie, uz_Nazwisko, uz_Haslo, uz_Guid FROM pd_Uzytkownik";
+
         public UzytkownicyGTMgr(IBazaERP baza) : base(baza) { }
 
         public bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err)

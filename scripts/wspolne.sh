@@ -34,8 +34,8 @@ uruchom_pg() {
         URUCHOMIONY_PG="$wersja"
         for _ in $(seq 1 50); do odpowiada 5432 && break; sleep 0.2; done
     fi
-    # the stand-in logs in over TCP with a password
-    (cd / && runuser -u postgres -- psql -qAt -c "ALTER USER postgres PASSWORD '$PGPASSWORD'" >/dev/null)
+    # the stand-in logs in over TCP with a password; a new cluster has none yet, so set it over the local socket
+    (cd / && runuser -u postgres -- env -u PGHOST psql -qAt -c "ALTER USER postgres PASSWORD '$PGPASSWORD'" >/dev/null)
 }
 
 uruchom_standin() {

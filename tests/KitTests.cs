@@ -85,9 +85,12 @@ public class KitTests
         string cs = Start(100, rodzaj);
         IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
 
-        var tytuly = Kaskada(cs, poz, f => { }, f => DialogResult.No, out string[] log);
+        var tytuly = Kaskada(cs, poz, f => KitOkna.Pole<adKontrolki.Layout.adPoleCheckBox>(f, "f_pokazDokumenty").ValueControl.Checked = true,
+            f => DialogResult.No, out string[] log);
 
         Assert.Contains("Wydruk dokumentów PW/RW montażów", tytuly);
+        // "Pokaż dokumenty" ticked: the RW and PW of the sub-kit and of the kit are shown
+        Assert.Equal(new[] { "Dokument RW", "Dokument PW", "Dokument RW", "Dokument PW" }, tytuly.Where(t => t.StartsWith("Dokument ")));
         Assert.Equal(new[] { "NOGA", "STOL" }, Zmontowane(log));
         // 8 nóg zmontowanych z 16 śrub i zużytych na 2 stoły razem z 12 śrubami i 2 blatami
         Assert.Equal(2m, KitOkna.Stan(cs, 4));
@@ -133,7 +136,7 @@ public class KitTests
 
         Assert.Contains("Wycofywanie montaży", tytuly);
         Assert.Contains(log, l => l.StartsWith("Zmontowano NOGA"));
-        Assert.Contains(log, l => l.StartsWith("Wycofano montaż NOGA"));
+        Assert.Contains(log, l => l.StartsWith("Wycofano montaż NOGA-Noga stołu - RW "));
         Assert.Equal(10m, KitOkna.Stan(cs, 1));
         Assert.Equal(0m, KitOkna.Stan(cs, 3));
         Assert.Equal(0m, KitOkna.Stan(cs, 4));
@@ -236,11 +239,15 @@ public class KitTests
         string cs = Start(1);
         IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
         DialogResult wynik = DialogResult.None;
+        object magazyn = null;
 
         KitOkna.Wykonaj(() => wynik = F_Zamawianie.PopUp(new[] { poz }), f =>
         {
             if (f is F_Zamawianie)
+            {
+                magazyn = ((System.Data.DataTable)KitOkna.Pole<DataGridView>(f, "f_lista").DataSource).Rows[0]["Magazyn"];
                 KitOkna.Pole<SimpleButton>(f, "f_zamow").PerformClick();
+            }
             else
                 KitOkna.Zamknij(f, DialogResult.Cancel);
         });
@@ -251,6 +258,9 @@ public class KitTests
             "WHERE d.dok_NrPelny LIKE 'ZD%' AND p.ob_TowId = 1")));
         Assert.Equal(1, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok_Pozycja p JOIN dok__Dokument d ON d.dok_Id = p.ob_DokHanId WHERE d.dok_NrPelny LIKE 'ZD%'")));
         Assert.Equal(1, Flagi(cs, 2, poz.Id));
+        Assert.Equal("MAG", magazyn);
+        Assert.StartsWith(KitOkna.Wartosc(cs, "SELECT dok_NrPelny FROM dok__Dokument WHERE dok_NrPelny LIKE 'ZD%'") + ": ",
+            KitOkna.Wartosc(cs, "SELECT Komentarz FROM _montazystaGT_Flaga WHERE Rodzaj = 2 AND IdObiektu = " + poz.Id).ToString());
     }
 
     [Fact]

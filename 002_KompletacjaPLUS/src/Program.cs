@@ -403,6 +403,17 @@ namespace KompletacjaPLUS
                             return;
                         }
 
+                        // The warm-up succeeded: the splash is closed as on the error path.
+                        try
+                        {
+                            if (SplashScreenManager.Default != null)
+                                if (SplashScreenManager.Default.IsSplashFormVisible)
+                                    SplashScreenManager.CloseForm();
+                        }
+                        catch (Exception)
+                        {
+                        }
+
 
 
                     }

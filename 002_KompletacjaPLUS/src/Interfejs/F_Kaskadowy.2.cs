@@ -262,7 +262,7 @@ namespace KompletacjaPLUS.Interfejs
 									"Wycofano montaż ",
 									montaz.Komplet.Symbol,
 									"-",
-									montaz.Komplet.Symbol,
+									montaz.Komplet.Nazwa,
 									" - ",
 									montaz.DokumentRW_NrPelny,
 									"-",
@@ -278,7 +278,7 @@ namespace KompletacjaPLUS.Interfejs
 									"Nie udało się wycofać montażu ",
 									montaz.Komplet.Symbol,
 									"-",
-									montaz.Komplet.Symbol,
+									montaz.Komplet.Nazwa,
 									" - ",
 									montaz.DokumentRW_NrPelny,
 									"-",
@@ -460,7 +460,7 @@ namespace KompletacjaPLUS.Interfejs
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", 
 								(glowny ? id : id2), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-								new bool?(this.f_pokazDokumenty.Value), true, flag2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
+								new bool?(!this.f_pokazDokumenty.Value), true, flag2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
 								null, null, null)) || (
 								list3.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
 								out text, out montazGT, navireo, Program.BazaGT, this.user, 

@@ -62,14 +62,15 @@ namespace KompletacjaPLUS.Interfejs
                 DataTable tabela = new DataTable();
                 tabela.Columns.Add("Symbol");
                 tabela.Columns.Add("Nazwa");
-                tabela.Columns.Add("Magazyn", typeof(int));
+                tabela.Columns.Add("Magazyn");
                 tabela.Columns.Add("Potrzeba", typeof(decimal));
                 tabela.Columns.Add("Stan", typeof(decimal));
                 tabela.Columns.Add("Do zamówienia", typeof(decimal));
                 tabela.Columns.Add("Jm");
                 tabela.Columns.Add("Dostawca");
+                Program.BazaGT.Magazyny.PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
                 foreach (Surowiec s in f.surowce.Where(x => x.DoZamowienia > 0))
-                    tabela.Rows.Add(s.Towar.Symbol, s.Towar.Nazwa, s.MagazynId, s.Potrzeba, s.Stan, s.DoZamowienia, s.Towar.Jm,
+                    tabela.Rows.Add(s.Towar.Symbol, s.Towar.Nazwa, magazyny?.FirstOrDefault(m => m.Id == s.MagazynId)?.Symbol, s.Potrzeba, s.Stan, s.DoZamowienia, s.Towar.Jm,
                         s.Towar.PodstDostawca == null ? "(brak dostawcy)" : s.Towar.PodstDostawca.Symbol);
                 f.f_lista.DataSource = tabela;
                 return f.ShowDialog();
@@ -159,7 +160,7 @@ namespace KompletacjaPLUS.Interfejs
                 {
                     Id = 0,
                     IdObiektu = p.Id,
-                    Komentarz = "ZD " + string.Join(", ", numery) + ": " + Ustawienia.Handler.WybranyUzytkownik.ToString() + " - " + DateTime.Now.DataTimePL(),
+                    Komentarz = string.Join(", ", numery) + ": " + Ustawienia.Handler.WybranyUzytkownik.ToString() + " - " + DateTime.Now.DataTimePL(),
                     Rodzaj = RodzajFlagi.PozycjaDokumentuGT_ZD
                 }.Zapisz(null, false);
             }

@@ -94,4 +94,44 @@ public class EkranTests
             Assert.Equal(new[] { "WZ 1/MAG" }, wz.Rows.Cast<DataRow>().Select(r => (string)r["Nr pełny - Nr oryginału"]));
         }
     }
+
+    [Fact]
+    public void Uklad_kolumn_asortymentu_zapisany_wraca_w_nowym_ekranie_i_po_przeladowaniu()
+    {
+        string cs = StandIn.NowaBaza("gt");
+        StartAplikacji.Sql(cs, string.Format(Dane, DateTime.Today.ToString("yyyy-MM-dd")));
+        StartAplikacji.Polacz(cs);
+        Assert.True(Program.BazaGT.Uzytkownicy.PobierzUzytkownika(out IUzytkownikERP user, out string err, 1), err);
+        Ustawienia.Handler.UstawUzytkownika(user, "demo");
+        string[] uklad(adGridSchemeAdv s) => s.GridView.Columns.Where(k => k.Visible).OrderBy(k => k.VisibleIndex).Select(k => k.FieldName + ":" + k.Width).ToArray();
+        string[] zapisany;
+
+        // the user moves Stan before Symbol, widens Nazwa and saves the layout with the floppy button
+        using (Form okno = new Form { ClientSize = new System.Drawing.Size(900, 500) })
+        {
+            okno.Controls.Add(new Z_Asortyment { Dock = DockStyle.Fill });
+            okno.Show();
+            Application.DoEvents();
+            adGridSchemeAdv siatka = StartAplikacji.Wszystkie(okno).OfType<adGridSchemeAdv>().Single();
+            siatka.GridView.Columns["Stan"].VisibleIndex = siatka.GridView.Columns["Symbol"].VisibleIndex;
+            siatka.GridView.Columns["Nazwa"].Width = 230;
+            zapisany = uklad(siatka);
+            Assert.Equal(new[] { "Rodzaj", "Stan", "Symbol", "Nazwa" }, zapisany.Take(4).Select(k => k.Split(':')[0]));
+            siatka.Save.PerformClick();
+        }
+
+        // the next start makes the screen anew: the saved layout comes back, and stays through a reload
+        using (Form okno = new Form { ClientSize = new System.Drawing.Size(900, 500) })
+        {
+            Z_Asortyment asortyment = new Z_Asortyment { Dock = DockStyle.Fill };
+            okno.Controls.Add(asortyment);
+            okno.Show();
+            Application.DoEvents();
+            adGridSchemeAdv siatka = StartAplikacji.Wszystkie(okno).OfType<adGridSchemeAdv>().Single();
+            Assert.Equal(zapisany, uklad(siatka));
+            asortyment.adGridScheme1_ZaladujListe(null, null);
+            asortyment.adGridScheme1_ZaladujListe(null, null);
+            Assert.Equal(zapisany, uklad(siatka));
+        }
+    }
 }

@@ -30,7 +30,7 @@ namespace DevExpress.XtraGrid
 
         public GridControl()
         {
-            Siatka = new DataGridView
+            Siatka = new SiatkaDanych
             {
                 Dock = DockStyle.Fill,
                 AutoGenerateColumns = false,
@@ -40,7 +40,6 @@ namespace DevExpress.XtraGrid
                 ReadOnly = true,
                 RowHeadersVisible = false,
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect,
-                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
                 BorderStyle = BorderStyle.None,
                 BindingContext = new BindingContext(),
             };
@@ -81,6 +80,70 @@ namespace DevExpress.XtraGrid
                 return;
             Siatka.ResumeLayout(true);
             Siatka.Invalidate();
+        }
+    }
+
+    /// <summary>
+    /// The DataGridView under the grid, with two things of the grid that Mono's leaves out: Ctrl+click adds a row
+    /// to the selection or takes it out (Mono's first moves the current row, which clears the selection), and a
+    /// column header dragged onto another header moves its column there.
+    /// </summary>
+    internal class SiatkaDanych : DataGridView
+    {
+        static readonly bool NaMono = Type.GetType("Mono.Runtime") != null;
+        DataGridViewColumn przeciagana;
+        bool przeciagnieto;
+
+        /// <summary>
+        /// Puts the columns in this display order. Mono's DisplayIndex setter does not shift the other columns but
+        /// sorts them again, a tie in no fixed order; so each column in turn goes past the last one.
+        /// </summary>
+        internal static void Uloz(IList<DataGridViewColumn> kolejnosc)
+        {
+            foreach (DataGridViewColumn c in kolejnosc)
+                c.DisplayIndex = c.DataGridView.Columns.Count - (NaMono ? 0 : 1);
+            kolejnosc.FirstOrDefault()?.DataGridView.Invalidate();
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            HitTestInfo h = HitTest(e.X, e.Y);
+            przeciagnieto = false;
+            przeciagana = null;
+            // a press on a header away from its borders (those resize the column)
+            if (e.Button == MouseButtons.Left && h.Type == DataGridViewHitTestType.ColumnHeader)
+            {
+                Rectangle r = GetColumnDisplayRectangle(h.ColumnIndex, false);
+                if (e.X > r.Left + 4 && e.X < r.Right - 4)
+                    przeciagana = Columns[h.ColumnIndex];
+            }
+            bool ctrl = e.Button == MouseButtons.Left && MultiSelect && (ModifierKeys & Keys.Control) != 0 && h.Type == DataGridViewHitTestType.Cell;
+            int[] wybrane = ctrl ? SelectedRows.Cast<DataGridViewRow>().Select(w => w.Index).ToArray() : null;
+            base.OnMouseDown(e);
+            if (ctrl)
+                foreach (DataGridViewRow w in Rows)
+                    w.Selected = w.Index == h.RowIndex ? !wybrane.Contains(w.Index) : wybrane.Contains(w.Index);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            HitTestInfo h = HitTest(e.X, e.Y);
+            if (przeciagana != null && h.Type == DataGridViewHitTestType.ColumnHeader && h.ColumnIndex != przeciagana.Index)
+            {
+                var kolejnosc = Columns.Cast<DataGridViewColumn>().Where(c => c != przeciagana).OrderBy(c => c.DisplayIndex).ToList();
+                kolejnosc.Insert(Columns[h.ColumnIndex].DisplayIndex, przeciagana);
+                Uloz(kolejnosc);
+                przeciagnieto = true;
+            }
+            przeciagana = null;
+            base.OnMouseUp(e);
+        }
+
+        /// <summary>A header released after a drag does not sort.</summary>
+        protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
+        {
+            if (!przeciagnieto)
+                base.OnColumnHeaderMouseClick(e);
         }
     }
 }
@@ -125,8 +188,11 @@ namespace DevExpress.XtraGrid.Columns
             set
             {
                 Kolumna.Visible = value >= 0;
-                if (value >= 0 && Kolumna.DataGridView != null)
-                    Kolumna.DisplayIndex = Math.Min(value, Kolumna.DataGridView.Columns.Count - 1);
+                if (value < 0 || Kolumna.DataGridView == null)
+                    return;
+                var kolejnosc = Kolumna.DataGridView.Columns.Cast<DataGridViewColumn>().Where(c => c != Kolumna).OrderBy(c => c.DisplayIndex).ToList();
+                kolejnosc.Insert(Math.Min(value, kolejnosc.Count), Kolumna);
+                SiatkaDanych.Uloz(kolejnosc);
             }
         }
 
@@ -138,12 +204,11 @@ namespace DevExpress.XtraGrid.Columns
 
         internal int Ogranicz(int w) => maks > 0 && w > maks ? maks : w;
 
-        /// <summary>A column whose minimum reaches its maximum keeps that width instead of filling.</summary>
+        /// <summary>A column whose minimum reaches its maximum keeps that width: it cannot be resized.</summary>
         void Stala()
         {
             if (maks > 0 && Kolumna.MinimumWidth >= maks)
             {
-                Kolumna.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
                 Kolumna.Resizable = DataGridViewTriState.False;
                 Kolumna.Width = maks;
             }

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the program: installs what is missing, starts PostgreSQL and the SQL Server stand-in, builds,
+# Starts the program: installs what is missing, starts PostgreSQL, the SQL Server and mail server stand-ins, builds,
 # creates the stand-in ERP database DEMO_GT when absent and runs ProdukcjaSmart.exe under Mono.
 set -u
 source "$(dirname "$0")/wspolne.sh"
@@ -8,6 +8,7 @@ trap zatrzymaj EXIT
 instaluj || exit 1
 uruchom_pg || exit 1
 uruchom_standin || exit 1
+uruchom_smtp || exit 1
 dotnet build ProdukcjaSmart.sln -nologo -v q 2>&1 | grep -E " error " | sort -u
 [ "${PIPESTATUS[0]}" -eq 0 ] || { echo "Budowa nie powiodła się"; exit 1; }
 if ! psql -qAt -d postgres -c "SELECT 1 FROM pg_database WHERE datname = 'demo_gt'" | grep -q 1; then

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Tests: installs what is missing, starts PostgreSQL and the SQL Server stand-in, builds the solution,
+# Tests: installs what is missing, starts PostgreSQL, the SQL Server and mail server stand-ins, builds the solution,
 # runs the xunit tests under Mono (xvfb-run), stops what it started and exits with the test result.
 set -u
 source "$(dirname "$0")/wspolne.sh"
@@ -8,6 +8,7 @@ trap zatrzymaj EXIT
 instaluj || exit 1
 uruchom_pg || exit 1
 uruchom_standin || exit 1
+uruchom_smtp || exit 1
 if [ "${CI:-}" = "true" ]; then
     # databases left by earlier test runs (StandIn.NowaBaza names them T… / Nexo_T…)
     for b in $(psql -qAt -d postgres -c "SELECT datname FROM pg_database WHERE datname ~ '^(nexo_)?t[0-9a-f]{12}$'"); do

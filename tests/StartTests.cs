@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using adBazaERP.Encje;
 using adWspolne;
 using KompletacjaPLUS;
 using KompletacjaPLUS.Interfejs;
@@ -109,5 +113,37 @@ public class StartTests
         adLicencja.Licencja lice = new adLicencja.Licencja { Id = 0, Klucz = Ustawienia.Handler.Parametry.ObecnaLicencja.Decode() };
         Assert.False(lice.Wczytaj(out string err, Ustawienia.Handler.Parametry.ObecnaLicencja.Decode()));
         Assert.False(string.IsNullOrEmpty(err));
+    }
+
+    [Fact]
+    public void Email_po_instalacji_idzie_raz_z_firma_i_NIP_a_zbyt_krotkiego_odbiorcy_nie_wysyla()
+    {
+        string cs = StandIn.NowaBaza("gt");
+        string nip = new Random().Next(100000000, 999999999) + "7";
+        StartAplikacji.Sql(cs, "INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP, adr_Miejscowosc) VALUES (0, 8, 'Meble Test', '" + nip + "', 'Radom')");
+        StartAplikacji.Polacz(cs);
+        Assert.True(Program.BazaGT.Adresy.PobierzAdresy_WgTyp(out IAdresERP[] adresy, out string err, TypAdresuERP.PodmiotWlasny), err);
+        Ustawienia.Handler.Licencja_Firma = adresy[0];
+        // the mail server stand-in writes each message it receives to this folder
+        string poczta = Environment.GetEnvironmentVariable("POCZTA_KATALOG") ?? Path.Combine(Path.GetTempPath(), "poczta");
+        Func<string[]> wiadomosci = () => Directory.Exists(poczta) ? Directory.GetFiles(poczta, "*.eml").Select(File.ReadAllText).Where(m => m.Contains(nip)).ToArray() : new string[0];
+        Func<bool> wyslano = () => Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Ustawienia WHERE Nazwa = 'Parametry_FlagaInstalacji' AND Wartosc = '1'")) == 1;
+
+        // as Main calls it, on its own thread
+        KompletacjaPLUS.UstawieniaKP.eMail.WyslijEmailPoInstalacji();
+        for (int i = 0; i < 300 && !wyslano(); i++)
+            Thread.Sleep(100);
+        Assert.True(wyslano());
+        string wiadomosc = Assert.Single(wiadomosci());
+        Assert.Contains("Firma: Meble Test, " + nip + ", ", wiadomosc);
+
+        // the flag is set: a later start sends nothing
+        KompletacjaPLUS.UstawieniaKP.eMail.WyslijEmailPoInstalacji();
+        Thread.Sleep(2000);
+        Assert.Single(wiadomosci());
+
+        int plikow = Directory.GetFiles(poczta).Length;
+        Assert.False(KompletacjaPLUS.UstawieniaKP.eMail.WyslijEmail(" ab ", "Temat", "Firma: " + nip, false, new string[0]));
+        Assert.Equal(plikow, Directory.GetFiles(poczta).Length);
     }
 }

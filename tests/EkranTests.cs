@@ -14,9 +14,9 @@ using Xunit;
 [Collection("Program")]
 public class EkranTests
 {
-    // magazyn 1; grupa 1; klient 1; towary 1 blat, 2 stół, 3 krzesło, 4 szafa (2-4 komplety, min 5/2/0);
-    // ZK 1 niezrealizowany (pozycje 1 stół, 2 krzesło; stół z flagą montażu), ZK 2 zrealizowany, FS 3;
-    // WZ 4 odłożona, WZ 5 wykonana
+    // warehouse 1; group 1; customer 1; goods 1 tabletop, 2 table, 3 chair, 4 wardrobe (2-4 kits, min 5/2/0);
+    // ZK 1 not completed (positions 1 table, 2 chair; the table with an assembly flag), ZK 2 completed, FS 3;
+    // WZ 4 held, WZ 5 executed
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (0, 8, 'Meble Test', '657-000-00-00');

@@ -9,11 +9,11 @@ using KompletacjaPLUS.Encje;
 using Xunit;
 
 /// <summary>
-/// Warstwa danych Subiekta GT (adBazaGTv2) na bazach stand-in SQL Servera wypełnionych przez test
+/// The data layer of Subiekt GT (adBazaGTv2) on SQL Server stand-in databases filled by the test.
 /// </summary>
 public class GTTests
 {
-    /// <summary>nowa baza GT połączona przez BazaSubiektaGT</summary>
+    /// <summary>A new GT database connected through BazaSubiektaGT.</summary>
     static BazaSubiektaGT Baza(out string cs)
     {
         cs = StandIn.NowaBaza("gt");
@@ -32,8 +32,8 @@ public class GTTests
         }
     }
 
-    // magazyny 1 MAG, 2 PROD; grupa 1; cecha 1; dostawca (kontrahent 1); towary: 1 śruba, 2 blat,
-    // 3 stół (komplet: 4 śruby, 1 blat), 4 zestaw (komplet: 2 stoły, 1 śruba), 5 usługa
+    // warehouses 1 MAG, 2 PROD; group 1; attribute 1; supplier (contractor 1); goods: 1 screw, 2 tabletop,
+    // 3 table (kit: 4 screws, 1 tabletop), 4 set (kit: 2 tables, 1 screw), 5 service
     const string Asortyment = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('PROD', 'Produkcja');

@@ -19,9 +19,9 @@ using Xunit;
 [Collection("Program")]
 public class KitTests
 {
-    // magazyn 1 MAG; kontrahent 1 DOSTAWCA; użytkownik 1 Jan Kowalski (MAG); towary: 1 SRUBA, 2 BLAT,
-    // 3 NOGA (komplet: 2 SRUBA), 4 STOL (komplet: 4 NOGA, 6 SRUBA, 1 BLAT), 5 KOLEK; stan SRUBA {0},
-    // BLAT 10; kategorie 1, 2; dokument 1 ZK z pozycją 2 STOL, dokument 2 ZK z pozycją 3 NOGA
+    // warehouse 1 MAG; contractor 1 DOSTAWCA; user 1 Jan Kowalski (MAG); goods: 1 SRUBA, 2 BLAT,
+    // 3 NOGA (kit: 2 SRUBA), 4 STOL (kit: 4 NOGA, 6 SRUBA, 1 BLAT), 5 KOLEK; stock SRUBA {0},
+    // BLAT 10; categories 1, 2; document 1 ZK with a position of 2 STOL, document 2 ZK with a position of 3 NOGA
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO kh__Kontrahent (kh_Symbol) VALUES ('DOSTAWCA');
@@ -92,7 +92,7 @@ public class KitTests
         // "Pokaż dokumenty" ticked: the RW and PW of the sub-kit and of the kit are shown
         Assert.Equal(new[] { "Dokument RW", "Dokument PW", "Dokument RW", "Dokument PW" }, tytuly.Where(t => t.StartsWith("Dokument ")));
         Assert.Equal(new[] { "NOGA", "STOL" }, Zmontowane(log));
-        // 8 nóg zmontowanych z 16 śrub i zużytych na 2 stoły razem z 12 śrubami i 2 blatami
+        // 8 legs assembled from 16 screws and used up on 2 tables together with 12 screws and 2 tabletops
         Assert.Equal(2m, KitOkna.Stan(cs, 4));
         Assert.Equal(0m, KitOkna.Stan(cs, 3));
         Assert.Equal(72m, KitOkna.Stan(cs, 1));
@@ -128,7 +128,7 @@ public class KitTests
     [Fact]
     public void Kaskada_przerwana_po_montazu_podkompletu_wycofuje_go()
     {
-        // 10 śrub: 8 idzie na 4 nogi, na stół brakuje 6
+        // 10 screws: 8 go into 4 legs, the table is 6 short
         string cs = Start(10);
 
         var tytuly = Kaskada(cs, null, f => KitOkna.Pole<adKontrolki.Layout.adPoleNumeric>(f, "f_ilosc").Value = 1,
@@ -158,7 +158,7 @@ public class KitTests
             partia.Value = 2;
         }, f => DialogResult.No, out string[] log, 3);
 
-        // 5 nóg w partiach 2, 2, 1
+        // 5 legs in batches of 2, 2, 1
         Assert.True(iloscWPartiiDostepna);
         Assert.Equal(3, Convert.ToInt32(KitOkna.Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_NrPelny LIKE 'PW%'")));
         Assert.Equal(5m, KitOkna.Stan(cs, 3));
@@ -185,7 +185,7 @@ public class KitTests
             }
         }, f => DialogResult.No, out string[] log);
 
-        // 4 nogi przyjęte w dostawie D/1 i z niej wydane na stół, przyjęty w tej dostawie
+        // 4 legs received in delivery D/1 and issued from it for the table, itself received in that delivery
         Assert.True(kodDostepny);
         Assert.Equal(0m, Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = 3 AND std_KodDostawy = 'D/1'")));
         Assert.Equal(1m, Convert.ToDecimal(KitOkna.Wartosc(cs, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = 4 AND std_KodDostawy = 'D/1'")));
@@ -235,7 +235,7 @@ public class KitTests
     [Fact]
     public void Zamawianie_zamawia_brakujace_surowce_u_dostawcy_i_oznacza_pozycje()
     {
-        // 2 stoły: 8 nóg po 2 śruby i 12 śrub, razem 28; na stanie 1; blatów dość
+        // 2 tables: 8 legs with 2 screws each and 12 screws, 28 in all; 1 in stock; enough tabletops
         string cs = Start(1);
         IPozycjaDokumentuERP poz = KitOkna.Pozycja(1);
         DialogResult wynik = DialogResult.None;

@@ -14,16 +14,16 @@ using MontazystaGTv2.UI;
 using Xunit;
 
 /// <summary>
-/// Montażysta (MontazystaGTv2) na bazach stand-in SQL Servera wypełnionych przez test: montaż przez automat
-/// Subiekta GT (InsERT) i Sfery Nexo, wycofanie, braki, ustawienia programu
+/// The assembler (MontazystaGTv2) on SQL Server stand-in databases filled by the test: assembly through the
+/// Subiekt GT automation (InsERT) and Nexo's Sfera, rollback, shortages, the program's settings.
 /// </summary>
-// okna testów (F_Braki2, okna automatu) nie mogą się mieszać z oknami testów programu
+// these tests' windows (F_Braki2, the automation's windows) must not mix with the windows of the program's tests
 [Collection("Program")]
 public class MontazTests
 {
-    // magazyny 1 MAG, 2 PROD; towary 1 śruba, 2 blat, 3 stół (komplet: 4 śruby, 1 blat, usługa montażu), 4 usługa,
-    // 5 zestaw (komplet: stół, 2 śruby);
-    // stany w MAG: śruby 50 (z dostawy D/1: 30), blaty 10; użytkownik 1
+    // warehouses 1 MAG, 2 PROD; goods 1 screw, 2 tabletop, 3 table (kit: 4 screws, 1 tabletop, assembly service),
+    // 4 service, 5 set (kit: table, 2 screws);
+    // stock in MAG: screws 50 (from delivery D/1: 30), tabletops 10; user 1
     const string DaneGT = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('PROD', 'Produkcja');
@@ -68,7 +68,7 @@ public class MontazTests
     static decimal StanGT(string cs, int towar, int magazyn) =>
         Convert.ToDecimal(Wartosc(cs, "SELECT COALESCE(SUM(st_Stan), 0) FROM tw_Stan WHERE st_TowId = " + towar + " AND st_MagId = " + magazyn));
 
-    /// <summary>baza GT z danymi, moduł montażysty uruchomiony jak przy starcie programu</summary>
+    /// <summary>A GT database with the data, the assembler module started as at the program's start.</summary>
     static BazaSubiektaGT BazaGT(out string cs, out IUzytkownikERP uzytkownik, string dane = DaneGT)
     {
         cs = StandIn.NowaBaza("gt");
@@ -102,7 +102,8 @@ public class MontazTests
         {
             Assert.True(MontujGT(out err, out MontazGT montaz, subiekt, baza, uzytkownik, 3m, data: new DateTime(2026, 11, 30)), err);
 
-            // 3 stoły: 12 śrub i 3 blaty z MAG (usługa bez stanu i bez pozycji), 3 stoły w PROD po cenie z poziomu 2
+            // 3 tables: 12 screws and 3 tabletops from MAG (the service has no stock and no position), 3 tables into PROD
+            // at the price of level 2
             Assert.Equal(38m, StanGT(cs, 1, 1));
             Assert.Equal(7m, StanGT(cs, 2, 1));
             Assert.Equal(3m, StanGT(cs, 3, 2));
@@ -112,7 +113,7 @@ public class MontazTests
             Assert.Equal("RW 1" + rok, montaz.DokumentRW.NrPelny);
             Assert.Equal("PW 1" + rok, montaz.DokumentPW.NrPelny);
             Assert.Equal(2, montaz.DokumentPW.Magazyn_Id);
-            // data, kategoria i uwagi montażu na obu dokumentach
+            // the assembly's date, category and remarks on both documents
             Assert.Equal(new DateTime(2026, 11, 30), montaz.DokumentRW.DataWyst);
             Assert.Equal("1|Test", (string)Wartosc(cs, "SELECT CAST(dok_KatId AS nvarchar(10)) + '|' + dok_Uwagi FROM dok__Dokument WHERE dok_Id = " + montaz.DokumentRW.Id));
             Assert.Equal("2|Test", (string)Wartosc(cs, "SELECT CAST(dok_KatId AS nvarchar(10)) + '|' + dok_Uwagi FROM dok__Dokument WHERE dok_Id = " + montaz.DokumentPW.Id));
@@ -126,7 +127,7 @@ public class MontazTests
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument")));
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
 
-            // z usługami: usługa montażu na RW (3 razy), bez stanu
+            // with services: the assembly service on the RW (3 times), without stock
             Assert.True(MontujGT(out err, out montaz, subiekt, baza, uzytkownik, 3m, uslugi: true), err);
             Assert.Equal(3m, Convert.ToDecimal(Wartosc(cs, "SELECT ob_IloscMag FROM dok_Pozycja WHERE ob_TowId = 4 AND ob_DokHanId = " + montaz.DokumentRW.Id)));
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM tw_Stan WHERE st_TowId = 4")));
@@ -150,7 +151,7 @@ public class MontazTests
             Assert.DoesNotContain("SRUBA", err);
             Assert.Equal(0, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM dok__Dokument")));
 
-            // odpowiedź Tak w oknie braków: wydane 10 blatów, których jest, i 48 śrub; przyjęte 12 stołów
+            // answer Tak in the shortage window: issued the 10 tabletops there are and 48 screws; received 12 tables
             Assert.True(MontujGT(out err, out montaz, subiekt, baza, uzytkownik, 12m, ignorujStany: true), err);
             Assert.Equal(0m, StanGT(cs, 2, 1));
             Assert.Equal(2m, StanGT(cs, 1, 1));
@@ -169,7 +170,7 @@ public class MontazTests
         Assert.True(SferaCore.UruchomSfere(out string err, out InsERT.GT gt, out InsERT.Subiekt subiekt, -1, cs, uzytkownik), err);
         try
         {
-            // podkomplet: 2 stoły przyjęte do MAG z dostawą K/1, potem 2 zestawy z tej dostawy
+            // sub-kit: 2 tables received into MAG with delivery K/1, then 2 sets from that delivery
             Assert.True(MontujGT(out err, out MontazGT _, subiekt, baza, uzytkownik, 2m, magazynPW: 1, kodPW: "K/1"), err);
             Assert.True(MontujGT(out err, out MontazGT _, subiekt, baza, uzytkownik, 2m, komplet: 5, kodRW: "K/1"), err);
             Func<int, string, decimal> dostawa = (t, k) => Convert.ToDecimal(Wartosc(cs,
@@ -198,7 +199,7 @@ public class MontazTests
         try
         {
             ITowarERP stol = Towar(baza, 3);
-            // 10 stołów w partiach 4, 4, 2; śruby z dostawy D/1
+            // 10 tables in batches of 4, 4, 2; screws from delivery D/1
             var skladniki = stol.Skladniki.Where(s => s.Ilosc > 0m).Select(s => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * 10m)).ToArray();
             var partie = new[] { 4m, 4m, 2m }.Select(q => new Tuple2<ITowarERP, decimal, string, decimal>(stol, q, "P/1", 1m)).ToArray();
             Assert.True(Montazysta.GT_MontujProporcjonalnieCalosciowo(out err, out montaz, subiekt, baza, uzytkownik, PochodzenieMontazu.Kaskada, "", stol,
@@ -219,7 +220,7 @@ public class MontazTests
         Assert.Equal(10m, Convert.ToDecimal(Wartosc(cs, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = 3 AND std_KodDostawy = 'P/1'")));
         Assert.Equal(1, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Montaz")));
 
-        // jak przy wycofaniu realizacji WZ: bez sesji automatu
+        // as when a WZ completion is rolled back: without an automation session
         Assert.True(Montazysta.UsunWrazZDokumentami(montaz, baza, null, true));
         Assert.Equal(50m, StanGT(cs, 1, 1));
         Assert.Equal(0m, StanGT(cs, 3, 2));
@@ -337,7 +338,7 @@ public class MontazTests
         Assert.Equal("1", pole.Wartosc);
         Assert.False(PoleUstawienia.WczytajWgNazwaUzytkownik(out pole, baza, "WliczUslugi", -1));
         Assert.Equal(3, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Ustawienia")));
-        // drugie uruchomienie nie zakłada tabel na nowo i zostawia dane
+        // a second start does not create the tables anew and keeps the data
         Assert.True(BazaMGT.Uruchom(out mgt, out err, cs), err);
         Assert.Equal(cs, mgt.OryginalnyCS);
         Assert.Equal(3, Convert.ToInt32(Wartosc(cs, "SELECT COUNT(*) FROM _montazystaGT_Ustawienia")));

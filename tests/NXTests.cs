@@ -8,16 +8,16 @@ using adBazaNXv2.Managery;
 using Xunit;
 
 /// <summary>
-/// Warstwa danych Subiekta Nexo (adBazaNXv2) na bazach stand-in SQL Servera wypełnionych przez test;
-/// AdresyNXMgr i KontrahenciNXMgr pytają danym zapytaniem bez zmian
+/// The data layer of Subiekt Nexo (adBazaNXv2) on SQL Server stand-in databases filled by the test;
+/// AdresyNXMgr and KontrahenciNXMgr ask with the given query unchanged.
 /// </summary>
 public class NXTests
 {
-    /// <summary>wspólne bazy testów, które tylko czytają: podmioty z operatorami, asortyment z dokumentami</summary>
+    /// <summary>Shared databases of the read-only tests: entities with operators, assortment with documents.</summary>
     static readonly Lazy<BazaSubiektaNX> BazaPodmiotow = new Lazy<BazaSubiektaNX>(() => Baza(Podmioty + Operatorzy));
     static readonly Lazy<BazaSubiektaNX> BazaAsortymentu = new Lazy<BazaSubiektaNX>(() => Baza(Asortyment + Dokumenty));
 
-    /// <summary>nowa baza Nexo z danymi, połączona przez BazaSubiektaNX</summary>
+    /// <summary>A new Nexo database with the data, connected through BazaSubiektaNX.</summary>
     static BazaSubiektaNX Baza(string dane)
     {
         string cs = StandIn.NowaBaza("nexo");
@@ -32,10 +32,10 @@ public class NXTests
         return baza;
     }
 
-    // podmioty: 1 firma własna (Podtyp 11), 2 ACME (firma; grupa Hurt; cechy VIP, Eksport; dostawca),
-    // 3 Jan Kowalski (osoba, zablokowany; grupa Detal; cecha VIP; NIP pusty), 4 podmiot bez podtypu,
-    // 5 Podwójny (w dwóch grupach). Adresy: 1 własny, 2/3/4 ACME podstawowy/korespondencyjny/dostaw,
-    // 5 Kowalskiego, 6 podmiotu bez podtypu, 7 magazynu MAG, 8 Podwójnego jako podstawowy i korespondencyjny.
+    // entities: 1 own company (Podtyp 11), 2 ACME (company; group Hurt; attributes VIP, Eksport; supplier),
+    // 3 Jan Kowalski (person, blocked; group Detal; attribute VIP; empty NIP), 4 entity without a subtype,
+    // 5 Podwójny (in two groups). Addresses: 1 own, 2/3/4 ACME main/correspondence/delivery,
+    // 5 Kowalski's, 6 of the entity without a subtype, 7 of warehouse MAG, 8 Podwójny's as both main and correspondence.
     const string Podmioty = @"
         INSERT INTO ModelDanychContainer.Podmioty (Id, Typ, Podtyp, Sygnatura_PelnaSygnatura, NazwaSkrocona, NIP, Telefon, Aktywny, Jednorazowy) VALUES
             (1, 2, 11, 'FIRMA', 'Firma', '657-000-11-22', '41 000 00 00', 'true', 'false'),
@@ -96,7 +96,7 @@ public class NXTests
         Assert.Equal(new[] { 1, 2, 3 }, lista.Where(a => a.IdObiektu == 2 && a.TypAdresu != 7).Select(a => a.TypAdresu).OrderBy(t => t));
         Assert.Equal("Jan Kowalski", lista.Single(a => a.Id == 5).NazwaPelna);
         Assert.Equal("ACME S.A.", lista.Single(a => a.Id == 3).NazwaPelna);
-        // 1 własny, 3 ACME, 1 Kowalskiego, 2 Podwójnego (typ 1 i 2), 2 magazyny
+        // 1 own, 3 ACME, 1 Kowalski's, 2 Podwójny's (type 1 and 2), 2 warehouses
         Assert.Equal(9, lista.Count);
     }
 
@@ -108,7 +108,7 @@ public class NXTests
 
         Assert.True(adresy.PobierzAdres(out IAdresERP korespondencyjny, out string err, 3), err);
         Assert.Equal(new[] { "2", "2", "00-950" }, new[] { ((AdresNX)korespondencyjny).IdObiektu.ToString(), ((AdresNX)korespondencyjny).TypAdresu.ToString(), korespondencyjny.Kod });
-        // adres połączony z podmiotem jako podstawowy i korespondencyjny wraca dwa razy
+        // an address linked to its entity as both main and correspondence comes back twice
         Assert.False(adresy.PobierzAdres(out IAdresERP podwojny, out err, 8));
         Assert.Null(podwojny);
         Assert.Contains("dt.Rows.Count != 1", err);
@@ -158,7 +158,7 @@ public class NXTests
         Assert.Equal(new[] { 2 }, wgCyfr.Select(k => k.Id));
         Assert.True(kh.PobierzKontrahentaWgNIPnawprost(out IKontrahentERP[] wprost, out err, "pl 123-456-32-18"), err);
         Assert.Equal(new[] { 2 }, wprost.Select(k => k.Id));
-        // pusty element listy szuka NIP pustego
+        // an empty item of the list looks for an empty NIP
         Assert.True(kh.PobierzKontrahentaWgNIPnawprost(out IKontrahentERP[] wgListy, out err, new[] { "999", null }), err);
         Assert.Equal(new[] { 3, 4 }, wgListy.Select(k => k.Id).OrderBy(i => i));
 
@@ -166,7 +166,7 @@ public class NXTests
         Assert.Equal(new[] { 2 }, wgNazwy.Select(k => k.Id));
         Assert.True(kh.PobierzKontrahentaWgSymbolNazwyNIP(out IKontrahentERP[] wgCzesciNIP, out err, "4563"), err);
         Assert.Equal(new[] { 2 }, wgCzesciNIP.Select(k => k.Id));
-        // podmiot własny nie ma adresu typu 1, więc po nazwie go nie ma
+        // the own entity has no address of type 1, so a search by name does not find it
         Assert.True(kh.PobierzKontrahentaWgSymbolNazwyNIP(out IKontrahentERP[] wlasny, out err, "sp. z o.o."), err);
         Assert.Empty(wlasny);
     }
@@ -177,7 +177,7 @@ public class NXTests
         var baza = BazaPodmiotow.Value;
         var kh = (KontrahenciNXMgr)baza.Kontrahenci;
 
-        // jeden wiersz na grupę: Podwójny dwa razy
+        // one row per group: Podwójny twice
         Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] wszyscy, out string err), err);
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 5 }, wszyscy.Select(k => k.Id).OrderBy(i => i));
         Assert.True(baza.Kontrahenci.PobierzKontrahentow(out IKontrahentERP[] wgId, out err, new[] { 3, 2, 3 }), err);
@@ -203,15 +203,15 @@ public class NXTests
         Assert.All(acme.Cechy, c => Assert.Same(acme, c.Kontrahent));
         Assert.Empty(hurt.Single(k => k.Id == 5).Cechy);
 
-        // osoby, także zablokowane; z adresem podstawowym
+        // persons, blocked ones too; with their main address
         Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] osoby, out err, null, true, null, null), err);
         Assert.Equal("Kielce", Assert.Single(osoby).AdresSiedziby.Miejscowosc);
         Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] aktywneOsoby, out err, true, true, null, null), err);
         Assert.Empty(aktywneOsoby);
     }
 
-    // asortyment: 1 śruba (dostawca ACME, 7 dni), 2 blat, 3 stół (komplet: 4 śruby, 1 blat; grupa Meble;
-    // cecha Drewno), 4 zestaw (komplet: 2 stoły, 1 śruba), 5 usługa montażu
+    // assortment: 1 screw (supplier ACME, 7 days), 2 tabletop, 3 table (kit: 4 screws, 1 tabletop; group Meble;
+    // attribute Drewno), 4 set (kit: 2 tables, 1 screw), 5 assembly service
     const string Asortyment = Podmioty + @"
         INSERT INTO ModelDanychContainer.GrupyAsortymentu (Id, Nazwa) VALUES (1, 'Meble');
         INSERT INTO ModelDanychContainer.Cechy (Id, Nazwa) VALUES (3, 'Drewno');
@@ -247,7 +247,7 @@ public class NXTests
         Assert.Equal(5m, sruba.StanyMagazynowe.Sum(s => s.StanRezerwacji));
         Assert.Equal(new[] { "D/1", "D/2" }, sruba.StanyMagazynoweKodowDostaw.Select(s => s.KodDostawy).OrderBy(k => k));
 
-        // w magazynie PROD: stany tylko z niego
+        // in warehouse PROD: only the stock of that warehouse
         Assert.True(baza.Towary.PobierzTowar(out ITowarERP t, out err, 1), err);
         IStanMagazynowyERP mag = t.StanyMagazynowe.Single(s => s.Magazyn_Id == 1);
         mag.Stan -= 20;
@@ -297,7 +297,7 @@ public class NXTests
         Assert.Null(parametr);
     }
 
-    // operatorzy: Anna (aktywna, magazyny PROD i MAG), Piotr (nieaktywny, bez magazynów)
+    // operators: Anna (active, warehouses PROD and MAG), Piotr (inactive, no warehouses)
     const string Operatorzy = @"
         INSERT INTO ModelDanychContainer.Uzytkownicy (Id, Guid, Imie, Nazwisko, Haslo, Aktywny) VALUES
             (1, '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'Anna', 'Nowak', 'tajne', 'true'), (2, '7f9619ff-8b86-d011-b42d-00c04fc964ff', 'Piotr', 'Stary', '', 'false');
@@ -324,7 +324,7 @@ public class NXTests
         Assert.Equal(new[] { "MAG - Magazyn główny", "PROD - Produkcja" }, magazyny.Select(m => m.ToString()));
     }
 
-    // dokumenty: ZK 1 (rezerwacja, zamówienie odbiorcy) i trzy WZ; WZ 1 wystawione do ZK 1
+    // documents: ZK 1 (reservation, customer order) and three WZ; WZ 1 issued to ZK 1
     const string Dokumenty = @"
         INSERT INTO ModelDanychContainer.Dokumenty (Typ, Podtyp, Status, NumerPelny, NumerOryginalny, DataWystawienia, TerminRealizacji, Magazyn_Id, Platnik_Id, Odbiorca_Id, OdbiorcaAdres_Id, Uzytkownik_Id, Wystawil, Uwagi, DoDokument_Id) VALUES
             (4, 1, 8, 'ZK 1/2026', '', '2026-03-01 10:00', '2026-03-10', 1, 2, 2, 2, 1, 'Anna Nowak', 'pilne', NULL),

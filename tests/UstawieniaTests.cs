@@ -21,7 +21,7 @@ public class UstawieniaTests : IDisposable
 
     public UstawieniaTests()
     {
-        // Mono bierze katalog danych aplikacji (ApplicationData) z XDG_CONFIG_HOME
+        // Mono takes the application data folder (ApplicationData) from XDG_CONFIG_HOME
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", katalog);
     }
 

@@ -17,9 +17,9 @@ using Xunit;
 [Collection("Program")]
 public class WZTests
 {
-    // magazyn 1 MAG (główny, Parametry.MagazynAId), 2 SKL (magazyn WZ); użytkownik 1 Jan Kowalski (oba);
-    // towary 1 DESKA, 2 SRUBA, 3 POLKA (komplet: 1 DESKA, 4 SRUBA), 4 REGAL (komplet: 1 PLYTA), 5 PLYTA;
-    // stan MAG: DESKA 10, SRUBA 40
+    // warehouses 1 MAG (main, Parametry.MagazynAId), 2 SKL (the WZ's warehouse); user 1 Jan Kowalski (both);
+    // goods 1 DESKA, 2 SRUBA, 3 POLKA (kit: 1 DESKA, 4 SRUBA), 4 REGAL (kit: 1 PLYTA), 5 PLYTA;
+    // stock in MAG: DESKA 10, SRUBA 40
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('SKL', 'Sklep');
@@ -101,7 +101,7 @@ public class WZTests
 
     static int Ile(string cs, string sql) => Convert.ToInt32(KitOkna.Wartosc(cs, sql));
 
-    // dok_Typ dokumentów automatu: 10 MM, 11 PW, 12 RW
+    // dok_Typ of the automation's documents: 10 MM, 11 PW, 12 RW
     static int Dokumenty(string cs, int typ) => Ile(cs, "SELECT COUNT(*) FROM dok__Dokument WHERE dok_Typ = " + typ);
 
     [Fact]

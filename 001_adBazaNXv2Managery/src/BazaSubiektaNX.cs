@@ -8,8 +8,8 @@ using adBazaNXv2.Managery;
 namespace adBazaNXv2
 {
     /// <summary>
-    /// Baza Subiekta Nexo (tabele schematu ModelDanychContainer). Managery powstają od razu i czytają
-    /// BazaSQL przy każdym zapytaniu, więc działają na bazie połączonej przez PolaczZBazaSubiekta.
+    /// The Subiekt Nexo database (tables of the ModelDanychContainer schema). The managers are created at once and
+    /// read BazaSQL on every query, so they work on the database connected by PolaczZBazaSubiekta.
     /// </summary>
     [ComVisible(false)]
     public class BazaSubiektaNX : BazaERP
@@ -30,8 +30,8 @@ namespace adBazaNXv2
         }
 
         /// <summary>
-        /// Łączy z bazą wskazaną przez connectionString; sprawdzBaze = wymaga tabel Nexo
-        /// (ModelDanychContainer). Przy błędzie BazaSQL się nie zmienia.
+        /// Connects to the database named by connectionString. With sprawdzBaze the Nexo tables
+        /// (ModelDanychContainer) are required. On error BazaSQL does not change.
         /// </summary>
         public override bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt)
         {

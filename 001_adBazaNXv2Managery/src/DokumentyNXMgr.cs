@@ -9,7 +9,7 @@ using adBazaNXv2.Encje;
 namespace adBazaNXv2.Managery
 {
     /// <summary>
-    /// Manager dokumentów bazy NX: nagłówki z Dokumenty razem z ich pozycjami (PozycjeDokumentu)
+    /// Document manager of the NX database: headers from Dokumenty together with their positions (PozycjeDokumentu).
     /// </summary>
     [ComVisible(false)]
     public class DokumentyNXMgr : MgrBazowy<DokumentNX, IDokumentERP>, IDokumentyMgr
@@ -25,8 +25,8 @@ namespace adBazaNXv2.Managery
         public DokumentyNXMgr(IBazaERP erp) : base(erp) { }
 
         /// <summary>
-        /// Dokumenty z pozycjami wg filtrów (null = bez filtra, tak samo pusta lista statusów);
-        /// daty "do" obejmują cały swój dzień
+        /// Documents with their positions, by the filters (null means no filter, and so does an empty list of
+        /// statuses). The "do" (upper) dates include their whole day.
         /// </summary>
         public bool PobierzDokumenty(out IDokumentERP[] dokumenty, out string err, TypDokumentuGT? typ, int? magazynId, int? uzytkownikId,
             DateTime? dataWystOd, DateTime? dataWystDo, DateTime? terminOd, DateTime? terminDo, StatusDokumentuGT[] statusy)
@@ -59,7 +59,7 @@ namespace adBazaNXv2.Managery
             return Jedna(wczytano, dokumenty, out dokument, ref err, "PobierzDokument(" + id + "): dt.Rows.Count != 1");
         }
 
-        /// <summary>dokumenty spełniające warunki, każdy ze swoimi pozycjami w kolejności Lp</summary>
+        /// <summary>Documents that meet the conditions, each with its positions in Lp order.</summary>
         private bool PobierzZPozycjami(out IDokumentERP[] dokumenty, out string err, Warunki w, string metoda)
         {
             dokumenty = null;

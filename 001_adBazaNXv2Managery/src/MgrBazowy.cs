@@ -9,14 +9,14 @@ using adBazaERP.Managery;
 namespace adBazaNXv2.Managery
 {
     /// <summary>
-    /// Podstawa managerów bazy Nexo (TEncja: encja managera, TInterfejs: jej interfejs ERP)
+    /// Base of the Nexo database managers (TEncja: the manager's entity, TInterfejs: its ERP interface).
     /// </summary>
     [ComVisible(false)]
     public class MgrBazowy<TEncja, TInterfejs> : MgrERP where TEncja : class, TInterfejs
     {
         public MgrBazowy(IBazaERP erp) : base(erp) { }
 
-        /// <summary>każdy wiersz wyniku zamieniony na encję; false (i opis w err), gdy zapytanie się nie udało</summary>
+        /// <summary>Every result row turned into an entity. false (with the reason in err) if the query failed.</summary>
         protected bool Pobierz<T>(out T[] encje, out string err, string metoda, string sql, Func<DataRow, IBazaERP, T> encjaZRow, params SqlParameter[] parametry)
         {
             try
@@ -42,7 +42,7 @@ namespace adBazaNXv2.Managery
             }
         }
 
-        /// <summary>dokładnie jeden wiersz; brak wiersza lub kilka to błąd</summary>
+        /// <summary>Exactly one row. No row, or several, is an error.</summary>
         protected bool PobierzJeden<T>(out T encja, out string err, string metoda, string sql, Func<DataRow, IBazaERP, T> encjaZRow, params SqlParameter[] parametry) where T : class
         {
             bool wczytano = Pobierz(out T[] encje, out err, metoda, sql, encjaZRow, parametry);

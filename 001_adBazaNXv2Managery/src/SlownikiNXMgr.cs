@@ -19,7 +19,7 @@ namespace adBazaNXv2.Managery
             return Pobierz(out magazyny, out err, "PobierzMagazyny()", MAGAZYN + " ORDER BY Symbol", (r, b) => MagazynERP.EncjaZRow(r, ""));
         }
 
-        /// <summary>magazyny, do których operator ma dostęp (UzytkownikMagazyn)</summary>
+        /// <summary>The warehouses the operator has access to (UzytkownikMagazyn).</summary>
         public bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId)
         {
             return Pobierz(out magazyny, out err, "PobierzMagazynyUzytkownika()",
@@ -29,7 +29,7 @@ namespace adBazaNXv2.Managery
     }
 
     /// <summary>
-    /// Operatorzy Nexo; status AKTYWNY = Aktywny, każdy inny = nieaktywny
+    /// Nexo operators. Status AKTYWNY means Aktywny, and any other status means inactive.
     /// </summary>
     [ComVisible(false)]
     public class UzytkownicyNXMgr : MgrBazowy<UzytkownikNX, IUzytkownikERP>, IUzytkownicyMgr
@@ -93,7 +93,7 @@ namespace adBazaNXv2.Managery
         }
     }
 
-    /// <summary>cechy asortymentu: słownik Cechy, wspólny z cechami podmiotów</summary>
+    /// <summary>Assortment features: the Cechy dictionary, shared with the features of parties.</summary>
     [ComVisible(false)]
     public class CechyTowaruNXMgr : MgrBazowy<CechaTowaruERP, ICechaTowaruERP>, ICechyTowaruMgr
     {

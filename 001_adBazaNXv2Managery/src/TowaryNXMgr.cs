@@ -11,8 +11,8 @@ using adWspolne;
 namespace adBazaNXv2.Managery
 {
     /// <summary>
-    /// Manager asortymentu bazy NX: towary z grupą, podstawowym dostawcą (pierwszy wiersz
-    /// DaneAsortymentuDlaPodmiotow towaru), cechami i stanami; składniki kompletów
+    /// Assortment manager of the NX database: products with their group, main supplier (the product's first
+    /// DaneAsortymentuDlaPodmiotow row), features and stock, and the components of kits.
     /// </summary>
     [ComVisible(false)]
     public class TowaryNXMgr : MgrBazowy<TowarNX, ITowarERP>, IDaneTowaruMgr
@@ -46,10 +46,10 @@ namespace adBazaNXv2.Managery
         }
 
         /// <summary>
-        /// Towary wg filtrów razem z cechami i stanami (w magazynie magazynId albo we wszystkich).
-        /// Rodzaje pozorne: TowarLubKomplet, Surowiec (towar będący składnikiem kompletu),
-        /// KompletNajwyzszegoPoziomu (komplet niebędący składnikiem), KompletNajnizszegoPoziomu
-        /// (komplet bez kompletów wśród składników).
+        /// Products by the filters, together with their features and stock (in warehouse magazynId, or in all).
+        /// Pseudo-kinds: TowarLubKomplet, Surowiec (a product that is a component of a kit),
+        /// KompletNajwyzszegoPoziomu (a kit that is not a component), KompletNajnizszegoPoziomu
+        /// (a kit with no kits among its components).
         /// </summary>
         public bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
             IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId)
@@ -120,7 +120,7 @@ namespace adBazaNXv2.Managery
             return true;
         }
 
-        /// <summary>składniki kompletu w kolejności ich dodania; null przy błędzie</summary>
+        /// <summary>The components of a kit in the order they were added. null on error.</summary>
         public KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId)
         {
             return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err, "WczytajSkladnikiKompletu()",
@@ -128,14 +128,14 @@ namespace adBazaNXv2.Managery
                 (r, b) => new KeyValuePair<int, decimal>(r["Skladnik_Id"].NaInt(), r["Ilosc"].NaDecimal()), new SqlParameter("@id", kompletId)) ? skladniki : null;
         }
 
-        /// <summary>stany towaru we wszystkich magazynach; przy błędzie pusta lista</summary>
+        /// <summary>The stock of a product in all warehouses. An empty list on error.</summary>
         public List<IStanMagazynowyERP> WczytajStany(int towarId)
         {
             return Pobierz(out StanNX[] stany, out string err, "WczytajStany()", STAN + "s.Asortyment_Id = @id", StanNX.EncjaZRow, new SqlParameter("@id", towarId))
                 ? stany.ToList<IStanMagazynowyERP>() : new List<IStanMagazynowyERP>();
         }
 
-        /// <summary>stany towaru wg kodów dostaw; przy błędzie pusta lista</summary>
+        /// <summary>The stock of a product by delivery code. An empty list on error.</summary>
         public List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId)
         {
             return Pobierz(out StanNX[] stany, out string err, "WczytajStanyKodowDostaw()", STAN_DOSTAWY + "s.Asortyment_Id = @id", StanNX.EncjaZRow, new SqlParameter("@id", towarId))

@@ -5,11 +5,11 @@ using System.Text;
 namespace adWspolne
 {
     /// <summary>
-    /// Konwersje wartości (np. z DataRow) i kodowanie tekstu zapisywanego w ustawieniach i bazie
+    /// Converts values (e.g. from a DataRow) and encodes text that is stored in the settings and in the database.
     /// </summary>
     public static partial class Extensions
     {
-        /// <summary>liczba całkowita; null, DBNull i wartość nieliczbowa dają 0</summary>
+        /// <summary>The value as an integer. null, DBNull and a non-numeric value give 0.</summary>
         public static int NaInt(this object o)
         {
             if (o == null || o is DBNull)
@@ -24,7 +24,7 @@ namespace adWspolne
             }
         }
 
-        /// <summary>tekst wartości; null i DBNull dają ""</summary>
+        /// <summary>The value as text. null and DBNull give "".</summary>
         public static string NaString(this object o)
         {
             if (o == null || o is DBNull)
@@ -32,13 +32,13 @@ namespace adWspolne
             return Convert.ToString(o, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>koduje tekst do zapisu (Base64 z UTF-8); odwraca go Decode</summary>
+        /// <summary>Encodes text for storage (Base64 of UTF-8). Decode reverses it.</summary>
         public static string Encode(this string s)
         {
             return Convert.ToBase64String(Encoding.UTF8.GetBytes(s ?? ""));
         }
 
-        /// <summary>odkodowuje tekst zapisany przez Encode; pusty lub błędny daje ""</summary>
+        /// <summary>Decodes text stored by Encode. Empty or invalid text gives "".</summary>
         public static string Decode(this string s)
         {
             try
@@ -51,13 +51,13 @@ namespace adWspolne
             }
         }
 
-        /// <summary>data w polskim zapisie, np. 31.12.2024</summary>
+        /// <summary>The date in Polish notation, e.g. 31.12.2024.</summary>
         public static string DataPL(this DateTime d)
         {
             return d.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>data i godzina w polskim zapisie, np. 31.12.2024 08:05:00</summary>
+        /// <summary>The date and time in Polish notation, e.g. 31.12.2024 08:05:00.</summary>
         public static string DataTimePL(this DateTime d)
         {
             return d.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);

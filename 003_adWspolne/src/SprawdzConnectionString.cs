@@ -6,9 +6,9 @@ namespace adWspolne
     public static partial class Extensions
     {
         /// <summary>
-        /// Sprawdza bazę wskazaną przez connection string. true = sprawdzenie się udało (baza
-        /// otwarta); gtNavireo = baza Subiekta GT lub Navireo (właściwość rozszerzona inspdm lub
-        /// inspdmQuattro równa "true").
+        /// Checks the database named by the connection string. Returns true if the check succeeded (the
+        /// database opened). gtNavireo is true for a Subiekt GT or Navireo database (extended property
+        /// inspdm or inspdmQuattro equal to "true").
         /// </summary>
         public static bool SprawdzConnectionString(this string connectionString, out bool gtNavireo)
         {
@@ -16,8 +16,8 @@ namespace adWspolne
         }
 
         /// <summary>
-        /// Jak wyżej; obslugiwana = baza Subiekta GT, Navireo lub Subiekta Nexo, nexo = baza Nexo
-        /// (nazwa zaczyna się od "Nexo_" i są w niej tabele schematu ModelDanychContainer).
+        /// As above. obslugiwana is true for a Subiekt GT, Navireo or Subiekt Nexo database, and nexo for a
+        /// Nexo database (its name starts with "Nexo_" and it holds tables of the ModelDanychContainer schema).
         /// </summary>
         public static bool SprawdzConnectionString(this string connectionString, out bool obslugiwana, out bool nexo)
         {

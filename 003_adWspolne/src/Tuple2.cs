@@ -1,6 +1,6 @@
 namespace adWspolne
 {
-    /// <summary>para wartości</summary>
+    /// <summary>A pair of values.</summary>
     public class Tuple2<T1, T2>
     {
         public T1 Item1 { get; }
@@ -13,7 +13,7 @@ namespace adWspolne
         }
     }
 
-    /// <summary>czwórka wartości</summary>
+    /// <summary>A group of four values.</summary>
     public class Tuple2<T1, T2, T3, T4>
     {
         public T1 Item1 { get; }

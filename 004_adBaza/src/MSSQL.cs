@@ -6,17 +6,17 @@ using System.Linq;
 namespace adBaza
 {
     /// <summary>
-    /// Dostęp do bazy MS SQL: zapytania zwracające tabelę (null przy błędzie) i transakcje
+    /// Access to an MS SQL database: queries that return a table (null on error), and transactions.
     /// </summary>
     public class MSSQL
     {
         public string serwer = "";
         public string baza = "";
-        /// <summary>true = autentykacja Windows (Integrated Security)</summary>
+        /// <summary>true means Windows authentication (Integrated Security).</summary>
         public bool autentykcja;
         public string user = "";
         public string haslo = "";
-        /// <summary>połączenie z bazą; jego ConnectionString zachowuje hasło</summary>
+        /// <summary>The database connection. Its ConnectionString keeps the password.</summary>
         public SqlConnection MsSQL_con = new SqlConnection();
 
         public MSSQL() { }
@@ -65,8 +65,8 @@ namespace adBaza
         }
 
         /// <summary>
-        /// Wykonuje wszystkie zapytania w jednej transakcji. Przy błędzie wycofuje ją i zwraca false.
-        /// Zapytanie z ZwrocId wpisuje identyfikator nowego wiersza do odp.id.
+        /// Runs all the queries in one transaction. On error it rolls the transaction back and returns false.
+        /// A query with ZwrocId writes the id of the new row into odp.id.
         /// </summary>
         public bool Transakcja(adBaza.Zapytanie[] zapytania, IsolationLevel poziom, string nazwa, Odpowiedz odp)
         {
@@ -106,7 +106,7 @@ namespace adBaza
         }
 
         /// <summary>
-        /// Sprawdza, czy w bazie jest tabela o podanej nazwie. true = sprawdzenie się udało.
+        /// Checks whether the database has a table with the given name. Returns true if the check succeeded.
         /// </summary>
         public bool TabelaIstnieje(out bool czyIstnieje, out string err, string tabela)
         {

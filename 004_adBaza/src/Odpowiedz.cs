@@ -1,11 +1,11 @@
 namespace adBaza
 {
     /// <summary>
-    /// Wynik transakcji (MSSQL.Transakcja)
+    /// The result of a transaction (MSSQL.Transakcja).
     /// </summary>
     public class Odpowiedz
     {
-        /// <summary>identyfikator wstawionego wiersza (z zapytania z ZwrocId)</summary>
+        /// <summary>The id of the inserted row (from a query with ZwrocId).</summary>
         public int id;
     }
 }

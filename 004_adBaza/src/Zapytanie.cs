@@ -3,15 +3,15 @@ using System.Data.SqlClient;
 namespace adBaza
 {
     /// <summary>
-    /// Jedno polecenie SQL do wykonania w transakcji (MSSQL.Transakcja)
+    /// One SQL command to run in a transaction (MSSQL.Transakcja).
     /// </summary>
     public class Zapytanie
     {
         public string Sql { get; }
         public SqlParameter[] Parametry { get; }
-        /// <summary>true = Sql to nazwa procedury składowanej</summary>
+        /// <summary>true means Sql is the name of a stored procedure.</summary>
         public bool Procedura { get; }
-        /// <summary>true = polecenie to INSERT, którego nowy identyfikator trafia do Odpowiedz.id</summary>
+        /// <summary>true means the command is an INSERT whose new id goes into Odpowiedz.id.</summary>
         public bool ZwrocId { get; }
 
         public Zapytanie(string sql, SqlParameter[] parametry, bool procedura, bool zwrocId)

@@ -7,22 +7,22 @@ using System.Xml.Linq;
 namespace adUstawienia
 {
     /// <summary>
-    /// Ustawienia programu zapisywane w pliku XML (każda IKonfiguracja to jedna sekcja) oraz log błędów obok niego
+    /// Program settings stored in an XML file (each IKonfiguracja is one section), and the error log next to it.
     /// </summary>
     public class AbsUstawienia
     {
         public string NazwaAplikacji { get; }
         public string Wersja { get; }
 
-        /// <summary>sekcje wczytywane i zapisywane w pliku ustawień</summary>
+        /// <summary>The sections loaded from and saved to the settings file.</summary>
         protected List<IKonfiguracja> Konfiguracje { get; } = new List<IKonfiguracja>();
 
         readonly string plikUstawien;
         readonly string plikLogu;
 
-        /// <param name="plikUstawien">nazwa pliku ustawień, np. startup.xml</param>
-        /// <param name="wProfiluUzytkownika">true = katalog danych aplikacji użytkownika, false = katalog programu</param>
-        /// <param name="katalog">katalog plików; null = katalog wynikający z wProfiluUzytkownika</param>
+        /// <param name="plikUstawien">The settings file name, e.g. startup.xml.</param>
+        /// <param name="wProfiluUzytkownika">true for the user's application data folder, false for the program's.</param>
+        /// <param name="katalog">The folder of the files. null means the one chosen by wProfiluUzytkownika.</param>
         public AbsUstawienia(string nazwaAplikacji, string plikUstawien, bool wProfiluUzytkownika, string wersja, string katalog)
         {
             NazwaAplikacji = nazwaAplikacji;
@@ -36,7 +36,7 @@ namespace adUstawienia
         }
 
         /// <summary>
-        /// Wczytuje plik ustawień do sekcji. true tylko gdy każda sekcja była w pliku i dała się wczytać.
+        /// Loads the settings file into the sections. Returns true only if every section was in the file and loaded.
         /// </summary>
         public bool WczytajUstawienia()
         {
@@ -62,7 +62,7 @@ namespace adUstawienia
         }
 
         /// <summary>
-        /// Zapisuje wszystkie sekcje do pliku ustawień
+        /// Saves all the sections to the settings file.
         /// </summary>
         public bool ZapiszUstawienia()
         {
@@ -80,7 +80,7 @@ namespace adUstawienia
         }
 
         /// <summary>
-        /// Dopisuje wpis do pliku logu
+        /// Appends an entry to the log file.
         /// </summary>
         public void ZrzucLog(DateTime kiedy, string tekst)
         {
@@ -91,7 +91,7 @@ namespace adUstawienia
             }
             catch (Exception)
             {
-                // log nie może przerwać programu (jest wołany także z obsługi nieobsłużonych wyjątków)
+                // Logging must not stop the program, because it is also called from the unhandled-exception handler.
             }
         }
     }

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 namespace adUstawienia
 {
     /// <summary>
-    /// Sekcja pliku ustawień: element XML o nazwie NazwaKorzenia
+    /// A section of the settings file: the XML element named NazwaKorzenia.
     /// </summary>
     public interface IKonfiguracja
     {

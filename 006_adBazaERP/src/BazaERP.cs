@@ -4,12 +4,13 @@ using adBazaERP.Managery;
 namespace adBazaERP
 {
     /// <summary>
-    /// Podstawa baz ERP: połączenie SQL i managery danych (tworzy je baza danego programu);
-    /// managery czytają BazaSQL przy każdym zapytaniu, więc działają też na bazie połączonej po ich utworzeniu
+    /// Base of the ERP databases: the SQL connection and the data managers (the database of each program creates
+    /// them). The managers read BazaSQL on every query, so they also work on a database connected after they were
+    /// created.
     /// </summary>
     public abstract class BazaERP : IBazaERP
     {
-        /// <summary>przed połączeniem pusta (bez bazy); PolaczZBazaSubiekta podstawia połączoną</summary>
+        /// <summary>Empty (no database) before connecting. PolaczZBazaSubiekta puts the connected one in.</summary>
         public MSSQL BazaSQL { get; protected set; } = new MSSQL();
 
         public abstract bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt);

@@ -4,14 +4,14 @@ using adBazaERP.Managery;
 namespace adBazaERP
 {
     /// <summary>
-    /// Baza ERP niezależna od rodzaju programu (Subiekt GT, Navireo, Subiekt Nexo)
+    /// An ERP database, whichever the program is (Subiekt GT, Navireo, Subiekt Nexo).
     /// </summary>
     public interface IBazaERP
     {
-        /// <summary>dostęp SQL do bazy ERP; dostępny także przed połączeniem</summary>
+        /// <summary>SQL access to the ERP database. It is available before connecting too.</summary>
         MSSQL BazaSQL { get; }
 
-        /// <summary>łączy z bazą wskazaną przez connectionString; true = połączono</summary>
+        /// <summary>Connects to the database named by connectionString. Returns true if connected.</summary>
         bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt);
 
         IAdresyMgr Adresy { get; }

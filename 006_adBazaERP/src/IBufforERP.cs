@@ -3,21 +3,21 @@ using adBazaERP.Encje;
 namespace adBazaERP
 {
     /// <summary>
-    /// Bufor encji ERP jednego widoku: ładowany hurtowo, czytany po identyfikatorach
+    /// A buffer of ERP entities for one view. It is loaded in bulk and read by id.
     /// </summary>
     public interface IBufforERP
     {
-        /// <summary>usuwa wszystko z bufora</summary>
+        /// <summary>Removes everything from the buffer.</summary>
         void WyczyscBufory();
-        /// <summary>ładuje towary (z grupą, cechami i stanami)</summary>
+        /// <summary>Loads products (with their group, features and stock).</summary>
         void ZaladujTowaryGTplus(int[] ids);
-        /// <summary>dokłada kontrahentów do bufora (nie zastępuje już wczytanych)</summary>
+        /// <summary>Adds partners to the buffer (it does not replace those already loaded).</summary>
         void ZaladujKontrahent(int[] ids);
-        /// <summary>towar z bufora; null gdy go nie wczytano</summary>
+        /// <summary>The product from the buffer. null when it was not loaded.</summary>
         ITowarERP GetTowar(int id);
-        /// <summary>kontrahent z bufora; null gdy nieznany</summary>
+        /// <summary>The partner from the buffer. null when unknown.</summary>
         IKontrahentERP GetKontrahent(int id);
-        /// <summary>adres historyczny (wczytywany przy pierwszym użyciu); null gdy brak</summary>
+        /// <summary>The historical address (loaded on first use). null when there is none.</summary>
         IAdresERP GetAdresHistoria(int id);
     }
 }

@@ -6,7 +6,7 @@ using adWspolne;
 namespace adBazaGTv2
 {
     /// <summary>
-    /// Baza Subiekta GT / Navireo: połączenie SQL i managery jej danych
+    /// The Subiekt GT / Navireo database: the SQL connection and the managers of its data.
     /// </summary>
     public class BazaSubiektaGT : BazaERP
     {
@@ -26,8 +26,8 @@ namespace adBazaGTv2
         }
 
         /// <summary>
-        /// Łączy z bazą; z sprawdzBaze baza musi być bazą Subiekta GT lub Navireo.
-        /// tylkoOdczyt: managery tej bazy tylko czytają, więc nic nie zmienia.
+        /// Connects to the database. With sprawdzBaze it must be a Subiekt GT or Navireo database.
+        /// tylkoOdczyt changes nothing, because the managers of this database only read.
         /// </summary>
         public override bool PolaczZBazaSubiekta(string connectionString, out string err, bool sprawdzBaze, bool tylkoOdczyt)
         {

@@ -9,8 +9,8 @@ using adBazaGTv2.Encje;
 namespace adBazaGTv2
 {
     /// <summary>
-    /// Bufor jednego widoku: towary i kontrahenci wczytani hurtowo (przez managery bazy) i
-    /// adresy historyczne wczytywane przy pierwszym użyciu, podawane wg identyfikatorów
+    /// The buffer of one view: products and partners loaded in bulk (through the database managers) and
+    /// historical addresses loaded on first use, all handed out by id.
     /// </summary>
     public class _BufforGT : IBufforERP
     {
@@ -31,7 +31,7 @@ namespace adBazaGTv2
             adresyHistoria.Clear();
         }
 
-        /// <summary>wczytuje na nowo podane towary (ze stanami, grupą i cechami)</summary>
+        /// <summary>Reloads the given products (with their stock, group and features).</summary>
         public void ZaladujTowaryGTplus(int[] ids)
         {
             if (baza.Towary.PobierzTowaryZeStanami(out ITowarERP[] t, out string err, ids.Distinct().ToArray(), RodzajTowaruERP.Nieznany, null, null, null, null))
@@ -39,7 +39,7 @@ namespace adBazaGTv2
                     towary[towar.Id] = towar;
         }
 
-        /// <summary>dokłada kontrahentów, których jeszcze nie ma w buforze</summary>
+        /// <summary>Adds the partners that are not in the buffer yet.</summary>
         public void ZaladujKontrahent(int[] ids)
         {
             int[] nowe = ids.Where(id => id != 0 && !kontrahenci.ContainsKey(id)).Distinct().ToArray();
@@ -58,7 +58,7 @@ namespace adBazaGTv2
             return kontrahenci.TryGetValue(id, out IKontrahentERP kontrahent) ? kontrahent : null;
         }
 
-        /// <summary>adres z adr_Historia; null, gdy go nie ma (także dla id 0)</summary>
+        /// <summary>The address from adr_Historia. null when there is none (also for id 0).</summary>
         public IAdresERP GetAdresHistoria(int id)
         {
             if (id == 0)

@@ -7,14 +7,14 @@ using System.Windows.Forms;
 namespace adKontrolki
 {
     /// <summary>
-    /// Ustawienia wspólne kontrolek
+    /// Settings shared by the controls.
     /// </summary>
     public static class Kontrolki
     {
-        /// <summary>adres strony pomocy; hasło kontrolki (HasloWiki) jest doklejane na końcu</summary>
+        /// <summary>The help page address. The control's keyword (HasloWiki) is appended to it.</summary>
         public static string AdresStronyWiki { get; set; } = "";
 
-        /// <summary>otwiera w przeglądarce stronę pomocy dla hasła; bez adresu lub hasła nic nie robi</summary>
+        /// <summary>Opens the keyword's help page in the browser. With no address or keyword it does nothing.</summary>
         internal static void OtworzWiki(string haslo)
         {
             if (string.IsNullOrEmpty(AdresStronyWiki) || string.IsNullOrEmpty(haslo))
@@ -24,15 +24,15 @@ namespace adKontrolki
         }
     }
 
-    /// <summary>zestaw kolorów paska tytułu grupy</summary>
+    /// <summary>A colour set for a group's title bar.</summary>
     public enum ZestawKolorow
     {
         Niebieski
     }
 
     /// <summary>
-    /// Grupa z tytułem i obrazkiem na pasku. Pasek można zwinąć (ZwinRozwin: klik na pasku zwija
-    /// i rozwija; Zwiniety: zostaje sam pasek). F1 otwiera stronę pomocy HasloWiki.
+    /// A group with a title and an image on its bar. The group can be collapsed to the bar (ZwinRozwin: a click
+    /// on the bar collapses and expands it; Zwiniety: only the bar is left). F1 opens the HasloWiki help page.
     /// </summary>
     public class adGrupa : DevExpress.XtraEditors.GroupControl
     {
@@ -45,7 +45,7 @@ namespace adKontrolki
             CaptionKolor = ZestawKolorow.Niebieski;
         }
 
-        /// <summary>kolory paska tytułu; kolory ustawione w AppearanceCaption mają pierwszeństwo</summary>
+        /// <summary>The title bar colours. Colours set in AppearanceCaption take precedence.</summary>
         public ZestawKolorow CaptionKolor
         {
             get => kolor;
@@ -54,7 +54,7 @@ namespace adKontrolki
                 kolor = value;
                 if (AppearanceCaption.Options.UseBackColor)
                     return;
-                // Niebieski
+                // The Niebieski colours.
                 AppearanceCaption.BackColor = Color.SteelBlue;
                 AppearanceCaption.BackColor2 = Color.DeepSkyBlue;
                 AppearanceCaption.ForeColor = Color.White;
@@ -63,13 +63,13 @@ namespace adKontrolki
 
         public string HasloWiki { get; set; } = "";
 
-        /// <summary>klik na pasku tytułu zwija i rozwija grupę</summary>
+        /// <summary>A click on the title bar collapses and expands the group.</summary>
         public bool ZwinRozwin { get; set; }
 
-        /// <summary>strzałka na pasku wskazuje kierunek odwrotny (dla grup rozwijanych w górę)</summary>
+        /// <summary>The arrow on the bar points the opposite way (for groups that expand upwards).</summary>
         public bool ZwinOdwrotneIkony { get; set; }
 
-        /// <summary>zwinięta grupa pokazuje tylko pasek tytułu</summary>
+        /// <summary>A collapsed group shows only its title bar.</summary>
         public bool Zwiniety
         {
             get => zwiniety;
@@ -105,7 +105,7 @@ namespace adKontrolki
             base.OnPaint(e);
             if (!ZwinRozwin)
                 return;
-            // strzałka zwijania po prawej stronie paska
+            // The collapse arrow sits on the right side of the bar.
             bool wGore = zwiniety == ZwinOdwrotneIkony;
             int x = Width - 16, y = Padding.Top / 2;
             var p = wGore ? new[] { new Point(x - 5, y + 3), new Point(x + 5, y + 3), new Point(x, y - 3) }
@@ -122,25 +122,25 @@ namespace adKontrolki
         }
     }
 
-    /// <summary>przycisk z menu rozwijanym (DropDownControl) pod strzałką</summary>
+    /// <summary>A button with a drop-down menu (DropDownControl) under its arrow.</summary>
     public class adDropDownButton : DevExpress.XtraEditors.DropDownButton
     {
     }
 
-    /// <summary>zakładki; zmiana strony zgłaszana przez SelectedPageChanged</summary>
+    /// <summary>Tabs. A page change is reported through SelectedPageChanged.</summary>
     public class adXtraTabControl : DevExpress.XtraTab.XtraTabControl
     {
     }
 
     /// <summary>
-    /// Panel stron ułożonych obok siebie (strony to kontrolki w kolejności dodania); widać jedną
-    /// stronę. SlideTo przesuwa do wskazanej strony płynnie, bez blokowania wywołującego.
+    /// A panel of pages laid side by side (the pages are its controls, in the order added), with one page
+    /// visible. SlideTo slides smoothly to the given page without blocking the caller.
     /// </summary>
     public class adSliderPanel : Panel
     {
         readonly Timer zegar = new Timer { Interval = 15 };
         int strona;
-        float przesuniecie; // pozycja widoku w stronach (0 = pierwsza strona)
+        float przesuniecie; // view position in pages (0 = the first page)
 
         public adSliderPanel()
         {

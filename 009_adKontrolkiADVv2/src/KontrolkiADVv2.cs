@@ -8,8 +8,8 @@ using adKontrolki.GridScheme;
 namespace adKontrolkiADVv2
 {
     /// <summary>
-    /// Ustawienia wspólne kontrolek ADV: baza programu (w niej tabele z przedrostkiem
-    /// PrefixTabelBazy, np. zapisane układy list), nazwa aplikacji i baza ERP.
+    /// Settings shared by the ADV controls: the program database (holding the tables prefixed with
+    /// PrefixTabelBazy, e.g. the saved list layouts), the application name and the ERP database.
     /// </summary>
     public static class KontrolkiADVv2
     {
@@ -20,8 +20,8 @@ namespace adKontrolkiADVv2
     }
 
     /// <summary>
-    /// Lista z paskiem filtrów, której układ (i wybory filtrów) przycisk zapisu zapisuje w bazie
-    /// programu, w tabeli PrefixTabelBazy + "_Uklady", osobno dla aplikacji i listy.
+    /// A list with a filter bar whose layout (and filter choices) the save button saves in the program
+    /// database, in the table PrefixTabelBazy + "_Uklady", separately for each application and list.
     /// </summary>
     public class adGridSchemeAdv : adGridScheme
     {

@@ -13,9 +13,9 @@ using DevExpress.XtraGrid;
 namespace adKontrolkiADVv2
 {
     /// <summary>
-    /// Okno z nagłówkiem (nazwa aplikacji, podtytuł), polami w dwóch kolumnach (napis, edytor),
-    /// wierszem komunikatu błędu i przyciskami OK/Anuluj. OK (Enter) wywołuje Zatwierdz: true
-    /// zamyka okno z wynikiem OK, false zostawia je otwarte z komunikatem.
+    /// A window with a header (application name, subtitle), fields in two columns (caption, editor),
+    /// an error message row and OK/Anuluj buttons. OK (Enter) calls Zatwierdz: true closes the window
+    /// with the OK result, false leaves it open with the message.
     /// </summary>
     public abstract class adOkno : Form
     {
@@ -57,7 +57,7 @@ namespace adKontrolkiADVv2
             ClientSize = new Size(440, 260);
         }
 
-        /// <summary>dodaje wiersz: napis i edytor (nazwa edytora pozwala go odszukać przez Controls.Find)</summary>
+        /// <summary>Adds a row with a caption and an editor (the editor's name lets Controls.Find find it).</summary>
         protected T Pole<T>(string napis, T edytor, string nazwa) where T : Control
         {
             int wiersz = Pola.RowCount++;
@@ -68,7 +68,7 @@ namespace adKontrolkiADVv2
             return edytor;
         }
 
-        /// <summary>ustawia tytuł i nagłówek, dodaje wiersz komunikatu i pokazuje okno modalnie</summary>
+        /// <summary>Sets the title and header, adds the message row and shows the window modally.</summary>
         protected DialogResult Pokaz(string tytul, string nazwaAplikacji, string podtytulOkna)
         {
             Text = tytul;
@@ -79,13 +79,13 @@ namespace adKontrolkiADVv2
             return ShowDialog();
         }
 
-        /// <summary>sprawdza pola i zapisuje wynik; false = okno zostaje z komunikatem</summary>
+        /// <summary>Checks the fields and stores the result. False keeps the window open with the message.</summary>
         protected abstract bool Zatwierdz(out string komunikat);
     }
 
     /// <summary>
-    /// Połączenie z bazą: serwer, logowanie Windows albo SQL (użytkownik i hasło), baza.
-    /// ConnectionString składa się z pól.
+    /// A database connection: the server, Windows or SQL login (user and password), and the database.
+    /// ConnectionString is built from the fields.
     /// </summary>
     public class adPolaczenie2 : adOkno
     {
@@ -103,10 +103,10 @@ namespace adKontrolkiADVv2
             windows.CheckedChanged += (s, e) => uzytkownik.Enabled = haslo.Enabled = !windows.Checked;
         }
 
-        /// <summary>przy sprawdzaniu bazy: tylko baza Subiekta GT lub Navireo</summary>
+        /// <summary>When the database is checked, only a Subiekt GT or Navireo database is accepted.</summary>
         public bool TylkoGT_Navireo { get; set; }
 
-        /// <summary>przy sprawdzaniu bazy: także baza Subiekta Nexo</summary>
+        /// <summary>When the database is checked, a Subiekt Nexo database is accepted as well.</summary>
         public bool Nexo_tez { get; set; }
 
         public string ConnectionString
@@ -123,7 +123,9 @@ namespace adKontrolkiADVv2
             }
         }
 
-        /// <param name="sprawdzBaze">OK łączy się z bazą i przyjmuje tylko bazę zgodną z TylkoGT_Navireo / Nexo_tez</param>
+        /// <param name="sprawdzBaze">
+        /// OK connects to the database and accepts only a database that matches TylkoGT_Navireo / Nexo_tez.
+        /// </param>
         public DialogResult PopUp(bool sprawdzBaze, string tytul, string nazwaAplikacji)
         {
             this.sprawdzBaze = sprawdzBaze;
@@ -155,7 +157,7 @@ namespace adKontrolkiADVv2
     }
 
     /// <summary>
-    /// Logowanie: wybór użytkownika ERP i jego hasło, sprawdzane z hasłem zapisanym w bazie ERP.
+    /// Login: the choice of an ERP user and their password, checked against the password stored in the ERP database.
     /// </summary>
     public class adLogowanie : adOkno
     {
@@ -210,17 +212,17 @@ namespace adKontrolkiADVv2
     }
 
     /// <summary>
-    /// Podgląd dokumentu ERP: nagłówek i pozycje, czytane przez menedżera dokumentów bazy ERP
-    /// (podanej albo KontrolkiADVv2.BazaSubiekt).
+    /// A preview of an ERP document: its header and items, read through the document manager of the ERP
+    /// database (the given one or KontrolkiADVv2.BazaSubiekt).
     /// </summary>
     public class adPodgladDokumentu : Form
     {
-        /// <param name="id">id dokumentu</param>
-        /// <param name="bazaSQL">baza dokumentu (jej nazwa w stopce okna)</param>
-        /// <param name="baza">baza ERP; null = KontrolkiADVv2.BazaSubiekt</param>
-        /// <param name="wlasciciel">okno, nad którym pokazać podgląd</param>
-        /// <param name="ikona">ikona okna</param>
-        /// <param name="opis">opis nad nagłówkiem dokumentu</param>
+        /// <param name="id">The document's id.</param>
+        /// <param name="bazaSQL">The document's database (its name is shown in the window footer).</param>
+        /// <param name="baza">The ERP database. Null means KontrolkiADVv2.BazaSubiekt.</param>
+        /// <param name="wlasciciel">The window over which the preview is shown.</param>
+        /// <param name="ikona">The window icon.</param>
+        /// <param name="opis">A description above the document header.</param>
         public static DialogResult PopUp(int id, string tytul, MSSQL bazaSQL, IBazaERP baza, Form wlasciciel = null, Icon ikona = null, string opis = null)
         {
             baza = baza ?? KontrolkiADVv2.BazaSubiekt;

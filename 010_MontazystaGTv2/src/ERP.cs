@@ -6,29 +6,29 @@ using InsERT;
 
 namespace MontazystaGTv2
 {
-    /// <summary>zapisany dokument ERP</summary>
+    /// <summary>A saved ERP document.</summary>
     internal class DokumentERP
     {
         public int Id;
         public string NrPelny;
     }
 
-    /// <summary>dokumenty montażu w jednym programie ERP, przez jego automat</summary>
+    /// <summary>The assembly documents in one ERP program, made through its automation.</summary>
     internal interface IERP : IDisposable
     {
         /// <summary>
-        /// zapisuje RW (przyjecie false) albo PW z pozycjami (towar, ilość w jednostce magazynowej, kod dostawy albo null);
-        /// brak towaru na stanie: wyjątek z opisem braków
+        /// Saves an RW (przyjecie false) or a PW with items (product, quantity in the stock unit, delivery code or null).
+        /// A product out of stock throws an exception that describes the shortages.
         /// </summary>
         DokumentERP Zapisz(bool przyjecie, int magazynId, DateTime? data, string uwagi, int kategoriaId, int poziomCen,
             IEnumerable<Tuple<int, decimal, string>> pozycje);
-        /// <summary>usuwa dokument, przywracając stany</summary>
+        /// <summary>Deletes the document, restoring the stock levels.</summary>
         void Usun(int dokumentId);
-        /// <summary>pokazuje dokument użytkownikowi</summary>
+        /// <summary>Shows the document to the user.</summary>
         void Pokaz(int dokumentId);
     }
 
-    /// <summary>Subiekt GT i Navireo: automat InsERT (sesja podana albo otwarta tu i tu zamykana)</summary>
+    /// <summary>Subiekt GT and Navireo: the InsERT automation (a given session, or one opened and closed here).</summary>
     internal class ERPSfery : IERP
     {
         private readonly SuDokumentyManager dokumenty;
@@ -44,7 +44,9 @@ namespace MontazystaGTv2
             this.zamknij = zamknij;
         }
 
-        /// <summary>sesja Subiekta albo Navireo; bez żadnej otwiera sesję na bazie ERP dla użytkownika</summary>
+        /// <summary>
+        /// Uses the Subiekt or Navireo session. Without either it opens a session on the ERP database for the user.
+        /// </summary>
         public static ERPSfery Z(Subiekt subiekt, Navireo navireo, IBazaERP baza, int uzytkownikId)
         {
             if (subiekt != null)
@@ -59,7 +61,7 @@ namespace MontazystaGTv2
             }
             catch (InvalidOperationException)
             {
-                // baza Navireo
+                // The database is a Navireo one.
                 Navireo n = gt.UruchomNavireo();
                 Marshal.ReleaseComObject(gt);
                 return new ERPSfery(n.SuDokumentyManager, n.TowaryManager, m => n.MagazynId = m, () => SferaCore.ZamknijNavireo(n));
@@ -149,7 +151,7 @@ namespace MontazystaGTv2
         }
     }
 
-    /// <summary>Subiekt Nexo: sesja Sfery podana przez program</summary>
+    /// <summary>Subiekt Nexo: the Sfera session given by the program.</summary>
     internal class ERPNexo : IERP
     {
         private readonly NexoSfera.SferaProxy sfera;
@@ -178,7 +180,7 @@ namespace MontazystaGTv2
             sfera.WczytajDokument(dokumentId).Usun();
         }
 
-        /// <summary>Sfera Nexo nie ma okna dokumentu: dokument widać w Subiekcie Nexo</summary>
+        /// <summary>Sfera Nexo has no document window, so the document is seen in Subiekt Nexo.</summary>
         public void Pokaz(int dokumentId) { }
 
         public void Dispose() { }

@@ -9,14 +9,14 @@ using MontazystaGTv2.Baza.Encje;
 namespace MontazystaGTv2
 {
     /// <summary>
-    /// Montaż kompletów: składniki wydawane dokumentem RW z magazynu RW, komplet przyjmowany dokumentem PW
-    /// do magazynu PW; każdy montaż zapisany jako MontazGT. Jeden silnik, trzy programy ERP
-    /// (Subiekt GT, Navireo, Subiekt Nexo) przez ich automaty (ERPSfery, ERPNexo).
-    /// Parametry opcjaNN: przekazywane przez program, bez wpływu na montaż.
+    /// Kit assembly: the components are issued with an RW document from the RW warehouse, and the kit is received
+    /// with a PW document into the PW warehouse; each assembly is saved as a MontazGT. One engine serves three ERP
+    /// programs (Subiekt GT, Navireo, Subiekt Nexo) through their automation (ERPSfery, ERPNexo).
+    /// The opcjaNN parameters are passed in by the program and have no effect on the assembly.
     /// </summary>
     public static class Montazysta
     {
-        /// <summary>program działa w Navireo (ustawia go program)</summary>
+        /// <summary>The program runs in Navireo (set by the program).</summary>
         public static bool JestesmyWNavireo;
 
         public static bool GT_MontujProporcjonalnie(out string blad, out MontazGT montaz, InsERT.Subiekt subiekt, IBazaERP baza, IUzytkownikERP uzytkownik,
@@ -79,15 +79,17 @@ namespace MontazystaGTv2
                 magazynRWId, uwagiRW, kodDostawyRW, magazynPWId, uwagiPW, kodDostawyPW, bezPokazywaniaDokumentow, kategoriaRWId, kategoriaPWId, partie, ignorujStany, dataRW, dataPW));
         }
 
-        /// <summary>wycofuje montaż Subiekta GT lub Navireo (jedna z sesji podana) razem z jego dokumentami</summary>
+        /// <summary>
+        /// Reverses a Subiekt GT or Navireo assembly (one of the sessions given) together with its documents.
+        /// </summary>
         public static bool UsunWrazZDokumentami(int montazId, IBazaERP baza, InsERT.Navireo navireo, InsERT.Subiekt subiekt, bool opcja5)
         {
             return MontazGT.Wczytaj(out MontazGT montaz, out _, baza, montazId) && Usun(montaz, () => ERPSfery.Z(subiekt, navireo, baza, montaz.Uzytkownik_Id), baza);
         }
 
         /// <summary>
-        /// wycofuje montaż razem z jego dokumentami: Nexo przez podaną sesję Sfery; bez sesji (montaż Subiekta GT
-        /// lub Navireo) przez sesję automatu otwieraną tu dla użytkownika montażu
+        /// Reverses an assembly together with its documents: a Nexo one through the given Sfera session; without a
+        /// session (a Subiekt GT or Navireo assembly) through an automation session opened here for the assembly's user.
         /// </summary>
         public static bool UsunWrazZDokumentami(MontazGT montaz, IBazaERP baza, NexoSfera.SferaProxy sfera, bool opcja4)
         {
@@ -96,7 +98,7 @@ namespace MontazystaGTv2
             return Usun(zapisany, () => sfera != null ? new ERPNexo(sfera) : (IERP)ERPSfery.Z(null, null, baza, zapisany.Uzytkownik_Id), baza);
         }
 
-        /// <summary>zamienia kartotekę zwykłego towaru w komplet</summary>
+        /// <summary>Turns an ordinary product's record into a kit.</summary>
         public static bool ZamienTowarNaKomplet(out string blad, int towarId, IBazaERP baza)
         {
             blad = "";
@@ -120,7 +122,7 @@ namespace MontazystaGTv2
             return true;
         }
 
-        // składniki jednego kompletu z ilością na całą ilość, w jednostce magazynowej składnika
+        // The components of one kit, each with its quantity for the whole quantity, in the component's stock unit.
         private static Zlecenie Proporcjonalnie(IBazaERP baza, IUzytkownikERP uzytkownik, PochodzenieMontazu pochodzenie, string uwagi, ITowarERP komplet, decimal ilosc,
             bool wliczUslugi, int poziomCenyId, int magazynRWId, string uwagiRW, string kodDostawyRW, int magazynPWId, string uwagiPW, string kodDostawyPW,
             bool? bezPokazywania, bool ignorujStany, int kategoriaRWId, int kategoriaPWId, DateTime? dataRW, DateTime? dataPW)
@@ -136,7 +138,7 @@ namespace MontazystaGTv2
             };
         }
 
-        // podana lista składników na całą ilość i partie (bez partii: jedna na całą ilość)
+        // The given components for the whole quantity, and the batches (no batches: one for the whole quantity).
         private static Zlecenie Calosciowo(IBazaERP baza, IUzytkownikERP uzytkownik, PochodzenieMontazu pochodzenie, string uwagi, ITowarERP komplet,
             Tuple2<ITowarERP, decimal>[] skladniki, decimal ilosc, bool wliczUslugi, int poziomCenyId, int magazynRWId, string uwagiRW, string kodDostawyRW,
             int magazynPWId, string uwagiPW, string kodDostawyPW, bool? bezPokazywania, int kategoriaRWId, int kategoriaPWId,
@@ -155,9 +157,10 @@ namespace MontazystaGTv2
         }
 
         /// <summary>
-        /// Montaż: sprawdzenie stanów składników w magazynie RW (podkompletów wg kodu dostawy RW, gdy podany), potem para
-        /// RW/PW na każdą partię i zapis montażu. Przy braku odmawia z opisem braków, chyba że ignorujStany:
-        /// wtedy wydaje tyle, ile jest. Błąd w trakcie usuwa dokumenty już zapisane.
+        /// Assembly: checks the components' stock in the RW warehouse (of sub-kits by the RW delivery code, when given),
+        /// then makes an RW/PW pair for each batch and saves the assembly. On a shortage it refuses with a description of
+        /// the shortages, unless ignorujStany is set: then it issues as much as there is. An error along the way deletes
+        /// the documents already saved.
         /// </summary>
         private static bool Montuj(out string blad, out MontazGT montaz, Func<IERP> sesja, Func<Zlecenie> zlecenie)
         {
@@ -180,7 +183,7 @@ namespace MontazystaGTv2
                     return false;
                 }
 
-                // dostępne ilości składników magazynowych w magazynie RW
+                // The available quantities of the stock components in the RW warehouse.
                 var dostepne = new Dictionary<int, decimal>();
                 var braki = new List<string>();
                 foreach (var s in skladniki.Where(x => x.Item1.Rodzaj != RodzajTowaruERP.Usluga))
@@ -190,7 +193,7 @@ namespace MontazystaGTv2
                         blad = "Nie udało się odczytać stanu towaru " + s.Item1.Symbol + ". " + err;
                         return false;
                     }
-                    // kod dostawy RW dotyczy podkompletów (przyjętych z tym kodem), nie surowców
+                    // The RW delivery code applies to sub-kits (received with that code), not to raw materials.
                     decimal stan = z.KodRW == null || towar.Rodzaj != RodzajTowaruERP.Komplet
                         ? towar.StanyMagazynowe.Where(x => x.Magazyn_Id == z.MagazynRW).Sum(x => x.Stan)
                         : towar.StanyMagazynoweKodowDostaw.Where(x => x.Magazyn_Id == z.MagazynRW && x.KodDostawy == z.KodRW).Sum(x => x.Stan);
@@ -257,7 +260,7 @@ namespace MontazystaGTv2
             catch (Exception ex)
             {
                 blad = ex.Message;
-                // dokumenty już zapisane usuwane od najnowszego: każdy PW przed swoim RW
+                // The documents already saved are deleted newest first, so each PW goes before its RW.
                 for (int i = dokumenty.Count - 1; i >= 0; i--)
                 {
                     try { erp.Usun(dokumenty[i].Id); }
@@ -271,7 +274,7 @@ namespace MontazystaGTv2
             }
         }
 
-        // dokumenty montażu usuwane od ostatniej partii, PW przed RW; potem zapis montażu
+        // The assembly's documents are deleted from the last batch back, PW before RW; then the assembly's record.
         private static bool Usun(MontazGT montaz, Func<IERP> sesja, IBazaERP baza)
         {
             IERP erp = null;
@@ -295,7 +298,7 @@ namespace MontazystaGTv2
             }
         }
 
-        /// <summary>jeden montaż do wykonania</summary>
+        /// <summary>One assembly to carry out.</summary>
         private class Zlecenie
         {
             public IBazaERP Baza;
@@ -305,9 +308,9 @@ namespace MontazystaGTv2
             public string Uwagi, UwagiRW, UwagiPW, KodRW;
             public ITowarERP Komplet;
             public decimal Ilosc;
-            /// <summary>składnik z ilością na całą ilość kompletów</summary>
+            /// <summary>Each component with its quantity for the whole number of kits.</summary>
             public List<Tuple2<ITowarERP, decimal>> Skladniki;
-            /// <summary>partie: (komplet, ilość, kod dostawy PW, mnożnik)</summary>
+            /// <summary>The batches: (kit, quantity, PW delivery code, multiplier).</summary>
             public List<Tuple2<ITowarERP, decimal, string, decimal>> Partie;
             public bool WliczUslugi, Pokaz, IgnorujStany;
             public int PoziomCen, MagazynRW, MagazynPW, KategoriaRW, KategoriaPW;

@@ -6,12 +6,15 @@ using InsERT;
 namespace MontazystaGTv2
 {
     /// <summary>
-    /// Sesje automatu Subiekta GT i Navireo (Sfera): uruchomienie na bazie z connection stringa
-    /// jako wskazany użytkownik i zamknięcie (także sesji niepełnych, po błędzie).
+    /// Sessions of the Subiekt GT and Navireo automation (Sfera): starting one on the database from a connection
+    /// string as the given user, and closing it (also an incomplete session, after an error).
     /// </summary>
     public static class SferaCore
     {
-        /// <summary>magazynId: magazyn sesji, -1 = domyślny; widoczny: okno programu (automat go nie ma)</summary>
+        /// <summary>
+        /// magazynId is the session's warehouse (-1 means the default one); widoczny is the program window
+        /// (the automation has none).
+        /// </summary>
         public static bool UruchomSfere(out string blad, out GT gt, out Subiekt subiekt, int magazynId, string connectionString, IUzytkownikERP uzytkownik, bool widoczny = false)
         {
             blad = "";
@@ -87,7 +90,7 @@ namespace MontazystaGTv2
             return gt;
         }
 
-        // automat zgłasza błąd kodem wyjątku (COM nie przenosi jego tekstu)
+        // The automation reports an error by the exception's code, because COM does not carry its text.
         private static string Opis(Exception ex)
         {
             switch ((uint)ex.HResult)

@@ -6,7 +6,7 @@ using adWspolne;
 namespace adBazaNXv2.Encje
 {
     /// <summary>
-    /// Dokument z Dokumenty (kolumny dok_*)
+    /// A document from Dokumenty (columns dok_*).
     /// </summary>
     public class DokumentNX : DokumentERP
     {
@@ -36,7 +36,7 @@ namespace adBazaNXv2.Encje
     }
 
     /// <summary>
-    /// Pozycja dokumentu z PozycjeDokumentu (kolumny ob_*)
+    /// A document position from PozycjeDokumentu (columns ob_*).
     /// </summary>
     public class PozycjaDokumentuNX : PozycjaDokumentuERP
     {

@@ -6,8 +6,8 @@ using adWspolne;
 namespace adBazaNXv2.Encje
 {
     /// <summary>
-    /// Adres z unii adresów podmiotów i magazynów (kolumny adr_*); adr_TypAdresu: 1 podstawowy,
-    /// 2 korespondencyjny, 3 dostaw, 7 magazynu, 8 podmiotu własnego
+    /// An address from the union of party and warehouse addresses (columns adr_*). adr_TypAdresu: 1 main,
+    /// 2 correspondence, 3 delivery, 7 warehouse, 8 own company.
     /// </summary>
     public class AdresNX : AdresERP
     {
@@ -38,7 +38,7 @@ namespace adBazaNXv2.Encje
     }
 
     /// <summary>
-    /// Kontrahent (podmiot) z kolumn kh_*; grupę, adres siedziby i cechy ustawia manager
+    /// A partner (party) from columns kh_*. The manager sets its group, head-office address and features.
     /// </summary>
     public class KontrahentNX : KontrahentERP
     {
@@ -92,7 +92,7 @@ namespace adBazaNXv2.Encje
     }
 
     /// <summary>
-    /// Przypisanie cechy do kontrahenta (wiersz z kolumnami ck_*); obie strony ustawia manager
+    /// The assignment of a feature to a partner (a row with columns ck_*). The manager sets both sides.
     /// </summary>
     public class Cecha_KontrahentNX : ICecha_KontrahentERP
     {
@@ -106,7 +106,7 @@ namespace adBazaNXv2.Encje
     }
 
     /// <summary>
-    /// Operator Nexo
+    /// A Nexo operator.
     /// </summary>
     public class UzytkownikNX : UzytkownikERP
     {

@@ -7,8 +7,8 @@ using adWspolne;
 namespace adBazaNXv2.Encje
 {
     /// <summary>
-    /// Stan asortymentu w magazynie (StanyMagazynowe) albo w magazynie wg kodu dostawy (StanyDostaw);
-    /// zapytania o oba dają te same kolumny
+    /// The stock of an assortment item in a warehouse (StanyMagazynowe), or in a warehouse by delivery code
+    /// (StanyDostaw). The queries for both give the same columns.
     /// </summary>
     public class StanNX : StanERP
     {
@@ -26,13 +26,13 @@ namespace adBazaNXv2.Encje
     }
 
     /// <summary>
-    /// Asortyment z Asortymenty
+    /// An assortment item from Asortymenty.
     /// </summary>
     public class TowarNX : TowarERP
     {
         public TowarNX(IDaneTowaruMgr mgr) : base(mgr) { }
 
-        /// <summary>wiersz Asortymenty (tw_*) z grupą (grt_*) i podstawowym dostawcą (kh_*)</summary>
+        /// <summary>An Asortymenty row (tw_*) with its group (grt_*) and main supplier (kh_*).</summary>
         public static TowarNX EncjaZRow(DataRow row, IDaneTowaruMgr mgr)
         {
             return new TowarNX(mgr)

@@ -9,8 +9,8 @@ using DevExpress.XtraTreeList.Nodes;
 namespace KompletacjaPLUS.Interfejs
 {
     /// <summary>
-    /// Drzewo kompletu: komplet i wszystkie jego składniki (także składniki podkompletów) z ilością
-    /// na jeden element nadrzędny, wczytane z bazy ERP. Kolumny jak w zakładce drzewa F_Kaskadowy.
+    /// Kit tree: the kit and all its components (the components of sub-kits too), each with its quantity
+    /// per one parent item, read from the ERP database. The columns are as in the tree tab of F_Kaskadowy.
     /// </summary>
     public partial class F_DrzewoKompletu : Form
     {
@@ -45,8 +45,8 @@ namespace KompletacjaPLUS.Interfejs
         }
 
         /// <summary>
-        /// Dodaje węzeł towaru i rekurencyjnie jego składniki. Ilość składnika jest w jego jednostce:
-        /// Ilosc / przelicznik kompletu × przelicznik składnika, jak w F_Kaskadowy.
+        /// Adds the node of the goods and, by recursion, its components. A component's quantity is in its own unit:
+        /// Ilosc / kit ratio × component ratio, as in F_Kaskadowy.
         /// </summary>
         private void DodajSkladniki(ITowarERP towar, ITowarERP nadrzedny, decimal ilosc, TreeListNode rodzic)
         {
@@ -62,7 +62,7 @@ namespace KompletacjaPLUS.Interfejs
             return wezel;
         }
 
-        /// <summary>Jednostka, w której podaje się ilość: podstawowa przy przeliczniku 1, inaczej dodatkowa.</summary>
+        /// <summary>The unit of a quantity: the basic one when the ratio is 1, otherwise the additional one.</summary>
         internal static string Jm(ITowarERP towar)
         {
             return towar.PrzelicznikJm == 1 ? towar.Jm : towar.JmPrzelicznika;

@@ -7,13 +7,13 @@ using DevExpress.XtraTreeList.Nodes;
 namespace KompletacjaPLUS.Interfejs
 {
     /// <summary>
-    /// Gdzie jest składnikiem: komplety, w których skład wchodzi towar, a pod każdym z nich komplety
-    /// zawierające ten komplet, aż do kompletów najwyższego poziomu. Ilość to liczba sztuk elementu
-    /// podrzędnego w jednym komplecie (w jednostce składnika). Układ okna jak w drzewie kompletu.
+    /// Where-used: the kits the goods are a component of, and under each of them the kits that contain
+    /// that kit, up to the top-level kits. The quantity is the number of pieces of the child item in one
+    /// kit (in the component's unit). The window is laid out as the kit tree.
     /// </summary>
     public class F_JestSkladnikiem : F_DrzewoKompletu
     {
-        /// <summary>Składniki każdego kompletu z bazy ERP, wczytane raz na okno.</summary>
+        /// <summary>The components of every kit in the ERP database, read once per window.</summary>
         private ISkladnikERP[] skladniki;
 
         public static new DialogResult PopUp(int towarId)
@@ -38,8 +38,8 @@ namespace KompletacjaPLUS.Interfejs
         }
 
         /// <summary>
-        /// Dodaje pod rodzicem komplety zawierające towar, każdy z jego własnymi kompletami
-        /// nadrzędnymi; ilość i jednostka są składnika.
+        /// Adds under rodzic the kits that contain the goods, each with its own parent kits; the
+        /// quantity and the unit are the component's.
         /// </summary>
         private void DodajKomplety(int towarId, TreeListNode rodzic)
         {

@@ -11,15 +11,16 @@ using KompletacjaPLUS.Encje;
 namespace KompletacjaPLUS.Interfejs
 {
     /// <summary>
-    /// Zamawianie surowców do wybranych pozycji dokumentów. Komplet z pozycji rozpisuje się na
-    /// składniki (ilość magazynowa pozycji × ilość składnika w komplecie); podkomplety i surowce
-    /// bierze się najpierw ze stanu magazynu dokumentu, a podkomplet, którego brakuje, rozpisuje się
-    /// dalej na jego składniki. Brakujące surowce zamawia się u ich podstawowego dostawcy: jeden
-    /// dokument ZD na dostawcę i magazyn. Pozycje, do których zamówiono surowce, dostają flagę ZD.
+    /// Ordering raw materials for the selected document positions. The kit of a position is broken down
+    /// into its components (the position's warehouse quantity × the component's quantity in the kit);
+    /// sub-kits and raw materials are taken first from the stock of the document's warehouse, and a
+    /// sub-kit that is short is broken down further into its components. Missing raw materials are
+    /// ordered from their main supplier: one ZD document per supplier and warehouse. The positions
+    /// raw materials were ordered for get the ZD flag.
     /// </summary>
     public partial class F_Zamawianie : Form
     {
-        /// <summary>Surowiec do zamówienia w jednym magazynie (ilości w jednostce magazynowej).</summary>
+        /// <summary>A raw material to order in one warehouse (quantities in the warehouse unit).</summary>
         class Surowiec
         {
             public ITowarERP Towar;
@@ -47,8 +48,8 @@ namespace KompletacjaPLUS.Interfejs
             using (F_Zamawianie f = new F_Zamawianie())
             {
                 f.pozycje = pozycje.Where(p => p.Towar != null && p.Towar.Rodzaj == RodzajTowaruERP.Komplet).ToArray();
-                // Stan każdego towaru w magazynie zużywa się po kolei, więc ten sam surowiec z kilku
-                // pozycji albo podkompletów liczy się ze stanu tylko raz.
+                // The stock of each goods in a warehouse is used up in turn, so the same raw material
+                // needed by several positions or sub-kits is counted against the stock only once.
                 Dictionary<Tuple<int, int>, decimal> zostalo = new Dictionary<Tuple<int, int>, decimal>();
                 foreach (IPozycjaDokumentuERP p in f.pozycje)
                     foreach (ISkladnikERP s in p.Towar.Skladniki)
@@ -78,8 +79,8 @@ namespace KompletacjaPLUS.Interfejs
         }
 
         /// <summary>
-        /// Dolicza ilość towaru potrzebną w magazynie. Usługi pomija; komplet, którego nie ma na
-        /// stanie, rozpisuje na jego składniki.
+        /// Adds the quantity of the goods needed in the warehouse. Services are skipped; a kit that is
+        /// not in stock is broken down into its components.
         /// </summary>
         private void Rozpisz(ITowarERP towar, decimal ilosc, int magazynId, Dictionary<Tuple<int, int>, decimal> zostalo)
         {

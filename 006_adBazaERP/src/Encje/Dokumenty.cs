@@ -10,7 +10,7 @@ namespace adBazaERP.Encje
         PodTypDokumentuGT PodTypDokumentuGT { get; }
         StatusDokumentuGT StatusDokumentuGT { get; }
         string NrPelny { get; }
-        /// <summary>numer oryginału; nigdy null</summary>
+        /// <summary>The number of the original. Never null.</summary>
         string NrPelnyOryg { get; }
         DateTime? DataWyst { get; }
         DateTime? TerminRealizacji { get; }
@@ -20,7 +20,7 @@ namespace adBazaERP.Encje
         int Platnik_Id { get; }
         int Odbiorca_Id { get; }
         int OdbiorcaAdresH_Id { get; }
-        /// <summary>dokument powiązany (np. zamówienie, do którego wystawiono dokument)</summary>
+        /// <summary>The linked document (e.g. the order the document was issued for).</summary>
         int DoDokument_Id { get; }
         IDokumentERP DoDokument { get; }
         IEnumerable<IPozycjaDokumentuERP> PozycjeDokumentu { get; }
@@ -30,15 +30,15 @@ namespace adBazaERP.Encje
     {
         int Id { get; }
         int Handlowy_Id { get; }
-        /// <summary>dokument tej pozycji</summary>
+        /// <summary>The document of this position.</summary>
         IDokumentERP Handlowy { get; }
         int Towar_Id { get; }
-        /// <summary>towar pozycji, wczytywany przy pierwszym odczycie</summary>
+        /// <summary>The product of the position, loaded on first read.</summary>
         ITowarERP Towar { get; }
         RodzajTowaruERP RodzajTowaru { get; }
         decimal IloscMagazynowa { get; }
         string Opis { get; }
-        /// <summary>dowolny obiekt programu związany z pozycją</summary>
+        /// <summary>Any program object tied to the position.</summary>
         object Tag { get; set; }
     }
 
@@ -64,7 +64,7 @@ namespace adBazaERP.Encje
         Odlozony = 4,
         Wydany = 5,
         Niezrealizowany = 6,
-        /// <summary>niezrealizowany bez rezerwacji</summary>
+        /// <summary>Not fulfilled, without a reservation.</summary>
         Niezrealizowane = 7,
         NiezrealizowanySRezerwacja = 8,
         Zrealizowany = 9
@@ -72,7 +72,7 @@ namespace adBazaERP.Encje
 
     public static class ExStatusyDok
     {
-        /// <summary>napis statusu do wyświetlenia</summary>
+        /// <summary>The status text to display.</summary>
         public static string GetNapis(this StatusDokumentuGT status)
         {
             switch (status)
@@ -92,7 +92,7 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Nagłówek dokumentu; pozycje ustawia manager, dokument powiązany wczytuje przy pierwszym odczycie
+    /// A document header. The manager sets its positions, and the linked document is loaded on first read.
     /// </summary>
     public class DokumentERP : IDokumentERP
     {
@@ -133,7 +133,7 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Pozycja dokumentu; towar wczytuje przy pierwszym odczycie
+    /// A document position. Its product is loaded on first read.
     /// </summary>
     public class PozycjaDokumentuERP : IPozycjaDokumentuERP
     {

@@ -17,16 +17,16 @@ namespace adBazaERP.Encje
         string GUID { get; }
         string Imie { get; }
         string Nazwisko { get; }
-        /// <summary>magazyny, do których użytkownik ma dostęp; nigdy null</summary>
+        /// <summary>The warehouses the user has access to. Never null.</summary>
         IEnumerable<IMagazynERP> Dostepne_Magazyny { get; }
-        /// <summary>true, gdy haslo jest hasłem użytkownika zapisanym w bazie ERP (sprawdza okno logowania)</summary>
+        /// <summary>true if haslo is the user's password stored in the ERP database (checked by the login window).</summary>
         bool SprawdzHaslo(string haslo);
     }
 
     public interface IAdresERP
     {
         string Nazwa { get; }
-        /// <summary>nigdy null</summary>
+        /// <summary>Never null.</summary>
         string NIP { get; }
         string AdresCaly { get; }
         string Kod { get; }
@@ -51,7 +51,7 @@ namespace adBazaERP.Encje
     {
     }
 
-    /// <summary>przypisanie cechy do kontrahenta</summary>
+    /// <summary>The assignment of a feature to a partner.</summary>
     public interface ICecha_KontrahentERP
     {
         IKontrahentERP Kontrahent { get; set; }
@@ -60,7 +60,7 @@ namespace adBazaERP.Encje
 
     public enum TypAdresuERP
     {
-        /// <summary>adres własnej firmy</summary>
+        /// <summary>The address of the own company.</summary>
         PodmiotWlasny = 8
     }
 
@@ -74,14 +74,14 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Pozycja słownika (Id i nazwa); nazwa jest też jej napisem
+    /// A dictionary entry (Id and name). The name is also its display text.
     /// </summary>
     public abstract class SlownikERP
     {
         public int Id { get; set; }
         public string Nazwa { get; set; }
 
-        /// <summary>pozycja z kolumn prefix + Id i prefix + Nazwa</summary>
+        /// <summary>An entry from columns prefix + Id and prefix + Nazwa.</summary>
         public static T EncjaZRow<T>(DataRow dr, string prefix) where T : SlownikERP, new()
         {
             return new T { Id = dr[prefix + "Id"].NaInt(), Nazwa = dr[prefix + "Nazwa"].NaString() };
@@ -97,7 +97,7 @@ namespace adBazaERP.Encje
     {
         public string Symbol { get; set; }
 
-        /// <summary>magazyn z kolumn prefix + Id, Symbol i Nazwa</summary>
+        /// <summary>A warehouse from columns prefix + Id, Symbol and Nazwa.</summary>
         public static MagazynERP EncjaZRow(DataRow dr, string prefix)
         {
             return new MagazynERP { Id = dr[prefix + "Id"].NaInt(), Symbol = dr[prefix + "Symbol"].NaString(), Nazwa = dr[prefix + "Nazwa"].NaString() };
@@ -132,7 +132,7 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Użytkownik ERP; magazyny, do których ma dostęp, wczytuje przy pierwszym odczycie
+    /// An ERP user. The warehouses the user has access to are loaded on first read.
     /// </summary>
     public class UzytkownikERP : IUzytkownikERP
     {
@@ -150,7 +150,7 @@ namespace adBazaERP.Encje
         public string Nazwisko { get; set; }
         protected string Haslo { get; set; }
 
-        /// <summary>pusta, gdy odczyt się nie udał (następny odczyt próbuje znowu)</summary>
+        /// <summary>Empty when reading failed (the next read tries again).</summary>
         public IEnumerable<IMagazynERP> Dostepne_Magazyny
         {
             get

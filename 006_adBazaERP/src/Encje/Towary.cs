@@ -14,9 +14,9 @@ namespace adBazaERP.Encje
         string Opis { get; }
         string Uwagi { get; }
         RodzajTowaruERP Rodzaj { get; }
-        /// <summary>jednostka podstawowa</summary>
+        /// <summary>The base unit.</summary>
         string Jm { get; }
-        /// <summary>jednostka dodatkowa i jej przelicznik na podstawową</summary>
+        /// <summary>The additional unit and its conversion factor to the base unit.</summary>
         string JmPrzelicznika { get; }
         decimal PrzelicznikJm { get; }
         decimal StanMin { get; }
@@ -24,16 +24,16 @@ namespace adBazaERP.Encje
         int GrupaTowaru_Id { get; }
         IGrupaTowaruERP GrupaTowaru { get; }
         IKontrahentERP PodstDostawca { get; }
-        /// <summary>cechy towaru; pusta gdy ich brak</summary>
+        /// <summary>The features of the product. Empty when it has none.</summary>
         IEnumerable<ICecha_TowarERP> Cechy { get; }
-        /// <summary>składniki kompletu</summary>
+        /// <summary>The components of the kit.</summary>
         IEnumerable<ISkladnikERP> Skladniki { get; }
         /// <summary>
-        /// stany w magazynach; zwraca wciąż te same obiekty (można je zmieniać),
-        /// a po ustawieniu null wczytuje je z bazy na nowo
+        /// Stock in the warehouses. It keeps returning the same objects (they may be changed),
+        /// and after being set to null it loads them from the database again.
         /// </summary>
         IEnumerable<IStanMagazynowyERP> StanyMagazynowe { get; set; }
-        /// <summary>stany wg kodów dostaw; zasady jak StanyMagazynowe</summary>
+        /// <summary>Stock by delivery code. The same rules apply as for StanyMagazynowe.</summary>
         IEnumerable<IStanMagazynowyKoduDostawyERP> StanyMagazynoweKodowDostaw { get; set; }
         string Pole1 { get; }
         string Pole2 { get; }
@@ -45,7 +45,7 @@ namespace adBazaERP.Encje
         string Pole8 { get; }
     }
 
-    /// <summary>jeden składnik kompletu</summary>
+    /// <summary>One component of a kit.</summary>
     public interface ISkladnikERP
     {
         ITowarERP Komplet { get; }
@@ -67,7 +67,7 @@ namespace adBazaERP.Encje
         decimal Stan { get; set; }
     }
 
-    /// <summary>przypisanie cechy do towaru</summary>
+    /// <summary>The assignment of a feature to a product.</summary>
     public interface ICecha_TowarERP
     {
         int CechaTowaru_Id { get; }
@@ -96,7 +96,7 @@ namespace adBazaERP.Encje
         int Id { get; }
     }
 
-    /// <summary>nazwy pól własnych towaru (Pole1..Pole8); nigdy null</summary>
+    /// <summary>The custom-field names of a product (Pole1..Pole8). Never null.</summary>
     public interface ITowarParametrERP
     {
         string NazwaPole1 { get; }
@@ -111,7 +111,7 @@ namespace adBazaERP.Encje
 
     public enum RodzajTowaruERP
     {
-        /// <summary>dowolny rodzaj (brak filtra)</summary>
+        /// <summary>Any kind (no filter).</summary>
         Nieznany = 0,
         Niezdefiniowany = Nieznany,
         Towar = 1,
@@ -119,14 +119,14 @@ namespace adBazaERP.Encje
         Usluga = Usługa,
         Opakowanie = 4,
         Komplet = 8,
-        /// <summary>towar lub komplet</summary>
+        /// <summary>A product or a kit.</summary>
         TowarLubKomplet = Towar | Komplet,
         TowarKomplet = TowarLubKomplet,
-        /// <summary>towar będący składnikiem kompletu</summary>
+        /// <summary>A product that is a component of a kit.</summary>
         Surowiec = 16,
-        /// <summary>komplet, który nie jest składnikiem innego kompletu</summary>
+        /// <summary>A kit that is not a component of another kit.</summary>
         KompletNajwyzszegoPoziomu = 32,
-        /// <summary>komplet, którego żaden składnik nie jest kompletem</summary>
+        /// <summary>A kit none of whose components is a kit.</summary>
         KompletNajnizszegoPoziomu = 64
     }
 
@@ -151,7 +151,7 @@ namespace adBazaERP.Encje
         public string NazwaPole7 { get; set; }
         public string NazwaPole8 { get; set; }
 
-        /// <summary>wiersz z kolumnami prefix + NazwaPole1..8</summary>
+        /// <summary>A row with columns prefix + NazwaPole1..8.</summary>
         public static TowarParametrERP EncjaZRow(DataRow dr, string prefix)
         {
             return new TowarParametrERP
@@ -169,7 +169,7 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Stan towaru w magazynie albo w magazynie wg kodu dostawy
+    /// The stock of a product in a warehouse, or in a warehouse by delivery code.
     /// </summary>
     public class StanERP : IStanMagazynowyERP, IStanMagazynowyKoduDostawyERP
     {
@@ -188,8 +188,8 @@ namespace adBazaERP.Encje
     }
 
     /// <summary>
-    /// Towar. Składniki i stany wczytuje (przez manager towarów swojej bazy) przy pierwszym odczycie,
-    /// stany także po ustawieniu ich na null, i potem zwraca wciąż te same obiekty.
+    /// A product. Its components and stock are loaded (through the product manager of its database) on first read,
+    /// the stock also after it has been set to null, and the same objects are returned after that.
     /// </summary>
     public class TowarERP : ITowarERP
     {
@@ -228,8 +228,8 @@ namespace adBazaERP.Encje
         public string Pole8 { get; set; }
 
         /// <summary>
-        /// Składniki kompletu; ten sam towar użyty w kilku składnikach jest jednym obiektem
-        /// (wspólne stany); przy błędzie brak składników
+        /// The components of the kit. The same product used in several components is one object
+        /// (shared stock). On error there are no components.
         /// </summary>
         public IEnumerable<ISkladnikERP> Skladniki
         {

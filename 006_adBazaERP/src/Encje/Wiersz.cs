@@ -4,7 +4,7 @@ using System.Globalization;
 namespace adBazaERP.Encje
 {
     /// <summary>
-    /// Odczyt wartości kolumn dla czytników encji baz ERP; NULL daje 0 / false / null (jak NaInt)
+    /// Reads column values for the entity readers of the ERP databases. NULL gives 0 / false / null (as NaInt does).
     /// </summary>
     public static class Wiersz
     {

@@ -11,20 +11,20 @@ namespace adBazaERP.Managery
 
     public interface IKontrahenciMgr
     {
-        /// <summary>kontrahenci o podanych identyfikatorach (z adresem siedziby)</summary>
+        /// <summary>The partners with the given ids (with their head-office address).</summary>
         bool PobierzKontrahentow(out IKontrahentERP[] kontrahenci, out string err, int[] ids);
     }
 
-    /// <summary>dokumenty; zapytania o nie robi DokumentyMgrExt</summary>
+    /// <summary>Documents. The program asks for them through DokumentyMgrExt.</summary>
     public interface IDokumentyMgr
     {
         /// <summary>
-        /// dokumenty z pozycjami wg filtrów; null = bez filtra; zakresy dat od-do włącznie;
-        /// uzytkownikId = wystawiający dokument użytkownik ERP
+        /// Documents with their positions, by the filters. null means no filter. Date ranges include both ends.
+        /// uzytkownikId is the ERP user who issued the document.
         /// </summary>
         bool PobierzDokumenty(out IDokumentERP[] dokumenty, out string err, TypDokumentuGT? typ, int? magazynId, int? uzytkownikId,
             DateTime? dataWystOd, DateTime? dataWystDo, DateTime? terminOd, DateTime? terminDo, StatusDokumentuGT[] statusy);
-        /// <summary>jeden dokument z pozycjami</summary>
+        /// <summary>One document with its positions.</summary>
         bool PobierzDokument(out IDokumentERP dokument, out string err, int id);
     }
 
@@ -32,20 +32,21 @@ namespace adBazaERP.Managery
     {
         bool PobierzTowar(out ITowarERP towar, out string err, int id);
         /// <summary>
-        /// Towary ze stanami. rodzaj Nieznany = dowolny; grupa/cecha null = bez filtra; magazynId null = wszystkie magazyny
+        /// Products with their stock. rodzaj Nieznany means any kind, a null grupa or cecha means no filter, and a
+        /// null magazynId means all warehouses.
         /// </summary>
         bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
             IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId);
     }
 
-    /// <summary>dane towaru, które TowarERP wczytuje przy pierwszym odczycie</summary>
+    /// <summary>The product data that TowarERP loads on first read.</summary>
     public interface IDaneTowaruMgr : ITowaryMgr
     {
-        /// <summary>składniki kompletu (Id towaru i ilość) w kolejności ich dodania; null przy błędzie</summary>
+        /// <summary>The components of a kit (product Id and quantity) in the order of adding. null on error.</summary>
         KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId);
-        /// <summary>stany towaru we wszystkich magazynach; przy błędzie pusta lista</summary>
+        /// <summary>The stock of a product in all warehouses. An empty list on error.</summary>
         List<IStanMagazynowyERP> WczytajStany(int towarId);
-        /// <summary>stany towaru wg kodów dostaw; przy błędzie pusta lista</summary>
+        /// <summary>The stock of a product by delivery code. An empty list on error.</summary>
         List<IStanMagazynowyKoduDostawyERP> WczytajStanyKodowDostaw(int towarId);
     }
 
@@ -53,14 +54,14 @@ namespace adBazaERP.Managery
     {
         bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err);
         bool PobierzUzytkownikow(out IUzytkownikERP[] uzytkownicy, out string err, StatusUzytkownikaERP status);
-        /// <summary>użytkownik razem z Dostepne_Magazyny</summary>
+        /// <summary>The user together with Dostepne_Magazyny.</summary>
         bool PobierzUzytkownika(out IUzytkownikERP uzytkownik, out string err, int id);
     }
 
     public interface IMagazynyMgr
     {
         bool PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
-        /// <summary>magazyny, do których użytkownik ma dostęp</summary>
+        /// <summary>The warehouses the user has access to.</summary>
         bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId);
     }
 
@@ -86,7 +87,7 @@ namespace adBazaERP.Managery
 
     public interface ITowarParametryMgr
     {
-        /// <summary>nazwy pól własnych towaru; przy błędzie parametr = null</summary>
+        /// <summary>The custom-field names of products. On error parametr is null.</summary>
         bool PobierzParametr(out ITowarParametrERP parametr, out string err, int id);
     }
 }

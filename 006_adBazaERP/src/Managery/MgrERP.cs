@@ -6,8 +6,8 @@ using adBaza;
 namespace adBazaERP.Managery
 {
     /// <summary>
-    /// Podstawa managerów baz ERP: BazaSQL czytane z BazaERP przy każdym zapytaniu (manager powstaje
-    /// przed połączeniem) i składanie warunków zapytań
+    /// Base of the ERP database managers: BazaSQL is read from BazaERP on every query (the manager is created
+    /// before connecting), and query conditions are put together.
     /// </summary>
     public abstract class MgrERP
     {
@@ -20,7 +20,7 @@ namespace adBazaERP.Managery
 
         public MSSQL BazaSQL { get { return BazaERP.BazaSQL; } }
 
-        /// <summary>jedyna encja wczytanej listy; inna liczba encji to błąd (err = brak)</summary>
+        /// <summary>The only entity of the loaded list. Any other count of entities is an error (err = brak).</summary>
         protected static bool Jedna<T>(bool wczytano, T[] encje, out T encja, ref string err, string brak) where T : class
         {
             encja = null;
@@ -36,8 +36,8 @@ namespace adBazaERP.Managery
         }
 
         /// <summary>
-        /// Warunki WHERE połączone AND, z wartościami parametrów @p0, @p1...; Parametry() tworzy je na
-        /// nowo, więc te same warunki mogą trafić do kilku zapytań
+        /// WHERE conditions joined with AND, with the values of parameters @p0, @p1... Parametry() creates the
+        /// parameters anew on each call, so the same conditions can go into several queries.
         /// </summary>
         protected class Warunki
         {
@@ -49,14 +49,14 @@ namespace adBazaERP.Managery
                 warunki.Add(warunek);
             }
 
-            /// <summary>nazwa nowego parametru o podanej wartości</summary>
+            /// <summary>The name of a new parameter with the given value.</summary>
             public string Parametr(object wartosc)
             {
                 wartosci.Add(wartosc);
                 return "@p" + (wartosci.Count - 1);
             }
 
-            /// <summary>nazwy nowych parametrów po przecinku (do IN)</summary>
+            /// <summary>The names of new parameters, separated by commas (for IN).</summary>
             public string Lista<T>(IEnumerable<T> wartosci)
             {
                 return string.Join(", ", wartosci.Select(w => Parametr(w)));

@@ -6,7 +6,7 @@ using adWspolne;
 namespace adBazaGTv2.Encje
 {
     /// <summary>
-    /// Dokument z dok__Dokument
+    /// A document from dok__Dokument.
     /// </summary>
     public class DokumentGT : DokumentERP
     {
@@ -36,13 +36,13 @@ namespace adBazaGTv2.Encje
     }
 
     /// <summary>
-    /// Pozycja z dok_Pozycja
+    /// A position from dok_Pozycja.
     /// </summary>
     public class PozycjaDokumentuGT : PozycjaDokumentuERP
     {
         public PozycjaDokumentuGT(IBazaERP baza) : base(baza) { }
 
-        /// <summary>wiersz dok_Pozycja z LEFT JOIN tw__Towar (tw_Rodzaj)</summary>
+        /// <summary>A dok_Pozycja row with a LEFT JOIN of tw__Towar (tw_Rodzaj).</summary>
         public static PozycjaDokumentuGT EncjaZRow(DataRow dr, IBazaERP baza)
         {
             return new PozycjaDokumentuGT(baza)

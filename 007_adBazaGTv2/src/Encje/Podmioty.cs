@@ -6,7 +6,7 @@ using adWspolne;
 namespace adBazaGTv2.Encje
 {
     /// <summary>
-    /// Adres z adr__Ewid (prefiks "adr_") lub adres historyczny z adr_Historia (prefiks "adrh_")
+    /// An address from adr__Ewid (prefix "adr_"), or a historical address from adr_Historia (prefix "adrh_").
     /// </summary>
     public class AdresGT : AdresERP
     {
@@ -25,7 +25,7 @@ namespace adBazaGTv2.Encje
 
     public class KontrahentGT : KontrahentERP
     {
-        /// <summary>wiersz z kolumnami kh_* i (z LEFT JOIN) adr_* adresu siedziby</summary>
+        /// <summary>A row with columns kh_* and (from a LEFT JOIN) adr_* of the head-office address.</summary>
         public static KontrahentGT EncjaZRow(DataRow dr)
         {
             return new KontrahentGT

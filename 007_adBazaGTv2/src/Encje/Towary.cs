@@ -6,7 +6,7 @@ using adWspolne;
 namespace adBazaGTv2.Encje
 {
     /// <summary>
-    /// Stan towaru w magazynie (z tw_Stan) albo w magazynie wg kodu dostawy (z tw_StanDostawy)
+    /// The stock of a product in a warehouse (from tw_Stan), or in a warehouse by delivery code (from tw_StanDostawy).
     /// </summary>
     public class StanGT : StanERP
     {
@@ -22,13 +22,13 @@ namespace adBazaGTv2.Encje
     }
 
     /// <summary>
-    /// Towar z tw__Towar
+    /// A product from tw__Towar.
     /// </summary>
     public class TowarGT : TowarERP
     {
         public TowarGT(IDaneTowaruMgr mgr) : base(mgr) { }
 
-        /// <summary>wiersz tw__Towar z LEFT JOIN grupy (grt_*) i dostawcy (kh_*, adr_*)</summary>
+        /// <summary>A tw__Towar row with LEFT JOINs of the group (grt_*) and the supplier (kh_*, adr_*).</summary>
         public static TowarGT EncjaZRow(DataRow dr, IDaneTowaruMgr mgr)
         {
             return new TowarGT(mgr)

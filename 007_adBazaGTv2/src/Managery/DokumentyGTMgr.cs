@@ -9,7 +9,7 @@ using adBazaGTv2.Encje;
 namespace adBazaGTv2.Managery
 {
     /// <summary>
-    /// Dokumenty z dok__Dokument razem z pozycjami (dok_Pozycja)
+    /// Documents from dok__Dokument together with their positions (dok_Pozycja).
     /// </summary>
     public class DokumentyGTMgr : MgrGT, IDokumentyMgr
     {
@@ -44,7 +44,7 @@ namespace adBazaGTv2.Managery
             return Jedna(wczytano, dokumenty, out dokument, ref err, "Nie znaleziono dokumentu o Id " + id);
         }
 
-        /// <summary>dokumenty spełniające warunek i ich pozycje (drugie zapytanie z tym samym warunkiem)</summary>
+        /// <summary>Documents that meet the condition, and their positions (a second query, same condition).</summary>
         private bool Wczytaj(out IDokumentERP[] dokumenty, out string err, string warunek, Func<SqlParameter[]> parametry)
         {
             dokumenty = null;

@@ -8,13 +8,13 @@ using adBazaERP.Managery;
 namespace adBazaGTv2.Managery
 {
     /// <summary>
-    /// Podstawa managerów bazy Subiekta GT: zapytanie do BazaSQL zamienione na encje
+    /// Base of the Subiekt GT database managers: a BazaSQL query turned into entities.
     /// </summary>
     public abstract class MgrGT : MgrERP
     {
         protected MgrGT(IBazaERP baza) : base(baza) { }
 
-        /// <summary>każdy wiersz wyniku zamieniony na encję; false, gdy zapytanie się nie udało</summary>
+        /// <summary>Every result row turned into an entity. false when the query failed.</summary>
         protected bool Pobierz<T>(out T[] encje, out string err, string sql, Func<DataRow, T> encjaZRow, params SqlParameter[] parametry)
         {
             DataTable dt = BazaSQL.Zapytanie(sql, parametry);
@@ -29,7 +29,7 @@ namespace adBazaGTv2.Managery
             return true;
         }
 
-        /// <summary>dokładnie jeden wiersz; brak wiersza to błąd</summary>
+        /// <summary>Exactly one row. No row, or several, is an error.</summary>
         protected bool PobierzJeden<T>(out T encja, out string err, string sql, Func<DataRow, T> encjaZRow, params SqlParameter[] parametry) where T : class
         {
             bool wczytano = Pobierz(out T[] encje, out err, sql, encjaZRow, parametry);

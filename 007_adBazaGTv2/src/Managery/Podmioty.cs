@@ -21,7 +21,7 @@ namespace adBazaGTv2.Managery
 
     public class KontrahenciGTMgr : MgrGT, IKontrahenciMgr
     {
-        /// <summary>kontrahent z adresem siedziby (adr_TypAdresu 1)</summary>
+        /// <summary>A partner with the head-office address (adr_TypAdresu 1).</summary>
         private const string KONTRAHENT =
             "SELECT kh_Id, kh_Symbol, adr_Id, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc, adr_NIP FROM kh__Kontrahent " +
             "LEFT JOIN adr__Ewid ON adr_IdObiektu = kh_Id AND adr_TypAdresu = 1";

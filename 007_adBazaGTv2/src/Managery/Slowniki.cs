@@ -20,7 +20,7 @@ namespace adBazaGTv2.Managery
             return Pobierz(out magazyny, out err, MAGAZYN + " ORDER BY mag_Symbol", r => MagazynERP.EncjaZRow(r, "mag_"));
         }
 
-        /// <summary>magazyny, do których użytkownik ma dostęp (pd_UzytkownikMagazyn)</summary>
+        /// <summary>The warehouses the user has access to (pd_UzytkownikMagazyn).</summary>
         public bool PobierzMagazynyUzytkownika(out IMagazynERP[] magazyny, out string err, int uzytkownikId)
         {
             return Pobierz(out magazyny, out err,
@@ -98,7 +98,7 @@ namespace adBazaGTv2.Managery
     }
 
     /// <summary>
-    /// Poziomy cen 1..10 nazwane w tw_Parametr (twp_NazwaCeny1..10); poziom bez nazwy nie jest używany
+    /// Price levels 1..10, named in tw_Parametr (twp_NazwaCeny1..10). A level without a name is not used.
     /// </summary>
     public class PoziomyCenGTMgr : MgrGT, IPoziomyCenMgr
     {

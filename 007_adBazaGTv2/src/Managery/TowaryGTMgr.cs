@@ -12,7 +12,7 @@ using adWspolne;
 namespace adBazaGTv2.Managery
 {
     /// <summary>
-    /// Towary z grupą, dostawcą (z adresem siedziby), cechami i stanami magazynowymi
+    /// Products with their group, supplier (with the head-office address), features and warehouse stock.
     /// </summary>
     public class TowaryGTMgr : MgrGT, IDaneTowaruMgr
     {
@@ -31,10 +31,10 @@ namespace adBazaGTv2.Managery
         }
 
         /// <summary>
-        /// Rodzaje pozorne: TowarLubKomplet = towar albo komplet; Surowiec = towar będący składnikiem
-        /// kompletu; KompletNajwyzszegoPoziomu = komplet, który nie jest składnikiem innego;
-        /// KompletNajnizszegoPoziomu = komplet bez kompletów wśród składników. Z magazynId
-        /// wczytywane są stany tylko tego magazynu.
+        /// Pseudo-kinds: TowarLubKomplet is a product or a kit; Surowiec is a product that is a component of a
+        /// kit; KompletNajwyzszegoPoziomu is a kit that is not a component of another;
+        /// KompletNajnizszegoPoziomu is a kit with no kits among its components. With magazynId only the
+        /// stock of that warehouse is loaded.
         /// </summary>
         public bool PobierzTowaryZeStanami(out ITowarERP[] towary, out string err, int[] ids, RodzajTowaruERP rodzaj,
             IGrupaTowaruERP grupa, ICechaTowaruERP cecha, string fraza, int? magazynId)
@@ -79,8 +79,8 @@ namespace adBazaGTv2.Managery
         }
 
         /// <summary>
-        /// Towary spełniające warunek (na aliasie t) razem z cechami i stanami (trzy zapytania,
-        /// każde z tym samym warunkiem i nowymi parametrami)
+        /// Products that meet the condition (on alias t), together with their features and stock (three queries,
+        /// each with the same condition and new parameters).
         /// </summary>
         private bool Wczytaj(out TowarGT[] towary, out string err, string warunek, Func<SqlParameter[]> parametry, int? magazynId)
         {
@@ -125,7 +125,7 @@ namespace adBazaGTv2.Managery
             return (stany ?? new StanGT[0]).Cast<IStanMagazynowyKoduDostawyERP>().ToList();
         }
 
-        /// <summary>składniki kompletu (tw_Komplet) w kolejności ich dodania; null przy błędzie</summary>
+        /// <summary>The components of a kit (tw_Komplet) in the order they were added. null on error.</summary>
         public KeyValuePair<int, decimal>[] WczytajSkladnikiKompletu(int kompletId)
         {
             return Pobierz(out KeyValuePair<int, decimal>[] skladniki, out string err,

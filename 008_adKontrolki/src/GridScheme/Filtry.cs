@@ -8,7 +8,7 @@ using DevExpress.XtraGrid;
 
 namespace adKontrolki.GridScheme
 {
-    /// <summary>opcja filtra: napis w menu i wartość, którą filtr podaje ekranowi</summary>
+    /// <summary>A filter option: the text shown in the menu and the value the filter passes to the screen.</summary>
     public class FiltrOpcja
     {
         public FiltrOpcja(string napis, object wartosc)
@@ -16,7 +16,7 @@ namespace adKontrolki.GridScheme
         {
         }
 
-        /// <param name="zaznaczona">w filtrze wielokrotnego wyboru: opcja zaznaczona od początku</param>
+        /// <param name="zaznaczona">In a multiple-choice filter, the option is ticked from the start.</param>
         public FiltrOpcja(string napis, object wartosc, bool zaznaczona)
         {
             Napis = napis;
@@ -32,10 +32,10 @@ namespace adKontrolki.GridScheme
     }
 
     /// <summary>
-    /// Filtr paska nad listą: "napis: wartość". Klik na wartości otwiera menu z opcją domyślną
-    /// (NapisDefault, WartoscDefault) i opcjami dodanymi; wybór zgłasza zmianę (lista ładuje się
-    /// od nowa). Prawy klik przywraca OpcjaDomyslna. MultiWybor: w menu zaznacza się kilka opcji,
-    /// WybranaOpcja to pierwsza zaznaczona (bez zaznaczonych: opcja domyślna).
+    /// A filter in the bar above a list, shown as "caption: value". A click on the value opens a menu with the
+    /// default option (NapisDefault, WartoscDefault) and the added options; a choice reports a change (the list
+    /// reloads). A right click restores OpcjaDomyslna. With MultiWybor several options can be ticked in the menu,
+    /// and WybranaOpcja is the first ticked one (the default option when none is ticked).
     /// </summary>
     public class adFiltr : FlowLayoutPanel
     {
@@ -65,15 +65,15 @@ namespace adKontrolki.GridScheme
             wartosc.Font = new Font(Font, FontStyle.Underline);
         }
 
-        /// <summary>zgłaszane po wyborze opcji przez użytkownika</summary>
+        /// <summary>Raised after the user chooses an option.</summary>
         internal event EventHandler Zmieniono;
 
-        /// <summary>lista, którą filtr zawęża; na czas przeładowania dostaje kursor oczekiwania</summary>
+        /// <summary>The list this filter narrows. It shows the wait cursor while it reloads.</summary>
         public GridControl adGridView { get; set; }
 
         public string Napis { get => napis.Text; set => napis.Text = value; }
 
-        /// <summary>napis wybranej wartości</summary>
+        /// <summary>The text of the chosen value.</summary>
         public string NapisWartości { get => wartosc.Text; set => wartosc.Text = value; }
 
         public string NapisDefault
@@ -90,17 +90,17 @@ namespace adKontrolki.GridScheme
 
         public bool MultiWybor { get; set; }
 
-        /// <summary>przy wielokrotnym wyborze: zaznaczone opcje są wykluczane ("oprócz: ...")</summary>
+        /// <summary>With multiple choice, the ticked options are excluded ("oprócz: ...").</summary>
         public bool MultiWyborOdwroc { get; set; }
 
-        /// <summary>wybrana opcja; na początku opcja domyślna</summary>
+        /// <summary>The chosen option. At first it is the default option.</summary>
         public FiltrOpcja WybranaOpcja => MultiWybor ? opcje.FirstOrDefault(o => o.Zaznaczona) ?? domyslna : wybrana;
 
-        /// <summary>opcja przywracana prawym klikiem</summary>
+        /// <summary>The option restored by a right click.</summary>
         public FiltrOpcja OpcjaDomyslna { get; set; }
 
-        /// <param name="wybierz">od razu wybiera dodaną opcję</param>
-        /// <param name="zaladuj">wybór zgłasza zmianę (przeładowanie listy)</param>
+        /// <param name="wybierz">Chooses the added option at once.</param>
+        /// <param name="zaladuj">The choice reports a change (the list reloads).</param>
         public void DodajOpcje(FiltrOpcja opcja, bool wybierz = false, bool zaladuj = false)
         {
             opcje.Add(opcja);
@@ -110,7 +110,7 @@ namespace adKontrolki.GridScheme
                 PokazWybrana();
         }
 
-        /// <summary>wybiera opcję o wartości równej (Equals) podanej; bezZmiany = bez przeładowania listy</summary>
+        /// <summary>Chooses the option whose value Equals the given one. bezZmiany means no list reload.</summary>
         public void UstawWartoscEquals(object wartosc, bool bezZmiany)
         {
             FiltrOpcja o = Opcje.FirstOrDefault(x => Equals(x.Wartosc, wartosc));
@@ -118,7 +118,7 @@ namespace adKontrolki.GridScheme
                 Wybierz(o, !bezZmiany);
         }
 
-        /// <summary>wybiera opcję o podanym napisie (jeśli jest) bez zgłaszania zmiany</summary>
+        /// <summary>Chooses the option with the given text, if there is one, without reporting a change.</summary>
         internal void UstawWgNapisu(string napisOpcji)
         {
             FiltrOpcja o = Opcje.FirstOrDefault(x => x.Napis == napisOpcji);
@@ -127,8 +127,8 @@ namespace adKontrolki.GridScheme
         }
 
         /// <summary>
-        /// Wybiera (ze zgłoszeniem zmiany) opcję odpowiadającą wartości komórki listy: o tej samej
-        /// wartości albo o napisie równym tekstowi komórki (bez względu na wielkość liter).
+        /// Chooses, and reports as a change, the option matching a list cell's value: the option with the same
+        /// value, or the one whose text equals the cell's text (ignoring case).
         /// </summary>
         internal virtual void UstawWgKomorki(object wartoscKomorki)
         {
@@ -139,12 +139,12 @@ namespace adKontrolki.GridScheme
                 Wybierz(o, true);
         }
 
-        /// <summary>opcje w kolejności menu: domyślna, potem dodane</summary>
+        /// <summary>The options in menu order: the default one, then the added ones.</summary>
         protected virtual IEnumerable<FiltrOpcja> Opcje => new[] { domyslna }.Concat(opcje);
 
         protected virtual string NapisOpcji(FiltrOpcja o) => o.Napis;
 
-        /// <summary>wywoływane przed wyborem opcji z menu; false anuluje wybór</summary>
+        /// <summary>Called before an option is chosen from the menu. Returning false cancels the choice.</summary>
         protected virtual bool PrzedWyborem(FiltrOpcja o) => true;
 
         protected void Wybierz(FiltrOpcja o, bool zglos)
@@ -197,8 +197,8 @@ namespace adKontrolki.GridScheme
     }
 
     /// <summary>
-    /// Filtr okresu: opcje to rodzaje okresów liczone od dzisiaj; DataOd/DataDo podają zakres
-    /// (null = bez ograniczenia, obie daty włącznie). "zakres dat..." pyta o daty.
+    /// A period filter: the options are kinds of periods counted from today. DataOd/DataDo give the range
+    /// (null means no limit; both dates are inclusive). "zakres dat..." asks for the dates.
     /// </summary>
     public class adFiltrDaty : adFiltr
     {
@@ -226,13 +226,13 @@ namespace adKontrolki.GridScheme
             WartoscDefault = adRodzajDaty.Any;
         }
 
-        /// <summary>bez opcji domyślnej w menu</summary>
+        /// <summary>Leaves the default option out of the menu.</summary>
         public bool BezDowolna { get; set; }
 
-        /// <summary>w menu także okresy przyszłe (jutro, następne 7 dni)</summary>
+        /// <summary>The menu also offers future periods ("jutro", "następne 7 dni").</summary>
         public bool PrzyszleDaty { get; set; }
 
-        /// <summary>wybiera okres; dla Zakres daty od i do</summary>
+        /// <summary>Chooses a period. For Zakres it also takes the dates od and do.</summary>
         public void UstawWartosc(adRodzajDaty rodzaj, bool bezZmiany, DateTime? od, DateTime? @do)
         {
             if (rodzaj == adRodzajDaty.Zakres)
@@ -267,7 +267,7 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        /// <summary>data z komórki: zakres od tej daty do tej daty</summary>
+        /// <summary>A date from a cell gives the range from that date to the same date.</summary>
         internal override void UstawWgKomorki(object wartoscKomorki)
         {
             if (wartoscKomorki is DateTime data)
@@ -301,7 +301,7 @@ namespace adKontrolki.GridScheme
         }
     }
 
-    /// <summary>etykieta tekstowa</summary>
+    /// <summary>A text label.</summary>
     public class adLabel : Label
     {
     }

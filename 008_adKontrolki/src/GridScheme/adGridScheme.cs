@@ -13,11 +13,11 @@ using DevExpress.XtraGrid.Views.Grid;
 namespace adKontrolki.GridScheme
 {
     /// <summary>
-    /// Lista z paskiem filtrów. Pasek czyta się jak zdanie: NapisFiltrów, potem filtry
-    /// Filtr1..Filtr5, w osobnych wierszach filtry dat FiltrDaty1..5 (ukryte, dopóki ekran ich nie
-    /// pokaże) i Filtr6..Filtr10 (gdy DodatkoweFiltry). Zmiana filtra, przycisk odświeżania i
-    /// pierwsze pokazanie (gdy filtry nie są jeszcze wczytane) zgłaszają ZaladujListe. Kolumna 0
-    /// tabeli to obiekt wiersza: WybranyWiersz / WybraneWiersze zwracają go.
+    /// A list with a filter bar. The bar reads like a sentence: NapisFiltrów, then the filters
+    /// Filtr1..Filtr5, and on separate rows the date filters FiltrDaty1..5 (hidden until the screen shows
+    /// them) and Filtr6..Filtr10 (when DodatkoweFiltry is set). A filter change, the refresh button and the
+    /// first showing (when the filters are not loaded yet) raise ZaladujListe. Column 0 of the table holds
+    /// the row object, which WybranyWiersz / WybraneWiersze return.
     /// </summary>
     public class adGridScheme : UserControl
     {
@@ -59,7 +59,7 @@ namespace adKontrolki.GridScheme
             pasek.Controls.Add(licznik, 2, 0);
             pasek.Controls.Add(Save, 3, 0);
             UlozWiersze();
-            // wiersze filtrów zawijają się do szerokości paska
+            // The filter rows wrap to the width of the bar.
             wiersze.Resize += (s, e) =>
             {
                 foreach (Control w in new[] { wiersz1, wierszDaty, wiersz2 })
@@ -102,31 +102,33 @@ namespace adKontrolki.GridScheme
         public adFiltrDaty FiltrDaty4 => filtryDaty[3];
         public adFiltrDaty FiltrDaty5 => filtryDaty[4];
 
-        /// <summary>pokazuje drugi wiersz filtrów (Filtr6..Filtr10)</summary>
+        /// <summary>Shows the second row of filters (Filtr6..Filtr10).</summary>
         public bool DodatkoweFiltry { get => dodatkowe; set { dodatkowe = value; wiersz2.Visible = value; } }
 
-        /// <summary>wiersz filtrów dat przed wierszem Filtr1..Filtr5</summary>
+        /// <summary>Puts the date filter row before the Filtr1..Filtr5 row.</summary>
         public bool ZamienFiltry { get => zamien; set { zamien = value; UlozWiersze(); } }
 
         public bool UkryjBelke { get => ukryjBelke; set { ukryjBelke = value; pasek.Visible = !value; } }
 
-        /// <summary>liczba pozycji listy na pasku</summary>
+        /// <summary>Shows the number of list items on the bar.</summary>
         public bool Licznik { get => licznikWidoczny; set { licznikWidoczny = value; licznik.Visible = value; } }
 
         public string NapisFiltrów { get => napisFiltrow.Text; set => napisFiltrow.Text = value; }
 
-        /// <summary>hasło strony pomocy (F1)</summary>
+        /// <summary>The help page keyword (F1).</summary>
         public string HasloWiki { get; set; } = "";
 
-        /// <summary>dopisywany do nazwy zapisanego układu, gdy ta sama lista ma kilka układów</summary>
+        /// <summary>Appended to the saved layout's name when the same list has several layouts.</summary>
         public string SufixUkladu { get; set; } = "";
 
-        /// <summary>przycisk zapisu zapisuje też wybrane opcje filtrów; przywracane, gdy ekran wczyta filtry</summary>
+        /// <summary>
+        /// The save button also saves the chosen filter options. They are restored when the screen loads the filters.
+        /// </summary>
         public bool ZapisFiltrow { get; set; }
 
         /// <summary>
-        /// Ekran ustawia po dodaniu opcji filtrów (kontrolka nigdy tego nie zeruje). Przy ZapisFiltrow
-        /// ustawienie na true przywraca zapisane wybory filtrów.
+        /// The screen sets this after adding the filter options (the control never clears it). With ZapisFiltrow,
+        /// setting it to true restores the saved filter choices.
         /// </summary>
         public bool FiltryWczytane
         {
@@ -140,13 +142,16 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        /// <summary>true, gdy ostatnie ZaladujDane skończyło się bez wyjątku</summary>
+        /// <summary>True when the last ZaladujDane finished without an exception.</summary>
         public bool WorkerReady { get; private set; }
 
-        /// <summary>tabela ustawiana przez obsługę ZaladujDane</summary>
+        /// <summary>The table set by the ZaladujDane handler.</summary>
         public DataTable Tabela { get; set; }
 
-        /// <summary>zgłasza ZaladujDane i czeka na koniec; wyjątek obsługi = WorkerReady false, Tabela null</summary>
+        /// <summary>
+        /// Raises ZaladujDane and waits for it to end. An exception in the handler leaves WorkerReady false and
+        /// Tabela null.
+        /// </summary>
         public void WywolajZaladujDane()
         {
             WorkerReady = false;
@@ -190,15 +195,15 @@ namespace adKontrolki.GridScheme
                 wiersze.Controls.AddRange(new Control[] { wierszDaty, wiersz1, wiersz2 });
             else
                 wiersze.Controls.AddRange(new Control[] { wiersz1, wierszDaty, wiersz2 });
-            // napis filtrów zaczyna pierwszy wiersz
+            // The filter caption starts the first row.
             FlowLayoutPanel pierwszy = (FlowLayoutPanel)wiersze.Controls[0];
             pierwszy.Controls.Add(napisFiltrow);
             pierwszy.Controls.SetChildIndex(napisFiltrow, 0);
         }
 
-        // ---- kolumny ----
+        // ---- columns ----
 
-        /// <summary>ukrywa kolumny tak, że przywrócenie układu ich nie pokaże</summary>
+        /// <summary>Hides columns so that restoring the layout does not show them.</summary>
         public void UkryjCalkowicieKolumny(params int[] kolumny)
         {
             foreach (GridColumn k in Kolumny(kolumny))
@@ -209,8 +214,8 @@ namespace adKontrolki.GridScheme
         }
 
         /// <summary>
-        /// Łączy kolumny z filtrami paska (w parach wg pozycji): taką kolumnę filtruje się filtrem
-        /// paska, nie listą; dwuklik na wartości w kolumnie ustawia filtr paska na tę wartość.
+        /// Links columns to bar filters (paired by position). Such a column is filtered with the bar filter, not
+        /// in the list, and a double click on a value in the column sets the bar filter to that value.
         /// </summary>
         public void WylaczFiltry(int[] kolumny, params adFiltr[] filtry)
         {
@@ -222,10 +227,10 @@ namespace adKontrolki.GridScheme
 
         public void UstawTypDaty(params int[] kolumny) => Format(kolumny, FormatType.DateTime, "yyyy-MM-dd");
 
-        /// <summary>kolumny rysowane jak odnośnik (niebieskie, podkreślone)</summary>
+        /// <summary>Columns drawn as links (blue, underlined).</summary>
         public void PodlinkujKolumny(params int[] kolumny) => Styl(kolumny, FontStyle.Underline);
 
-        /// <summary>kolumny z numerem dokumentu (pogrubione; Ctrl + dwuklik otwiera dokument w ekranie)</summary>
+        /// <summary>Columns with a document number (bold; Ctrl + double click opens the document in the screen).</summary>
         public void UstawTypDokumentu(params int[] kolumny) => Styl(kolumny, FontStyle.Bold);
 
         void Styl(int[] kolumny, FontStyle styl)
@@ -234,7 +239,7 @@ namespace adKontrolki.GridScheme
                 styleKolumn[k.FieldName] = (styleKolumn.TryGetValue(k.FieldName, out FontStyle s) ? s : FontStyle.Regular) | styl;
         }
 
-        /// <summary>rysuje tekst komórek kolumn ze stylem (odnośnik, dokument)</summary>
+        /// <summary>Draws the cell text of the styled columns (link, document).</summary>
         void RysujStyl(object sender, RowCellCustomDrawEventArgs e)
         {
             if (e.Handled || e.Column == null || !styleKolumn.TryGetValue(e.Column.FieldName, out FontStyle styl))
@@ -256,18 +261,18 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        // ---- wiersze ----
+        // ---- rows ----
 
-        /// <summary>obiekt z kolumny 0 wiersza z fokusem; null, gdy nie ma</summary>
+        /// <summary>The column 0 object of the focused row, or null when there is none.</summary>
         public T WybranyWiersz<T>() where T : class => ObiektWiersza<T>(GridView.FocusedRowHandle);
 
-        /// <summary>obiekty z kolumny 0 zaznaczonych wierszy (pusta tablica, gdy nie ma)</summary>
+        /// <summary>The column 0 objects of the selected rows (an empty array when there are none).</summary>
         public T[] WybraneWiersze<T>() where T : class =>
             GridView.GetSelectedRows().Select(ObiektWiersza<T>).Where(o => o != null).ToArray();
 
         T ObiektWiersza<T>(int wiersz) where T : class => (GridView.GetRow(wiersz) as DataRowView)?.Row[0] as T;
 
-        // ---- układ kolumn ----
+        // ---- column layout ----
 
         class UkladKolumny
         {
@@ -276,7 +281,7 @@ namespace adKontrolki.GridScheme
             public bool Widoczna;
         }
 
-        /// <summary>zapamiętuje szerokość, kolejność i widoczność kolumn (wg nazw), gdy lista ma kolumny</summary>
+        /// <summary>Remembers the columns' width, order and visibility (by name) when the list has columns.</summary>
         public void ZalpamietajUklad()
         {
             if (GridView.Columns.Count > 0)
@@ -284,8 +289,8 @@ namespace adKontrolki.GridScheme
         }
 
         /// <summary>
-        /// Przywraca zapamiętany układ na kolumnach o tych samych nazwach; bez zapamiętanego
-        /// bierze układ zapisany przyciskiem zapisu.
+        /// Restores the remembered layout on the columns with the same names. Without a remembered one it takes
+        /// the layout saved with the save button.
         /// </summary>
         public void PrzywrocUklad()
         {
@@ -305,7 +310,7 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        /// <summary>zapisuje układ kolumn (i przy ZapisFiltrow wybory filtrów) na stałe</summary>
+        /// <summary>Saves the column layout (and, with ZapisFiltrow, the filter choices) permanently.</summary>
         internal void ZapiszUstawienia()
         {
             ZalpamietajUklad();
@@ -331,7 +336,7 @@ namespace adKontrolki.GridScheme
             filtry.Select((f, i) => new KeyValuePair<string, adFiltr>("Filtr" + (i + 1), f))
                 .Concat(filtryDaty.Select((f, i) => new KeyValuePair<string, adFiltr>("FiltrDaty" + (i + 1), f)));
 
-        /// <summary>wiersze zapisanych ustawień rozbite na pola (odczyt raz, przy pierwszej potrzebie)</summary>
+        /// <summary>The lines of the saved settings split into fields (read once, when first needed).</summary>
         IEnumerable<string[]> Zapisany
         {
             get
@@ -345,7 +350,7 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        /// <summary>nazwa zapisanego układu: ekran (najbliższa kontrolka użytkownika lub okno), lista i SufixUkladu</summary>
+        /// <summary>The saved layout's name: the screen (nearest user control or form), the list and SufixUkladu.</summary>
         protected string KluczUkladu
         {
             get
@@ -357,16 +362,16 @@ namespace adKontrolki.GridScheme
             }
         }
 
-        /// <summary>odczyt zapisanych ustawień (null = brak); ta lista ich nie przechowuje</summary>
+        /// <summary>Reads the saved settings (null when there are none). This list does not store them.</summary>
         protected virtual string WczytajUklad() => null;
 
-        /// <summary>trwały zapis ustawień; ta lista ich nie przechowuje</summary>
+        /// <summary>Saves the settings permanently. This list does not store them.</summary>
         protected virtual void ZapiszUklad(string ustawienia)
         {
         }
     }
 
-    /// <summary>przycisk odświeżenia listy; po przeładowaniu wraca fokus do listy GridControl</summary>
+    /// <summary>The list refresh button. After the reload the focus goes back to the GridControl list.</summary>
     public class adGridButton : Button
     {
         public GridControl GridControl { get; set; }
@@ -378,7 +383,10 @@ namespace adKontrolki.GridScheme
         }
     }
 
-    /// <summary>przycisk zapisu układu kolumn (i filtrów) listy Grid; Grid null = lista, w której leży</summary>
+    /// <summary>
+    /// The button that saves the column layout (and filters) of the Grid list. With Grid null it is the list the button
+    /// lies in.
+    /// </summary>
     public class adSave : Button
     {
         public adSave()
@@ -402,7 +410,7 @@ namespace adKontrolki.GridScheme
         protected override void OnPaint(PaintEventArgs pevent)
         {
             base.OnPaint(pevent);
-            // dyskietka
+            // Draws a floppy disk.
             var r = new Rectangle(Width / 2 - 7, Height / 2 - 7, 14, 14);
             pevent.Graphics.FillRectangle(Brushes.SteelBlue, r);
             pevent.Graphics.FillRectangle(Brushes.White, r.X + 3, r.Y + 1, 8, 5);

@@ -5,8 +5,8 @@ using DevExpress.XtraEditors;
 namespace adKontrolki.Layout
 {
     /// <summary>
-    /// Pole formularza: napis (CaptionControl) po lewej i edytor (ValueControl) wypełniający resztę.
-    /// ReadOnly blokuje edytor i wyszarza napis; Error zaznacza pole jako błędne.
+    /// A form field: a caption (CaptionControl) on the left and an editor (ValueControl) filling the rest.
+    /// ReadOnly locks the editor and greys out the caption; Error marks the field as invalid.
     /// </summary>
     public abstract class adPole<T> : UserControl where T : Control, new()
     {
@@ -24,10 +24,10 @@ namespace adKontrolki.Layout
         public Label CaptionControl => napis;
         public T ValueControl { get; }
 
-        /// <summary>tekst napisu</summary>
+        /// <summary>The caption text.</summary>
         public string Napis { get => napis.Text; set => napis.Text = value; }
 
-        /// <summary>szerokość napisu w pikselach</summary>
+        /// <summary>The caption width in pixels.</summary>
         public int SzerokoscNapisu { get => napis.Width; set => napis.Width = value; }
 
         public bool ReadOnly
@@ -54,7 +54,7 @@ namespace adKontrolki.Layout
         protected abstract void UstawTylkoOdczyt(bool tylkoOdczyt);
     }
 
-    /// <summary>lista wyboru; Value = wybrany element</summary>
+    /// <summary>A choice list. Value is the selected item.</summary>
     public class adPoleList : adPole<ComboBox>
     {
         public adPoleList()
@@ -67,7 +67,7 @@ namespace adKontrolki.Layout
         protected override void UstawTylkoOdczyt(bool tylkoOdczyt) => ValueControl.Enabled = !tylkoOdczyt;
     }
 
-    /// <summary>pole tekstowe</summary>
+    /// <summary>A text field.</summary>
     public class adPoleText2 : adPole<TextBox>
     {
         public string Value { get => ValueControl.Text; set => ValueControl.Text = value; }
@@ -75,7 +75,7 @@ namespace adKontrolki.Layout
         protected override void UstawTylkoOdczyt(bool tylkoOdczyt) => ValueControl.ReadOnly = tylkoOdczyt;
     }
 
-    /// <summary>pole wyboru tak/nie; Value = ValueControl.Checked</summary>
+    /// <summary>A yes/no check box. Value is ValueControl.Checked.</summary>
     public class adPoleCheckBox : adPole<CheckEdit>
     {
         public bool Value { get => ValueControl.Checked; set => ValueControl.Checked = value; }
@@ -83,7 +83,7 @@ namespace adKontrolki.Layout
         protected override void UstawTylkoOdczyt(bool tylkoOdczyt) => ValueControl.Properties.ReadOnly = tylkoOdczyt;
     }
 
-    /// <summary>pole liczbowe (ilości: od 0, do miliarda)</summary>
+    /// <summary>A numeric field (quantities from 0 up to a billion).</summary>
     public class adPoleNumeric : adPole<NumericUpDown>
     {
         public adPoleNumeric()

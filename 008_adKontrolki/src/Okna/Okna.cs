@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace adKontrolki.Okna
 {
     /// <summary>
-    /// Okno pytające o jedną wartość: napis, edytor (ValueControl), OK i Anuluj. OK (Enter)
-    /// zapisuje wynik przez Zatwierdz; Anuluj (Esc) zamyka bez wyniku.
+    /// A window asking for one value: a caption, an editor (ValueControl), OK and Anuluj. OK (Enter) stores
+    /// the result through Zatwierdz; Anuluj (Esc) closes without a result.
     /// </summary>
     public abstract class adInputBox<T> : Form where T : Control, new()
     {
@@ -30,7 +30,7 @@ namespace adKontrolki.Okna
 
         public T ValueControl { get; }
 
-        /// <summary>pokazuje okno z tytułem i napisem; wynik w ResultValue po OK</summary>
+        /// <summary>Shows the window with a title and a caption. After OK the result is in ResultValue.</summary>
         protected DialogResult Pokaz(string tytul, string etykieta)
         {
             Text = tytul;
@@ -38,11 +38,11 @@ namespace adKontrolki.Okna
             return ShowDialog();
         }
 
-        /// <summary>przepisuje wartość edytora do wyniku</summary>
+        /// <summary>Copies the editor's value to the result.</summary>
         protected abstract void Zatwierdz();
     }
 
-    /// <summary>okno z liczbą</summary>
+    /// <summary>A window for a number.</summary>
     public class adInputNumericBox : adInputBox<NumericUpDown>
     {
         public decimal ResultValue { get; private set; }
@@ -61,7 +61,7 @@ namespace adKontrolki.Okna
         protected override void Zatwierdz() => ResultValue = ValueControl.Value;
     }
 
-    /// <summary>okno z datą; po OK ResultValue ma wartość</summary>
+    /// <summary>A window for a date. After OK, ResultValue has a value.</summary>
     public class adInputDateBox : adInputBox<DateTimePicker>
     {
         public DateTime? ResultValue { get; private set; }
@@ -79,7 +79,10 @@ namespace adKontrolki.Okna
         protected override void Zatwierdz() => ResultValue = ValueControl.Value.Date;
     }
 
-    /// <summary>okno wyboru z listy; pierwsza pozycja (napis pusty) oznacza brak wyboru: ResultValue = default</summary>
+    /// <summary>
+    /// A window for choosing from a list. The first item (the empty text) means no choice, which gives
+    /// ResultValue = default.
+    /// </summary>
     public class adInputListBox<T> : adInputBox<ComboBox>
     {
         T[] elementy = new T[0];

@@ -9,9 +9,9 @@ namespace adKontrolkiADVv2.adBazaERPext
     public static class DokumentyMgrExt
     {
         /// <summary>
-        /// Dokumenty wg filtrów ekranu: null = bez filtra; daty z wybranych okresów filtrów dat
-        /// (wystawienia i terminu realizacji); uzytkownik = użytkownik ERP wystawiający dokument,
-        /// wystawca = nazwisko wpisane na dokumencie jako wystawiający.
+        /// Documents by the screen's filters, where null means no filter. The dates come from the periods chosen in
+        /// the date filters (issue date and fulfilment date). uzytkownik is the ERP user who issues the document, and
+        /// wystawca is the name entered on the document as its issuer.
         /// </summary>
         public static bool PobierzDokumenty(this IDokumentyMgr mgr, out IDokumentERP[] dokumenty, out string komunikat,
             TypDokumentuGT? typ, IMagazynERP magazyn, IUzytkownikERP uzytkownik, string wystawca,
@@ -25,7 +25,7 @@ namespace adKontrolkiADVv2.adBazaERPext
             return true;
         }
 
-        /// <summary>ostatnia sekunda dnia, żeby dokumenty z godziną w dniu końcowym też się mieściły</summary>
+        /// <summary>The last second of the day, so that documents with a time on the end day are included too.</summary>
         static DateTime? KoniecDnia(DateTime? data) => data?.Date.AddDays(1).AddSeconds(-1);
     }
 }

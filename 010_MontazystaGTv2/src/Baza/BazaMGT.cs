@@ -7,17 +7,17 @@ using adBaza;
 namespace MontazystaGTv2.Baza
 {
     /// <summary>
-    /// Baza modułu montażysty: tabele programu (prefiks _montazystaGT) w bazie ERP.
-    /// Tabelę flag (_montazystaGT_Flaga) zakłada sam program.
+    /// The assembler module's database: the program's tables (prefix _montazystaGT) in the ERP database.
+    /// The flag table (_montazystaGT_Flaga) is created by the program itself.
     /// </summary>
     public class BazaMGT
     {
-        /// <summary>dostęp SQL do bazy ERP, w której są tabele programu</summary>
+        /// <summary>SQL access to the ERP database that holds the program's tables.</summary>
         public MSSQL Baza { get; private set; }
-        /// <summary>connection string podany przy uruchomieniu (z hasłem); z nim startuje Sfera</summary>
+        /// <summary>The connection string given at start-up (with the password). Sfera is started with it.</summary>
         public string OryginalnyCS { get; private set; }
 
-        // tabele programu zakładane przy uruchomieniu, gdy ich brak
+        // The program's tables, created at start-up when they are missing.
         private static readonly KeyValuePair<string, string>[] Tabele =
         {
             new KeyValuePair<string, string>("_montazystaGT_Ustawienia",
@@ -27,7 +27,7 @@ namespace MontazystaGTv2.Baza
                 "CREATE TABLE _montazystaGT_Montaz (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Komplet_Id int NOT NULL, Ilosc decimal(18,4) NOT NULL, " +
                 "Uzytkownik_Id int NOT NULL, Pochodzenie int NOT NULL, Rodzaj int NOT NULL, Uwagi nvarchar(max) NULL, Data datetime NOT NULL, " +
                 "DokumentRW_NrPelny nvarchar(max) NULL, DokumentPW_NrPelny nvarchar(max) NULL)"),
-            // dokumenty montażu: para RW/PW na każdą partię
+            // The assembly documents: one RW/PW pair for each batch.
             new KeyValuePair<string, string>("_montazystaGT_MontazDokument",
                 "CREATE TABLE _montazystaGT_MontazDokument (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Montaz_Id int NOT NULL, " +
                 "DokumentRW_Id int NOT NULL, DokumentPW_Id int NOT NULL)"),
@@ -40,7 +40,7 @@ namespace MontazystaGTv2.Baza
         };
 
         /// <summary>
-        /// Łączy z bazą ERP i zakłada brakujące tabele programu. false = błąd (opis w blad).
+        /// Connects to the ERP database and creates the missing program tables. False is an error (described in blad).
         /// </summary>
         public static bool Uruchom(out BazaMGT baza, out string blad, string connectionString)
         {

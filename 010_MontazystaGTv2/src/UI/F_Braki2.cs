@@ -7,9 +7,9 @@ using adBazaERP.Encje;
 namespace MontazystaGTv2.UI
 {
     /// <summary>
-    /// Braki składników kompletu w magazynie: dla każdego składnika potrzeba na podaną ilość kompletów, stan
-    /// (podkompletów wg kodu dostawy, gdy wgKoduDostawy) i brak. Z pytaniem: Tak = montować mimo braków, Nie = przerwać;
-    /// bez pytania tylko informacja.
+    /// A kit's component shortages in a warehouse: for each component, the need for the given number of kits, the
+    /// stock (of sub-kits by delivery code, when wgKoduDostawy) and the shortage. With the question, Tak means assemble
+    /// despite the shortages and Nie means stop; without the question the window only informs.
     /// </summary>
     public class F_Braki2 : Form
     {
@@ -37,11 +37,12 @@ namespace MontazystaGTv2.UI
             foreach (ISkladnikERP s in komplet.Skladniki.Where(x => x.Ilosc > 0m && x.SkladnikKompletu.Rodzaj != RodzajTowaruERP.Usluga))
             {
                 ITowarERP t = s.SkladnikKompletu;
-                // stany czytane z bazy na nowo
+                // Clearing these makes the stock levels be read from the database again.
                 t.StanyMagazynowe = null;
                 t.StanyMagazynoweKodowDostaw = null;
                 decimal potrzeba = s.Ilosc / komplet.PrzelicznikJm * ilosc;
-                // wg kodu dostawy liczą się podkomplety (przyjęte z tym kodem), surowce wg całego stanu
+                // By delivery code only sub-kits (received with that code) count; raw materials count by their
+                // whole stock.
                 decimal stan = wgKoduDostawy && t.Rodzaj == RodzajTowaruERP.Komplet
                     ? t.StanyMagazynoweKodowDostaw.Where(x => x.Magazyn_Id == magazynId && x.KodDostawy == kodDostawy).Sum(x => x.Stan)
                     : t.StanyMagazynowe.Where(x => x.Magazyn_Id == magazynId).Sum(x => x.Stan);
@@ -80,7 +81,7 @@ namespace MontazystaGTv2.UI
             Controls.Add(przyciski);
         }
 
-        /// <summary>pokazuje braki; z pytaniem zwraca Yes (montować mimo braków) albo No</summary>
+        /// <summary>Shows the shortages. With the question it returns Yes (assemble despite shortages) or No.</summary>
         public static DialogResult PopUp(ITowarERP komplet, int magazynId, decimal ilosc, string kodDostawy, bool wgKoduDostawy, bool wszystkieSkladniki, bool pytaj)
         {
             using (var f = new F_Braki2(komplet, magazynId, ilosc, kodDostawy, wgKoduDostawy, wszystkieSkladniki, pytaj))

@@ -6,26 +6,26 @@ using System.Runtime.InteropServices;
 
 namespace InsERT
 {
-    /// <summary>status dokumentu w automacji</summary>
+    /// <summary>The status of a document in the automation.</summary>
     public enum SubiektDokumentStatusEnum
     {
         Wykonany = 1,
         Odlozony = 2
     }
 
-    /// <summary>według czego wyszukać towar</summary>
+    /// <summary>What goods are looked up by.</summary>
     public enum TowarParamWyszukEnum
     {
         Identyfikator = 5
     }
 
-    /// <summary>obiekt główny automatu: połączenie z bazą i uruchomienie programu</summary>
+    /// <summary>The main automation object: the database connection and the start of the program.</summary>
     [ComImport, Guid("F5CD5C7F-DDA0-40EF-80A9-8862B970325A"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface GT
     {
-        /// <summary>connection string bazy firmy</summary>
+        /// <summary>The connection string of the company database.</summary>
         string Baza { get; set; }
-        /// <summary>identyfikator operatora (uz_Id); -1 = pierwszy aktywny</summary>
+        /// <summary>The operator's id (uz_Id); -1 means the first active operator.</summary>
         int Operator { get; set; }
         Subiekt UruchomSubiekta();
         Navireo UruchomNavireo();
@@ -36,7 +36,7 @@ namespace InsERT
     {
         SuDokumentyManager SuDokumentyManager { get; }
         TowaryManager TowaryManager { get; }
-        /// <summary>magazyn sesji: nowe dokumenty dostają ten magazyn</summary>
+        /// <summary>The session's warehouse: new documents get this warehouse.</summary>
         int MagazynId { get; set; }
         void Zakoncz();
     }
@@ -57,7 +57,7 @@ namespace InsERT
         SuDokument DodajMM();
         SuDokument DodajRW();
         SuDokument DodajPW();
-        /// <summary>nowe zamówienie do dostawcy</summary>
+        /// <summary>A new order to a supplier.</summary>
         SuDokument DodajZD();
     }
 
@@ -65,46 +65,46 @@ namespace InsERT
     public interface SuDokument
     {
         SubiektDokumentStatusEnum StatusDokumentu { get; set; }
-        /// <summary>zapis; gdy brakuje towaru na stanie rzuca wyjątek, a braki są w PozycjeBrakujace</summary>
+        /// <summary>Saves; when goods are short in stock it throws, with the shortages in PozycjeBrakujace.</summary>
         void Zapisz();
-        /// <summary>próba zapisu bez zapisywania: wypełnia PozycjeBrakujace</summary>
+        /// <summary>A trial save that saves nothing: it fills PozycjeBrakujace.</summary>
         void ZapiszSymulacja();
         SuBraki PozycjeBrakujace { get; }
-        /// <summary>magazyn dokumentu (dla MM: wydający)</summary>
+        /// <summary>The document's warehouse (for an MM: the issuing one).</summary>
         int MagazynNadawczyId { get; set; }
-        /// <summary>magazyn przyjmujący MM</summary>
+        /// <summary>The receiving warehouse of an MM.</summary>
         int MagazynOdbiorczyId { get; set; }
         object DataWystawienia { get; set; }
         object DataMagazynowa { get; set; }
         SuPozycje Pozycje { get; }
         string Uwagi { get; set; }
-        /// <summary>kategoria (sl_Kategoria); 0 = brak</summary>
+        /// <summary>The category (sl_Kategoria); 0 means none.</summary>
         int KategoriaId { get; set; }
-        /// <summary>poziom ceny (1..10), z którego pozycje dodane później biorą cenę; 0 = bez ceny</summary>
+        /// <summary>The price level (1..10) positions added later take their price from; 0 means no price.</summary>
         int PoziomCen { get; set; }
-        /// <summary>identyfikator dokumentu; null, dopóki nie zapisano</summary>
+        /// <summary>The document's id; null until the document is saved.</summary>
         object Identyfikator { get; }
         string NumerPelny { get; }
         void Wyswietl(bool tylkoDoOdczytu);
         void Zamknij();
         void Usun(bool pytaj);
-        /// <summary>kontrahent dokumentu (dostawca ZD); 0 = brak</summary>
+        /// <summary>The document's partner (the supplier of a ZD); 0 means none.</summary>
         int KontrahentId { get; set; }
     }
 
     [ComImport, Guid("7F3CC834-3378-4496-B5A6-ACB7B337163B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface SuPozycje
     {
-        /// <summary>dodaje pozycję towaru o podanym id; zwraca SuPozycja</summary>
+        /// <summary>Adds a position for the goods with the given id; returns a SuPozycja.</summary>
         object Dodaj(object towarId);
     }
 
     [ComImport, Guid("061CF91C-D839-4588-A2C9-6D4B4DD2F4E8"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface SuPozycja
     {
-        /// <summary>ilość w jednostce magazynowej</summary>
+        /// <summary>The quantity in the warehouse unit.</summary>
         decimal IloscJm { get; set; }
-        /// <summary>kod dostawy, z której wydać albo pod którym przyjąć</summary>
+        /// <summary>The code of the delivery to issue from, or to receive under.</summary>
         string KodDostawy { get; set; }
     }
 
@@ -112,7 +112,7 @@ namespace InsERT
     public interface SuBraki
     {
         int Liczba { get; }
-        /// <summary>brak o numerze 1..Liczba (SuBrak)</summary>
+        /// <summary>The shortage numbered 1..Liczba (a SuBrak).</summary>
         object get_Element(object indeks);
     }
 
@@ -120,7 +120,7 @@ namespace InsERT
     public interface SuBrak
     {
         int TowarId { get; }
-        /// <summary>brakująca ilość</summary>
+        /// <summary>The missing quantity.</summary>
         decimal Brak { get; }
     }
 
@@ -128,7 +128,7 @@ namespace InsERT
     public interface TowaryManager
     {
         Towar WczytajTowarWg(object wartosc, TowarParamWyszukEnum wg);
-        /// <summary>nowa kartoteka towaru, zapisywana z okna kartoteki (Wyswietl)</summary>
+        /// <summary>A new goods record, saved from the goods card window (Wyswietl).</summary>
         Towar DodajTowar();
     }
 
@@ -136,10 +136,10 @@ namespace InsERT
     public interface Towar
     {
         string Symbol { get; }
-        /// <summary>rodzaj: 1 towar, 2 usługa, 4 opakowanie, 8 komplet</summary>
+        /// <summary>The kind: 1 goods, 2 service, 4 packaging, 8 kit.</summary>
         int Rodzaj { get; set; }
         void Zamknij();
-        /// <summary>okno kartoteki towaru; gdy nie tylko do odczytu, zapisuje z niego towar</summary>
+        /// <summary>The goods card window; when it is not read-only, the goods are saved from it.</summary>
         void Wyswietl(bool tylkoDoOdczytu);
     }
 }

@@ -13,9 +13,9 @@ namespace InsERT
     internal class Dokument : SuDokument
     {
         public const int TypMM = 10, TypPW = 11, TypRW = 12, TypZD = 13;
-        // dok_Status: wartości StatusDokumentuGT bazy
+        // dok_Status: the database's StatusDokumentuGT values.
         private const int StatusWykonany = 2, StatusOdlozony = 4;
-        // dok_Typ dokumentów wydających towar: FS, WZ, RW
+        // dok_Typ of the documents that issue goods: FS, WZ, RW.
         private static readonly int[] TypyWydania = { 1, 2, TypRW };
 
         private readonly Sesja sesja;
@@ -31,7 +31,7 @@ namespace InsERT
         public int MagazynOdbiorczyId { get; set; }
         public object DataWystawienia { get; set; } = DateTime.Today;
         private object dataMagazynowa;
-        /// <summary>data magazynowa; bez niej data wystawienia</summary>
+        /// <summary>The warehouse date; without one, the issue date.</summary>
         public object DataMagazynowa
         {
             get { return dataMagazynowa ?? DataWystawienia; }
@@ -154,7 +154,7 @@ namespace InsERT
             }
         }
 
-        /// <summary>ruchy magazynowe dokumentu w jego obecnym stanie (usługi nie mają stanów)</summary>
+        /// <summary>The document's stock movements in its present state (services have no stock).</summary>
         private List<Ruch> Ruchy()
         {
             var ruchy = new List<Ruch>();
@@ -173,8 +173,9 @@ namespace InsERT
         }
 
         /// <summary>
-        /// Zapis (albo usunięcie) w jednej transakcji: stan zmienia się o różnicę ruchów dokumentu nowego
-        /// i zapisanego. Brak na stanie cofa transakcję; symulacja zawsze ją cofa.
+        /// Saves (or deletes) in one transaction: the stock changes by the difference between the movements of
+        /// the new document and of the saved one. A shortage in stock rolls the transaction back; a simulation
+        /// always rolls it back.
         /// </summary>
         private void Wykonaj(bool symulacja, bool usun)
         {
@@ -220,7 +221,9 @@ namespace InsERT
             zapisaneRuchy = nowe;
         }
 
-        /// <summary>braki: stan po zmianie poniżej zera, w magazynie albo w dostawie o danym kodzie</summary>
+        /// <summary>
+        /// The shortages: stock below zero after the change, in the warehouse or in the delivery with the given code.
+        /// </summary>
         private static List<BrakSfery> SprawdzStany(SqlConnection con, SqlTransaction tr, List<Ruch> zmiany)
         {
             var braki = new List<BrakSfery>();
@@ -278,7 +281,7 @@ namespace InsERT
             }
         }
 
-        /// <summary>zmiana stanu towaru w magazynie (i w dostawie o kodzie, gdy jest)</summary>
+        /// <summary>A change of goods stock in a warehouse (and in the delivery with that code, if any).</summary>
         private class Ruch
         {
             public readonly int TowarId, MagazynId;

@@ -19,7 +19,7 @@ namespace InsERT
         private static readonly Dictionary<IntPtr, KeyValuePair<IntPtr, int>> obiekty = new Dictionary<IntPtr, KeyValuePair<IntPtr, int>>();
         private static IntPtr vtable;
 
-        /// <summary>obiekt COM (RCW) dla obiektu zarządzanego, widziany jako interfejs T</summary>
+        /// <summary>A COM object (RCW) for the managed object, seen as interface T.</summary>
         public static T Owin<T>(object obiekt) where T : class
         {
             if (obiekt == null)
@@ -60,7 +60,7 @@ namespace InsERT
                 ppv = IntPtr.Zero;
                 return hr;
             }
-            // kopia wskaźnika interfejsu CCW (vtable i CCW), której środowisko nie zna jako swojego CCW
+            // A copy of the CCW's interface pointer (vtable and CCW) that the runtime does not know as its own CCW.
             ppv = Marshal.AllocHGlobal(2 * IntPtr.Size);
             Marshal.WriteIntPtr(ppv, 0, Marshal.ReadIntPtr(wsk, 0));
             Marshal.WriteIntPtr(ppv, IntPtr.Size, Marshal.ReadIntPtr(wsk, IntPtr.Size));

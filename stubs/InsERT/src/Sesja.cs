@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 
 namespace InsERT
 {
-    /// <summary>tworzy obiekt automatu, jak CoCreateInstance klasy GT programu</summary>
+    /// <summary>Creates the automation object, as CoCreateInstance of the program's GT class does.</summary>
     public static class Automat
     {
         public static GT UtworzGT()
@@ -29,7 +29,10 @@ namespace InsERT
             return Kom.Owin<Navireo>(Uruchom("inspdmQuattro"));
         }
 
-        /// <summary>sesja na bazie oznaczonej właściwością rozszerzoną programu, dla operatora (lub pierwszego aktywnego)</summary>
+        /// <summary>
+        /// A session on the database marked with the program's extended property, for the operator (or the first
+        /// active one).
+        /// </summary>
         private Sesja Uruchom(string znacznik)
         {
             using (var con = Sql.Otworz(Baza))
@@ -46,7 +49,7 @@ namespace InsERT
         }
     }
 
-    /// <summary>sesja programu; ta sama dla Subiekta GT i Navireo</summary>
+    /// <summary>The program session; the same one for Subiekt GT and Navireo.</summary>
     internal class Sesja : Subiekt, Navireo, SuDokumentyManager, TowaryManager
     {
         public readonly string Baza;
@@ -122,7 +125,7 @@ namespace InsERT
                 okno.ShowDialog();
         }
 
-        /// <summary>zapis kartoteki z okna: nowy towar dostaje identyfikator</summary>
+        /// <summary>Saves the goods record from the window: new goods get an id.</summary>
         internal void ZapiszKartoteke(string symbol, string nazwa, string jm)
         {
             using (var con = Sql.Otworz(sesja.Baza))

@@ -8,7 +8,7 @@ namespace InsERT
 {
     internal static class Sql
     {
-        /// <summary>polecenie z parametrami podanymi parami: nazwa, wartość (null = DBNull)</summary>
+        /// <summary>A command with its parameters given in pairs: name, value (null means DBNull).</summary>
         public static SqlCommand Polecenie(SqlConnection con, SqlTransaction tr, string sql, params object[] parametry)
         {
             var cmd = new SqlCommand(sql, con, tr);

@@ -22,12 +22,12 @@ namespace NexoSfera
         private readonly int magazynId;
         private readonly List<Pozycja> pozycje = new List<Pozycja>();
 
-        /// <summary>0, dopóki nie zapisano</summary>
+        /// <summary>0 until the document is saved.</summary>
         public int Id { get; private set; }
         public string NumerPelny { get; private set; } = "";
         public DateTime DataWystawienia { get; set; } = DateTime.Today;
         public string Uwagi { get; set; } = "";
-        /// <summary>0 = bez kategorii</summary>
+        /// <summary>0 means no category.</summary>
         public int KategoriaId { get; set; }
 
         internal DokumentMagazynowy(SferaProxy sfera, int typ, int magazynId)
@@ -54,7 +54,7 @@ namespace NexoSfera
             }
         }
 
-        /// <summary>pozycja: asortyment, ilość w jednostce podstawowej, kod dostawy (null = bez)</summary>
+        /// <summary>Adds a position: assortment item, quantity in the basic unit, delivery code (null = none).</summary>
         public void DodajPozycje(int asortymentId, decimal ilosc, string kodDostawy)
         {
             pozycje.Add(new Pozycja(asortymentId, ilosc, kodDostawy));
@@ -108,7 +108,10 @@ namespace NexoSfera
             }
         }
 
-        /// <summary>zmienia stany o ilości pozycji razy znak (usługi bez stanów); stan poniżej zera: wyjątek z brakami</summary>
+        /// <summary>
+        /// Changes the stock by the positions' quantities times znak (services have no stock); stock below zero
+        /// throws with the shortages.
+        /// </summary>
         private void ZmienStany(SqlConnection con, SqlTransaction tr, decimal znak)
         {
             var braki = new List<string>();

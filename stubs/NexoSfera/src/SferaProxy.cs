@@ -36,7 +36,7 @@ namespace NexoSfera
 
     public class SferaProxy : IDisposable
     {
-        // tabele, bez których Sfera nie pracuje
+        // The tables Sfera cannot work without.
         private static readonly string[] Tabele = { "Asortymenty", "Magazyny", "StanyMagazynowe", "StanyDostaw", "Dokumenty", "PozycjeDokumentu", "Uzytkownicy" };
 
         internal readonly string Baza;
@@ -54,8 +54,8 @@ namespace NexoSfera
         }
 
         /// <summary>
-        /// Przygotowanie Sfery: sprawdza bazę tabela po tabeli (postęp w InitializeChanged). Błąd idzie do
-        /// InitializeException, a bez jego obsługi jest rzucany.
+        /// Prepares the Sfera: checks the database table by table (progress in InitializeChanged). An error goes
+        /// to InitializeException, and is thrown when nothing handles that event.
         /// </summary>
         public void Initialize(bool aktualizujBaze, bool trybSerwisowy, int liczbaWatkow, bool pomijajCache)
         {
@@ -80,7 +80,10 @@ namespace NexoSfera
             InitializeCompleted?.Invoke(this, new InitializeCompletedEventArgs());
         }
 
-        /// <summary>logowanie operatora (Uzytkownicy.Guid, jawne hasło stand-ina); zły operator albo hasło: wyjątek</summary>
+        /// <summary>
+        /// Logs the operator in (Uzytkownicy.Guid, the stand-in's plain-text password); a wrong operator or password
+        /// throws.
+        /// </summary>
         public void Zaloguj(Guid operatorGuid, string haslo)
         {
             using (var con = Sql.Otworz(Baza))

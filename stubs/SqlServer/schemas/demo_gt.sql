@@ -23,7 +23,7 @@ GO
 INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_Adres, adr_Kod, adr_Miejscowosc)
     VALUES (1, 1, 'Sklep Meblowy Klient', 'ul. Handlowa 5', '26-600', 'Radom')
 GO
--- towary 1 blat, 2 noga, 3 wkręt, 4 stół (komplet: 1 blat, 4 nogi, 8 wkrętów)
+-- Goods 1 table top, 2 leg, 3 screw, 4 table (a kit: 1 table top, 4 legs, 8 screws).
 INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa) VALUES (1, 'BLAT', 'Blat dębowy 120x80', 1)
 GO
 INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa, tw_IdGrupa) VALUES (1, 'NOGA', 'Noga stołowa 72 cm', 1)
@@ -48,7 +48,7 @@ INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (3, 1, 200)
 GO
 INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan, st_StanRez) VALUES (4, 1, 2, 1)
 GO
--- ZK 1 (zamówienie od klienta, niezrealizowane bez rezerwacji) i odłożona WZ 1 do niego
+-- ZK 1 (a customer order, not fulfilled, without reservation) and the held WZ 1 for it.
 INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_Nr, dok_NrPelny, dok_DataWyst, dok_TerminRealizacji, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil)
     VALUES (3, 7, 1, 'ZK 1/MAG', GETDATE(), GETDATE(), 1, 1, 1, 1, 'Jan Kowalski')
 GO

@@ -4,7 +4,7 @@
 -- and status columns are the values of the adBazaERP.Encje enums (RodzajTowaruERP, TypDokumentuGT,
 -- PodTypDokumentuGT, StatusDokumentuGT, StatusUzytkownikaERP, TypAdresuERP).
 
--- słowniki
+-- Dictionaries.
 CREATE TABLE sl_Magazyn (
     mag_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     mag_Symbol nvarchar(20) NOT NULL,
@@ -26,7 +26,7 @@ CREATE TABLE sl_Kategoria (
     kat_Nazwa nvarchar(50) NOT NULL
 )
 GO
--- parametry towarów: nazwy ośmiu pól własnych i dziesięciu poziomów cen (jeden wiersz, twp_Id = 1)
+-- Goods parameters: the names of the eight custom fields and of the ten price levels (one row, twp_Id = 1).
 CREATE TABLE tw_Parametr (
     twp_Id int NOT NULL PRIMARY KEY,
     twp_NazwaPole1 nvarchar(50) NOT NULL DEFAULT '',
@@ -49,12 +49,12 @@ CREATE TABLE tw_Parametr (
     twp_NazwaCeny10 nvarchar(50) NOT NULL DEFAULT ''
 )
 GO
--- wiersz parametrów, jaki ma każda nowa baza: trzy nazwane poziomy cen
+-- The parameter row every new database has: three named price levels.
 INSERT INTO tw_Parametr (twp_Id, twp_NazwaCeny1, twp_NazwaCeny2, twp_NazwaCeny3) VALUES (1, 'Detaliczna', 'Hurtowa', 'Specjalna')
 GO
 
--- kontrahenci i adresy: adr_TypAdresu 1 = siedziba kontrahenta (adr_IdObiektu = kh_Id),
--- 8 = podmiot własny (TypAdresuERP.PodmiotWlasny, adr_IdObiektu = 0)
+-- Partners and addresses: adr_TypAdresu 1 = a partner's registered office (adr_IdObiektu = kh_Id),
+-- 8 = the own entity (TypAdresuERP.PodmiotWlasny, adr_IdObiektu = 0).
 CREATE TABLE kh__Kontrahent (
     kh_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     kh_Symbol nvarchar(20) NOT NULL
@@ -71,7 +71,7 @@ CREATE TABLE adr__Ewid (
     adr_NIP nvarchar(20) NOT NULL DEFAULT ''
 )
 GO
--- adresy historyczne: stan adresu z chwili wystawienia dokumentu (dok_OdbiorcaAdreshId)
+-- Historical addresses: an address as it was when a document was issued (dok_OdbiorcaAdreshId).
 CREATE TABLE adr_Historia (
     adrh_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     adrh_Nazwa nvarchar(50) NOT NULL DEFAULT '',
@@ -82,7 +82,7 @@ CREATE TABLE adr_Historia (
 )
 GO
 
--- towary
+-- Goods.
 CREATE TABLE tw__Towar (
     tw_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     tw_Rodzaj int NOT NULL,
@@ -107,7 +107,7 @@ CREATE TABLE tw__Towar (
     tw_Pole8 nvarchar(50) NOT NULL DEFAULT ''
 )
 GO
--- ceny towaru na dziesięciu poziomach
+-- The prices of the goods on ten levels.
 CREATE TABLE tw_Cena (
     tc_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     tc_IdTowar int NOT NULL,
@@ -129,7 +129,7 @@ CREATE TABLE tw_CechaTw (
     cht_IdCecha int NOT NULL
 )
 GO
--- składniki kompletu: kpl_Liczba sztuk składnika w jednym komplecie
+-- Kit components: kpl_Liczba is the number of pieces of the component in one kit.
 CREATE TABLE tw_Komplet (
     kpl_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     kpl_IdKomplet int NOT NULL,
@@ -137,7 +137,7 @@ CREATE TABLE tw_Komplet (
     kpl_Liczba decimal(18,4) NOT NULL
 )
 GO
--- stan towaru w magazynie (w jednostce magazynowej) i jego rezerwacja
+-- The stock of goods in a warehouse (in the warehouse unit) and its reservation.
 CREATE TABLE tw_Stan (
     st_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     st_TowId int NOT NULL,
@@ -146,7 +146,7 @@ CREATE TABLE tw_Stan (
     st_StanRez decimal(18,4) NOT NULL DEFAULT 0
 )
 GO
--- stan towaru w magazynie wg kodu dostawy (część st_Stan przyjęta z daną dostawą)
+-- The stock of goods in a warehouse by delivery code (the part of st_Stan received with that delivery).
 CREATE TABLE tw_StanDostawy (
     std_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     std_TowId int NOT NULL,
@@ -156,7 +156,7 @@ CREATE TABLE tw_StanDostawy (
 )
 GO
 
--- użytkownicy programu (hasło jawne: stand-in) i magazyny, do których mają dostęp
+-- The program's users (plain-text password: stand-in) and the warehouses they have access to.
 CREATE TABLE pd_Uzytkownik (
     uz_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     uz_Imie nvarchar(30) NOT NULL DEFAULT '',
@@ -173,10 +173,10 @@ CREATE TABLE pd_UzytkownikMagazyn (
 )
 GO
 
--- dokumenty i ich pozycje (ob_DokHanId = dok_Id; ob_IloscMag w jednostce magazynowej). dok_Typ: wartości
--- TypDokumentuGT (1 FS, 2 WZ, 3 ZK, 4 rezerwacja); dokumenty, których program nie wylicza (RW, PW, MM...),
--- dostają własne numery od ich autora. dok_PersonelId = pd_Uzytkownik wystawiający, dok_DoDokId = dokument
--- powiązany (np. zamówienie, do którego wystawiono WZ).
+-- Documents and their positions (ob_DokHanId = dok_Id; ob_IloscMag in the warehouse unit). dok_Typ: the values
+-- of TypDokumentuGT (1 FS, 2 WZ, 3 ZK, 4 reservation); documents the program does not enumerate (RW, PW, MM...)
+-- get type numbers of their own from their author. dok_PersonelId = the issuing pd_Uzytkownik, dok_DoDokId =
+-- the linked document (e.g. the order the WZ was issued for).
 CREATE TABLE dok__Dokument (
     dok_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     dok_Typ int NOT NULL,

@@ -7,8 +7,8 @@
 CREATE SCHEMA ModelDanychContainer
 GO
 
--- podmioty (kontrahenci i firma własna): Typ 1 = osoba, 2 = firma; Podtyp 11 = podmiot własny.
--- Firmy: Id = Firma_Podmiot_Id = Podmioty.Id (adresy łączą po Firma_Podmiot_Id, kontrahenci po Id)
+-- Entities (partners and the own company): Typ 1 = person, 2 = company; Podtyp 11 = the own entity.
+-- Firmy: Id = Firma_Podmiot_Id = Podmioty.Id (addresses join on Firma_Podmiot_Id, partners on Id).
 CREATE TABLE ModelDanychContainer.Podmioty (
     Id int NOT NULL PRIMARY KEY,
     Typ int NOT NULL,
@@ -39,7 +39,7 @@ CREATE TABLE ModelDanychContainer.Osoby (
     Nazwisko nvarchar(100) NULL
 )
 GO
--- kontakty: Rodzaj_Id 3 = e-mail
+-- Contacts: Rodzaj_Id 3 = e-mail.
 CREATE TABLE ModelDanychContainer.Kontakty (
     Id int NOT NULL PRIMARY KEY,
     Podmiot_Id int NOT NULL,
@@ -59,7 +59,7 @@ CREATE TABLE ModelDanychContainer.PodmiotGrupa (
     PRIMARY KEY (Podmioty_Id, Grupy_Id)
 )
 GO
--- cechy: jeden słownik dla podmiotów (CechaPodmiot) i asortymentu (CechaAsortyment)
+-- Features: one dictionary for entities (CechaPodmiot) and for the assortment (CechaAsortyment).
 CREATE TABLE ModelDanychContainer.Cechy (
     Id int NOT NULL PRIMARY KEY,
     Nazwa nvarchar(100) NULL
@@ -72,8 +72,8 @@ CREATE TABLE ModelDanychContainer.CechaPodmiot (
 )
 GO
 
--- adresy: Adresy_AdresPodmiotu.Id = Adresy.Id, a jedna z trzech kolumn wskazuje podmiot, którego jest
--- to adres podstawowy, korespondencyjny albo dostaw; AdresySzczegoly 1:1 z Adresy
+-- Addresses: Adresy_AdresPodmiotu.Id = Adresy.Id, and one of its three columns points to the entity whose
+-- main, correspondence or delivery address it is; AdresySzczegoly is 1:1 with Adresy.
 CREATE TABLE ModelDanychContainer.Adresy (
     Id int NOT NULL PRIMARY KEY,
     Panstwo_Id int NULL,
@@ -119,8 +119,8 @@ CREATE TABLE ModelDanychContainer.Magazyny (
 )
 GO
 
--- asortyment: Rodzaj = RodzajTowaruERP (1 towar, 2 usługa, 4 opakowanie, 8 komplet); Jm jednostka
--- podstawowa, JmPrzelicznika jednostka dodatkowa (PrzelicznikJm jednostek podstawowych)
+-- Assortment: Rodzaj = RodzajTowaruERP (1 goods, 2 service, 4 packaging, 8 kit); Jm is the basic unit,
+-- JmPrzelicznika the additional unit (of PrzelicznikJm basic units).
 CREATE TABLE ModelDanychContainer.GrupyAsortymentu (
     Id int NOT NULL PRIMARY KEY,
     Nazwa nvarchar(100) NULL
@@ -148,8 +148,8 @@ CREATE TABLE ModelDanychContainer.Asortymenty (
     Pole8 nvarchar(100) NULL
 )
 GO
--- dostawcy asortymentu: kontrahent z wierszem tu jest dostawcą; podstawowy dostawca towaru = wiersz
--- o najmniejszym Id, z jego czasem dostawy w dniach
+-- Assortment suppliers: a partner with a row here is a supplier; the main supplier of goods = the row
+-- with the lowest Id, with its delivery time in days.
 CREATE TABLE ModelDanychContainer.DaneAsortymentuDlaPodmiotow (
     Id int NOT NULL PRIMARY KEY,
     Podmiot_Id int NOT NULL,
@@ -163,7 +163,7 @@ CREATE TABLE ModelDanychContainer.CechaAsortyment (
     PRIMARY KEY (Asortymenty_Id, Cechy_Id)
 )
 GO
--- składniki kompletu: Ilosc składnika (w jego jednostce podstawowej) w jednym komplecie
+-- Kit components: Ilosc is the quantity of the component (in its basic unit) in one kit.
 CREATE TABLE ModelDanychContainer.SkladnikiKompletu (
     Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     Komplet_Id int NOT NULL,
@@ -171,7 +171,7 @@ CREATE TABLE ModelDanychContainer.SkladnikiKompletu (
     Ilosc decimal(18,4) NOT NULL
 )
 GO
--- stan asortymentu w magazynie i jego rezerwacja; StanyDostaw: część stanu wg kodu dostawy
+-- The stock of the assortment in a warehouse and its reservation; StanyDostaw: the part of the stock by delivery code.
 CREATE TABLE ModelDanychContainer.StanyMagazynowe (
     Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     Asortyment_Id int NOT NULL,
@@ -188,7 +188,7 @@ CREATE TABLE ModelDanychContainer.StanyDostaw (
     Stan decimal(18,4) NOT NULL
 )
 GO
--- nazwy ośmiu pól własnych asortymentu (jeden wiersz, Id = 1)
+-- The names of the assortment's eight custom fields (one row, Id = 1).
 CREATE TABLE ModelDanychContainer.PolaWlasneAsortymentu (
     Id int NOT NULL PRIMARY KEY,
     NazwaPole1 nvarchar(50) NULL,
@@ -206,14 +206,14 @@ CREATE TABLE ModelDanychContainer.PoziomyCen (
     Nazwa nvarchar(50) NULL
 )
 GO
--- kategorie dokumentów
+-- Document categories.
 CREATE TABLE ModelDanychContainer.Kategorie (
     Id int NOT NULL PRIMARY KEY,
     Nazwa nvarchar(100) NULL
 )
 GO
 
--- operatorzy (Guid otwiera sesję Sfery; hasło jawne: stand-in) i magazyny, do których mają dostęp
+-- Operators (Guid opens a Sfera session; plain-text password: stand-in) and the warehouses they have access to.
 CREATE TABLE ModelDanychContainer.Uzytkownicy (
     Id int NOT NULL PRIMARY KEY,
     Guid nvarchar(36) NOT NULL,
@@ -230,10 +230,10 @@ CREATE TABLE ModelDanychContainer.UzytkownikMagazyn (
 )
 GO
 
--- dokumenty i pozycje. Typ: TypDokumentuGT (1 FS, 2 WZ, 3 ZK, 4 rezerwacja); dokumenty, których program
--- nie wylicza (RW, PW, MM), dostają własne numery od ich autora (NexoSfera). Status: StatusDokumentuGT.
--- Uzytkownik_Id = wystawiający operator, DoDokument_Id = dokument powiązany (np. zamówienie),
--- OdbiorcaAdres_Id = Adresy.Id adresu odbiorcy. Ilosc pozycji w jednostce podstawowej (magazynowej).
+-- Documents and positions. Typ: TypDokumentuGT (1 FS, 2 WZ, 3 ZK, 4 reservation); documents the program does
+-- not enumerate (RW, PW, MM) get type numbers of their own from their author (NexoSfera). Status: StatusDokumentuGT.
+-- Uzytkownik_Id = the issuing operator, DoDokument_Id = the linked document (e.g. an order),
+-- OdbiorcaAdres_Id = Adresy.Id of the recipient's address. A position's Ilosc is in the basic (warehouse) unit.
 CREATE TABLE ModelDanychContainer.Dokumenty (
     Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,
     Typ int NOT NULL,

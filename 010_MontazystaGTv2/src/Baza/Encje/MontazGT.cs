@@ -10,27 +10,27 @@ using adWspolne;
 
 namespace MontazystaGTv2.Baza.Encje
 {
-    /// <summary>sposób montażu; w oknie montażu oferowany jest tylko pierwszy</summary>
+    /// <summary>The assembly method. The assembly window offers only the first one.</summary>
     public enum RodzajMontazu
     {
-        /// <summary>składniki w proporcji do liczby kompletów, jedna para RW/PW</summary>
+        /// <summary>Components in proportion to the number of kits, with one RW/PW pair.</summary>
         Proporcjonalny = 0,
-        /// <summary>cała ilość w partiach, para RW/PW na każdą partię</summary>
+        /// <summary>The whole quantity in batches, with one RW/PW pair for each batch.</summary>
         Calosciowy = 1
     }
 
-    /// <summary>skąd pochodzi montaż</summary>
+    /// <summary>Where the assembly comes from.</summary>
     public enum PochodzenieMontazu
     {
-        /// <summary>montaż kaskadowy (okno montażu)</summary>
+        /// <summary>A cascade assembly (the assembly window).</summary>
         Kaskada = 0,
-        /// <summary>montaż brakującego kompletu przy realizacji WZ</summary>
+        /// <summary>The assembly of a missing kit while a WZ is being fulfilled.</summary>
         MWGT = 1
     }
 
     /// <summary>
-    /// Jeden montaż: komplet, ilość, użytkownik, pochodzenie i jego dokumenty RW (wydanie składników)
-    /// i PW (przyjęcie kompletu), zapisany w _montazystaGT_Montaz (pary dokumentów w _montazystaGT_MontazDokument).
+    /// One assembly: the kit, quantity, user, origin and its RW (components issued) and PW (kit received)
+    /// documents, stored in _montazystaGT_Montaz (the document pairs in _montazystaGT_MontazDokument).
     /// </summary>
     public class MontazGT
     {
@@ -42,19 +42,22 @@ namespace MontazystaGTv2.Baza.Encje
         public RodzajMontazu Rodzaj { get; set; }
         public string Uwagi { get; set; }
         public DateTime Data { get; set; }
-        /// <summary>RW pierwszej partii</summary>
+        /// <summary>The RW of the first batch.</summary>
         public IDokumentERP DokumentRW { get; set; }
-        /// <summary>PW pierwszej partii</summary>
+        /// <summary>The PW of the first batch.</summary>
         public IDokumentERP DokumentPW { get; set; }
-        /// <summary>numery wszystkich RW montażu, po przecinku</summary>
+        /// <summary>The numbers of all the assembly's RW documents, separated by commas.</summary>
         public string DokumentRW_NrPelny { get; set; }
-        /// <summary>numery wszystkich PW montażu, po przecinku</summary>
+        /// <summary>The numbers of all the assembly's PW documents, separated by commas.</summary>
         public string DokumentPW_NrPelny { get; set; }
 
-        /// <summary>identyfikatory par dokumentów (RW, PW), po jednej na partię</summary>
+        /// <summary>The ids of the document pairs (RW, PW), one pair for each batch.</summary>
         internal List<Tuple<int, int>> Dokumenty { get; } = new List<Tuple<int, int>>();
 
-        /// <summary>wstawia montaż i jego pary dokumentów w jednej transakcji; Id dostaje nową tożsamość</summary>
+        /// <summary>
+        /// Inserts the assembly, then its document pairs; Id gets the new identity. When the pairs cannot be saved the
+        /// assembly's row is deleted again.
+        /// </summary>
         internal bool Zapisz(out string blad, IBazaERP baza)
         {
             blad = "";
@@ -93,7 +96,7 @@ namespace MontazystaGTv2.Baza.Encje
             return true;
         }
 
-        /// <summary>usuwa wiersze montażu (bez dokumentów ERP)</summary>
+        /// <summary>Deletes the assembly's rows (not its ERP documents).</summary>
         internal bool Usun(IBazaERP baza)
         {
             return baza.BazaSQL.Transakcja(new[]
@@ -103,7 +106,9 @@ namespace MontazystaGTv2.Baza.Encje
                 }, IsolationLevel.Serializable, "MontazystaGT", new Odpowiedz());
         }
 
-        /// <summary>montaż o Id z jego parami dokumentów (bez kompletu i encji dokumentów)</summary>
+        /// <summary>
+        /// Reads the assembly with the given Id and its document pairs (without the kit and the document entities).
+        /// </summary>
         internal static bool Wczytaj(out MontazGT montaz, out string blad, IBazaERP baza, int id)
         {
             montaz = null;

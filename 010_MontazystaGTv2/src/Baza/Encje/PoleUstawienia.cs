@@ -8,18 +8,18 @@ using adWspolne;
 namespace MontazystaGTv2.Baza.Encje
 {
     /// <summary>
-    /// Ustawienie programu: nazwana wartość w _montazystaGT_Ustawienia, wspólna (Uzytkownik_Id 0)
-    /// albo użytkownika. Każdy odczyt i zapis idzie do bazy.
+    /// A program setting: a named value in _montazystaGT_Ustawienia, either shared (Uzytkownik_Id 0) or
+    /// a user's own. Every read and write goes to the database.
     /// </summary>
     public class PoleUstawienia
     {
         private readonly IBazaERP bazaGT;
 
-        /// <summary>0 = jeszcze nie zapisane</summary>
+        /// <summary>0 means not saved yet.</summary>
         public int Id { get; set; }
         public string Nazwa { get; set; }
         public string Wartosc { get; set; }
-        /// <summary>0 = ustawienie wspólne</summary>
+        /// <summary>0 means a shared setting.</summary>
         public int Uzytkownik_Id { get; set; }
 
         public PoleUstawienia(IBazaERP baza)
@@ -28,8 +28,8 @@ namespace MontazystaGTv2.Baza.Encje
         }
 
         /// <summary>
-        /// Id 0 wstawia wiersz (Id dostaje nową tożsamość), inne Id zmienia ten wiersz.
-        /// Baza podana w wywołaniu zastępuje tę z konstruktora tylko w tym wywołaniu.
+        /// Id 0 inserts a row (Id gets the new identity); any other Id updates that row.
+        /// A database passed in the call replaces the constructor's one for that call only.
         /// </summary>
         public bool Zapisz(IBazaERP baza = null, bool zapisKaskadowy = false)
         {
@@ -58,13 +58,13 @@ namespace MontazystaGTv2.Baza.Encje
             }
         }
 
-        /// <summary>ustawienie wspólne: szukane po samej nazwie. false = brak wiersza albo błąd</summary>
+        /// <summary>A shared setting, looked up by its name alone. False means no row or an error.</summary>
         public static bool WczytajWgNazwa(out PoleUstawienia pole, IBazaERP baza, string nazwa)
         {
             return Wczytaj(out pole, baza, "WHERE Nazwa = @Nazwa", new SqlParameter("@Nazwa", nazwa));
         }
 
-        /// <summary>ustawienie użytkownika: szukane po nazwie i Id użytkownika. false = brak wiersza albo błąd</summary>
+        /// <summary>A user's setting, looked up by its name and the user's Id. False means no row or an error.</summary>
         public static bool WczytajWgNazwaUzytkownik(out PoleUstawienia pole, IBazaERP baza, string nazwa, int uzytkownikId)
         {
             return Wczytaj(out pole, baza, "WHERE Nazwa = @Nazwa AND Uzytkownik_Id = @Uzytkownik_Id",

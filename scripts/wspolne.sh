@@ -57,7 +57,7 @@ uruchom_smtp() {
     local k="${TMPDIR:-/tmp}/smtp-standin"
     if [ ! -f "$k/serwer.pfx" ]; then
         mkdir -p "$k"
-        openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Stand-in CA" -keyout "$k/ca.key" -out "$k/ca.pem" 2>/dev/null &&
+        openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Stand-in CA $(date +%s%N)" -keyout "$k/ca.key" -out "$k/ca.pem" 2>/dev/null &&
         openssl req -newkey rsa:2048 -nodes -subj "/CN=$SMTP_HOST" -keyout "$k/serwer.key" -out "$k/serwer.csr" 2>/dev/null &&
         printf "subjectAltName=DNS:%s\nextendedKeyUsage=serverAuth\n" "$SMTP_HOST" > "$k/ext.cnf" &&
         openssl x509 -req -in "$k/serwer.csr" -CA "$k/ca.pem" -CAkey "$k/ca.key" -CAcreateserial -days 3650 -extfile "$k/ext.cnf" -out "$k/serwer.pem" 2>/dev/null &&
@@ -65,7 +65,8 @@ uruchom_smtp() {
         openssl pkcs12 -export -in "$k/serwer.pem" -inkey "$k/serwer.key" -out "$k/serwer.pfx" -passout pass: \
             -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 || { echo "Certyfikat SMTP nie powstał"; rm -f "$k/serwer.pfx"; return 1; }
     fi
-    # Mono's machine store (cert-sync keeps only the bundle it is given): the system's roots and the local CA
+    # Mono's machine store (cert-sync keeps only the bundle it is given): the system's roots and the local CA;
+    # each CA has a subject of its own, as the store names its files by the subject
     cat /etc/ssl/certs/ca-certificates.crt "$k/ca.pem" > "$k/zaufane.pem"
     cert-sync --quiet "$k/zaufane.pem" >/dev/null 2>&1 || { echo "cert-sync nie powiódł się"; return 1; }
     if odpowiada "${SMTP_PORT:-587}"; then return; fi

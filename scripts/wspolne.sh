@@ -5,6 +5,7 @@ export MONO_IOMAP=all
 export DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 export PGHOST=127.0.0.1 PGPORT=5432 PGUSER=postgres PGPASSWORD="${PGPASSWORD:-postgres}"
 SQLSTANDIN_PORT="${SQLSTANDIN_PORT:-1433}"; export SQLSTANDIN_PORT
+SMTP_PORT="${SMTP_PORT:-587}"; export SMTP_PORT
 STANDIN_DLL="$KORZEN/stubs/SqlServer/bin/Debug/net10.0/SqlServerStandIn.dll"
 SMTP_EXE="$KORZEN/stubs/Smtp/bin/Debug/net48/SmtpStandIn.exe"
 SMTP_HOST=smtp.producent.example
@@ -69,11 +70,11 @@ uruchom_smtp() {
     # each CA has a subject of its own, as the store names its files by the subject
     cat /etc/ssl/certs/ca-certificates.crt "$k/ca.pem" > "$k/zaufane.pem"
     cert-sync --quiet "$k/zaufane.pem" >/dev/null 2>&1 || { echo "cert-sync nie powiódł się"; return 1; }
-    if odpowiada "${SMTP_PORT:-587}"; then return; fi
+    if odpowiada "$SMTP_PORT"; then return; fi
     dotnet build "$KORZEN/stubs/Smtp/Smtp.csproj" -v q -nologo >/dev/null || { echo "Budowa stand-ina SMTP nie powiodła się"; return 1; }
     mono "$SMTP_EXE" "$k/serwer.pfx" > "${TMPDIR:-/tmp}/smtp-standin.log" 2>&1 &
     URUCHOMIONY_SMTP=$!
-    for _ in $(seq 1 50); do odpowiada "${SMTP_PORT:-587}" && return 0; sleep 0.2; done
+    for _ in $(seq 1 50); do odpowiada "$SMTP_PORT" && return 0; sleep 0.2; done
     echo "SMTP stand-in nie odpowiada:"; cat "${TMPDIR:-/tmp}/smtp-standin.log"; return 1
 }
 

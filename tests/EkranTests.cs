@@ -98,11 +98,7 @@ public class EkranTests
     [Fact]
     public void Uklad_kolumn_asortymentu_zapisany_wraca_w_nowym_ekranie_i_po_przeladowaniu()
     {
-        string cs = StandIn.NowaBaza("gt");
-        StartAplikacji.Sql(cs, string.Format(Dane, DateTime.Today.ToString("yyyy-MM-dd")));
-        StartAplikacji.Polacz(cs);
-        Assert.True(Program.BazaGT.Uzytkownicy.PobierzUzytkownika(out IUzytkownikERP user, out string err, 1), err);
-        Ustawienia.Handler.UstawUzytkownika(user, "demo");
+        KitOkna.Start(string.Format(Dane, DateTime.Today.ToString("yyyy-MM-dd")));
         string[] uklad(adGridSchemeAdv s) => s.GridView.Columns.Where(k => k.Visible).OrderBy(k => k.VisibleIndex).Select(k => k.FieldName + ":" + k.Width).ToArray();
         string[] zapisany;
 

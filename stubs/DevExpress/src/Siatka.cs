@@ -95,14 +95,18 @@ namespace DevExpress.XtraGrid
         bool przeciagnieto;
 
         /// <summary>
-        /// Puts the columns in this display order. Mono's DisplayIndex setter does not shift the other columns but
-        /// sorts them again, a tie in no fixed order; so each column in turn goes past the last one.
+        /// Moves the column to the given display position, the others keeping their order. Mono's DisplayIndex setter
+        /// does not shift the other columns but sorts them again, a tie in no fixed order; so each column of the new
+        /// order in turn goes past the last one.
         /// </summary>
-        internal static void Uloz(IList<DataGridViewColumn> kolejnosc)
+        internal static void Przesun(DataGridViewColumn kolumna, int pozycja)
         {
+            DataGridView siatka = kolumna.DataGridView;
+            var kolejnosc = siatka.Columns.Cast<DataGridViewColumn>().Where(c => c != kolumna).OrderBy(c => c.DisplayIndex).ToList();
+            kolejnosc.Insert(Math.Min(pozycja, kolejnosc.Count), kolumna);
             foreach (DataGridViewColumn c in kolejnosc)
-                c.DisplayIndex = c.DataGridView.Columns.Count - (NaMono ? 0 : 1);
-            kolejnosc.FirstOrDefault()?.DataGridView.Invalidate();
+                c.DisplayIndex = siatka.Columns.Count - (NaMono ? 0 : 1);
+            siatka.Invalidate();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -130,9 +134,7 @@ namespace DevExpress.XtraGrid
             HitTestInfo h = HitTest(e.X, e.Y);
             if (przeciagana != null && h.Type == DataGridViewHitTestType.ColumnHeader && h.ColumnIndex != przeciagana.Index)
             {
-                var kolejnosc = Columns.Cast<DataGridViewColumn>().Where(c => c != przeciagana).OrderBy(c => c.DisplayIndex).ToList();
-                kolejnosc.Insert(Columns[h.ColumnIndex].DisplayIndex, przeciagana);
-                Uloz(kolejnosc);
+                Przesun(przeciagana, Columns[h.ColumnIndex].DisplayIndex);
                 przeciagnieto = true;
             }
             przeciagana = null;
@@ -190,9 +192,7 @@ namespace DevExpress.XtraGrid.Columns
                 Kolumna.Visible = value >= 0;
                 if (value < 0 || Kolumna.DataGridView == null)
                     return;
-                var kolejnosc = Kolumna.DataGridView.Columns.Cast<DataGridViewColumn>().Where(c => c != Kolumna).OrderBy(c => c.DisplayIndex).ToList();
-                kolejnosc.Insert(Math.Min(value, kolejnosc.Count), Kolumna);
-                SiatkaDanych.Uloz(kolejnosc);
+                SiatkaDanych.Przesun(Kolumna, value);
             }
         }
 

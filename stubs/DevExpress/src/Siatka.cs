@@ -141,10 +141,13 @@ namespace DevExpress.XtraGrid
             base.OnMouseUp(e);
         }
 
-        /// <summary>A header released after a drag does not sort.</summary>
+        /// <summary>
+        /// A header released after a drag does not sort. Mono's raises the click before the mouse up, on the header
+        /// under the release point, so a press on another header is a drag too.
+        /// </summary>
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
         {
-            if (!przeciagnieto)
+            if (!przeciagnieto && (przeciagana == null || przeciagana.Index == e.ColumnIndex))
                 base.OnColumnHeaderMouseClick(e);
         }
     }

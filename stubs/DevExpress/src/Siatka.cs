@@ -91,8 +91,8 @@ namespace DevExpress.XtraGrid
     internal class SiatkaDanych : DataGridView
     {
         static readonly bool NaMono = Type.GetType("Mono.Runtime") != null;
+        /// <summary>The header pressed away from its borders, kept until the next press.</summary>
         DataGridViewColumn przeciagana;
-        bool przeciagnieto;
 
         /// <summary>
         /// Moves the column to the given display position, the others keeping their order. Mono's DisplayIndex setter
@@ -112,7 +112,6 @@ namespace DevExpress.XtraGrid
         protected override void OnMouseDown(MouseEventArgs e)
         {
             HitTestInfo h = HitTest(e.X, e.Y);
-            przeciagnieto = false;
             przeciagana = null;
             // a press on a header away from its borders (those resize the column)
             if (e.Button == MouseButtons.Left && h.Type == DataGridViewHitTestType.ColumnHeader)
@@ -133,21 +132,17 @@ namespace DevExpress.XtraGrid
         {
             HitTestInfo h = HitTest(e.X, e.Y);
             if (przeciagana != null && h.Type == DataGridViewHitTestType.ColumnHeader && h.ColumnIndex != przeciagana.Index)
-            {
                 Przesun(przeciagana, Columns[h.ColumnIndex].DisplayIndex);
-                przeciagnieto = true;
-            }
-            przeciagana = null;
             base.OnMouseUp(e);
         }
 
         /// <summary>
-        /// A header released after a drag does not sort. Mono's raises the click before the mouse up, on the header
-        /// under the release point, so a press on another header is a drag too.
+        /// A header released after a drag does not sort: the click, which Mono's raises before the mouse up and .NET's
+        /// after it, falls on the header under the release point, so a press on another header is a drag.
         /// </summary>
         protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
         {
-            if (!przeciagnieto && (przeciagana == null || przeciagana.Index == e.ColumnIndex))
+            if (przeciagana == null || przeciagana.Index == e.ColumnIndex)
                 base.OnColumnHeaderMouseClick(e);
         }
     }

@@ -202,6 +202,12 @@ public class NXTests
         Assert.Equal(new[] { "Eksport", "VIP" }, acme.Cechy.Select(c => ((CechaKontrahentaNX)c.CechaKontrahenta).Nazwa).OrderBy(n => n));
         Assert.All(acme.Cechy, c => Assert.Same(acme, c.Kontrahent));
         Assert.Empty(hurt.Single(k => k.Id == 5).Cechy);
+        // without the group filter Podwójny comes once per group: no empty feature, and a feature of his only once
+        Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] firmy, out err, true, false, null, null), err);
+        Assert.Empty(firmy.Single(k => k.Id == 5).Cechy);
+        var zCecha = (KontrahenciNXMgr)Baza(Podmioty + "INSERT INTO ModelDanychContainer.CechaPodmiot (Podmioty_Id, Cechy_Id) VALUES (5, 2);").Kontrahenci;
+        Assert.True(zCecha.PobierzKontrahentow(out firmy, out err, true, false, null, null), err);
+        Assert.Equal(new[] { "Eksport" }, firmy.Single(k => k.Id == 5).Cechy.Select(c => ((CechaKontrahentaNX)c.CechaKontrahenta).Nazwa));
 
         // persons, blocked ones too; with their main address
         Assert.True(kh.PobierzKontrahentow(out IKontrahentERP[] osoby, out err, null, true, null, null), err);

@@ -915,9 +915,12 @@ namespace adBazaNXv2.Managery
                             else
                             {
                                 // A repeated kh_Id means the same partner joined to another
-                                // feature. The new link is appended by rebuilding the array, since
-                                // Cechy is exposed as an array.
+                                // feature or to another group. A new feature is appended by
+                                // rebuilding the array, since Cechy is exposed as an array; a row
+                                // with no feature or with one already listed adds nothing.
                                 var wiersz = krh[row["kh_Id"].NaInt()];
+                                if (row["ck_IdCecha"].NaInt() == 0 || wiersz.Cechy.Any(c => ((CechaKontrahentaNX)c.CechaKontrahenta).Id == row["ck_IdCecha"].NaInt()))
+                                    continue;
 
                                 ICechaKontrahentaERP cecha = CechaKontrahentaNX.EncjaZRow(row, BazaERP);
                                 ICecha_KontrahentERP cechaKontrahenta = Cecha_KontrahentNX.EncjaZRow(row, BazaERP);

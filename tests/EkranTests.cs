@@ -16,7 +16,7 @@ public class EkranTests
 {
     // warehouse 1; group 1; customer 1; goods 1 tabletop, 2 table, 3 chair, 4 wardrobe (2-4 kits, min 5/2/0);
     // ZK 1 not completed (positions 1 table, 2 chair; the table with an assembly flag), ZK 2 completed, FS 3;
-    // WZ 4 held, WZ 5 executed
+    // WZ 4 held, WZ 5 executed; ZK 6 (a chair) and held WZ 7 without a payer
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
         INSERT INTO adr__Ewid (adr_IdObiektu, adr_TypAdresu, adr_Nazwa, adr_NIP) VALUES (0, 8, 'Meble Test', '657-000-00-00');
@@ -43,7 +43,11 @@ public class EkranTests
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (2, 2, 1, 1, 'szt.');
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (3, 2, 1, 1, 'szt.');
         INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (4, 2, 1, 1, 'szt.');
-        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (5, 3, 1, 1, 'szt.');";
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (5, 3, 1, 1, 'szt.');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (3, 7, 'ZK 3/MAG', '{0}', 1, 1, 'Jan Kowalski');
+        INSERT INTO dok__Dokument (dok_Typ, dok_Status, dok_NrPelny, dok_DataWyst, dok_MagId, dok_PersonelId, dok_Wystawil) VALUES (2, 4, 'WZ 3/MAG', '{0}', 1, 1, 'Jan Kowalski');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (6, 3, 1, 1, 'szt.');
+        INSERT INTO dok_Pozycja (ob_DokHanId, ob_TowId, ob_Ilosc, ob_IloscMag, ob_Jm) VALUES (7, 3, 1, 1, 'szt.');";
 
     static DataTable Lista(Control ekran) => (DataTable)StartAplikacji.Wszystkie(ekran).OfType<adGridSchemeAdv>().Single().GridControl.DataSource;
 
@@ -83,15 +87,17 @@ public class EkranTests
             zakladki.SelectedIndex = 1;
             Application.DoEvents();
             DataTable pozycje = Lista(StartAplikacji.Wszystkie(glowne).OfType<Z_Dokumenty>().Single());
-            Assert.Equal(new[] { "ZK 1/MAG STOL Montaż: Jan Kowalski", "ZK 1/MAG KRZESLO " },
+            Assert.Equal(new[] { "ZK 1/MAG STOL Montaż: Jan Kowalski", "ZK 1/MAG KRZESLO ", "ZK 3/MAG KRZESLO " },
                 pozycje.Rows.Cast<DataRow>().Select(r => r["Nr pełny - Nr oryginału"] + " " + r["Symbol"] + " " + r["F"]));
+            // a document without a payer has no contractor
+            Assert.Equal(new[] { "Sklep Klient", "Sklep Klient", "" }, pozycje.Rows.Cast<DataRow>().Select(r => r["Kontrahent"].ToString()));
             Assert.Equal(KompletacjaPLUS.Encje.RodzajFlagi.PozycjaDokumentuGT_Montaz, ((KompletacjaPLUS.Encje.Flaga)((IPozycjaDokumentuERP)pozycje.Rows[0][0]).Tag).Rodzaj);
 
             // held WZ documents
             zakladki.SelectedIndex = 2;
             Application.DoEvents();
             DataTable wz = Lista(StartAplikacji.Wszystkie(glowne).OfType<Z_DokumentyWZ>().Single());
-            Assert.Equal(new[] { "WZ 1/MAG" }, wz.Rows.Cast<DataRow>().Select(r => (string)r["Nr pełny - Nr oryginału"]));
+            Assert.Equal(new[] { "WZ 1/MAG:Sklep Klient", "WZ 3/MAG:" }, wz.Rows.Cast<DataRow>().Select(r => r["Nr pełny - Nr oryginału"] + ":" + r["Kontrahent"]));
         }
     }
 

@@ -211,6 +211,21 @@ public class KitTests
     }
 
     [Fact]
+    public void Kaskada_bez_kompletu_lub_uzytkownika_zglasza_blad()
+    {
+        string cs = Start(100);
+
+        // goods 9 and user 9 are not in the database
+        foreach (var (komplet, uzytkownik) in new[] { (9, 1), (4, 9) })
+        {
+            DialogResult wynik = DialogResult.None;
+            var tytuly = KitOkna.Wykonaj(() => wynik = F_Kaskadowy.PopUp(cs, komplet, uzytkownik), f => KitOkna.Zamknij(f, DialogResult.OK));
+            Assert.Equal(DialogResult.Abort, wynik);
+            Assert.Equal(new[] { "Błąd montażu" }, tytuly);
+        }
+    }
+
+    [Fact]
     public void Montaz_bezposredni_z_pozycji_dokumentu_bierze_jej_ilosc_i_oznacza_pozycje()
     {
         string cs = Start(100);

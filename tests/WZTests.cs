@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using adBazaERP.Encje;
 using adKontrolkiADVv2;
@@ -18,7 +19,7 @@ using Xunit;
 public class WZTests
 {
     // warehouses 1 MAG (main, Parametry.MagazynAId), 2 SKL (the WZ's warehouse); user 1 Jan Kowalski (both);
-    // goods 1 DESKA, 2 SRUBA, 3 POLKA (kit: 1 DESKA, 4 SRUBA), 4 REGAL (kit: 1 PLYTA), 5 PLYTA;
+    // goods 1 DESKA, 2 SRUBA, 3 POLKA (kit: 1 DESKA, 4 SRUBA), 4 REGAL (kit: 1 PLYTA), 5 PLYTA, 6 PALETA (packaging);
     // stock in MAG: DESKA 10, SRUBA 40
     const string Dane = @"
         INSERT INTO sl_Magazyn (mag_Symbol, mag_Nazwa) VALUES ('MAG', 'Magazyn główny');
@@ -33,22 +34,25 @@ public class WZTests
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'POLKA', 'Półka');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (8, 'REGAL', 'Regał');
         INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (1, 'PLYTA', 'Płyta');
+        INSERT INTO tw__Towar (tw_Rodzaj, tw_Symbol, tw_Nazwa) VALUES (4, 'PALETA', 'Paleta');
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 1, 1);
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (3, 2, 4);
         INSERT INTO tw_Komplet (kpl_IdKomplet, kpl_IdSkladnik, kpl_Liczba) VALUES (4, 5, 1);
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 1, 10);
         INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (2, 1, 40);";
 
-    const int MAG = 1, SKL = 2, DESKA = 1, SRUBA = 2, POLKA = 3, REGAL = 4;
+    const int MAG = 1, SKL = 2, DESKA = 1, SRUBA = 2, POLKA = 3, REGAL = 4, PALETA = 6;
 
     /// <summary>
     /// A stand-in GT database with the data, the SKL stock of DESKA and a held WZ 1/SKL in SKL with the
     /// positions (goods, quantity); zZamowieniem: the WZ is made to customer order 1 (a reservation of
-    /// subtype 1, not completed) and is document 2.
+    /// subtype 1, not completed) and is document 2; rodzaj: the ERP of the database (GT unless told).
     /// </summary>
-    static string Baza(decimal deskaWSklepie, bool zZamowieniem, params (int towar, decimal ilosc)[] pozycje)
+    static string Baza(decimal deskaWSklepie, bool zZamowieniem, params (int towar, decimal ilosc)[] pozycje) => Baza("gt", deskaWSklepie, zZamowieniem, pozycje);
+
+    static string Baza(string rodzaj, decimal deskaWSklepie, bool zZamowieniem, params (int towar, decimal ilosc)[] pozycje)
     {
-        string cs = StandIn.NowaBaza("gt");
+        string cs = StandIn.NowaBaza(rodzaj);
         string sql = Dane + "INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (1, 2, " + deskaWSklepie + ");";
         if (zZamowieniem)
             sql += @"INSERT INTO dok__Dokument (dok_Typ, dok_Podtyp, dok_Status, dok_NrPelny, dok_DataWyst, dok_PlatnikId, dok_OdbiorcaId, dok_MagId, dok_PersonelId, dok_Wystawil)
@@ -107,13 +111,29 @@ public class WZTests
     [Fact]
     public void Odlozona_WZ_z_towarem_na_stanie_zapisana_jako_wykonana_a_wykonana_tylko_z_komunikatem()
     {
-        string cs = Baza(5, false, (DESKA, 3));
+        string cs = Baza(5, true, (DESKA, 3));
 
         Ekran(cs, (ekran, kliknij) =>
         {
+            // Ctrl+double-click on the number opens the document's preview
+            DataGridView siatka = Wszystkie(ekran).OfType<DataGridView>().Single();
+            var podglad = KitOkna.Wykonaj(() =>
+            {
+                Ctrl(true);
+                try
+                {
+                    typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(siatka,
+                        new object[] { new DataGridViewCellMouseEventArgs(siatka.Columns["Nr pełny - Nr oryginału"].Index, 0, 5, 5, new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0)) });
+                }
+                finally { Ctrl(false); }
+            }, f => { if (f.Modal) KitOkna.Zamknij(f, DialogResult.OK); });
+            Assert.Contains("Dokument: WZ 1/SKL", podglad);
+
             var tytuly = kliknij();
 
             Assert.DoesNotContain(tytuly, t => t.StartsWith("Błąd"));
+            // the WZ executed, and with it the customer order it was made to
+            Assert.Equal((int)StatusDokumentuGT.Wykonany, Status(cs, 2));
             Assert.Equal((int)StatusDokumentuGT.Wykonany, Status(cs, 1));
             Assert.Equal(2m, Stan(cs, SKL, DESKA));
             Assert.Equal(0, Dokumenty(cs, 10));
@@ -162,10 +182,12 @@ public class WZTests
         Assert.Equal(0m, Stan(cs, SKL, POLKA));
     }
 
-    [Fact]
-    public void Brak_towaru_i_kompletu_pokrywa_MM_i_montaz()
+    [Theory]
+    [InlineData("gt")]
+    [InlineData("navireo")]
+    public void Brak_towaru_i_kompletu_pokrywa_MM_i_montaz(string rodzaj)
     {
-        string cs = Baza(1, false, (DESKA, 3), (POLKA, 2));
+        string cs = Baza(rodzaj, 1, false, (DESKA, 3), (POLKA, 2));
 
         Ekran(cs, (ekran, kliknij) => kliknij());
 
@@ -198,5 +220,33 @@ public class WZTests
         Assert.Equal(40m, Stan(cs, MAG, SRUBA));
         Assert.Equal(1m, Stan(cs, SKL, DESKA));
         Assert.Equal(0m, Stan(cs, SKL, POLKA));
+    }
+
+    [Fact]
+    public void Nieudany_drugi_zapis_WZ_wycofuje_MM_a_WZ_zostaje_odlozona()
+    {
+        // the MM covers DESKA, but nothing covers the missing packaging: the second save fails too
+        string cs = Baza(1, false, (DESKA, 3), (PALETA, 1));
+
+        List<string> tytuly = null;
+        Ekran(cs, (ekran, kliknij) => tytuly = kliknij());
+
+        // the WZ shown after the failed save, and closed without saving it
+        Assert.Contains("Dokument WZ", tytuly);
+        Assert.Equal((int)StatusDokumentuGT.Odlozony, Status(cs, 1));
+        Assert.Equal(0, Dokumenty(cs, 10));
+        Assert.Equal(10m, Stan(cs, MAG, DESKA));
+        Assert.Equal(1m, Stan(cs, SKL, DESKA));
+    }
+
+    /// <summary>Holds the Ctrl key down, or lets it go, as Mono's X11 keyboard state has it (Control.ModifierKeys).</summary>
+    static void Ctrl(bool wcisniety)
+    {
+        Type xplat = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+        object sterownik = xplat.GetField("driver", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        object klawiatura = sterownik.GetType().GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        var stany = (byte[])klawiatura.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(klawiatura);
+        stany[(int)Keys.ControlKey] = (byte)(wcisniety ? 0x80 : 0);
+        Assert.Equal(wcisniety, (Control.ModifierKeys & Keys.Control) == Keys.Control);
     }
 }

@@ -102,7 +102,7 @@ namespace KompletacjaPLUS
                             var dr = polaczenie.PopUp(false, "Łączenie z bazą Subiekta GT/Navireo ERP/ Subiekta NEXO", "Produkcja Smart");
                             // Cancelling the connection dialog ends start-up without saving
                             // anything.
-                            if (dr != DialogResult.OK) return;
+                            if (dr != DialogResult.OK) { polaczenie.Dispose(); return; }
 
                             var conString = polaczenie.ConnectionString;
                             // b1 must be true for the connection string to be accepted; b2 is not
@@ -110,7 +110,10 @@ namespace KompletacjaPLUS
                             polaczenie.ConnectionString.SprawdzConnectionString(out bool b1, out bool b2);
 
                             if (!b1)
+                            {
+                                polaczenie.Dispose();
                                 MessageBox.Show("Należy wskazać bazę Subiekta GT/Navireo ERP/Subiekta NEXO", "Błąd bazy Insert", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            }
                             else
                             {
                                 polaczenie.Dispose();
@@ -426,7 +429,8 @@ namespace KompletacjaPLUS
                 UstawieniaKP.eMail.WyslijEmailPoInstalacji();
 
                 IUzytkownikERP[] uzytkownicy = null;
-                BazaGT.Uzytkownicy.PobierzUzytkownikow(out uzytkownicy, out err, adBazaERP.Encje.StatusUzytkownikaERP.AKTYWNY);
+                if (!BazaGT.Uzytkownicy.PobierzUzytkownikow(out uzytkownicy, out err, adBazaERP.Encje.StatusUzytkownikaERP.AKTYWNY))
+                    MessageBox.Show(err, "Produkcja Smart - Logowanie", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 adLogowanie zLoguj = new adLogowanie();
                 zLoguj.PopUp(uzytkownicy, "Produkcja Smart - Logowanie", Properties.Resources.montaz, "Produkcja Smart", "Asystent zaawansowanej kompletacji, wersja: " + Ustawienia.Handler.Wersja);

@@ -85,7 +85,7 @@ namespace KompletacjaPLUS.Encje
                                 {
                                      new SqlParameter("@Rodzaj", Rodzaj)
                                     ,new SqlParameter("@IdObiektu", IdObiektu)
-                                    ,new SqlParameter("@Komentarz", Komentarz)
+                                    ,new SqlParameter("@Komentarz", (object)Komentarz ?? DBNull.Value)
                                 }, false, true
                                 )
                             }, System.Data.IsolationLevel.Serializable, "MontazystaGT", odp)
@@ -118,7 +118,7 @@ namespace KompletacjaPLUS.Encje
                                      new SqlParameter("@Id", Id)
                                     ,new SqlParameter("@Rodzaj", Rodzaj)
                                     ,new SqlParameter("@IdObiektu", IdObiektu)
-                                    ,new SqlParameter("@Komentarz", Komentarz)
+                                    ,new SqlParameter("@Komentarz", (object)Komentarz ?? DBNull.Value)
                                 }, false, false)
                             }, System.Data.IsolationLevel.Serializable, "Montazysta", odp)
                        )

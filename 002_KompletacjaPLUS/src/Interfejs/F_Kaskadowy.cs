@@ -91,8 +91,12 @@ namespace KompletacjaPLUS.Interfejs
                     return DialogResult.Abort;
                 }
 
-                Program.BazaGT.Towary.PobierzTowar(out f.tenKomplet, out blad, idKompletu);
-                Program.BazaGT.Uzytkownicy.PobierzUzytkownika(out f.user, out blad, userId);
+                if (!Program.BazaGT.Towary.PobierzTowar(out f.tenKomplet, out blad, idKompletu)
+                    || !Program.BazaGT.Uzytkownicy.PobierzUzytkownika(out f.user, out blad, userId))
+                {
+                    MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return DialogResult.Abort;
+                }
 
                 f.f_symbol2.Value = f.tenKomplet.Symbol;
                 f.f_nazwa2.Value = f.tenKomplet.Nazwa;
@@ -377,7 +381,8 @@ namespace KompletacjaPLUS.Interfejs
         /// </summary>
         private void ZapiszUstawienia()
         {
-            if (f_poziomyCen2.ValueControl.SelectedItem != null)
+            // The "(wybierz)" placeholder at index 0 is no price level, so nothing is saved for it.
+            if (f_poziomyCen2.ValueControl.SelectedItem is IPoziomCenyERP)
             {
                 PoleUstawienia p;
                 if (PoleUstawienia.WczytajWgNazwaUzytkownik(out p, Program.BazaGT, "PoziomCen", user.Id) && p != null)

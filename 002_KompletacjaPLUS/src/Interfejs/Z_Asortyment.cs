@@ -370,8 +370,7 @@ namespace KompletacjaPLUS.Interfejs
 
         private void f_dodaj_Click(object sender, EventArgs e)
         {
-            // Any exception from the add dialog or from reloading the list is dropped without a
-            // message.
+            // Any exception from the add dialog or from reloading the list is shown.
             try
             {
                 string err;
@@ -379,7 +378,7 @@ namespace KompletacjaPLUS.Interfejs
                     MessageBox.Show(err, "Błąd zakładania kartoteki towarowej", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 adGridScheme1_ZaladujListe(null, null);
             }
-            catch { }
+            catch (Exception ex) { MessageBox.Show(ex.Message, "Błąd zakładania kartoteki towarowej", MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
         private void simpleButton2_Click(object sender, EventArgs e)
@@ -405,8 +404,7 @@ namespace KompletacjaPLUS.Interfejs
 
         private void f_zamien_Click(object sender, EventArgs e)
         {
-            // An exception here ends the loop, and goods not yet converted are skipped without a
-            // message.
+            // An exception here ends the loop and is shown; goods not yet converted are skipped.
             try
             {
                 // Every selected row is converted, since the grid allows multi-select. Each
@@ -427,7 +425,7 @@ namespace KompletacjaPLUS.Interfejs
                 }
                 adGridScheme1_ZaladujListe(null, null);
             }
-            catch { }
+            catch (Exception ex) { MessageBox.Show("Błąd zamiany towaru na komplet. " + ex.Message, "Błąd zamiany towaru na komplet", MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
         private void simpleButton3_Click(object sender, EventArgs e)
@@ -568,7 +566,7 @@ namespace KompletacjaPLUS.Interfejs
                 if (adGridScheme1.WybranyWiersz<ITowarERP>() != null)
                     F_DrzewoKompletu.PopUp(adGridScheme1.WybranyWiersz<ITowarERP>().Id);
             }
-            catch { }
+            catch (Exception ex) { MessageBox.Show(ex.Message, "Drzewo kompletu", MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
     }
 }

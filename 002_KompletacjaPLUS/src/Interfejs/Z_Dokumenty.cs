@@ -71,8 +71,9 @@ namespace KompletacjaPLUS.Interfejs
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Podgląd dokumentu", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -322,13 +323,14 @@ namespace KompletacjaPLUS.Interfejs
                                 // original gives just "FS 12". Name and town come from the
                                 // receiver's historical address if present, otherwise from the
                                 // payer's seat address. If the payer has no seat address, the name
-                                // falls back to the payer's symbol and the town to empty. Stock
+                                // falls back to the payer's symbol (none without a payer) and the
+                                // town to empty. Stock
                                 // and reservation are summed for the chosen warehouse only, or
                                 // across all warehouses when none is chosen.
                                 d.Rows.Add(poz, (poz.Tag == null ? "" : ((Encje.Flaga)poz.Tag).Komentarz), dok.DataWyst.Value, dok.NrPelny + (dok.NrPelnyOryg.Trim().Length > 0 ? " - " + dok.NrPelnyOryg.Trim() : ""), dok.Wystawil,
                                     buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null
                                         ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ?
-                                            buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id).Symbol)
+                                            buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id)?.Symbol)
                                         : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Nazwa,
                                     buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null
                                         ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ?

@@ -47,9 +47,10 @@ namespace KompletacjaPLUS.Interfejs
                     {
                         if (e.Column.FieldName == "Nr pełny - Nr oryginału")
                         {
-                            if (((IPozycjaDokumentuERP)rowView.Row.ItemArray[0]).Handlowy != null) // dokument handlowy
+                            // Column 0 holds the document itself (IDokumentERP), not a position.
+                            if (((IDokumentERP)rowView.Row.ItemArray[0]) != null) // dokument handlowy
                             {
-                                adPodgladDokumentu.PopUp(((IPozycjaDokumentuERP)rowView.Row.ItemArray[0]).Handlowy_Id, "Dokument: " + ((IPozycjaDokumentuERP)rowView.Row.ItemArray[0]).Handlowy.NrPelny, Program.BazaGT.BazaSQL, Ustawienia.Handler.RodzajERP == RodzajERP.Nexo ? Program.BazaGT : null);
+                                adPodgladDokumentu.PopUp(((IDokumentERP)rowView.Row.ItemArray[0]).Id, "Dokument: " + ((IDokumentERP)rowView.Row.ItemArray[0]).NrPelny, Program.BazaGT.BazaSQL, Ustawienia.Handler.RodzajERP == RodzajERP.Nexo ? Program.BazaGT : null);
                                 adGridScheme1_ZaladujListe(null, null);
                             }
                             return;
@@ -172,7 +173,7 @@ namespace KompletacjaPLUS.Interfejs
                             dok.DataWyst.Value,
                             dok.NrPelny + (dok.NrPelnyOryg.Trim().Length > 0 ? " - " + dok.NrPelnyOryg.Trim() : ""),
                             dok.Wystawil,
-                            buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id).Symbol) : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Nazwa,
+                            buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id)?.Symbol) : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Nazwa,
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Miejscowosc : "") : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Miejscowosc,
                             dok.Uwagi,
                             (dok.TerminRealizacji.HasValue ? dok.TerminRealizacji : null),
@@ -331,6 +332,29 @@ namespace KompletacjaPLUS.Interfejs
                                         // ListaMontaży is empty, so the rollback below has nothing
                                         // to undo.
                                         wz.Zapisz();
+
+                                        // A linked ZamowienieOdbiorcy gets the same status, as
+                                        // after the second save below.
+                                        try
+                                        {
+                                            if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
+                                            {
+                                                zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
+                                                zk.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                                zk.Zapisz();
+                                            }
+                                        }
+                                        catch { MessageBox.Show("Błąd zmiany statusu zamówienia", "Błąd Subiekta GT", MessageBoxButtons.OK, MessageBoxIcon.Hand); }
+                                        finally
+                                        {
+                                            if (zk != null)
+                                            {
+                                                try { zk.Zamknij(); }
+                                                catch { }
+                                                System.Runtime.InteropServices.Marshal.ReleaseComObject(zk);
+                                                zk = null;
+                                            }
+                                        }
                                     }
                                     catch (System.Exception)
                                     {
@@ -422,7 +446,8 @@ namespace KompletacjaPLUS.Interfejs
                                                 // main warehouse before DodajMM. It is switched back
                                                 // to the document's warehouse before the WZ is
                                                 // reloaded for the second save.
-                                                subiekt.MagazynId = Ustawienia.Handler.Parametry.MagazynAId;
+                                                if (navireo != null) navireo.MagazynId = Ustawienia.Handler.Parametry.MagazynAId;
+                                                else subiekt.MagazynId = Ustawienia.Handler.Parametry.MagazynAId;
                                                 mm = subiektDokumenty.DodajMM();
 
                                                 mm.DataWystawienia = wz_dataMagazynowa;
@@ -517,14 +542,15 @@ namespace KompletacjaPLUS.Interfejs
                                             foreach (Tuple<int, int, decimal> pozycja in list_MM.Where(x => x.Item1 == 8))
                                             {
                                                 adBazaERP.Encje.ITowarERP towarSymbol = null;
-                                                if (subiekt != null && Program.BazaGT.Towary.PobierzTowar(out towarSymbol, out error, pozycja.Item2) && towarSymbol != null)
+                                                if ((subiekt != null || navireo != null) && Program.BazaGT.Towary.PobierzTowar(out towarSymbol, out error, pozycja.Item2) && towarSymbol != null)
                                                 {
                                                     MontazGT mont = null;
                                                     // Each successful assembly is kept in ListaMontaży
                                                     // so the rollback can remove it. The first failure
                                                     // stops the loop with realizacja false, which
                                                     // removes every assembly made so far and the MM.
-                                                    if (Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
+                                                    if (navireo != null ? Montazysta.NV_MontujProporcjonalnie(out error, out mont, navireo, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa)
+                                                        : Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
                                                     {
                                                         ListaMontaży.Add(mont);
                                                         realizacja = true;
@@ -553,7 +579,8 @@ namespace KompletacjaPLUS.Interfejs
                                         if (realizacja == true)
                                         {
                                             realizacja = false;
-                                            subiekt.MagazynId = (int)dok.Magazyn_Id;
+                                            if (navireo != null) navireo.MagazynId = (int)dok.Magazyn_Id;
+                                            else subiekt.MagazynId = (int)dok.Magazyn_Id;
 
                                             wz = dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT != PodTypDokumentuGT.ZamowienieOdbiorcy ? subiektDokumenty.WczytajDokument(dok.DoDokument_Id) : subiektDokumenty.WczytajDokument(dok.Id);
                                             wz.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
@@ -566,8 +593,9 @@ namespace KompletacjaPLUS.Interfejs
                                                 try
                                                 {
                                                     // After the WZ is saved, a linked ZamowienieOdbiorcy
-                                                    // gets the same status. Failures here are swallowed
-                                                    // and do not roll back the WZ, MM or assemblies.
+                                                    // gets the same status. Failures here are only
+                                                    // reported and do not roll back the WZ, MM or
+                                                    // assemblies.
                                                     if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
                                                     {
                                                         zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
@@ -575,7 +603,7 @@ namespace KompletacjaPLUS.Interfejs
                                                         zk.Zapisz();
                                                     }
                                                 }
-                                                catch { }
+                                                catch { MessageBox.Show("Błąd zmiany statusu zamówienia", "Błąd Subiekta GT", MessageBoxButtons.OK, MessageBoxIcon.Hand); }
                                                 finally
                                                 {
                                                     if (zk != null)
@@ -589,14 +617,15 @@ namespace KompletacjaPLUS.Interfejs
                                             }
                                             catch
                                             {
-                                                // Same pattern as for the MM. The WZ is shown, and
-                                                // an identifier read without error counts as
-                                                // success.
+                                                // As for the MM, the WZ is shown. A loaded WZ
+                                                // always has an identifier, so it counts as
+                                                // completed only when it is now saved as executed.
                                                 wz.Wyswietl(false);
                                                 try
                                                 {
                                                     int id_2 = (int)wz.Identyfikator;
-                                                    realizacja = true;
+                                                    IDokumentERP zapisana;
+                                                    realizacja = Program.BazaGT.Dokumenty.PobierzDokument(out zapisana, out error, id_2) && zapisana.StatusDokumentuGT == StatusDokumentuGT.Wykonany;
                                                 }
                                                 catch
                                                 {

@@ -324,9 +324,8 @@ namespace KompletacjaPLUS.Interfejs
                                 // receiver's historical address if present, otherwise from the
                                 // payer's seat address. If the payer has no seat address, the name
                                 // falls back to the payer's symbol (none without a payer) and the
-                                // town to empty. Stock
-                                // and reservation are summed for the chosen warehouse only, or
-                                // across all warehouses when none is chosen.
+                                // town to empty. Stock and reservation are summed for the chosen
+                                // warehouse only, or across all warehouses when none is chosen.
                                 d.Rows.Add(poz, (poz.Tag == null ? "" : ((Encje.Flaga)poz.Tag).Komentarz), dok.DataWyst.Value, dok.NrPelny + (dok.NrPelnyOryg.Trim().Length > 0 ? " - " + dok.NrPelnyOryg.Trim() : ""), dok.Wystawil,
                                     buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null
                                         ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ?

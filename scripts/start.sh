@@ -21,7 +21,7 @@ fi
 # one too, so the display and the services stay up while it runs
 PROGRAM='mono "$0" "$@"; while pgrep -f "^[^ ]*mono[^ ]* [^ ]*ProdukcjaSmart[.]exe" >/dev/null; do sleep 1; done'
 if [ -n "${DISPLAY:-}" ]; then
-    bash -c "$PROGRAM" 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+    bash -c "$PROGRAM" KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
 else
-    xvfb-run -a bash -c "$PROGRAM" 002_KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
+    xvfb-run -a bash -c "$PROGRAM" KompletacjaPLUS/bin/Debug/net48/ProdukcjaSmart.exe "$@"
 fi

@@ -20,7 +20,7 @@ namespace adBazaNXv2.Managery
     {
         /// <summary>
         /// The class holds no fields of its own. Every method reads through BazaSQL and BazaERP,
-        /// which are not declared here. ComVisible(false) keeps the type out of COM exports.
+        /// which it inherits from MgrERP. ComVisible(false) keeps the type out of COM exports.
         /// </summary>
         public AdresyNXMgr(adBazaERP.IBazaERP erp) : base(erp) { }
 

@@ -59,9 +59,9 @@ namespace adBaza
             return Zapytanie(sql, parametr == null ? null : new[] { parametr }, timeout);
         }
 
-        public DataTable Zapytanie(string sql, SqlParameter[] parametry, SqlParameter[] parametry2, int timeout)
+        public DataTable Zapytanie(string sql, SqlParameter[] parametry, SqlParameter[] parametryDodatkowe, int timeout)
         {
-            return Zapytanie(sql, (parametry ?? new SqlParameter[0]).Concat(parametry2 ?? new SqlParameter[0]).ToArray(), timeout);
+            return Zapytanie(sql, (parametry ?? new SqlParameter[0]).Concat(parametryDodatkowe ?? new SqlParameter[0]).ToArray(), timeout);
         }
 
         /// <summary>

@@ -57,9 +57,9 @@ namespace adBazaERP.Managery
             }
 
             /// <summary>The names of new parameters, separated by commas (for IN).</summary>
-            public string Lista<T>(IEnumerable<T> wartosci)
+            public string Lista<T>(IEnumerable<T> elementy)
             {
-                return string.Join(", ", wartosci.Select(w => Parametr(w)));
+                return string.Join(", ", elementy.Select(w => Parametr(w)));
             }
 
             public SqlParameter[] Parametry()

@@ -68,7 +68,7 @@ namespace adBaza
         /// Runs all the queries in one transaction. On error it rolls the transaction back and returns false.
         /// A query with ZwrocId writes the id of the new row into odp.id.
         /// </summary>
-        public bool Transakcja(adBaza.Zapytanie[] zapytania, IsolationLevel poziom, string nazwa, Odpowiedz odp)
+        public bool Transakcja(Zapytanie[] zapytania, IsolationLevel poziom, string nazwa, Odpowiedz odp)
         {
             using (var con = new SqlConnection(MsSQL_con.ConnectionString))
             {

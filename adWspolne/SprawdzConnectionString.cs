@@ -12,7 +12,7 @@ namespace adWspolne
         /// </summary>
         public static bool SprawdzConnectionString(this string connectionString, out bool gtNavireo)
         {
-            return SprawdzConnectionString(connectionString, out gtNavireo, out bool nexo, false);
+            return SprawdzConnectionString(connectionString, out gtNavireo, out _, false);
         }
 
         /// <summary>

@@ -59,16 +59,16 @@ namespace adBaza
             return Zapytanie(sql, parametr == null ? null : new[] { parametr }, timeout);
         }
 
-        public DataTable Zapytanie(string sql, SqlParameter[] parametry, SqlParameter[] parametry2, int timeout)
+        public DataTable Zapytanie(string sql, SqlParameter[] parametry, SqlParameter[] parametryDodatkowe, int timeout)
         {
-            return Zapytanie(sql, (parametry ?? new SqlParameter[0]).Concat(parametry2 ?? new SqlParameter[0]).ToArray(), timeout);
+            return Zapytanie(sql, (parametry ?? new SqlParameter[0]).Concat(parametryDodatkowe ?? new SqlParameter[0]).ToArray(), timeout);
         }
 
         /// <summary>
         /// Runs all the queries in one transaction. On error it rolls the transaction back and returns false.
         /// A query with ZwrocId writes the id of the new row into odp.id.
         /// </summary>
-        public bool Transakcja(adBaza.Zapytanie[] zapytania, IsolationLevel poziom, string nazwa, Odpowiedz odp)
+        public bool Transakcja(Zapytanie[] zapytania, IsolationLevel poziom, string nazwa, Odpowiedz odp)
         {
             using (var con = new SqlConnection(MsSQL_con.ConnectionString))
             {

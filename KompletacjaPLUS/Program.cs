@@ -47,10 +47,10 @@ namespace KompletacjaPLUS
                 // restart.
                 if (bazaGT == null)
                 {
-                    // Only when the check succeeds and reports b as true is the GT implementation
+                    // Only when the check succeeds and reports gtNavireo as true is the GT implementation
                     // used; every other result, including a failed check, falls back to the NX
                     // implementation.
-                    if (Ustawienia.Handler.UstawieniaBazyGT.ConnectionString.SprawdzConnectionString(out bool b) && b)
+                    if (Ustawienia.Handler.UstawieniaBazyGT.ConnectionString.SprawdzConnectionString(out bool gtNavireo) && gtNavireo)
 
                         bazaGT = new adBazaGTv2.BazaSubiektaGT();
                     else
@@ -95,7 +95,7 @@ namespace KompletacjaPLUS
                     {
                         probowano = true;
 
-                        bool b = false;
+                        bool wskazanoBaze = false;
                         do
                         {
                             adPolaczenie2 polaczenie = new adPolaczenie2 { TylkoGT_Navireo = true, Nexo_tez = true };
@@ -105,11 +105,11 @@ namespace KompletacjaPLUS
                             if (dr != DialogResult.OK) { polaczenie.Dispose(); return; }
 
                             var conString = polaczenie.ConnectionString;
-                            // b1 must be true for the connection string to be accepted; b2 is not
-                            // checked here, so the dialog repeats only while b1 is false.
-                            polaczenie.ConnectionString.SprawdzConnectionString(out bool b1, out bool b2);
+                            // obslugiwana must be true for the connection string to be accepted; nexo is not
+                            // checked here, so the dialog repeats only while obslugiwana is false.
+                            polaczenie.ConnectionString.SprawdzConnectionString(out bool obslugiwana, out bool nexo);
 
-                            if (!b1)
+                            if (!obslugiwana)
                             {
                                 polaczenie.Dispose();
                                 MessageBox.Show("Należy wskazać bazę Subiekta GT/Navireo ERP/Subiekta NEXO", "Błąd bazy Insert", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -118,10 +118,10 @@ namespace KompletacjaPLUS
                             {
                                 polaczenie.Dispose();
                                 Ustawienia.Handler.UstawieniaBazyGT.UstawDane(conString);
-                                b = true;
+                                wskazanoBaze = true;
                             }
                         }
-                        while (!b);
+                        while (!wskazanoBaze);
 
                         Ustawienia.Handler.ZapiszUstawienia();
                         // Reset starts a new instance and exits this one, so the chosen database
@@ -137,7 +137,7 @@ namespace KompletacjaPLUS
 
                     // A successful connection is the only way out of this loop; a refusal to
                     // reconfigure returns from Main.
-                    if (BazaGT.PolaczZBazaSubiekta(Ustawienia.Handler.UstawieniaBazyGT.ConnectionString, out string errr, true, false))
+                    if (BazaGT.PolaczZBazaSubiekta(Ustawienia.Handler.UstawieniaBazyGT.ConnectionString, out string errPolaczenia, true, false))
                         break;
 
                     if (MessageBox.Show("Błąd łączenia z bazą Subiekta GT. Czy chcesz wprowadzić nową konfigurację połączenia?", "Błąd bazy Subiekt GT", MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.Yes)
@@ -165,7 +165,7 @@ namespace KompletacjaPLUS
                 // is created only when the existence check itself succeeds and says it is absent.
                 if (BazaMGT.Uruchom(out BazaMGT baza, out string err, Ustawienia.Handler.UstawieniaBazyGT.ConnectionString))
                 {
-                    if (baza.Baza.TabelaIstnieje(out bool czyIstnieje, out string errssff, "_montazystaGT_Flaga") && !czyIstnieje)
+                    if (baza.Baza.TabelaIstnieje(out bool czyIstnieje, out string errTabeli, "_montazystaGT_Flaga") && !czyIstnieje)
                         Encje.Flaga.Kreacja(baza.Baza);
                 }
                 else

@@ -454,7 +454,7 @@ namespace KompletacjaPLUS
 
         public static void Zamknij()
         {
-            Zamknij2();
+            ZamknijSfereNexo();
 
             Application.Exit();
         }
@@ -462,7 +462,7 @@ namespace KompletacjaPLUS
         /// <summary>
         /// All exceptions are swallowed so that closing the Sfera never prevents Application.Exit.
         /// </summary>
-        private static void Zamknij2()
+        private static void ZamknijSfereNexo()
         {
             try
             {

@@ -317,8 +317,7 @@ namespace KompletacjaPLUS
                     // Splash screen failures are ignored so they cannot block start-up.
                     try
                     {
-                        var ss = typeof(DemoWaitForm);
-                        SplashScreenManager.ShowForm(ss, false, false);
+                        SplashScreenManager.ShowForm(typeof(DemoWaitForm), false, false);
                         SplashScreenManager.Default.SetWaitFormDescription("Przygotowywanie Sfery Nexo...");
                         SplashScreenManager.Default.SetWaitFormCaption("Przygotowywanie instancji");
                     }
@@ -326,7 +325,7 @@ namespace KompletacjaPLUS
                     {
                     }
 
-                    SqlConnectionStringBuilder stringBuilder = null; ;
+                    SqlConnectionStringBuilder stringBuilder = null;
 
                     // With integrated security no user or password is passed, as Windows
                     // credentials are used.

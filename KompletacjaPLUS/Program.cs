@@ -291,7 +291,7 @@ namespace KompletacjaPLUS
                 {
                     using (adInputListBox<string> wybierzGt = new adInputListBox<string>())
                     {
-                        if (wybierzGt.ShowDialog("Rodzaj systemu", "Rodzaj systemu ERP:", new string[] { "Subiekt GT", "Navireo", "Subiekt Nexo" }, "(wybierz)", null) == System.Windows.Forms.DialogResult.OK)
+                        if (wybierzGt.ShowDialog("Rodzaj systemu", "Rodzaj systemu ERP:", new string[] { "Subiekt GT", "Navireo", "Subiekt Nexo" }, "(wybierz)", null) == DialogResult.OK)
                             if (wybierzGt.ResultValue != null)
                             {
                                 // Subiekt GT is the starting value, so a result outside the three
@@ -428,7 +428,7 @@ namespace KompletacjaPLUS
                 UstawieniaKP.eMail.WyslijEmailPoInstalacji();
 
                 IUzytkownikERP[] uzytkownicy = null;
-                if (!BazaGT.Uzytkownicy.PobierzUzytkownikow(out uzytkownicy, out err, adBazaERP.Encje.StatusUzytkownikaERP.AKTYWNY))
+                if (!BazaGT.Uzytkownicy.PobierzUzytkownikow(out uzytkownicy, out err, StatusUzytkownikaERP.AKTYWNY))
                     MessageBox.Show(err, "Produkcja Smart - Logowanie", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 adLogowanie zLoguj = new adLogowanie();
@@ -608,7 +608,7 @@ namespace KompletacjaPLUS
         /// </summary>
         public adBazaERP.Encje.IAdresERP Licencja_Firma { get; set; }
 
-        public adBazaERP.Encje.IUzytkownikERP WybranyUzytkownik { get; private set; }
+        public IUzytkownikERP WybranyUzytkownik { get; private set; }
         public string WybranyUzytkownik_HasloJawne { get; private set; }
 
         public RodzajERP RodzajERP
@@ -711,7 +711,7 @@ namespace KompletacjaPLUS
             }
         }
 
-        public void UstawUzytkownika(adBazaERP.Encje.IUzytkownikERP user, string haslo)
+        public void UstawUzytkownika(IUzytkownikERP user, string haslo)
         {
             this.WybranyUzytkownik = user;
             this.WybranyUzytkownik_HasloJawne = haslo;

@@ -49,7 +49,7 @@ namespace KompletacjaPLUS.UstawieniaKP
                     {
                         SMTP.Host = "smtp.producent.example";
 
-                        SMTP.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network;
+                        SMTP.DeliveryMethod = SmtpDeliveryMethod.Network;
                         SMTP.Port = 587;
                         SMTP.EnableSsl = true;
                         SMTP.UseDefaultCredentials = false;

@@ -186,9 +186,8 @@ namespace adKontrolki.GridScheme
             var menu = new ContextMenuStrip();
             foreach (FiltrOpcja o in Opcje)
             {
-                FiltrOpcja opcja = o;
                 var poz = new ToolStripMenuItem(o.Napis) { Checked = MultiWybor ? o.Zaznaczona : o == wybrana };
-                poz.Click += (s, a) => { if (PrzedWyborem(opcja)) Wybierz(opcja, true); };
+                poz.Click += (s, a) => { if (PrzedWyborem(o)) Wybierz(o, true); };
                 menu.Items.Add(poz);
             }
             menu.Closed += (s, a) => BeginInvoke((Action)menu.Dispose);

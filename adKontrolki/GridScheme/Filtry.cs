@@ -40,7 +40,7 @@ namespace adKontrolki.GridScheme
     public class adFiltr : FlowLayoutPanel
     {
         readonly Label napis = new Label { AutoSize = true, Margin = Padding.Empty };
-        readonly Label wartosc = new Label { AutoSize = true, Margin = Padding.Empty, ForeColor = Color.RoyalBlue, Cursor = Cursors.Hand };
+        readonly Label napisWartosci = new Label { AutoSize = true, Margin = Padding.Empty, ForeColor = Color.RoyalBlue, Cursor = Cursors.Hand };
         readonly List<FiltrOpcja> opcje = new List<FiltrOpcja>();
         readonly FiltrOpcja domyslna = new FiltrOpcja("(dowolna)", null);
         FiltrOpcja wybrana;
@@ -51,9 +51,9 @@ namespace adKontrolki.GridScheme
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             WrapContents = false;
             Margin = new Padding(0, 3, 0, 3);
-            wartosc.MouseUp += Wartosc_MouseUp;
+            napisWartosci.MouseUp += NapisWartosci_MouseUp;
             Controls.Add(napis);
-            Controls.Add(wartosc);
+            Controls.Add(napisWartosci);
             OnFontChanged(EventArgs.Empty);
             wybrana = domyslna;
             PokazWybrana();
@@ -62,7 +62,7 @@ namespace adKontrolki.GridScheme
         protected override void OnFontChanged(EventArgs e)
         {
             base.OnFontChanged(e);
-            wartosc.Font = new Font(Font, FontStyle.Underline);
+            napisWartosci.Font = new Font(Font, FontStyle.Underline);
         }
 
         /// <summary>Raised after the user chooses an option.</summary>
@@ -74,7 +74,7 @@ namespace adKontrolki.GridScheme
         public string Napis { get => napis.Text; set => napis.Text = value; }
 
         /// <summary>The text of the chosen value.</summary>
-        public string NapisWartości { get => wartosc.Text; set => wartosc.Text = value; }
+        public string NapisWartości { get => napisWartosci.Text; set => napisWartosci.Text = value; }
 
         public string NapisDefault
         {
@@ -170,12 +170,12 @@ namespace adKontrolki.GridScheme
         {
             var zaznaczone = opcje.Where(o => o.Zaznaczona).ToList();
             if (MultiWybor && zaznaczone.Count > 0)
-                wartosc.Text = (MultiWyborOdwroc ? "oprócz: " : "") + string.Join(", ", zaznaczone.Select(NapisOpcji));
+                napisWartosci.Text = (MultiWyborOdwroc ? "oprócz: " : "") + string.Join(", ", zaznaczone.Select(NapisOpcji));
             else
-                wartosc.Text = NapisOpcji(WybranaOpcja);
+                napisWartosci.Text = NapisOpcji(WybranaOpcja);
         }
 
-        void Wartosc_MouseUp(object sender, MouseEventArgs e)
+        void NapisWartosci_MouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
@@ -191,7 +191,7 @@ namespace adKontrolki.GridScheme
                 menu.Items.Add(poz);
             }
             menu.Closed += (s, a) => BeginInvoke((Action)menu.Dispose);
-            menu.Show(wartosc, new Point(0, wartosc.Height));
+            menu.Show(napisWartosci, new Point(0, napisWartosci.Height));
         }
     }
 

@@ -295,7 +295,7 @@ namespace adKontrolki.GridScheme
         public void PrzywrocUklad()
         {
             if (uklad == null)
-                uklad = Zapisany.Where(w => w[0] == "K" && w.Length == 5)
+                uklad = ZapisaneLinie.Where(w => w[0] == "K" && w.Length == 5)
                     .Select(w => new UkladKolumny { Pozycja = int.Parse(w[1]), Szerokosc = int.Parse(w[2]), Widoczna = w[3] == "1", Pole = w[4] }).ToList();
             foreach (UkladKolumny u in uklad.OrderBy(u => u.Pozycja))
             {
@@ -314,12 +314,12 @@ namespace adKontrolki.GridScheme
         internal void ZapiszUstawienia()
         {
             ZalpamietajUklad();
-            var wiersze = (uklad ?? new List<UkladKolumny>()).Select(u => $"K\t{u.Pozycja}\t{u.Szerokosc}\t{(u.Widoczna ? 1 : 0)}\t{u.Pole}");
+            var linie = (uklad ?? new List<UkladKolumny>()).Select(u => $"K\t{u.Pozycja}\t{u.Szerokosc}\t{(u.Widoczna ? 1 : 0)}\t{u.Pole}");
             if (ZapisFiltrow)
-                wiersze = wiersze.Concat(NazwaneFiltry()
+                linie = linie.Concat(NazwaneFiltry()
                     .Where(f => !Equals(f.Value.WybranaOpcja.Wartosc, adFiltrDaty.adRodzajDaty.Zakres))
                     .Select(f => $"F\t{f.Key}\t{f.Value.WybranaOpcja.Napis}"));
-            zapisany = string.Join("\n", wiersze);
+            zapisany = string.Join("\n", linie);
             zapisanyWczytany = true;
             ZapiszUklad(zapisany);
         }
@@ -327,7 +327,7 @@ namespace adKontrolki.GridScheme
         void PrzywrocFiltry()
         {
             var filtryWgNazwy = NazwaneFiltry().ToDictionary(f => f.Key, f => f.Value);
-            foreach (string[] w in Zapisany.Where(w => w[0] == "F" && w.Length == 3))
+            foreach (string[] w in ZapisaneLinie.Where(w => w[0] == "F" && w.Length == 3))
                 if (filtryWgNazwy.TryGetValue(w[1], out adFiltr f))
                     f.UstawWgNapisu(w[2]);
         }
@@ -337,7 +337,7 @@ namespace adKontrolki.GridScheme
                 .Concat(filtryDaty.Select((f, i) => new KeyValuePair<string, adFiltr>("FiltrDaty" + (i + 1), f)));
 
         /// <summary>The lines of the saved settings split into fields (read once, when first needed).</summary>
-        IEnumerable<string[]> Zapisany
+        IEnumerable<string[]> ZapisaneLinie
         {
             get
             {

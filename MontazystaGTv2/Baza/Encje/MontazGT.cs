@@ -113,9 +113,8 @@ namespace MontazystaGTv2.Baza.Encje
         {
             montaz = null;
             blad = "";
-            var p = new[] { new SqlParameter("@Id", id) };
             DataTable dane = baza.BazaSQL.Zapytanie("SELECT Id, Komplet_Id, Ilosc, Uzytkownik_Id, Pochodzenie, Rodzaj, Uwagi, Data, DokumentRW_NrPelny, DokumentPW_NrPelny " +
-                "FROM _montazystaGT_Montaz WHERE Id = @Id", p);
+                "FROM _montazystaGT_Montaz WHERE Id = @Id", new[] { new SqlParameter("@Id", id) });
             DataTable dokumenty = baza.BazaSQL.Zapytanie("SELECT DokumentRW_Id, DokumentPW_Id FROM _montazystaGT_MontazDokument WHERE Montaz_Id = @Id ORDER BY Id",
                 new[] { new SqlParameter("@Id", id) });
             if (dane == null || dokumenty == null || dane.Rows.Count != 1)

@@ -177,7 +177,7 @@ namespace adKontrolkiADVv2
         public DialogResult PopUp(IUzytkownikERP[] uzytkownicy, string tytul, Image logo, string nazwaAplikacji, string podtytul)
         {
             this.uzytkownicy.Items.Clear();
-            this.uzytkownicy.Items.AddRange((uzytkownicy ?? new IUzytkownikERP[0]).Cast<object>().ToArray());
+            this.uzytkownicy.Items.AddRange(uzytkownicy ?? new IUzytkownikERP[0]);
             if (this.uzytkownicy.Items.Count > 0)
                 this.uzytkownicy.SelectedIndex = 0;
             if (logo != null)

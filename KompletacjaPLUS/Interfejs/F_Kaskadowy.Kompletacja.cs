@@ -53,8 +53,7 @@ namespace KompletacjaPLUS.Interfejs
 						{
 							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
 						}
-						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
-						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Subiekta GT");
 						System.Windows.Forms.Application.DoEvents();
@@ -99,8 +98,7 @@ namespace KompletacjaPLUS.Interfejs
 						{
 							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
 						}
-						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
-						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Navireo");
 						System.Windows.Forms.Application.DoEvents();
@@ -146,8 +144,7 @@ namespace KompletacjaPLUS.Interfejs
 						{
 							DevExpress.XtraSplashScreen.SplashScreenManager.Default.CloseWaitForm();
 						}
-						Type typeFromHandle = typeof(DevExpress.XtraWaitForm.DemoWaitForm);
-						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeFromHandle, false, false);
+						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Sfery Nexo");
 						System.Windows.Forms.Application.DoEvents();

@@ -31,10 +31,10 @@ namespace KompletacjaPLUS.Interfejs
 					System.Threading.Thread.Sleep(10);
 					System.Windows.Forms.Application.DoEvents();
 				}
-				string text = "";
+				string blad = "";
 				Navireo navireo = null;
-				GT subiekt = null;
-				Subiekt subiekt2 = null;
+				GT gt = null;
+				Subiekt subiekt = null;
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT)
 				{
 					this.listBox1.Items.Add("Uruchamianie Subiekta GT");
@@ -63,7 +63,7 @@ namespace KompletacjaPLUS.Interfejs
 					}
 					// On failure the splash is closed before the message box, so the box is not
 					// hidden behind it. The method then returns without running any assembly.
-					if (!MontazystaGTv2.SferaCore.UruchomSfere(out text, out subiekt, out subiekt2, -1, this.bazaMGT.OryginalnyCS, this.user, false))
+					if (!MontazystaGTv2.SferaCore.UruchomSfere(out blad, out gt, out subiekt, -1, this.bazaMGT.OryginalnyCS, this.user, false))
 					{
 						try
 						{
@@ -82,7 +82,7 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 						return;
 					}
 				}
@@ -109,7 +109,7 @@ namespace KompletacjaPLUS.Interfejs
 					// Same startup sequence as for Subiekt GT, but only the Navireo handle is
 					// filled. The Subiekt handles stay null, and Kompletuj relies on that to
 					// choose the Navireo branch.
-					if (!MontazystaGTv2.SferaCore.UruchomNavireo(out text, out navireo, -1, this.bazaMGT.OryginalnyCS, this.user))
+					if (!MontazystaGTv2.SferaCore.UruchomNavireo(out blad, out navireo, -1, this.bazaMGT.OryginalnyCS, this.user))
 					{
 						try
 						{
@@ -128,7 +128,7 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 						return;
 					}
 				}
@@ -155,7 +155,7 @@ namespace KompletacjaPLUS.Interfejs
 					// Nexo opens its session from the stored SQL connection data and the selected
 					// user's GUID and plain password. Kompletuj later reads the resulting proxy
 					// from SferaSubiekt.SferaNX.proxy, not from a local variable.
-					if (!SferaSubiekt.SferaNX.UchwytNX(out text, Program.BazaGT.BazaSQL.serwer, Program.BazaGT.BazaSQL.baza, Program.BazaGT.BazaSQL.autentykcja,
+					if (!SferaSubiekt.SferaNX.UchwytNX(out blad, Program.BazaGT.BazaSQL.serwer, Program.BazaGT.BazaSQL.baza, Program.BazaGT.BazaSQL.autentykcja,
 						Program.BazaGT.BazaSQL.user, Program.BazaGT.BazaSQL.haslo, Guid.Parse(Ustawienia.Handler.WybranyUzytkownik.GUID),
 						Ustawienia.Handler.WybranyUzytkownik_HasloJawne, false, false))
 					{
@@ -176,7 +176,7 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 						return;
 					}
 				}
@@ -205,7 +205,7 @@ namespace KompletacjaPLUS.Interfejs
 				// Root call with glowny = true. Only the top-level kit may be split into batches
 				// and uses the first warehouse selection for the target warehouse argument. The
 				// delivery code is passed only when its checkbox is set.
-				if (this.Kompletuj(subiekt2, navireo, SferaSubiekt.SferaNX.proxy, true, this.tenKomplet, this.f_ilosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value))
+				if (this.Kompletuj(subiekt, navireo, SferaSubiekt.SferaNX.proxy, true, this.tenKomplet, this.f_ilosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value))
 				{
 					this.listBox1.Items.Add("Montaż kaskadowy zakończony");
 					System.Windows.Forms.Application.DoEvents();
@@ -251,7 +251,7 @@ namespace KompletacjaPLUS.Interfejs
 						// sub-kits. A failed removal is logged and the loop goes on with the rest.
 						foreach (MontazGT montaz in this.montaze.OrderByDescending((MontazGT x) => x.Id))
 						{
-							if (((Ustawienia.Handler.RodzajERP != RodzajERP.Nexo && MontazystaGTv2.Montazysta.UsunWrazZDokumentami(montaz.Id, Program.BazaGT, navireo, subiekt2, true)) ||
+							if (((Ustawienia.Handler.RodzajERP != RodzajERP.Nexo && MontazystaGTv2.Montazysta.UsunWrazZDokumentami(montaz.Id, Program.BazaGT, navireo, subiekt, true)) ||
 								(Ustawienia.Handler.RodzajERP == RodzajERP.Nexo && MontazystaGTv2.Montazysta.UsunWrazZDokumentami(montaz, Program.BazaGT, SferaSubiekt.SferaNX.proxy, true))))
 							{
 								this.listBox1.Items.Add(string.Concat(new string[]
@@ -292,7 +292,7 @@ namespace KompletacjaPLUS.Interfejs
 				// sessions.
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT)
 				{
-					MontazystaGTv2.SferaCore.ZamknijSfere(subiekt, subiekt2);
+					MontazystaGTv2.SferaCore.ZamknijSfere(gt, subiekt);
 				}
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.Navireo)
 				{
@@ -307,21 +307,21 @@ namespace KompletacjaPLUS.Interfejs
 		/// </summary>
 		private bool Kompletuj(InsERT.Subiekt subiekt, InsERT.Navireo navireo, NexoSfera.SferaProxy nexo, bool glowny, ITowarERP komplet, decimal ilosc, string kodDostawy)
 		{
-			MontazGT montazGT;
-			int id = ((IMagazynERP)this.f_magazyn1.ValueControl.SelectedItem).Id;
-			int id2 = ((IMagazynERP)this.f_magazyn2.ValueControl.SelectedItem).Id;
+			MontazGT montaz;
+			int magazynPWId = ((IMagazynERP)this.f_magazyn1.ValueControl.SelectedItem).Id;
+			int magazynRWId = ((IMagazynERP)this.f_magazyn2.ValueControl.SelectedItem).Id;
 			// Index 0 in the category lists means no category, which is passed on as Id 0.
 			int klasyfikacjaRWId = (this.f_kategoriaRW.ValueControl.SelectedIndex <= 0) ? 0 : ((IKategoriaERP)this.f_kategoriaRW.ValueControl.SelectedItem).Id;
 			int klasyfikacjaPWId = (this.f_kategoriaPW.ValueControl.SelectedIndex <= 0) ? 0 : ((IKategoriaERP)this.f_kategoriaPW.ValueControl.SelectedItem).Id;
-			List<Tuple2<ITowarERP, decimal>> list;
-			bool flag;
-			bool result;
+			List<Tuple2<ITowarERP, decimal>> doKompletacjiEtap1;
+			bool ignorujStanyEtap1;
+			bool wynik;
 			// First stock check. The list it returns holds the sub-kits that are short, each with
-			// the quantity to build. The check is made in the second warehouse selection (id2),
+			// the quantity to build. The check is made in the second warehouse selection (magazynRWId),
 			// where the components are taken from.
-			if (this.StanMagazynowy(out list, out flag, false, komplet, ilosc, kodDostawy, id2, false))
+			if (this.StanMagazynowy(out doKompletacjiEtap1, out ignorujStanyEtap1, false, komplet, ilosc, kodDostawy, magazynRWId, false))
 			{
-				using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator = list.GetEnumerator())
+				using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator = doKompletacjiEtap1.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -333,19 +333,19 @@ namespace KompletacjaPLUS.Interfejs
 						// not attempted.
 						if (!this.Kompletuj(subiekt, navireo, nexo, false, skladnik.Item1, skladnik.Item2, kodDostawy))
 						{
-							result = false;
-							return result;
+							wynik = false;
+							return wynik;
 						}
 					}
 				}
-				List<Tuple2<ITowarERP, decimal>> list2;
-				bool flag2;
+				List<Tuple2<ITowarERP, decimal>> doKompletacjiEtap2;
+				bool ignorujStanyEtap2;
 				// Second stock check, run after the sub-kits are built, carrying the flag from the
 				// first pass. Any sub-kits it still reports are built in the same way. If it
 				// fails, the shortage popup is shown and the kit is not assembled.
-				if (this.StanMagazynowy(out list2, out flag2, flag, komplet, ilosc, kodDostawy, id2, true))
+				if (this.StanMagazynowy(out doKompletacjiEtap2, out ignorujStanyEtap2, ignorujStanyEtap1, komplet, ilosc, kodDostawy, magazynRWId, true))
 				{
-					using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator2 = list2.GetEnumerator())
+					using (List<Tuple2<ITowarERP, decimal>>.Enumerator enumerator2 = doKompletacjiEtap2.GetEnumerator())
 					{
 						while (enumerator2.MoveNext())
 						{
@@ -355,59 +355,59 @@ namespace KompletacjaPLUS.Interfejs
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							if (!this.Kompletuj(subiekt, navireo, nexo, false, skladnik2.Item1, skladnik2.Item2, kodDostawy))
 							{
-								result = false;
-								return result;
+								wynik = false;
+								return wynik;
 							}
 						}
 					}
-					List<Tuple2<ITowarERP, decimal, string, decimal>> list3 = new List<Tuple2<ITowarERP, decimal, string, decimal>>();
+					List<Tuple2<ITowarERP, decimal, string, decimal>> partie = new List<Tuple2<ITowarERP, decimal, string, decimal>>();
 					// Only the top-level kit is split, into batches of f_rozbijIlosc with the
 					// remainder last. For example, 25 with batch 10 gives 10, 10, 5. Each batch
 					// carries the same delivery code and a multiplier of 1.
 					if (glowny && this.f_rozbij.Value)
 					{
-						decimal num = this.f_ilosc.Value;
+						decimal pozostalo = this.f_ilosc.Value;
 						while (true)
 						{
-							if (num <= this.f_rozbijIlosc.Value)
+							if (pozostalo <= this.f_rozbijIlosc.Value)
 							{
-								list3.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, num, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
+								partie.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, pozostalo, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
 								break;
 							}
-							list3.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, this.f_rozbijIlosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
-							num -= this.f_rozbijIlosc.Value;
+							partie.Add(new Tuple2<ITowarERP, decimal, string, decimal>(komplet, this.f_rozbijIlosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, decimal.One));
+							pozostalo -= this.f_rozbijIlosc.Value;
 						}
 					}
 					if (subiekt != null)
 					{
-						string text = "";
+						string blad = "";
 						// With no batches, one proportional assembly is made for the whole
 						// quantity. With batches, the overall variant receives the batch list. Its
 						// component list skips zero-quantity components and scales the rest by the
 						// kit count; for example, 2 per kit × 5 kits = 10.
-						if ((list3.Count == 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnie(
-							out text, out montazGT, subiekt, Program.BazaGT, this.user, 
+						if ((partie.Count == 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnie(
+							out blad, out montaz, subiekt, Program.BazaGT, this.user, 
 							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, this.f_uwagi2.Value, 
 							komplet, ilosc, this.f_uslugi.Value, 
 							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
-							1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+							1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-							new bool?(!this.f_pokazDokumenty.Value), true, flag2, false, false, 
+							new bool?(!this.f_pokazDokumenty.Value), true, ignorujStanyEtap2, false, false, 
 							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
-							list3.Count > 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnieCalosciowo(
-							out text, out montazGT, subiekt, Program.BazaGT, this.user, 
+							partie.Count > 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnieCalosciowo(
+							out blad, out montaz, subiekt, Program.BazaGT, this.user, 
 							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
 							this.f_uwagi2.Value, komplet, komplet.Skladniki
 							.Where((ISkladnikERP s) => s.Ilosc > 0m)
 							.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
 							ilosc, this.f_uslugi.Value, 
 							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
-							1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+							1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
 							new bool?(!this.f_pokazDokumenty.Value), true, false, false, 
-							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, list3.ToArray(), flag2, null, null)))
+							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, partie.ToArray(), ignorujStanyEtap2, null, null)))
 						{
-							this.montaze.Add(montazGT);
+							this.montaze.Add(montaz);
 							this.listBox1.Items.Add(string.Concat(new object[]
 							{
 								"Zmontowano ",
@@ -415,13 +415,13 @@ namespace KompletacjaPLUS.Interfejs
 								"-",
 								komplet.Nazwa,
 								" - ",
-								montazGT.DokumentRW.NrPelny,
+								montaz.DokumentRW.NrPelny,
 								" -> ",
-								montazGT.DokumentPW.NrPelny
+								montaz.DokumentPW.NrPelny
 							}));
 							System.Windows.Forms.Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
-							result = true;
+							wynik = true;
 						}
 						else
 						{
@@ -431,15 +431,15 @@ namespace KompletacjaPLUS.Interfejs
 							// An error text containing "Określone rzutowanie" is shown only as
 							// "assembly interrupted", without the raw text. Any other error text
 							// is shown in full.
-							if (text.Contains("Określone rzutowanie"))
+							if (blad.Contains("Określone rzutowanie"))
 							{
 								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
-							result = false;
+							wynik = false;
 						}
 					}
 					else
@@ -448,29 +448,29 @@ namespace KompletacjaPLUS.Interfejs
 						// one is expected, set by the ERP kind chosen in the click handler.
 						if (navireo != null)
 						{
-							string text = "";
-							if ((list3.Count == 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnie(
-								out text, out montazGT, navireo, Program.BazaGT, this.user, 
+							string blad = "";
+							if ((partie.Count == 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnie(
+								out blad, out montaz, navireo, Program.BazaGT, this.user, 
 								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
-								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, magazynRWId, "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", 
-								(glowny ? id : id2), "", 
+								(glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-								new bool?(!this.f_pokazDokumenty.Value), true, flag2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
+								new bool?(!this.f_pokazDokumenty.Value), true, ignorujStanyEtap2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
 								null, null, null)) || (
-								list3.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
-								out text, out montazGT, navireo, Program.BazaGT, this.user, 
+								partie.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
+								out blad, out montaz, navireo, Program.BazaGT, this.user, 
 								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
 								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
 								ilosc, this.f_uslugi.Value, 
-								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
 								new bool?(!this.f_pokazDokumenty.Value), true, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, 
-								list3.ToArray(), flag2, null, null)))
+								partie.ToArray(), ignorujStanyEtap2, null, null)))
 							{
-								this.montaze.Add(montazGT);
+								this.montaze.Add(montaz);
 								this.listBox1.Items.Add(string.Concat(new object[]
 								{
 									"Zmontowano ",
@@ -478,52 +478,52 @@ namespace KompletacjaPLUS.Interfejs
 									"-",
 									komplet.Nazwa,
 									" - ",
-									montazGT.DokumentRW.NrPelny,
+									montaz.DokumentRW.NrPelny,
 									" -> ",
-									montazGT.DokumentPW.NrPelny
+									montaz.DokumentPW.NrPelny
 								}));
 								System.Windows.Forms.Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
-								result = true;
-								return result;
+								wynik = true;
+								return wynik;
 							}
 							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
 							System.Windows.Forms.Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
-							if (text.Contains("Określone rzutowanie"))
+							if (blad.Contains("Określone rzutowanie"))
 							{
 								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
 						}
 						// The Nexo call passes price level 0 in the single-assembly path but the
 						// selected price level in the batch path.
 						if (nexo != null)
 						{
-							string text = "";
-							if ((list3.Count == 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnie(
-								out text, out montazGT, nexo, Program.BazaGT, this.user, 
+							string blad = "";
+							if ((partie.Count == 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnie(
+								out blad, out montaz, nexo, Program.BazaGT, this.user, 
 								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
-								0, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								0, 1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-								this.f_pokazDokumenty.Value, true, flag2, false, false, 
+								this.f_pokazDokumenty.Value, true, ignorujStanyEtap2, false, false, 
 								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
-								list3.Count > 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnieCalosciowo(
-								out text, out montazGT, nexo, Program.BazaGT, this.user, 
+								partie.Count > 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnieCalosciowo(
+								out blad, out montaz, nexo, Program.BazaGT, this.user, 
 								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
 								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
 								ilosc, this.f_uslugi.Value, 
-								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, id2, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? id : id2), "", 
+								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
 								!this.f_pokazDokumenty.Value, true, false, false, 
-								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, list3.ToArray(), flag2, null, null)))
+								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, partie.ToArray(), ignorujStanyEtap2, null, null)))
 							{
-								this.montaze.Add(montazGT);
+								this.montaze.Add(montaz);
 								this.listBox1.Items.Add(string.Concat(new object[]
 								{
 									"Zmontowano ",
@@ -531,30 +531,30 @@ namespace KompletacjaPLUS.Interfejs
 									"-",
 									komplet.Nazwa,
 									" - ",
-									montazGT.DokumentRW.NrPelny,
+									montaz.DokumentRW.NrPelny,
 									" -> ",
-									montazGT.DokumentPW.NrPelny
+									montaz.DokumentPW.NrPelny
 								}));
 								System.Windows.Forms.Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
-								result = true;
-								return result;
+								wynik = true;
+								return wynik;
 							}
 							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
 							System.Windows.Forms.Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
-							if (text.Contains("Określone rzutowanie"))
+							if (blad.Contains("Określone rzutowanie"))
 							{
 								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + text, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 							}
 						}
 						// Reached when neither Navireo nor Nexo produced an assembly, including
 						// when both sessions are null.
-						result = false;
+						wynik = false;
 					}
 				}
 				else
@@ -564,8 +564,8 @@ namespace KompletacjaPLUS.Interfejs
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					// After the second check fails, the shortage popup is always shown. After the
 					// first check fails, it is shown only when f_pokazDokumenty is set.
-					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, id2, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
-					result = false;
+					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, magazynRWId, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
+					wynik = false;
 				}
 			}
 			else
@@ -575,11 +575,11 @@ namespace KompletacjaPLUS.Interfejs
 				listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 				if (this.f_pokazDokumenty.Value)
 				{
-					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, id2, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
+					MontazystaGTv2.UI.F_Braki2.PopUp(komplet, magazynRWId, ilosc, kodDostawy, this.f_zKodemDostaw.Value, true, false);
 				}
-				result = false;
+				wynik = false;
 			}
-			return result;
+			return wynik;
 		}
 	}
 }

@@ -211,7 +211,7 @@ namespace KompletacjaPLUS.Interfejs
 
                 // Only the first RodzajMontazu value is offered, and it is listed by its enum
                 // name.
-                f.f_rodzaj.ValueControl.Items.Add(((MontazystaGTv2.Baza.Encje.RodzajMontazu)(0)).ToString());
+                f.f_rodzaj.ValueControl.Items.Add(RodzajMontazu.Proporcjonalny.ToString());
                 f.f_rodzaj.ValueControl.SelectedIndex = 0;
                 // In Nexo the price level cannot be changed, and Waliduj then skips the price
                 // level check. Showing documents is forced on.

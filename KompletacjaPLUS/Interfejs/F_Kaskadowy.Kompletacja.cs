@@ -392,7 +392,7 @@ namespace KompletacjaPLUS.Interfejs
 							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
 							1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-							new bool?(!this.f_pokazDokumenty.Value), true, ignorujStanyEtap2, false, false, 
+							!this.f_pokazDokumenty.Value, true, ignorujStanyEtap2, false, false, 
 							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
 							partie.Count > 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnieCalosciowo(
 							out blad, out montaz, subiekt, Program.BazaGT, this.user, 
@@ -404,7 +404,7 @@ namespace KompletacjaPLUS.Interfejs
 							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
 							1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 							(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-							new bool?(!this.f_pokazDokumenty.Value), true, false, false, 
+							!this.f_pokazDokumenty.Value, true, false, false, 
 							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, partie.ToArray(), ignorujStanyEtap2, null, null)))
 						{
 							this.montaze.Add(montaz);
@@ -457,7 +457,7 @@ namespace KompletacjaPLUS.Interfejs
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", 
 								(glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-								new bool?(!this.f_pokazDokumenty.Value), true, ignorujStanyEtap2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
+								!this.f_pokazDokumenty.Value, true, ignorujStanyEtap2, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, 
 								null, null, null)) || (
 								partie.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
 								out blad, out montaz, navireo, Program.BazaGT, this.user, 
@@ -467,7 +467,7 @@ namespace KompletacjaPLUS.Interfejs
 								ilosc, this.f_uslugi.Value, 
 								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
-								new bool?(!this.f_pokazDokumenty.Value), true, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, 
+								!this.f_pokazDokumenty.Value, true, false, false, klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, 
 								partie.ToArray(), ignorujStanyEtap2, null, null)))
 							{
 								this.montaze.Add(montaz);

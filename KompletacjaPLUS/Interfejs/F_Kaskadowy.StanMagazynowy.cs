@@ -35,7 +35,7 @@ namespace KompletacjaPLUS.Interfejs
                     {
                         // When f_zapasy is unchecked and this is the first stage, a sub-kit is
                         // queued for its full amount and its stock is never checked.
-                        if (!((CheckEdit)f_zapasy.ValueControl).Checked && !etapDrugi)
+                        if (!f_zapasy.ValueControl.Checked && !etapDrugi)
                         {
                             // Needed amount in component units. For example, Ilosc 2, kit ratio 1,
                             // ilosc 5 and component ratio 1 give 10.
@@ -64,7 +64,7 @@ namespace KompletacjaPLUS.Interfejs
                             }
                         }
                     }
-                    else if (skladnik.SkladnikKompletu.Rodzaj == RodzajTowaruERP.Komplet && !((CheckEdit)f_zapasy.ValueControl).Checked && !etapDrugi)
+                    else if (skladnik.SkladnikKompletu.Rodzaj == RodzajTowaruERP.Komplet && !f_zapasy.ValueControl.Checked && !etapDrugi)
                     {
                         decimal il = skladnik.Ilosc / skladnik.Komplet.PrzelicznikJm * ilosc * skladnik.SkladnikKompletu.PrzelicznikJm;
                         doKompletacji.Add(new Tuple2<ITowarERP, decimal>(skladnik.SkladnikKompletu, il));

@@ -29,7 +29,7 @@ namespace KompletacjaPLUS.Interfejs
 				for (int i = 0; i < 100; i++)
 				{
 					System.Threading.Thread.Sleep(10);
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 				}
 				string blad = "";
 				Navireo navireo = null;
@@ -38,7 +38,7 @@ namespace KompletacjaPLUS.Interfejs
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT)
 				{
 					this.listBox1.Items.Add("Uruchamianie Subiekta GT");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					// Scrolls the log so the newest entry is visible. For example, 20 items in a
 					// 100 px box with 10 px rows gives 20 − 10 + 1 = 11. Math.Max keeps the index
 					// at 0 while the list is shorter than the box.
@@ -56,7 +56,7 @@ namespace KompletacjaPLUS.Interfejs
 						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Subiekta GT");
-						System.Windows.Forms.Application.DoEvents();
+						Application.DoEvents();
 					}
 					catch
 					{
@@ -82,14 +82,14 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
 					}
 				}
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.Navireo)
 				{
 					this.listBox1.Items.Add("Uruchamianie Navireo");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					try
 					{
@@ -101,7 +101,7 @@ namespace KompletacjaPLUS.Interfejs
 						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Navireo");
-						System.Windows.Forms.Application.DoEvents();
+						Application.DoEvents();
 					}
 					catch
 					{
@@ -128,14 +128,14 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
 					}
 				}
 				if (Ustawienia.Handler.RodzajERP == RodzajERP.Nexo)
 				{
 					this.listBox1.Items.Add("Uruchamianie Sfery Nexo");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					try
 					{
@@ -147,7 +147,7 @@ namespace KompletacjaPLUS.Interfejs
 						DevExpress.XtraSplashScreen.SplashScreenManager.ShowForm(this, typeof(DevExpress.XtraWaitForm.DemoWaitForm), false, false);
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormDescription("Proszę czekać...");
 						DevExpress.XtraSplashScreen.SplashScreenManager.Default.SetWaitFormCaption("Uruchamianie Sfery Nexo");
-						System.Windows.Forms.Application.DoEvents();
+						Application.DoEvents();
 					}
 					catch
 					{
@@ -176,7 +176,7 @@ namespace KompletacjaPLUS.Interfejs
 						catch
 						{
 						}
-						System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
 					}
 				}
@@ -208,7 +208,7 @@ namespace KompletacjaPLUS.Interfejs
 				if (this.Kompletuj(subiekt, navireo, SferaSubiekt.SferaNX.proxy, true, this.tenKomplet, this.f_ilosc.Value, (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value))
 				{
 					this.listBox1.Items.Add("Montaż kaskadowy zakończony");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					// The order line is flagged only when the form was opened for a document line
 					// (pozycjaId > 0), and only after the whole cascade succeeded.
@@ -225,7 +225,7 @@ namespace KompletacjaPLUS.Interfejs
 					// The print offer covers Subiekt GT and Navireo only. Each assembly adds its
 					// RW document and then its PW document, in the order the assemblies were made.
 					if ((Ustawienia.Handler.RodzajERP == RodzajERP.SubiektGT || Ustawienia.Handler.RodzajERP == RodzajERP.Navireo) &&
-						System.Windows.Forms.MessageBox.Show("Wydrukować dokumenty PW/RW montażów?", "Wydruk dokumentów PW/RW montażów", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
+						MessageBox.Show("Wydrukować dokumenty PW/RW montażów?", "Wydruk dokumentów PW/RW montażów", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						SferaSubiekt.Sfera.DrukujDokumenty(this.montaze.SelectMany(x => new IDokumentERP[]
 						{
@@ -237,14 +237,14 @@ namespace KompletacjaPLUS.Interfejs
 				else
 				{
 					this.listBox1.Items.Add("Montaż kaskadowy przerwany");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					this.button1.Visible = true;
 					// The rollback offer appears only if at least one assembly was created before
 					// the failure. Completed sub-assemblies are kept in the ERP until the user
 					// agrees to remove them.
 					if (montaze.Count > 0 &&
-						System.Windows.Forms.MessageBox.Show("Wycofać już powstałe montaże?", "Wycofywanie montaży", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes)
+						MessageBox.Show("Wycofać już powstałe montaże?", "Wycofywanie montaży", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						// Assemblies are undone newest first (descending Id). A parent assembly
 						// consumes the sub-kits made before it, so it must be removed before those
@@ -265,7 +265,7 @@ namespace KompletacjaPLUS.Interfejs
 									"-",
 									montaz.DokumentPW_NrPelny
 								}));
-								System.Windows.Forms.Application.DoEvents();
+								Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							}
 							else
@@ -281,7 +281,7 @@ namespace KompletacjaPLUS.Interfejs
 									"-",
 									montaz.DokumentPW_NrPelny
 								}));
-								System.Windows.Forms.Application.DoEvents();
+								Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							}
 						}
@@ -305,7 +305,7 @@ namespace KompletacjaPLUS.Interfejs
 		/// creates is appended to montaze. It returns false on the first failure anywhere below,
 		/// and the assemblies already made are left in place for the caller to roll back.
 		/// </summary>
-		private bool Kompletuj(InsERT.Subiekt subiekt, InsERT.Navireo navireo, NexoSfera.SferaProxy nexo, bool glowny, ITowarERP komplet, decimal ilosc, string kodDostawy)
+		private bool Kompletuj(Subiekt subiekt, Navireo navireo, NexoSfera.SferaProxy nexo, bool glowny, ITowarERP komplet, decimal ilosc, string kodDostawy)
 		{
 			MontazGT montaz;
 			int magazynPWId = ((IMagazynERP)this.f_magazyn1.ValueControl.SelectedItem).Id;
@@ -327,7 +327,7 @@ namespace KompletacjaPLUS.Interfejs
 					{
 						Tuple2<ITowarERP, decimal> skladnik = enumerator.Current;
 						this.listBox1.Items.Add("Potrzeba zmontować " + skladnik.Item1.Symbol + "-" + skladnik.Item1.Nazwa);
-						System.Windows.Forms.Application.DoEvents();
+						Application.DoEvents();
 						listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 						// A sub-kit failure aborts the whole cascade at once. Parents above it are
 						// not attempted.
@@ -351,7 +351,7 @@ namespace KompletacjaPLUS.Interfejs
 						{
 							Tuple2<ITowarERP, decimal> skladnik2 = enumerator2.Current;
 							this.listBox1.Items.Add("Potrzeba zmontować " + skladnik2.Item1.Symbol + "-" + skladnik2.Item1.Nazwa);
-							System.Windows.Forms.Application.DoEvents();
+							Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							if (!this.Kompletuj(subiekt, navireo, nexo, false, skladnik2.Item1, skladnik2.Item2, kodDostawy))
 							{
@@ -387,7 +387,7 @@ namespace KompletacjaPLUS.Interfejs
 						// kit count; for example, 2 per kit × 5 kits = 10.
 						if ((partie.Count == 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnie(
 							out blad, out montaz, subiekt, Program.BazaGT, this.user, 
-							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, this.f_uwagi2.Value, 
+							PochodzenieMontazu.Kaskada, this.f_uwagi2.Value, 
 							komplet, ilosc, this.f_uslugi.Value, 
 							((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 
 							1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
@@ -396,7 +396,7 @@ namespace KompletacjaPLUS.Interfejs
 							klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
 							partie.Count > 0 && MontazystaGTv2.Montazysta.GT_MontujProporcjonalnieCalosciowo(
 							out blad, out montaz, subiekt, Program.BazaGT, this.user, 
-							MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+							PochodzenieMontazu.Kaskada, 
 							this.f_uwagi2.Value, komplet, komplet.Skladniki
 							.Where((ISkladnikERP s) => s.Ilosc > 0m)
 							.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
@@ -419,25 +419,25 @@ namespace KompletacjaPLUS.Interfejs
 								" -> ",
 								montaz.DokumentPW.NrPelny
 							}));
-							System.Windows.Forms.Application.DoEvents();
+							Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							wynik = true;
 						}
 						else
 						{
 							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
-							System.Windows.Forms.Application.DoEvents();
+							Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							// An error text containing "Określone rzutowanie" is shown only as
 							// "assembly interrupted", without the raw text. Any other error text
 							// is shown in full.
 							if (blad.Contains("Określone rzutowanie"))
 							{
-								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Montaż został przerwany", "Montaż przerwany", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 							wynik = false;
 						}
@@ -451,7 +451,7 @@ namespace KompletacjaPLUS.Interfejs
 							string blad = "";
 							if ((partie.Count == 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnie(
 								out blad, out montaz, navireo, Program.BazaGT, this.user, 
-								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
 								((IPoziomCenyERP)this.f_poziomyCen2.ValueControl.SelectedItem).Id, 1u, magazynRWId, "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", 
@@ -461,7 +461,7 @@ namespace KompletacjaPLUS.Interfejs
 								null, null, null)) || (
 								partie.Count > 0 && MontazystaGTv2.Montazysta.NV_MontujProporcjonalnieCalosciowo(
 								out blad, out montaz, navireo, Program.BazaGT, this.user, 
-								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
 								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
 								ilosc, this.f_uslugi.Value, 
@@ -482,21 +482,21 @@ namespace KompletacjaPLUS.Interfejs
 									" -> ",
 									montaz.DokumentPW.NrPelny
 								}));
-								System.Windows.Forms.Application.DoEvents();
+								Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 								wynik = true;
 								return wynik;
 							}
 							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
-							System.Windows.Forms.Application.DoEvents();
+							Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							if (blad.Contains("Określone rzutowanie"))
 							{
-								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Montaż został przerwany", "Montaż przerwany", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 						}
 						// The Nexo call passes price level 0 in the single-assembly path but the
@@ -506,7 +506,7 @@ namespace KompletacjaPLUS.Interfejs
 							string blad = "";
 							if ((partie.Count == 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnie(
 								out blad, out montaz, nexo, Program.BazaGT, this.user, 
-								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, ilosc, this.f_uslugi.Value, 
 								0, 1u, magazynRWId, "", (!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, "", (glowny ? magazynPWId : magazynRWId), "", 
 								(!this.f_zKodemDostaw.Value) ? null : this.f_kodDostawy.Value, 
@@ -514,7 +514,7 @@ namespace KompletacjaPLUS.Interfejs
 								klasyfikacjaRWId, klasyfikacjaPWId, 0, 0, null, null, null)) || (
 								partie.Count > 0 && MontazystaGTv2.Montazysta.NX_MontujProporcjonalnieCalosciowo(
 								out blad, out montaz, nexo, Program.BazaGT, this.user, 
-								MontazystaGTv2.Baza.Encje.PochodzenieMontazu.Kaskada, 
+								PochodzenieMontazu.Kaskada, 
 								this.f_uwagi2.Value, komplet, komplet.Skladniki.Where((ISkladnikERP s) => s.Ilosc > 0m)
 								.Select((ISkladnikERP s) => new Tuple2<ITowarERP, decimal>(s.SkladnikKompletu, s.Ilosc * ilosc)).ToArray(), 
 								ilosc, this.f_uslugi.Value, 
@@ -535,21 +535,21 @@ namespace KompletacjaPLUS.Interfejs
 									" -> ",
 									montaz.DokumentPW.NrPelny
 								}));
-								System.Windows.Forms.Application.DoEvents();
+								Application.DoEvents();
 								listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 								wynik = true;
 								return wynik;
 							}
 							this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " został przerwany");
-							System.Windows.Forms.Application.DoEvents();
+							Application.DoEvents();
 							listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 							if (blad.Contains("Określone rzutowanie"))
 							{
-								System.Windows.Forms.MessageBox.Show("Montaż został przerwany", "Montaż przerwany", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Montaż został przerwany", "Montaż przerwany", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 							else
 							{
-								System.Windows.Forms.MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+								MessageBox.Show("Wystąpił błąd podczas montażu. " + blad, "Błąd montażu", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							}
 						}
 						// Reached when neither Navireo nor Nexo produced an assembly, including
@@ -560,7 +560,7 @@ namespace KompletacjaPLUS.Interfejs
 				else
 				{
 					this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " przerwany z powodu braków magazynowych");
-					System.Windows.Forms.Application.DoEvents();
+					Application.DoEvents();
 					listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 					// After the second check fails, the shortage popup is always shown. After the
 					// first check fails, it is shown only when f_pokazDokumenty is set.
@@ -571,7 +571,7 @@ namespace KompletacjaPLUS.Interfejs
 			else
 			{
 				this.listBox1.Items.Add("Montaż " + komplet.Symbol + "-" + komplet.Nazwa + " przerwany z powodu braków magazynowych");
-				System.Windows.Forms.Application.DoEvents();
+				Application.DoEvents();
 				listBox1.TopIndex = Math.Max(listBox1.Items.Count - listBox1.ClientSize.Height / listBox1.ItemHeight + 1, 0);
 				if (this.f_pokazDokumenty.Value)
 				{

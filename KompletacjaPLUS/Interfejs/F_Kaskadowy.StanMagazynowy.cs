@@ -145,7 +145,7 @@ namespace KompletacjaPLUS.Interfejs
             for (int i = 0; i < 100; i++)
             {
                 System.Threading.Thread.Sleep(10);
-                System.Windows.Forms.Application.DoEvents();
+                Application.DoEvents();
             }
         }
 

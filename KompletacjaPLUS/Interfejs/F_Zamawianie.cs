@@ -69,7 +69,7 @@ namespace KompletacjaPLUS.Interfejs
                 tabela.Columns.Add("Do zamówienia", typeof(decimal));
                 tabela.Columns.Add("Jm");
                 tabela.Columns.Add("Dostawca");
-                Program.BazaGT.Magazyny.PobierzMagazyny(out IMagazynERP[] magazyny, out string err);
+                Program.BazaGT.Magazyny.PobierzMagazyny(out IMagazynERP[] magazyny, out string blad);
                 foreach (Surowiec s in f.surowce.Where(x => x.DoZamowienia > 0))
                     tabela.Rows.Add(s.Towar.Symbol, s.Towar.Nazwa, magazyny?.FirstOrDefault(m => m.Id == s.MagazynId)?.Symbol, s.Potrzeba, s.Stan, s.DoZamowienia, s.Towar.Jm,
                         s.Towar.PodstDostawca == null ? "(brak dostawcy)" : s.Towar.PodstDostawca.Symbol);

@@ -1,6 +1,5 @@
 using adBazaERP.Encje;
 using adWspolne;
-using DevExpress.XtraEditors;
 using MontazystaGTv2.UI;
 using System;
 using System.Collections.Generic;

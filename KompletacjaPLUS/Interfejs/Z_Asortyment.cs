@@ -7,7 +7,6 @@ using DevExpress.Printing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraReports.UI;
-using KompletacjaPLUS.Interfejs.StystemoweRaporty;
 using MontazystaGTv2;
 using System;
 using System.Collections.Generic;

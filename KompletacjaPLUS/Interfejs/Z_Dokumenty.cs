@@ -189,7 +189,7 @@ namespace KompletacjaPLUS.Interfejs
             // The grid layout is saved before rebuilding and restored at the end. This also
             // happens when the fetch fails and the grid keeps its old data.
             adGridScheme1.ZalpamietajUklad();
-            IDokumentyMgr dokRepo = adKontrolkiADVv2.KontrolkiADVv2.BazaSubiekt.Dokumenty;
+            IDokumentyMgr dokRepo = KontrolkiADVv2.BazaSubiekt.Dokumenty;
 
             // The status filter is sent as a one-element array, or null for any status. The issuer
             // argument is always null; the user from Filtr4 goes in the earlier slot.
@@ -202,7 +202,7 @@ namespace KompletacjaPLUS.Interfejs
                 adGridScheme1.FiltrDaty1,
                 adGridScheme1.FiltrDaty2,
                 (adGridScheme1.Filtr3.WybranaOpcja != null && adGridScheme1.Filtr3.WybranaOpcja.Wartosc != null
-                    ? new[] { (adBazaERP.Encje.StatusDokumentuGT)adGridScheme1.Filtr3.WybranaOpcja.Wartosc } : null)) && dokumenty != null)
+                    ? new[] { (StatusDokumentuGT)adGridScheme1.Filtr3.WybranaOpcja.Wartosc } : null)) && dokumenty != null)
             {
                 // Flags for all positions are loaded in one query, covering both the assembly kind
                 // and the ZD kind.
@@ -272,7 +272,7 @@ namespace KompletacjaPLUS.Interfejs
 
                                     // TowarKomplet accepts both plain items and kits. Every other
                                     // kind requires an exact match.
-                                    if ((int)rt == (int)RodzajTowaruERP.TowarKomplet && (towar.Rodzaj != RodzajTowaruERP.Towar && towar.Rodzaj != RodzajTowaruERP.Komplet))
+                                    if (rt == RodzajTowaruERP.TowarKomplet && (towar.Rodzaj != RodzajTowaruERP.Towar && towar.Rodzaj != RodzajTowaruERP.Komplet))
                                         continue;
 
                                     if (rt == RodzajTowaruERP.Towar && towar.Rodzaj != RodzajTowaruERP.Towar)
@@ -335,7 +335,7 @@ namespace KompletacjaPLUS.Interfejs
                                         ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ?
                                             buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Miejscowosc : "")
                                         : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Miejscowosc,
-                                    dok.Uwagi, (dok.TerminRealizacji == null ? (DateTime?)null : dok.TerminRealizacji),
+                                    dok.Uwagi, dok.TerminRealizacji,
                                     dok.StatusDokumentuGT.GetNapis(), towar.Rodzaj.ToString(), towar.Symbol, towar.Nazwa, towar.Opis, (towar.GrupaTowaru != null ? towar.GrupaTowaru.ToString() : "---"),
                                     String.Join("; ", towar.Cechy.OrderBy(c => c.CechaTowaru.Nazwa).Select(c => c.CechaTowaru.Nazwa)),
                                     poz.IloscMagazynowa, towar.Jm,

@@ -177,7 +177,7 @@ namespace KompletacjaPLUS.Interfejs
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Miejscowosc : "") : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Miejscowosc,
                             dok.Uwagi,
                             (dok.TerminRealizacji.HasValue ? dok.TerminRealizacji : null),
-                            adBazaERP.Encje.ExStatusyDok.GetNapis(dok.StatusDokumentuGT),
+                            ExStatusyDok.GetNapis(dok.StatusDokumentuGT),
 
                             (pozycja != null ? pozycja.Towar.Rodzaj.ToString() : null) ?? "",
                             (pozycja != null ? pozycja.Towar.Symbol : null) ?? "",
@@ -356,7 +356,7 @@ namespace KompletacjaPLUS.Interfejs
                                             }
                                         }
                                     }
-                                    catch (System.Exception)
+                                    catch (Exception)
                                     {
                                         // The simulated save runs before PozycjeBrakujace is read.
                                         // Its own failure is ignored so the shortage list is still
@@ -541,16 +541,16 @@ namespace KompletacjaPLUS.Interfejs
                                             realizacja = false;
                                             foreach (Tuple<int, int, decimal> pozycja in list_MM.Where(x => x.Item1 == 8))
                                             {
-                                                adBazaERP.Encje.ITowarERP towarSymbol = null;
-                                                if ((subiekt != null || navireo != null) && Program.BazaGT.Towary.PobierzTowar(out towarSymbol, out error, pozycja.Item2) && towarSymbol != null)
+                                                ITowarERP komplet = null;
+                                                if ((subiekt != null || navireo != null) && Program.BazaGT.Towary.PobierzTowar(out komplet, out error, pozycja.Item2) && komplet != null)
                                                 {
                                                     MontazGT mont = null;
                                                     // Each successful assembly is kept in ListaMontaży
                                                     // so the rollback can remove it. The first failure
                                                     // stops the loop with realizacja false, which
                                                     // removes every assembly made so far and the MM.
-                                                    if (navireo != null ? Montazysta.NV_MontujProporcjonalnie(out error, out mont, navireo, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa)
-                                                        : Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
+                                                    if (navireo != null ? Montazysta.NV_MontujProporcjonalnie(out error, out mont, navireo, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, komplet, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa)
+                                                        : Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, komplet, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
                                                     {
                                                         ListaMontaży.Add(mont);
                                                         realizacja = true;
@@ -623,9 +623,9 @@ namespace KompletacjaPLUS.Interfejs
                                                 wz.Wyswietl(false);
                                                 try
                                                 {
-                                                    int id_2 = (int)wz.Identyfikator;
+                                                    int id_wz = (int)wz.Identyfikator;
                                                     IDokumentERP zapisana;
-                                                    realizacja = Program.BazaGT.Dokumenty.PobierzDokument(out zapisana, out error, id_2) && zapisana.StatusDokumentuGT == StatusDokumentuGT.Wykonany;
+                                                    realizacja = Program.BazaGT.Dokumenty.PobierzDokument(out zapisana, out error, id_wz) && zapisana.StatusDokumentuGT == StatusDokumentuGT.Wykonany;
                                                 }
                                                 catch
                                                 {
@@ -635,7 +635,7 @@ namespace KompletacjaPLUS.Interfejs
                                         }
                                     }
                                 }
-                                catch (System.Exception)
+                                catch (Exception)
                                 {
                                     MessageBox.Show("Błąd realizacji WZ", "Błąd realizacji WZ", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 }

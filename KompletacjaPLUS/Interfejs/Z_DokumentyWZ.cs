@@ -176,7 +176,7 @@ namespace KompletacjaPLUS.Interfejs
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id)?.Symbol) : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Nazwa,
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Miejscowosc : "") : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Miejscowosc,
                             dok.Uwagi,
-                            (dok.TerminRealizacji.HasValue ? dok.TerminRealizacji : null),
+                            dok.TerminRealizacji,
                             ExStatusyDok.GetNapis(dok.StatusDokumentuGT),
 
                             (pozycja != null ? pozycja.Towar.Rodzaj.ToString() : null) ?? "",
@@ -323,7 +323,7 @@ namespace KompletacjaPLUS.Interfejs
                                     // itself is loaded. The same choice is repeated at the second
                                     // attempt, so keep both expressions identical.
                                     wz = dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT != PodTypDokumentuGT.ZamowienieOdbiorcy ? subiektDokumenty.WczytajDokument(dok.DoDokument_Id) : subiektDokumenty.WczytajDokument(dok.Id);
-                                    wz.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                    wz.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
 
                                     try
                                     {
@@ -340,7 +340,7 @@ namespace KompletacjaPLUS.Interfejs
                                             if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
                                             {
                                                 zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
-                                                zk.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                                zk.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
                                                 zk.Zapisz();
                                             }
                                         }
@@ -382,15 +382,15 @@ namespace KompletacjaPLUS.Interfejs
                                             try
                                             {
                                                 brak = (InsERT.SuBrak)wzBrakujace.get_Element(i);
-                                                subiektTowar = subiektTowary.WczytajTowarWg((int)brak.TowarId, (InsERT.TowarParamWyszukEnum)5);
-                                                if ((int)subiektTowar.Rodzaj == 1)
+                                                subiektTowar = subiektTowary.WczytajTowarWg(brak.TowarId, InsERT.TowarParamWyszukEnum.Identyfikator);
+                                                if (subiektTowar.Rodzaj == 1)
                                                 {
-                                                    list_MM.Add(new Tuple<int, int, decimal>(1, (int)brak.TowarId, (decimal)brak.Brak));
+                                                    list_MM.Add(new Tuple<int, int, decimal>(1, brak.TowarId, brak.Brak));
                                                 }
 
-                                                if ((int)subiektTowar.Rodzaj == 8)
+                                                if (subiektTowar.Rodzaj == 8)
                                                 {
-                                                    list_MM.Add(new Tuple<int, int, decimal>(8, (int)brak.TowarId, (decimal)brak.Brak));
+                                                    list_MM.Add(new Tuple<int, int, decimal>(8, brak.TowarId, brak.Brak));
                                                 }
                                             }
                                             catch
@@ -421,7 +421,7 @@ namespace KompletacjaPLUS.Interfejs
                                         // The warehouse id and date are copied out before wz is
                                         // closed and released just below. Both the MM and the
                                         // assembly calls need them afterwards.
-                                        int wz_magNadawcy = (int)wz.MagazynNadawczyId;
+                                        int wz_magNadawcy = wz.MagazynNadawczyId;
 
                                         DateTime wz_dataMagazynowa = ((DateTime)wz.DataMagazynowa).Date;
 
@@ -579,11 +579,11 @@ namespace KompletacjaPLUS.Interfejs
                                         if (realizacja == true)
                                         {
                                             realizacja = false;
-                                            if (navireo != null) navireo.MagazynId = (int)dok.Magazyn_Id;
-                                            else subiekt.MagazynId = (int)dok.Magazyn_Id;
+                                            if (navireo != null) navireo.MagazynId = dok.Magazyn_Id;
+                                            else subiekt.MagazynId = dok.Magazyn_Id;
 
                                             wz = dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT != PodTypDokumentuGT.ZamowienieOdbiorcy ? subiektDokumenty.WczytajDokument(dok.DoDokument_Id) : subiektDokumenty.WczytajDokument(dok.Id);
-                                            wz.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                            wz.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
 
                                             try
                                             {
@@ -599,7 +599,7 @@ namespace KompletacjaPLUS.Interfejs
                                                     if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
                                                     {
                                                         zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
-                                                        zk.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                                        zk.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
                                                         zk.Zapisz();
                                                     }
                                                 }

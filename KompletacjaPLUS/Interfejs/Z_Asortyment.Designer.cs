@@ -221,7 +221,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty1.Size = new System.Drawing.Size(80, 14);
             this.adGridScheme1.FiltrDaty1.TabIndex = 0;
             this.adGridScheme1.FiltrDaty1.Visible = false;
-            this.adGridScheme1.FiltrDaty1.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty1.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adFiltrDaty2
             // 
@@ -240,7 +240,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty2.Size = new System.Drawing.Size(94, 14);
             this.adGridScheme1.FiltrDaty2.TabIndex = 0;
             this.adGridScheme1.FiltrDaty2.Visible = false;
-            this.adGridScheme1.FiltrDaty2.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty2.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adFiltrDaty3
             // 
@@ -259,7 +259,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty3.Size = new System.Drawing.Size(90, 14);
             this.adGridScheme1.FiltrDaty3.TabIndex = 0;
             this.adGridScheme1.FiltrDaty3.Visible = false;
-            this.adGridScheme1.FiltrDaty3.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty3.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adFiltrDaty4
             // 
@@ -275,7 +275,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty4.PrzyszleDaty = false;
             this.adGridScheme1.FiltrDaty4.Size = new System.Drawing.Size(130, 14);
             this.adGridScheme1.FiltrDaty4.TabIndex = 14;
-            this.adGridScheme1.FiltrDaty4.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty4.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adFiltrDaty5
             // 
@@ -291,7 +291,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty5.PrzyszleDaty = false;
             this.adGridScheme1.FiltrDaty5.Size = new System.Drawing.Size(130, 14);
             this.adGridScheme1.FiltrDaty5.TabIndex = 15;
-            this.adGridScheme1.FiltrDaty5.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty5.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             this.adGridScheme1.FiltryWczytane = false;
             // 
             // adGridButton1
@@ -554,7 +554,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGrupa1.AppearanceCaption.Options.UseFont = true;
             this.adGrupa1.CaptionImage = global::KompletacjaPLUS.Properties.Resources.M_Asortyment_M;
             this.adGrupa1.CaptionImagePadding = new System.Windows.Forms.Padding(-3, -1, 0, 0);
-            this.adGrupa1.CaptionKolor = default(adKontrolki.ZestawKolorow);
+            this.adGrupa1.CaptionKolor = adKontrolki.ZestawKolorow.Niebieski;
             this.adGrupa1.Controls.Add(this.tableLayoutPanel1);
             this.adGrupa1.Cursor = System.Windows.Forms.Cursors.Arrow;
             this.adGrupa1.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -41,7 +41,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGrupa1.AppearanceCaption.Options.UseFont = true;
             this.adGrupa1.CaptionImage = global::KompletacjaPLUS.Properties.Resources.M_HarmonogramFirmyM;
             this.adGrupa1.CaptionImagePadding = new System.Windows.Forms.Padding(-3, -1, 0, 0);
-            this.adGrupa1.CaptionKolor = default(adKontrolki.ZestawKolorow);
+            this.adGrupa1.CaptionKolor = adKontrolki.ZestawKolorow.Niebieski;
             this.adGrupa1.Controls.Add(this.tableLayoutPanel1);
             this.adGrupa1.Cursor = System.Windows.Forms.Cursors.Arrow;
             this.adGrupa1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -240,7 +240,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty1.PrzyszleDaty = false;
             this.adGridScheme1.FiltrDaty1.Size = new System.Drawing.Size(137, 14);
             this.adGridScheme1.FiltrDaty1.TabIndex = 0;
-            this.adGridScheme1.FiltrDaty1.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty1.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adGridScheme1.FiltrDaty2
             // 
@@ -258,7 +258,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty2.Size = new System.Drawing.Size(173, 14);
             this.adGridScheme1.FiltrDaty2.TabIndex = 0;
             this.adGridScheme1.FiltrDaty2.Visible = false;
-            this.adGridScheme1.FiltrDaty2.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty2.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adGridScheme1.FiltrDaty3
             // 
@@ -276,7 +276,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty3.Size = new System.Drawing.Size(90, 14);
             this.adGridScheme1.FiltrDaty3.TabIndex = 0;
             this.adGridScheme1.FiltrDaty3.Visible = false;
-            this.adGridScheme1.FiltrDaty3.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty3.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adGridScheme1.FiltrDaty4
             // 
@@ -292,7 +292,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty4.Size = new System.Drawing.Size(78, 14);
             this.adGridScheme1.FiltrDaty4.TabIndex = 14;
             this.adGridScheme1.FiltrDaty4.Visible = false;
-            this.adGridScheme1.FiltrDaty4.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty4.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             // 
             // adGridScheme1.FiltrDaty5
             // 
@@ -308,7 +308,7 @@ namespace KompletacjaPLUS.Interfejs
             this.adGridScheme1.FiltrDaty5.Size = new System.Drawing.Size(78, 14);
             this.adGridScheme1.FiltrDaty5.TabIndex = 15;
             this.adGridScheme1.FiltrDaty5.Visible = false;
-            this.adGridScheme1.FiltrDaty5.WartoscDefault = default(adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty);
+            this.adGridScheme1.FiltrDaty5.WartoscDefault = adKontrolki.GridScheme.adFiltrDaty.adRodzajDaty.Any;
             this.adGridScheme1.FiltryWczytane = false;
             // 
             // adGridScheme1.GridButton

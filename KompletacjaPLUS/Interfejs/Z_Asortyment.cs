@@ -39,15 +39,15 @@ namespace KompletacjaPLUS.Interfejs
             InitializeComponent();
             buffor = new _BufforGT(Program.BazaGT);
             DevExpress.Utils.Menu.DXPopupMenu m1 = new DevExpress.Utils.Menu.DXPopupMenu();            
-            m1.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Dodaj", this.f_dodaj_Click, (global::System.Drawing.Image)(global::KompletacjaPLUS.Properties.Resources.add)));
+            m1.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Dodaj", this.f_dodaj_Click, Properties.Resources.add));
             // The option to turn goods into kits is left out of the menu for Nexo.
             if (Ustawienia.Handler.RodzajERP != RodzajERP.Nexo)
-                m1.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Zamień towar na komplet", this.f_zamien_Click, (global::System.Drawing.Image)(global::KompletacjaPLUS.Properties.Resources.Business_Package_icon1)));            
+                m1.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Zamień towar na komplet", this.f_zamien_Click, Properties.Resources.Business_Package_icon1));            
             this.f_dodajEdytuj.DropDownControl = m1;
             DevExpress.Utils.Menu.DXPopupMenu m2 = new DevExpress.Utils.Menu.DXPopupMenu();            
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Gdzie jest składnikiem", this.simpleButton2_Click, (global::System.Drawing.Image)(global::KompletacjaPLUS.Properties.Resources.zaleznosci32)));
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drzewo kompletu", this.simpleButton4_Click, (global::System.Drawing.Image)(global::KompletacjaPLUS.Properties.Resources.zaleznosci32)));
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drukuj kartę produkcyjną", this.simpleButton3_Click, (global::System.Drawing.Image)(global::KompletacjaPLUS.Properties.Resources.Very_Basic_Print32)));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Gdzie jest składnikiem", this.simpleButton2_Click, Properties.Resources.zaleznosci32));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drzewo kompletu", this.simpleButton4_Click, Properties.Resources.zaleznosci32));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drukuj kartę produkcyjną", this.simpleButton3_Click, Properties.Resources.Very_Basic_Print32));
             this.f_informator2.DropDownControl = m2;
         }
 
@@ -493,14 +493,14 @@ namespace KompletacjaPLUS.Interfejs
                 // BeginInit/EndInit so its fields resolve against that type's members. The filled
                 // object is swapped in afterwards. Field names in the KartaSmart layout must match
                 // these property names.
-                System.Windows.Forms.BindingSource bindingSource = new BindingSource();
+                BindingSource bindingSource = new BindingSource();
                 ((System.ComponentModel.ISupportInitialize)(bindingSource)).BeginInit();
                 bindingSource.DataSource = typeof(KartaProdukcyjnaDOK);
                 rapor.DataSource = bindingSource;
                 ((System.ComponentModel.ISupportInitialize)(bindingSource)).EndInit();
                 bindingSource.DataSource = data;
 
-                ReportPrintTool pt = new DevExpress.XtraReports.UI.ReportPrintTool(rapor);
+                ReportPrintTool pt = new ReportPrintTool(rapor);
                 // The loop bound is the number of copies. The pause after a successful print only
                 // runs between copies, so with one copy it never runs.
                 for (int i = 0; i < 1; i++)

@@ -45,9 +45,9 @@ namespace KompletacjaPLUS.Interfejs
                 m1.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Zamień towar na komplet", this.f_zamien_Click, Properties.Resources.Business_Package_icon1));            
             this.f_dodajEdytuj.DropDownControl = m1;
             DevExpress.Utils.Menu.DXPopupMenu m2 = new DevExpress.Utils.Menu.DXPopupMenu();            
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Gdzie jest składnikiem", this.simpleButton2_Click, Properties.Resources.zaleznosci32));
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drzewo kompletu", this.simpleButton4_Click, Properties.Resources.zaleznosci32));
-            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drukuj kartę produkcyjną", this.simpleButton3_Click, Properties.Resources.Very_Basic_Print32));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Gdzie jest składnikiem", this.f_gdzieJestSkladnikiem_Click, Properties.Resources.zaleznosci32));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drzewo kompletu", this.f_drzewoKompletu_Click, Properties.Resources.zaleznosci32));
+            m2.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("&Drukuj kartę produkcyjną", this.f_drukujKarte_Click, Properties.Resources.Very_Basic_Print32));
             this.f_informator2.DropDownControl = m2;
         }
 
@@ -380,7 +380,7 @@ namespace KompletacjaPLUS.Interfejs
             catch (Exception ex) { MessageBox.Show(ex.Message, "Błąd zakładania kartoteki towarowej", MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
-        private void simpleButton2_Click(object sender, EventArgs e)
+        private void f_gdzieJestSkladnikiem_Click(object sender, EventArgs e)
         {
             if (adGridScheme1.WybranyWiersz<ITowarERP>() != null)
             {
@@ -427,7 +427,7 @@ namespace KompletacjaPLUS.Interfejs
             catch (Exception ex) { MessageBox.Show("Błąd zamiany towaru na komplet. " + ex.Message, "Błąd zamiany towaru na komplet", MessageBoxButtons.OK, MessageBoxIcon.Error); }
         }
 
-        private void simpleButton3_Click(object sender, EventArgs e)
+        private void f_drukujKarte_Click(object sender, EventArgs e)
         {
             if (adGridScheme1.WybranyWiersz<ITowarERP>() != null)
             {
@@ -558,7 +558,7 @@ namespace KompletacjaPLUS.Interfejs
             return stream;
         }
 
-        private void simpleButton4_Click(object sender, EventArgs e)
+        private void f_drzewoKompletu_Click(object sender, EventArgs e)
         {
             try
             {

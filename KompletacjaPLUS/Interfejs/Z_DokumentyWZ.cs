@@ -176,8 +176,8 @@ namespace KompletacjaPLUS.Interfejs
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Nazwa : buffor.GetKontrahent(dok.Platnik_Id)?.Symbol) : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Nazwa,
                             buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id) == null ? (buffor.GetKontrahent(dok.Platnik_Id) != null && buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby != null ? buffor.GetKontrahent(dok.Platnik_Id).AdresSiedziby.Miejscowosc : "") : buffor.GetAdresHistoria(dok.OdbiorcaAdresH_Id).Miejscowosc,
                             dok.Uwagi,
-                            (dok.TerminRealizacji.HasValue ? dok.TerminRealizacji : null),
-                            adBazaERP.Encje.ExStatusyDok.GetNapis(dok.StatusDokumentuGT),
+                            dok.TerminRealizacji,
+                            ExStatusyDok.GetNapis(dok.StatusDokumentuGT),
 
                             (pozycja != null ? pozycja.Towar.Rodzaj.ToString() : null) ?? "",
                             (pozycja != null ? pozycja.Towar.Symbol : null) ?? "",
@@ -323,7 +323,7 @@ namespace KompletacjaPLUS.Interfejs
                                     // itself is loaded. The same choice is repeated at the second
                                     // attempt, so keep both expressions identical.
                                     wz = dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT != PodTypDokumentuGT.ZamowienieOdbiorcy ? subiektDokumenty.WczytajDokument(dok.DoDokument_Id) : subiektDokumenty.WczytajDokument(dok.Id);
-                                    wz.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                    wz.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
 
                                     try
                                     {
@@ -340,7 +340,7 @@ namespace KompletacjaPLUS.Interfejs
                                             if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
                                             {
                                                 zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
-                                                zk.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                                zk.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
                                                 zk.Zapisz();
                                             }
                                         }
@@ -356,7 +356,7 @@ namespace KompletacjaPLUS.Interfejs
                                             }
                                         }
                                     }
-                                    catch (System.Exception)
+                                    catch (Exception)
                                     {
                                         // The simulated save runs before PozycjeBrakujace is read.
                                         // Its own failure is ignored so the shortage list is still
@@ -382,15 +382,15 @@ namespace KompletacjaPLUS.Interfejs
                                             try
                                             {
                                                 brak = (InsERT.SuBrak)wzBrakujace.get_Element(i);
-                                                subiektTowar = subiektTowary.WczytajTowarWg((int)brak.TowarId, (InsERT.TowarParamWyszukEnum)5);
-                                                if ((int)subiektTowar.Rodzaj == 1)
+                                                subiektTowar = subiektTowary.WczytajTowarWg(brak.TowarId, InsERT.TowarParamWyszukEnum.Identyfikator);
+                                                if (subiektTowar.Rodzaj == 1)
                                                 {
-                                                    list_MM.Add(new Tuple<int, int, decimal>(1, (int)brak.TowarId, (decimal)brak.Brak));
+                                                    list_MM.Add(new Tuple<int, int, decimal>(1, brak.TowarId, brak.Brak));
                                                 }
 
-                                                if ((int)subiektTowar.Rodzaj == 8)
+                                                if (subiektTowar.Rodzaj == 8)
                                                 {
-                                                    list_MM.Add(new Tuple<int, int, decimal>(8, (int)brak.TowarId, (decimal)brak.Brak));
+                                                    list_MM.Add(new Tuple<int, int, decimal>(8, brak.TowarId, brak.Brak));
                                                 }
                                             }
                                             catch
@@ -421,7 +421,7 @@ namespace KompletacjaPLUS.Interfejs
                                         // The warehouse id and date are copied out before wz is
                                         // closed and released just below. Both the MM and the
                                         // assembly calls need them afterwards.
-                                        int wz_magNadawcy = (int)wz.MagazynNadawczyId;
+                                        int wz_magNadawcy = wz.MagazynNadawczyId;
 
                                         DateTime wz_dataMagazynowa = ((DateTime)wz.DataMagazynowa).Date;
 
@@ -541,16 +541,16 @@ namespace KompletacjaPLUS.Interfejs
                                             realizacja = false;
                                             foreach (Tuple<int, int, decimal> pozycja in list_MM.Where(x => x.Item1 == 8))
                                             {
-                                                adBazaERP.Encje.ITowarERP towarSymbol = null;
-                                                if ((subiekt != null || navireo != null) && Program.BazaGT.Towary.PobierzTowar(out towarSymbol, out error, pozycja.Item2) && towarSymbol != null)
+                                                ITowarERP komplet = null;
+                                                if ((subiekt != null || navireo != null) && Program.BazaGT.Towary.PobierzTowar(out komplet, out error, pozycja.Item2) && komplet != null)
                                                 {
                                                     MontazGT mont = null;
                                                     // Each successful assembly is kept in ListaMontaży
                                                     // so the rollback can remove it. The first failure
                                                     // stops the loop with realizacja false, which
                                                     // removes every assembly made so far and the MM.
-                                                    if (navireo != null ? Montazysta.NV_MontujProporcjonalnie(out error, out mont, navireo, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa)
-                                                        : Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, towarSymbol, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
+                                                    if (navireo != null ? Montazysta.NV_MontujProporcjonalnie(out error, out mont, navireo, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, komplet, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa)
+                                                        : Montazysta.GT_MontujProporcjonalnie(out error, out mont, subiekt, Program.BazaGT, Ustawienia.Handler.WybranyUzytkownik, PochodzenieMontazu.MWGT, "Do dokumentu: " + dok.NrPelny, komplet, pozycja.Item3, true, -1, 1, Ustawienia.Handler.Parametry.MagazynAId, "Do dokumentu: " + dok.NrPelny,null,null, wz_magNadawcy, "Do dokumentu: " + dok.NrPelny, null, null, true, false, false, false, 0, 0, 0, 0, null, wz_dataMagazynowa, wz_dataMagazynowa))
                                                     {
                                                         ListaMontaży.Add(mont);
                                                         realizacja = true;
@@ -579,11 +579,11 @@ namespace KompletacjaPLUS.Interfejs
                                         if (realizacja == true)
                                         {
                                             realizacja = false;
-                                            if (navireo != null) navireo.MagazynId = (int)dok.Magazyn_Id;
-                                            else subiekt.MagazynId = (int)dok.Magazyn_Id;
+                                            if (navireo != null) navireo.MagazynId = dok.Magazyn_Id;
+                                            else subiekt.MagazynId = dok.Magazyn_Id;
 
                                             wz = dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT != PodTypDokumentuGT.ZamowienieOdbiorcy ? subiektDokumenty.WczytajDokument(dok.DoDokument_Id) : subiektDokumenty.WczytajDokument(dok.Id);
-                                            wz.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                            wz.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
 
                                             try
                                             {
@@ -599,7 +599,7 @@ namespace KompletacjaPLUS.Interfejs
                                                     if (dok.DoDokument != null && dok.DoDokument.TypDokumentuGT == TypDokumentuGT.Rezerwacja && dok.DoDokument.PodTypDokumentuGT == PodTypDokumentuGT.ZamowienieOdbiorcy)
                                                     {
                                                         zk = subiektDokumenty.WczytajDokument(dok.DoDokument_Id);
-                                                        zk.StatusDokumentu = (InsERT.SubiektDokumentStatusEnum)1;
+                                                        zk.StatusDokumentu = InsERT.SubiektDokumentStatusEnum.Wykonany;
                                                         zk.Zapisz();
                                                     }
                                                 }
@@ -623,9 +623,9 @@ namespace KompletacjaPLUS.Interfejs
                                                 wz.Wyswietl(false);
                                                 try
                                                 {
-                                                    int id_2 = (int)wz.Identyfikator;
+                                                    int id_wz = (int)wz.Identyfikator;
                                                     IDokumentERP zapisana;
-                                                    realizacja = Program.BazaGT.Dokumenty.PobierzDokument(out zapisana, out error, id_2) && zapisana.StatusDokumentuGT == StatusDokumentuGT.Wykonany;
+                                                    realizacja = Program.BazaGT.Dokumenty.PobierzDokument(out zapisana, out error, id_wz) && zapisana.StatusDokumentuGT == StatusDokumentuGT.Wykonany;
                                                 }
                                                 catch
                                                 {
@@ -635,7 +635,7 @@ namespace KompletacjaPLUS.Interfejs
                                         }
                                     }
                                 }
-                                catch (System.Exception)
+                                catch (Exception)
                                 {
                                     MessageBox.Show("Błąd realizacji WZ", "Błąd realizacji WZ", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                                 }

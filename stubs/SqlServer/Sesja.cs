@@ -14,27 +14,27 @@ namespace SqlServerStandIn
     {
         public const string Uzytkownik = "sa", Haslo = "StandIn1";
         readonly TcpClient klient;
-        NetworkStream s;
-        int pakiet = 4096;
-        Wykonawca w;
-        readonly TdsPisarz p = new TdsPisarz();
+        NetworkStream strumien;
+        int rozmiarPakietu = 4096;
+        Wykonawca wykonawca;
+        readonly TdsPisarz pisarz = new TdsPisarz();
         byte tokenDone = 0xFD;
         bool czekaDone;
         int czekaPolecenie, czekaStatus;
         long czekaWiersze;
 
-        public Sesja(TcpClient k) { klient = k; }
+        public Sesja(TcpClient klient) { this.klient = klient; }
 
         public void Obsluz()
         {
             try
             {
-                s = klient.GetStream();
+                strumien = klient.GetStream();
                 while (true)
                 {
-                    var dane = TdsPakiety.Czytaj(s, out byte typ, out byte status);
+                    var dane = TdsPakiety.Czytaj(strumien, out byte typ, out byte status);
                     if (dane == null) break;
-                    if ((status & 0x08) != 0) w?.Resetuj();
+                    if ((status & 0x08) != 0) wykonawca?.Resetuj();
                     switch (typ)
                     {
                         case TdsTyp.PreLogin: PreLogin(); break;
@@ -42,7 +42,7 @@ namespace SqlServerStandIn
                         case TdsTyp.SqlBatch: Zadanie(() => Partia(dane)); break;
                         case TdsTyp.Rpc: Zadanie(() => Rpc(dane)); break;
                         case TdsTyp.Tm: Zadanie(() => Tm(dane)); break;
-                        case TdsTyp.Attention: p.Done(0xFD, TdsPisarz.DoneAttn, 0, 0); p.Wyslij(s, pakiet); break;
+                        case TdsTyp.Attention: pisarz.Done(0xFD, TdsPisarz.DoneAttn, 0, 0); pisarz.Wyslij(strumien, rozmiarPakietu); break;
                         default: return;
                     }
                 }
@@ -51,7 +51,7 @@ namespace SqlServerStandIn
             catch (Exception e) { Console.Error.WriteLine("SqlServerStandIn: " + e); }
             finally
             {
-                try { w?.Resetuj(); w?.Zwolnij(); } catch (Exception) { }
+                try { wykonawca?.Resetuj(); wykonawca?.Zwolnij(); } catch (Exception) { }
                 klient.Close();
             }
         }
@@ -60,21 +60,21 @@ namespace SqlServerStandIn
         /// cancelled and the answer is only a DONE with the attention flag.</summary>
         void Zadanie(Action akcja)
         {
-            var zad = System.Threading.Tasks.Task.Run(akcja);
+            var zadanie = System.Threading.Tasks.Task.Run(akcja);
             bool przerwane = false;
-            while (!zad.Wait(2))
+            while (!zadanie.Wait(2))
             {
                 if (klient.Available == 0) continue;
-                var dane = TdsPakiety.Czytaj(s, out byte typ, out _);
-                if (dane == null) { w.Anuluj(); zad.Wait(); throw new System.IO.IOException("klient rozłączony"); }
-                if (typ == TdsTyp.Attention) { przerwane = true; w.Anuluj(); }
+                var dane = TdsPakiety.Czytaj(strumien, out byte typ, out _);
+                if (dane == null) { wykonawca.Anuluj(); zadanie.Wait(); throw new System.IO.IOException("klient rozłączony"); }
+                if (typ == TdsTyp.Attention) { przerwane = true; wykonawca.Anuluj(); }
             }
             if (przerwane)
             {
-                p.Bufor.SetLength(0);
-                p.Done(0xFD, TdsPisarz.DoneAttn, 0, 0);
+                pisarz.Bufor.SetLength(0);
+                pisarz.Done(0xFD, TdsPisarz.DoneAttn, 0, 0);
             }
-            p.Wyslij(s, pakiet);
+            pisarz.Wyslij(strumien, rozmiarPakietu);
         }
 
         void PreLogin()
@@ -85,89 +85,89 @@ namespace SqlServerStandIn
             int poz = opcje.Length * 5 + 1;
             for (int i = 0; i < opcje.Length; i++)
             {
-                p.U8(tokeny[i]); p.U8((byte)(poz >> 8)); p.U8((byte)poz); p.U8(0); p.U8((byte)opcje[i].Length);
+                pisarz.U8(tokeny[i]); pisarz.U8((byte)(poz >> 8)); pisarz.U8((byte)poz); pisarz.U8(0); pisarz.U8((byte)opcje[i].Length);
                 poz += opcje[i].Length;
             }
-            p.U8(0xFF);
-            foreach (var o in opcje) p.Bajty(o);
-            p.Wyslij(s, pakiet);
+            pisarz.U8(0xFF);
+            foreach (var opcja in opcje) pisarz.Bajty(opcja);
+            pisarz.Wyslij(strumien, rozmiarPakietu);
         }
 
-        bool Login(byte[] d)
+        bool Login(byte[] dane)
         {
-            string Pole(int przes, bool haslo = false)
+            string Pole(int pozycja, bool haslo = false)
             {
-                int off = BitConverter.ToUInt16(d, przes), dl = BitConverter.ToUInt16(d, przes + 2);
-                var b = new byte[dl * 2];
-                Array.Copy(d, off, b, 0, b.Length);
+                int poczatek = BitConverter.ToUInt16(dane, pozycja), znaki = BitConverter.ToUInt16(dane, pozycja + 2);
+                var bajty = new byte[znaki * 2];
+                Array.Copy(dane, poczatek, bajty, 0, bajty.Length);
                 if (haslo)
-                    for (int i = 0; i < b.Length; i++) { int x = b[i] ^ 0xA5; b[i] = (byte)((x << 4 | x >> 4) & 0xFF); }
-                return Encoding.Unicode.GetString(b);
+                    for (int i = 0; i < bajty.Length; i++) { int x = bajty[i] ^ 0xA5; bajty[i] = (byte)((x << 4 | x >> 4) & 0xFF); }
+                return Encoding.Unicode.GetString(bajty);
             }
-            int rozmiar = BitConverter.ToInt32(d, 8);
-            if (rozmiar >= 512 && rozmiar <= 32767) pakiet = rozmiar;
-            string user = Pole(40), haslo = Pole(44, true), katalog = Pole(68);
+            int rozmiar = BitConverter.ToInt32(dane, 8);
+            if (rozmiar >= 512 && rozmiar <= 32767) rozmiarPakietu = rozmiar;
+            string uzytkownik = Pole(40), haslo = Pole(44, true), katalog = Pole(68);
             if (string.IsNullOrEmpty(katalog)) katalog = "master";
-            if (!string.Equals(user, Uzytkownik, StringComparison.OrdinalIgnoreCase) || haslo != Haslo)
+            if (!string.Equals(uzytkownik, Uzytkownik, StringComparison.OrdinalIgnoreCase) || haslo != Haslo)
             {
-                p.Blad(18456, "Login failed for user '" + user + "'.", 14);
-                p.Done(0xFD, TdsPisarz.DoneError, 0, 0);
-                p.Wyslij(s, pakiet);
+                pisarz.Blad(18456, "Login failed for user '" + uzytkownik + "'.", 14);
+                pisarz.Done(0xFD, TdsPisarz.DoneError, 0, 0);
+                pisarz.Wyslij(strumien, rozmiarPakietu);
                 return false;
             }
             if (!Bazy.Istnieje(katalog))
             {
-                p.Blad(4060, "Cannot open database \"" + katalog + "\" requested by the login. The login failed.", 11);
-                p.Done(0xFD, TdsPisarz.DoneError, 0, 0);
-                p.Wyslij(s, pakiet);
+                pisarz.Blad(4060, "Cannot open database \"" + katalog + "\" requested by the login. The login failed.", 11);
+                pisarz.Done(0xFD, TdsPisarz.DoneError, 0, 0);
+                pisarz.Wyslij(strumien, rozmiarPakietu);
                 return false;
             }
             Bazy.Przygotuj(katalog);
-            w = new Wykonawca(null, katalog);
+            wykonawca = new Wykonawca(null, katalog);
 
-            p.EnvChange(1, x => { x.BVarchar(katalog); x.BVarchar("master"); });
-            p.EnvChange(7, x => { x.U8(5); x.Bajty(TdsTyp.Kolacja); x.U8(0); });
-            p.EnvChange(2, x => { x.BVarchar("us_english"); x.BVarchar(""); });
-            p.ZDlugoscia(0xAD, x =>
+            pisarz.EnvChange(1, x => { x.BVarchar(katalog); x.BVarchar("master"); });
+            pisarz.EnvChange(7, x => { x.U8(5); x.Bajty(TdsTyp.Kolacja); x.U8(0); });
+            pisarz.EnvChange(2, x => { x.BVarchar("us_english"); x.BVarchar(""); });
+            pisarz.ZDlugoscia(0xAD, x =>
             {
                 x.U8(1); x.U8(0x74); x.U8(0); x.U8(0); x.U8(4);
                 x.BVarchar("Microsoft SQL Server");
                 x.U8(15); x.U8(0); x.U8(0x07); x.U8(0xD0);
             });
-            p.EnvChange(4, x => { x.BVarchar(pakiet.ToString()); x.BVarchar("4096"); });
-            p.Done(0xFD, 0, 0, 0);
-            p.Wyslij(s, pakiet);
+            pisarz.EnvChange(4, x => { x.BVarchar(rozmiarPakietu.ToString()); x.BVarchar("4096"); });
+            pisarz.Done(0xFD, 0, 0, 0);
+            pisarz.Wyslij(strumien, rozmiarPakietu);
             return true;
         }
 
         // ------------------------------------------------------------ requests
-        void Partia(byte[] d)
+        void Partia(byte[] dane)
         {
-            var r = new TdsCzytnik(d);
-            r.PominAllHeaders();
-            string sql = r.Unicode((d.Length - r.Poz) / 2);
-            Wykonaj(false, () => w.Wykonaj(sql, null, this));
+            var czytnik = new TdsCzytnik(dane);
+            czytnik.PominAllHeaders();
+            string sql = czytnik.Unicode((dane.Length - czytnik.Poz) / 2);
+            Wykonaj(false, () => wykonawca.Wykonaj(sql, null, this));
         }
 
-        void Rpc(byte[] d)
+        void Rpc(byte[] dane)
         {
-            var r = new TdsCzytnik(d);
-            r.PominAllHeaders();
-            int dl = r.U16();
-            string proc = dl == 0xFFFF ? (r.U16() == 10 ? "sp_executesql" : "?") : r.Unicode(dl);
-            r.U16();
+            var czytnik = new TdsCzytnik(dane);
+            czytnik.PominAllHeaders();
+            int dlugosc = czytnik.U16();
+            string proc = dlugosc == 0xFFFF ? (czytnik.U16() == 10 ? "sp_executesql" : "?") : czytnik.Unicode(dlugosc);
+            czytnik.U16();
             var nazwy = new List<string>();
             var wartosci = new List<object>();
-            while (!r.Koniec)
+            while (!czytnik.Koniec)
             {
-                string nazwa = r.BVarchar();
-                bool domyslna = (r.U8() & 0x02) != 0;
-                var typ = r.TypeInfo();
-                var wartosc = r.Wartosc(typ);
+                string nazwa = czytnik.BVarchar();
+                bool domyslna = (czytnik.U8() & 0x02) != 0;
+                var typ = czytnik.TypeInfo();
+                var wartosc = czytnik.Wartosc(typ);
                 if (domyslna) continue; // no value: as "not supplied"
                 nazwy.Add(nazwa);
                 wartosci.Add(wartosc);
-                if (!r.Koniec && (d[r.Poz] == 0xFF || d[r.Poz] == 0x80 || d[r.Poz] == 0xFE)) break;
+                if (!czytnik.Koniec && (dane[czytnik.Poz] == 0xFF || dane[czytnik.Poz] == 0x80 || dane[czytnik.Poz] == 0xFE)) break;
             }
             Wykonaj(true, () =>
             {
@@ -175,30 +175,30 @@ namespace SqlServerStandIn
                     throw new BladTsql(2812, "Could not find stored procedure '" + proc + "'.");
                 string sql = wartosci[0] as string ?? "";
                 string deklaracje = wartosci.Count > 1 && (nazwy[1] == "" || nazwy[1].Equals("@params", StringComparison.OrdinalIgnoreCase)) ? wartosci[1] as string : null;
-                var par = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                var parametry = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                 for (int i = deklaracje == null ? 1 : 2; i < nazwy.Count; i++)
-                    par[nazwy[i].StartsWith("@") ? nazwy[i] : "@" + nazwy[i]] = wartosci[i];
-                foreach (var dek in Przepisywacz.Deklaracje(deklaracje))
-                    if (!par.ContainsKey(dek))
-                        throw new BladTsql(8178, "The parameterized query '(" + deklaracje + ")" + sql + "' expects the parameter '" + dek + "', which was not supplied.");
-                w.Wykonaj(sql, par, this);
+                    parametry[nazwy[i].StartsWith("@") ? nazwy[i] : "@" + nazwy[i]] = wartosci[i];
+                foreach (var parametr in Przepisywacz.Deklaracje(deklaracje))
+                    if (!parametry.ContainsKey(parametr))
+                        throw new BladTsql(8178, "The parameterized query '(" + deklaracje + ")" + sql + "' expects the parameter '" + parametr + "', which was not supplied.");
+                wykonawca.Wykonaj(sql, parametry, this);
             });
         }
 
-        void Tm(byte[] d)
+        void Tm(byte[] dane)
         {
-            var r = new TdsCzytnik(d);
-            r.PominAllHeaders();
-            int typ = r.U16();
+            var czytnik = new TdsCzytnik(dane);
+            czytnik.PominAllHeaders();
+            int typ = czytnik.U16();
             Wykonaj(false, () =>
             {
                 switch (typ)
                 {
-                    case 5: Rozpocznij(r.U8()); break;
+                    case 5: Rozpocznij(czytnik.U8()); break;
                     case 7: case 8:
-                        r.Poz += r.U8(); // name, length in bytes
-                        w.Zakoncz(typ == 7, this);
-                        if (!r.Koniec && (r.U8() & 1) != 0) Rozpocznij(r.U8());
+                        czytnik.Poz += czytnik.U8(); // name, length in bytes
+                        wykonawca.Zakoncz(typ == 7, this);
+                        if (!czytnik.Koniec && (czytnik.U8() & 1) != 0) Rozpocznij(czytnik.U8());
                         break;
                     case 9: break;
                     default: throw new BladTsql(50000, "Transaction manager request " + typ + " is not supported.");
@@ -208,7 +208,7 @@ namespace SqlServerStandIn
 
         void Rozpocznij(byte poziom)
         {
-            var iso = poziom switch
+            var izolacja = poziom switch
             {
                 1 => IsolationLevel.ReadUncommitted,
                 3 => IsolationLevel.RepeatableRead,
@@ -216,7 +216,7 @@ namespace SqlServerStandIn
                 5 => IsolationLevel.RepeatableRead,
                 _ => IsolationLevel.ReadCommitted,
             };
-            w.Rozpocznij(iso, this);
+            wykonawca.Rozpocznij(izolacja, this);
         }
 
         /// <summary>Runs a request and writes its tokens: DONE (batch) or DONEINPROC…DONEPROC (RPC), errors as ERROR tokens.</summary>
@@ -225,39 +225,39 @@ namespace SqlServerStandIn
             tokenDone = (byte)(rpc ? 0xFF : 0xFD);
             czekaDone = false;
             int status = 0;
-            try { w.Otworz(); akcja(); }
+            try { wykonawca.Otworz(); akcja(); }
             catch (Exception e)
             {
-                int numer = e is BladTsql b ? b.Numer : 50000;
+                int numer = e is BladTsql blad ? blad.Numer : 50000;
                 if (!(e is BladTsql)) Console.Error.WriteLine("SqlServerStandIn: " + e);
                 Odloz();
-                p.Blad(numer, e.Message);
+                pisarz.Blad(numer, e.Message);
                 status = TdsPisarz.DoneError;
             }
-            try { w.Zwolnij(); } catch (Exception) { }
+            try { wykonawca.Zwolnij(); } catch (Exception) { }
             if (rpc)
             {
                 Odloz();
-                p.U8(0x79); p.I32(status == 0 ? 0 : -6);
-                p.Done(0xFE, status, 0, 0);
+                pisarz.U8(0x79); pisarz.I32(status == 0 ? 0 : -6);
+                pisarz.Done(0xFE, status, 0, 0);
             }
-            else if (czekaDone && status == 0) { p.Done(0xFD, czekaStatus, czekaPolecenie, czekaWiersze); czekaDone = false; }
-            else { Odloz(); p.Done(0xFD, status, 0, 0); }
+            else if (czekaDone && status == 0) { pisarz.Done(0xFD, czekaStatus, czekaPolecenie, czekaWiersze); czekaDone = false; }
+            else { Odloz(); pisarz.Done(0xFD, status, 0, 0); }
         }
 
         /// <summary>Writes the DONE kept back, marked as followed by more.</summary>
         void Odloz()
         {
             if (!czekaDone) return;
-            p.Done(tokenDone, czekaStatus | TdsPisarz.DoneMore, czekaPolecenie, czekaWiersze);
+            pisarz.Done(tokenDone, czekaStatus | TdsPisarz.DoneMore, czekaPolecenie, czekaWiersze);
             czekaDone = false;
         }
 
         public void Wynik(Wynik wynik)
         {
             Odloz();
-            wynik.ZapiszMetadane(p);
-            wynik.ZapiszWiersze(p);
+            wynik.ZapiszMetadane(pisarz);
+            wynik.ZapiszWiersze(pisarz);
         }
 
         public void Gotowe(int polecenie, long wiersze, bool liczba)
@@ -272,7 +272,7 @@ namespace SqlServerStandIn
         public void Transakcja(byte typ, long nowa, long stara)
         {
             Odloz();
-            p.ZmianaTransakcji(typ, nowa, stara);
+            pisarz.ZmianaTransakcji(typ, nowa, stara);
         }
     }
 }

@@ -24,21 +24,21 @@ namespace SqlServerStandIn
     /// <summary>Reads the fields of a request message.</summary>
     class TdsCzytnik
     {
-        readonly byte[] b;
+        readonly byte[] komunikat;
         public int Poz;
-        public TdsCzytnik(byte[] dane, int poz = 0) { b = dane; Poz = poz; }
-        public bool Koniec => Poz >= b.Length;
-        public byte U8() => b[Poz++];
-        public ushort U16() { var v = BitConverter.ToUInt16(b, Poz); Poz += 2; return v; }
-        public ushort U16BE() { var v = (ushort)(b[Poz] << 8 | b[Poz + 1]); Poz += 2; return v; }
-        public int I32() { var v = BitConverter.ToInt32(b, Poz); Poz += 4; return v; }
-        public uint U32() { var v = BitConverter.ToUInt32(b, Poz); Poz += 4; return v; }
-        public long I64() { var v = BitConverter.ToInt64(b, Poz); Poz += 8; return v; }
-        public byte[] Bajty(int n) { var r = new byte[n]; Array.Copy(b, Poz, r, 0, n); Poz += n; return r; }
-        public string Unicode(int znaki) { var s = Encoding.Unicode.GetString(b, Poz, znaki * 2); Poz += znaki * 2; return s; }
+        public TdsCzytnik(byte[] dane, int poz = 0) { komunikat = dane; Poz = poz; }
+        public bool Koniec => Poz >= komunikat.Length;
+        public byte U8() => komunikat[Poz++];
+        public ushort U16() { var v = BitConverter.ToUInt16(komunikat, Poz); Poz += 2; return v; }
+        public ushort U16BE() { var v = (ushort)(komunikat[Poz] << 8 | komunikat[Poz + 1]); Poz += 2; return v; }
+        public int I32() { var v = BitConverter.ToInt32(komunikat, Poz); Poz += 4; return v; }
+        public uint U32() { var v = BitConverter.ToUInt32(komunikat, Poz); Poz += 4; return v; }
+        public long I64() { var v = BitConverter.ToInt64(komunikat, Poz); Poz += 8; return v; }
+        public byte[] Bajty(int n) { var r = new byte[n]; Array.Copy(komunikat, Poz, r, 0, n); Poz += n; return r; }
+        public string Unicode(int znaki) { var s = Encoding.Unicode.GetString(komunikat, Poz, znaki * 2); Poz += znaki * 2; return s; }
         public string BVarchar() => Unicode(U8());
         public string UsVarchar() => Unicode(U16());
-        public void PominAllHeaders() { int dl = BitConverter.ToInt32(b, Poz); Poz += dl; }
+        public void PominAllHeaders() { int dlugosc = BitConverter.ToInt32(komunikat, Poz); Poz += dlugosc; }
 
         /// <summary>TYPE_INFO of an RPC parameter</summary>
         public TypParametru TypeInfo()
@@ -75,14 +75,14 @@ namespace SqlServerStandIn
 
         byte[] Plp()
         {
-            ulong calosc = BitConverter.ToUInt64(b, Poz); Poz += 8;
+            ulong calosc = BitConverter.ToUInt64(komunikat, Poz); Poz += 8;
             if (calosc == ulong.MaxValue) return null;
             var ms = new MemoryStream();
             while (true)
             {
                 int n = (int)U32();
                 if (n == 0) break;
-                ms.Write(b, Poz, n); Poz += n;
+                ms.Write(komunikat, Poz, n); Poz += n;
             }
             return ms.ToArray();
         }
@@ -136,13 +136,13 @@ namespace SqlServerStandIn
                     n = U8();
                     if (n == 0) return DBNull.Value;
                     int dlCzasu = t.Skala <= 2 ? 3 : t.Skala <= 4 ? 4 : 5;
-                    var cz = Bajty(dlCzasu);
+                    var czas = Bajty(dlCzasu);
                     long ticks = 0;
-                    for (int i = dlCzasu - 1; i >= 0; i--) ticks = ticks << 8 | cz[i];
+                    for (int i = dlCzasu - 1; i >= 0; i--) ticks = ticks << 8 | czas[i];
                     for (int i = t.Skala; i < 7; i++) ticks *= 10;
                     if (t.Typ == TdsTyp.TIMEN) return new TimeSpan(ticks);
                     var dt = DateTime.MinValue.AddDays(Dni3()).AddTicks(ticks);
-                    if (t.Typ == TdsTyp.DATETIMEOFFSETN) { short off = (short)U16(); return dt.AddMinutes(off); }
+                    if (t.Typ == TdsTyp.DATETIMEOFFSETN) { short przesuniecie = (short)U16(); return dt.AddMinutes(przesuniecie); }
                     return dt;
                 }
                 case TdsTyp.BIGVARBIN: case TdsTyp.BIGBINARY: case TdsTyp.BIGVARCHR: case TdsTyp.BIGCHAR:
@@ -168,7 +168,7 @@ namespace SqlServerStandIn
             throw new NotSupportedException("Typ 0x" + t.Typ.ToString("X2"));
         }
 
-        int Dni3() { int d = b[Poz] | b[Poz + 1] << 8 | b[Poz + 2] << 16; Poz += 3; return d; }
+        int Dni3() { int d = komunikat[Poz] | komunikat[Poz + 1] << 8 | komunikat[Poz + 2] << 16; Poz += 3; return d; }
 
         decimal Pieniadze(int n)
         {
@@ -244,12 +244,12 @@ namespace SqlServerStandIn
             {
                 int n = Math.Min(max, dane.Length - poz);
                 bool ostatni = poz + n >= dane.Length;
-                var pak = new byte[n + 8];
-                pak[0] = typ; pak[1] = (byte)(ostatni ? 1 : 0);
-                pak[2] = (byte)((n + 8) >> 8); pak[3] = (byte)(n + 8);
-                pak[4] = 0; pak[5] = 51; pak[6] = nr++; pak[7] = 0;
-                Array.Copy(dane, poz, pak, 8, n);
-                s.Write(pak, 0, pak.Length);
+                var pakiet = new byte[n + 8];
+                pakiet[0] = typ; pakiet[1] = (byte)(ostatni ? 1 : 0);
+                pakiet[2] = (byte)((n + 8) >> 8); pakiet[3] = (byte)(n + 8);
+                pakiet[4] = 0; pakiet[5] = 51; pakiet[6] = nr++; pakiet[7] = 0;
+                Array.Copy(dane, poz, pakiet, 8, n);
+                s.Write(pakiet, 0, pakiet.Length);
                 poz += n;
             } while (poz < dane.Length);
             s.Flush();
@@ -264,29 +264,29 @@ namespace SqlServerStandIn
         {
             typ = 0; status = 0;
             var ms = new MemoryStream();
-            var nag = new byte[8];
+            var naglowek = new byte[8];
             bool pierwszy = true;
             while (true)
             {
-                if (!Pelne(s, nag, 8)) return null;
-                if (pierwszy) { typ = nag[0]; status = nag[1]; pierwszy = false; }
-                int dl = nag[2] << 8 | nag[3];
-                var dane = new byte[dl - 8];
+                if (!Pelne(s, naglowek, 8)) return null;
+                if (pierwszy) { typ = naglowek[0]; status = naglowek[1]; pierwszy = false; }
+                int dlugosc = naglowek[2] << 8 | naglowek[3];
+                var dane = new byte[dlugosc - 8];
                 if (!Pelne(s, dane, dane.Length)) return null;
                 ms.Write(dane);
-                if ((nag[1] & 1) != 0) return ms.ToArray();
+                if ((naglowek[1] & 1) != 0) return ms.ToArray();
             }
         }
 
-        static bool Pelne(Stream s, byte[] b, int n)
+        static bool Pelne(Stream s, byte[] bufor, int n)
         {
             int poz = 0;
             while (poz < n)
             {
-                int r;
-                try { r = s.Read(b, poz, n - poz); } catch (IOException) { return false; }
-                if (r <= 0) return false;
-                poz += r;
+                int przeczytane;
+                try { przeczytane = s.Read(bufor, poz, n - poz); } catch (IOException) { return false; }
+                if (przeczytane <= 0) return false;
+                poz += przeczytane;
             }
             return true;
         }

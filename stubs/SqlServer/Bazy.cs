@@ -15,7 +15,7 @@ namespace SqlServerStandIn
 
         public static string PolaczeniePg(string baza)
         {
-            var b = new NpgsqlConnectionStringBuilder
+            var ustawienia = new NpgsqlConnectionStringBuilder
             {
                 Host = Environment.GetEnvironmentVariable("PGHOST") ?? "127.0.0.1",
                 Port = int.TryParse(Environment.GetEnvironmentVariable("PGPORT"), out int p) ? p : 5432,
@@ -27,7 +27,7 @@ namespace SqlServerStandIn
                 IncludeErrorDetail = true,
                 ConnectionPruningInterval = 2,
             };
-            return b.ConnectionString;
+            return ustawienia.ConnectionString;
         }
 
         public static string NazwaPg(string katalog) => string.IsNullOrEmpty(katalog) ? "master" : katalog.ToLowerInvariant();
@@ -174,23 +174,23 @@ namespace SqlServerStandIn
         {
             return Slowniki.GetOrAdd(NazwaPg(katalog), _ =>
             {
-                var d = new ConcurrentDictionary<string, string>();
+                var slownik = new ConcurrentDictionary<string, string>();
                 using var cmd = new NpgsqlCommand("SELECT nazwa, pisownia FROM tsql.nazwy", c);
-                using var r = cmd.ExecuteReader();
-                while (r.Read()) d[r.GetString(0)] = r.GetString(1);
-                return d;
+                using var czytnik = cmd.ExecuteReader();
+                while (czytnik.Read()) slownik[czytnik.GetString(0)] = czytnik.GetString(1);
+                return slownik;
             });
         }
 
         public static void Zapamietaj(NpgsqlConnection c, string katalog, IEnumerable<string> nazwy)
         {
-            var d = Slownik(c, katalog);
-            foreach (var n in nazwy)
+            var slownik = Slownik(c, katalog);
+            foreach (var nazwa in nazwy)
             {
-                if (!d.TryAdd(n.ToLowerInvariant(), n)) continue;
+                if (!slownik.TryAdd(nazwa.ToLowerInvariant(), nazwa)) continue;
                 using var cmd = new NpgsqlCommand("INSERT INTO tsql.nazwy (nazwa, pisownia) VALUES ($1, $2) ON CONFLICT DO NOTHING", c);
-                cmd.Parameters.Add(new NpgsqlParameter { Value = n.ToLowerInvariant() });
-                cmd.Parameters.Add(new NpgsqlParameter { Value = n });
+                cmd.Parameters.Add(new NpgsqlParameter { Value = nazwa.ToLowerInvariant() });
+                cmd.Parameters.Add(new NpgsqlParameter { Value = nazwa });
                 cmd.ExecuteNonQuery();
             }
         }
@@ -198,12 +198,12 @@ namespace SqlServerStandIn
         // ------------------------------------------------------------ stand-in ERP databases
         public static string KatalogSchematow()
         {
-            var env = Environment.GetEnvironmentVariable("SQLSTANDIN_SCHEMATY");
-            if (!string.IsNullOrEmpty(env)) return env;
-            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            var zmienna = Environment.GetEnvironmentVariable("SQLSTANDIN_SCHEMATY");
+            if (!string.IsNullOrEmpty(zmienna)) return zmienna;
+            for (var katalog = new DirectoryInfo(AppContext.BaseDirectory); katalog != null; katalog = katalog.Parent)
             {
-                if (Directory.Exists(Path.Combine(d.FullName, "schemas"))) return Path.Combine(d.FullName, "schemas");
-                if (Directory.Exists(Path.Combine(d.FullName, "stubs", "SqlServer", "schemas"))) return Path.Combine(d.FullName, "stubs", "SqlServer", "schemas");
+                if (Directory.Exists(Path.Combine(katalog.FullName, "schemas"))) return Path.Combine(katalog.FullName, "schemas");
+                if (Directory.Exists(Path.Combine(katalog.FullName, "stubs", "SqlServer", "schemas"))) return Path.Combine(katalog.FullName, "stubs", "SqlServer", "schemas");
             }
             throw new DirectoryNotFoundException("Nie znaleziono katalogu schemas stand-ina");
         }
@@ -212,9 +212,9 @@ namespace SqlServerStandIn
         public static List<string> Skrypty(string rodzaj)
         {
             string pierwszy = rodzaj == "nexo" ? "nexo" : "gt";
-            var kat = KatalogSchematow();
-            var lista = new List<string> { Path.Combine(kat, pierwszy + ".sql") };
-            lista.AddRange(Directory.GetFiles(kat, pierwszy + ".*.sql").OrderBy(x => Path.GetFileName(x), StringComparer.Ordinal));
+            var katalog = KatalogSchematow();
+            var lista = new List<string> { Path.Combine(katalog, pierwszy + ".sql") };
+            lista.AddRange(Directory.GetFiles(katalog, pierwszy + ".*.sql").OrderBy(x => Path.GetFileName(x), StringComparer.Ordinal));
             return lista.Where(File.Exists).ToList();
         }
 
@@ -237,9 +237,9 @@ namespace SqlServerStandIn
         {
             Przygotuj(katalog);
             using var c = Otworz(NazwaPg(katalog));
-            var w = new Wykonawca(c, katalog);
+            var wykonawca = new Wykonawca(c, katalog);
             foreach (var partia in Partie(skrypt))
-                w.Wykonaj(partia, null, null);
+                wykonawca.Wykonaj(partia, null, null);
         }
 
         /// <summary>Creates the catalog when absent; for an ERP kind also its tables and its marker property.</summary>
@@ -249,12 +249,12 @@ namespace SqlServerStandIn
             Console.WriteLine("Utworzono bazę " + katalog + (rodzaj == null ? "" : " (" + rodzaj + ")"));
             if (string.IsNullOrEmpty(rodzaj)) return;
             using var c = Otworz(NazwaPg(katalog));
-            var w = new Wykonawca(c, katalog);
+            var wykonawca = new Wykonawca(c, katalog);
             foreach (var skrypt in Skrypty(rodzaj))
                 foreach (var partia in Partie(skrypt))
-                    w.Wykonaj(partia, null, null);
+                    wykonawca.Wykonaj(partia, null, null);
             if (rodzaj == "gt" || rodzaj == "navireo")
-                w.Wykonaj("EXEC sp_addextendedproperty @name = N'" + (rodzaj == "gt" ? "inspdm" : "inspdmQuattro") + "', @value = N'true'", null, null);
+                wykonawca.Wykonaj("EXEC sp_addextendedproperty @name = N'" + (rodzaj == "gt" ? "inspdm" : "inspdmQuattro") + "', @value = N'true'", null, null);
         }
     }
 }

@@ -10,17 +10,17 @@ using System.Text.RegularExpressions;
 
 namespace SqlServerStandIn
 {
-    enum RT { Slowo, Nazwa, Literal, Liczba, Zmienna, ZmiennaSys, Symbol, Surowy }
+    enum RodzajTokenu { Slowo, Nazwa, Literal, Liczba, Zmienna, ZmiennaSys, Symbol, Surowy }
 
     class Tok
     {
-        public RT R;
-        public string T;
-        public Tok(RT r, string t) { R = r; T = t; }
-        public string G => T.ToUpperInvariant();
-        public bool Jest(params string[] slowa) => R == RT.Slowo && slowa.Contains(G);
-        public bool Sym(string s) => R == RT.Symbol && T == s;
-        public override string ToString() => T;
+        public RodzajTokenu Rodzaj;
+        public string Tekst;
+        public Tok(RodzajTokenu rodzaj, string tekst) { Rodzaj = rodzaj; Tekst = tekst; }
+        public string Wielkimi => Tekst.ToUpperInvariant();
+        public bool Jest(params string[] slowa) => Rodzaj == RodzajTokenu.Slowo && slowa.Contains(Wielkimi);
+        public bool Sym(string s) => Rodzaj == RodzajTokenu.Symbol && Tekst == s;
+        public override string ToString() => Tekst;
     }
 
     class BladTsql : Exception
@@ -64,18 +64,18 @@ namespace SqlServerStandIn
                 if (c == '\'' || ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\''))
                 {
                     if (c != '\'') i++;
-                    t.Add(new Tok(RT.Literal, Cytat(s, ref i, '\'', '\'')));
+                    t.Add(new Tok(RodzajTokenu.Literal, Cytat(s, ref i, '\'', '\'')));
                     continue;
                 }
-                if (c == '[') { t.Add(new Tok(RT.Nazwa, Cytat(s, ref i, '[', ']'))); continue; }
-                if (c == '"') { t.Add(new Tok(RT.Nazwa, Cytat(s, ref i, '"', '"'))); continue; }
+                if (c == '[') { t.Add(new Tok(RodzajTokenu.Nazwa, Cytat(s, ref i, '[', ']'))); continue; }
+                if (c == '"') { t.Add(new Tok(RodzajTokenu.Nazwa, Cytat(s, ref i, '"', '"'))); continue; }
                 if (c == '@')
                 {
                     int p = i; i++;
                     bool sys = i < n && s[i] == '@';
                     if (sys) i++;
                     while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '#' || s[i] == '$' || s[i] == '@')) i++;
-                    t.Add(new Tok(sys ? RT.ZmiennaSys : RT.Zmienna, s.Substring(p, i - p)));
+                    t.Add(new Tok(sys ? RodzajTokenu.ZmiennaSys : RodzajTokenu.Zmienna, s.Substring(p, i - p)));
                     continue;
                 }
                 if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
@@ -85,7 +85,7 @@ namespace SqlServerStandIn
                     {
                         i += 2;
                         while (i < n && Uri.IsHexDigit(s[i])) i++;
-                        t.Add(new Tok(RT.Surowy, "'\\x" + s.Substring(p + 2, i - p - 2) + "'::bytea"));
+                        t.Add(new Tok(RodzajTokenu.Surowy, "'\\x" + s.Substring(p + 2, i - p - 2) + "'::bytea"));
                         continue;
                     }
                     while (i < n && (char.IsDigit(s[i]) || s[i] == '.')) i++;
@@ -94,23 +94,23 @@ namespace SqlServerStandIn
                         i += 2;
                         while (i < n && char.IsDigit(s[i])) i++;
                     }
-                    t.Add(new Tok(RT.Liczba, s.Substring(p, i - p)));
+                    t.Add(new Tok(RodzajTokenu.Liczba, s.Substring(p, i - p)));
                     continue;
                 }
                 if (char.IsLetter(c) || c == '_' || c == '#')
                 {
                     int p = i;
                     while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '#' || s[i] == '$')) i++;
-                    t.Add(new Tok(RT.Slowo, s.Substring(p, i - p)));
+                    t.Add(new Tok(RodzajTokenu.Slowo, s.Substring(p, i - p)));
                     continue;
                 }
                 string dwa = i + 1 < n ? s.Substring(i, 2) : "";
                 if (dwa == "<>" || dwa == "<=" || dwa == ">=" || dwa == "!=" || dwa == "::" || dwa == "||" || dwa == "!<" || dwa == "!>"
                     || dwa == "+=" || dwa == "-=")
                 {
-                    t.Add(new Tok(RT.Symbol, dwa)); i += 2; continue;
+                    t.Add(new Tok(RodzajTokenu.Symbol, dwa)); i += 2; continue;
                 }
-                t.Add(new Tok(RT.Symbol, c.ToString())); i++;
+                t.Add(new Tok(RodzajTokenu.Symbol, c.ToString())); i++;
             }
             return t;
         }
@@ -172,7 +172,7 @@ namespace SqlServerStandIn
                 }
                 return t.Count;
             }
-            string pierwsze = t[i].G;
+            string pierwsze = t[i].Wielkimi;
             bool glowna = false;
             int gl = 0;
             for (int j = i + 1; j < t.Count; j++)
@@ -185,9 +185,9 @@ namespace SqlServerStandIn
                 if (gl != 0) continue;
                 if (x.Sym(";") || x.Jest("ELSE")) return j;
                 if (x.Jest("VALUES")) glowna = true;
-                if (x.R != RT.Slowo || !Poczatki.Contains(x.G)) continue;
+                if (x.Rodzaj != RodzajTokenu.Slowo || !Poczatki.Contains(x.Wielkimi)) continue;
                 var p = t[j - 1];
-                string k = x.G;
+                string k = x.Wielkimi;
                 bool dalej;
                 switch (k)
                 {
@@ -227,7 +227,7 @@ namespace SqlServerStandIn
             {
                 if (t[j].Sym("(")) g++;
                 else if (t[j].Sym(")")) g--;
-                else if (g == 0 && t[j].R == RT.Slowo && Poczatki.Contains(t[j].G)) return j;
+                else if (g == 0 && t[j].Rodzaj == RodzajTokenu.Slowo && Poczatki.Contains(t[j].Wielkimi)) return j;
             }
             throw new BladTsql(102, "Incorrect syntax near the end of the IF statement.");
         }
@@ -250,7 +250,7 @@ namespace SqlServerStandIn
         // ---------------------------------------------------------------- rewriting
         public static Przepisane Przepisz(List<Tok> zrodlo, string katalog)
         {
-            var t = zrodlo.Select(x => new Tok(x.R, x.T)).ToList();
+            var t = zrodlo.Select(x => new Tok(x.Rodzaj, x.Tekst)).ToList();
             var wynik = new Przepisane();
             UsunWskazowki(t);
             Stuff(t);
@@ -300,25 +300,25 @@ namespace SqlServerStandIn
                     {
                         int from = ZnajdzNaPoziomie(a, 2, fx, "FROM");
                         var wyr = a.GetRange(2, (from < 0 ? fx : from) - 2);
-                        if (wyr.Count > 2 && wyr[0].R == RT.Literal && wyr[0].T == "" && wyr[1].Sym("+")) wyr.RemoveRange(0, 2);
-                        pierwszy = new List<Tok> { new Tok(RT.Symbol, "("), new Tok(RT.Slowo, "SELECT"), new Tok(RT.Slowo, "string_agg"), new Tok(RT.Symbol, "("), new Tok(RT.Symbol, "(") };
+                        if (wyr.Count > 2 && wyr[0].Rodzaj == RodzajTokenu.Literal && wyr[0].Tekst == "" && wyr[1].Sym("+")) wyr.RemoveRange(0, 2);
+                        pierwszy = new List<Tok> { new Tok(RodzajTokenu.Symbol, "("), new Tok(RodzajTokenu.Slowo, "SELECT"), new Tok(RodzajTokenu.Slowo, "string_agg"), new Tok(RodzajTokenu.Symbol, "("), new Tok(RodzajTokenu.Symbol, "(") };
                         pierwszy.AddRange(wyr);
-                        pierwszy.Add(new Tok(RT.Surowy, ")::text, ''"));
-                        pierwszy.Add(new Tok(RT.Symbol, ")"));
+                        pierwszy.Add(new Tok(RodzajTokenu.Surowy, ")::text, ''"));
+                        pierwszy.Add(new Tok(RodzajTokenu.Symbol, ")"));
                         if (from > 0) pierwszy.AddRange(a.GetRange(from, fx - from));
-                        pierwszy.Add(new Tok(RT.Symbol, ")"));
+                        pierwszy.Add(new Tok(RodzajTokenu.Symbol, ")"));
                     }
                 }
                 List<Tok> Arg(int n) => t.GetRange(args[n].Item1, args[n].Item2 - args[n].Item1);
                 var nowe = new List<Tok>();
-                bool bezZmian = Arg(1).Count == 1 && Arg(1)[0].T == "1" && Arg(2).Count == 1 && Arg(2)[0].T == "0" && Arg(3).Count == 1 && Arg(3)[0].R == RT.Literal && Arg(3)[0].T == "";
+                bool bezZmian = Arg(1).Count == 1 && Arg(1)[0].Tekst == "1" && Arg(2).Count == 1 && Arg(2)[0].Tekst == "0" && Arg(3).Count == 1 && Arg(3)[0].Rodzaj == RodzajTokenu.Literal && Arg(3)[0].Tekst == "";
                 if (bezZmian) nowe.AddRange(pierwszy);
                 else
                 {
-                    nowe.Add(new Tok(RT.Slowo, "overlay")); nowe.Add(new Tok(RT.Symbol, "(")); nowe.AddRange(pierwszy);
-                    nowe.Add(new Tok(RT.Slowo, "placing")); nowe.AddRange(Arg(3));
-                    nowe.Add(new Tok(RT.Slowo, "from")); nowe.AddRange(Arg(1));
-                    nowe.Add(new Tok(RT.Slowo, "for")); nowe.AddRange(Arg(2)); nowe.Add(new Tok(RT.Symbol, ")"));
+                    nowe.Add(new Tok(RodzajTokenu.Slowo, "overlay")); nowe.Add(new Tok(RodzajTokenu.Symbol, "(")); nowe.AddRange(pierwszy);
+                    nowe.Add(new Tok(RodzajTokenu.Slowo, "placing")); nowe.AddRange(Arg(3));
+                    nowe.Add(new Tok(RodzajTokenu.Slowo, "from")); nowe.AddRange(Arg(1));
+                    nowe.Add(new Tok(RodzajTokenu.Slowo, "for")); nowe.AddRange(Arg(2)); nowe.Add(new Tok(RodzajTokenu.Symbol, ")"));
                 }
                 t.RemoveRange(i, k - i + 1);
                 t.InsertRange(i, nowe);
@@ -340,16 +340,16 @@ namespace SqlServerStandIn
         /// <summary>Argument ranges [start, end) of the call whose parentheses are at otw..zam.</summary>
         static List<Tuple<int, int>> Argumenty(List<Tok> t, int otw, int zam)
         {
-            var r = new List<Tuple<int, int>>();
-            int g = 0, p = otw + 1;
+            var zakresy = new List<Tuple<int, int>>();
+            int g = 0, poczatek = otw + 1;
             for (int j = otw + 1; j < zam; j++)
             {
                 if (t[j].Sym("(")) g++;
                 else if (t[j].Sym(")")) g--;
-                else if (g == 0 && t[j].Sym(",")) { r.Add(Tuple.Create(p, j)); p = j + 1; }
+                else if (g == 0 && t[j].Sym(",")) { zakresy.Add(Tuple.Create(poczatek, j)); poczatek = j + 1; }
             }
-            if (zam > otw + 1) r.Add(Tuple.Create(p, zam));
-            return r;
+            if (zam > otw + 1) zakresy.Add(Tuple.Create(poczatek, zam));
+            return zakresy;
         }
 
         static void Funkcje(List<Tok> t, string katalog)
@@ -358,42 +358,42 @@ namespace SqlServerStandIn
             {
                 var x = t[i];
                 bool wywolanie = i + 1 < t.Count && t[i + 1].Sym("(");
-                if (x.R == RT.ZmiennaSys)
+                if (x.Rodzaj == RodzajTokenu.ZmiennaSys)
                 {
-                    switch (x.G)
+                    switch (x.Wielkimi)
                     {
-                        case "@@IDENTITY": t[i] = new Tok(RT.Surowy, "scope_identity()"); break;
-                        case "@@VERSION": t[i] = new Tok(RT.Surowy, "'Microsoft SQL Server stand-in (PostgreSQL)'"); break;
-                        case "@@SPID": t[i] = new Tok(RT.Surowy, "pg_backend_pid()"); break;
-                        case "@@TRANCOUNT": t[i] = new Tok(RT.Surowy, "(CASE WHEN now() = statement_timestamp() THEN 0 ELSE 1 END)"); break;
-                        case "@@ERROR": t[i] = new Tok(RT.Surowy, "0"); break;
+                        case "@@IDENTITY": t[i] = new Tok(RodzajTokenu.Surowy, "scope_identity()"); break;
+                        case "@@VERSION": t[i] = new Tok(RodzajTokenu.Surowy, "'Microsoft SQL Server stand-in (PostgreSQL)'"); break;
+                        case "@@SPID": t[i] = new Tok(RodzajTokenu.Surowy, "pg_backend_pid()"); break;
+                        case "@@TRANCOUNT": t[i] = new Tok(RodzajTokenu.Surowy, "(CASE WHEN now() = statement_timestamp() THEN 0 ELSE 1 END)"); break;
+                        case "@@ERROR": t[i] = new Tok(RodzajTokenu.Surowy, "0"); break;
                     }
                     continue;
                 }
-                if (x.R != RT.Slowo || !wywolanie) continue;
-                switch (x.G)
+                if (x.Rodzaj != RodzajTokenu.Slowo || !wywolanie) continue;
+                switch (x.Wielkimi)
                 {
-                    case "ISNULL": t[i] = new Tok(RT.Slowo, "COALESCE"); break;
+                    case "ISNULL": t[i] = new Tok(RodzajTokenu.Slowo, "COALESCE"); break;
                     case "COUNT":
                     {
                         // SQL Server's COUNT is int
                         int k = Zamkniecie(t, i + 1);
                         if (k + 1 < t.Count && t[k + 1].Jest("OVER")) break;
-                        t.Insert(k + 1, new Tok(RT.Surowy, "AS int)"));
-                        t.Insert(i, new Tok(RT.Surowy, "CAST("));
+                        t.Insert(k + 1, new Tok(RodzajTokenu.Surowy, "AS int)"));
+                        t.Insert(i, new Tok(RodzajTokenu.Surowy, "CAST("));
                         i++;
                         break;
                     }
-                    case "DB_NAME": t[i] = new Tok(RT.Literal, katalog); t.RemoveRange(i + 1, Zamkniecie(t, i + 1) - i); break;
+                    case "DB_NAME": t[i] = new Tok(RodzajTokenu.Literal, katalog); t.RemoveRange(i + 1, Zamkniecie(t, i + 1) - i); break;
                     case "FN_LISTEXTENDEDPROPERTY":
                         for (int j = i + 2; j < Zamkniecie(t, i + 1); j++)
-                            if (t[j].Jest("DEFAULT")) t[j] = new Tok(RT.Slowo, "NULL");
+                            if (t[j].Jest("DEFAULT")) t[j] = new Tok(RodzajTokenu.Slowo, "NULL");
                         break;
                     case "CAST":
                     {
                         int k = Zamkniecie(t, i + 1);
                         int a = ZnajdzNaPoziomie(t, i + 2, k, "AS");
-                        if (a > 0) { var typ = Typ(t.GetRange(a + 1, k - a - 1), false); t.RemoveRange(a + 1, k - a - 1); t.Insert(a + 1, new Tok(RT.Surowy, typ)); }
+                        if (a > 0) { var typ = Typ(t.GetRange(a + 1, k - a - 1), false); t.RemoveRange(a + 1, k - a - 1); t.Insert(a + 1, new Tok(RodzajTokenu.Surowy, typ)); }
                         break;
                     }
                     case "CONVERT":
@@ -403,9 +403,9 @@ namespace SqlServerStandIn
                         if (args.Count < 2) break;
                         var typ = Typ(t.GetRange(args[0].Item1, args[0].Item2 - args[0].Item1), false);
                         var wyr = t.GetRange(args[1].Item1, args[1].Item2 - args[1].Item1);
-                        var nowe = new List<Tok> { new Tok(RT.Slowo, "CAST"), new Tok(RT.Symbol, "(") };
+                        var nowe = new List<Tok> { new Tok(RodzajTokenu.Slowo, "CAST"), new Tok(RodzajTokenu.Symbol, "(") };
                         nowe.AddRange(wyr);
-                        nowe.Add(new Tok(RT.Slowo, "AS")); nowe.Add(new Tok(RT.Surowy, typ)); nowe.Add(new Tok(RT.Symbol, ")"));
+                        nowe.Add(new Tok(RodzajTokenu.Slowo, "AS")); nowe.Add(new Tok(RodzajTokenu.Surowy, typ)); nowe.Add(new Tok(RodzajTokenu.Symbol, ")"));
                         t.RemoveRange(i, k - i + 1); t.InsertRange(i, nowe);
                         break;
                     }
@@ -415,9 +415,9 @@ namespace SqlServerStandIn
                         var args = Argumenty(t, i + 1, k);
                         if (args.Count != 3) break;
                         List<Tok> Arg(int n) => t.GetRange(args[n].Item1, args[n].Item2 - args[n].Item1);
-                        var nowe = new List<Tok> { new Tok(RT.Slowo, "CASE"), new Tok(RT.Slowo, "WHEN") };
-                        nowe.AddRange(Arg(0)); nowe.Add(new Tok(RT.Slowo, "THEN")); nowe.AddRange(Arg(1));
-                        nowe.Add(new Tok(RT.Slowo, "ELSE")); nowe.AddRange(Arg(2)); nowe.Add(new Tok(RT.Slowo, "END"));
+                        var nowe = new List<Tok> { new Tok(RodzajTokenu.Slowo, "CASE"), new Tok(RodzajTokenu.Slowo, "WHEN") };
+                        nowe.AddRange(Arg(0)); nowe.Add(new Tok(RodzajTokenu.Slowo, "THEN")); nowe.AddRange(Arg(1));
+                        nowe.Add(new Tok(RodzajTokenu.Slowo, "ELSE")); nowe.AddRange(Arg(2)); nowe.Add(new Tok(RodzajTokenu.Slowo, "END"));
                         t.RemoveRange(i, k - i + 1); t.InsertRange(i, nowe);
                         break;
                     }
@@ -429,9 +429,9 @@ namespace SqlServerStandIn
         static string Typ(List<Tok> typ, bool kolumna)
         {
             if (typ.Count == 0) return "";
-            string nazwa = typ[0].T.ToLowerInvariant();
+            string nazwa = typ[0].Tekst.ToLowerInvariant();
             int k = typ.FindIndex(x => x.Sym("("));
-            var arg = k > 0 ? string.Join("", typ.Skip(k + 1).TakeWhile(x => !x.Sym(")")).Select(x => x.T)) : null;
+            var arg = k > 0 ? string.Join("", typ.Skip(k + 1).TakeWhile(x => !x.Sym(")")).Select(x => x.Tekst)) : null;
             bool max = arg != null && arg.Equals("max", StringComparison.OrdinalIgnoreCase);
             switch (nazwa)
             {
@@ -455,7 +455,7 @@ namespace SqlServerStandIn
                     if ((nazwa == "char" || nazwa == "nchar") && arg != null) return "char(" + arg + ")";
                     return arg == null || max || nazwa == "ntext" || nazwa == "text" ? "text" : "varchar(" + arg + ")";
             }
-            return string.Join(" ", typ.Select(x => x.T));
+            return string.Join(" ", typ.Select(x => x.Tekst));
         }
 
         /// <summary>SELECT [DISTINCT] TOP (n) … → … LIMIT n</summary>
@@ -481,8 +481,8 @@ namespace SqlServerStandIn
                     if (t[m].Sym("(")) g++;
                     else if (t[m].Sym(")") && --g < 0) { koniec = m; break; }
                 }
-                var lim = new List<Tok> { new Tok(RT.Slowo, "LIMIT"), new Tok(RT.Symbol, "(") };
-                lim.AddRange(n); lim.Add(new Tok(RT.Symbol, ")"));
+                var lim = new List<Tok> { new Tok(RodzajTokenu.Slowo, "LIMIT"), new Tok(RodzajTokenu.Symbol, "(") };
+                lim.AddRange(n); lim.Add(new Tok(RodzajTokenu.Symbol, ")"));
                 t.InsertRange(koniec, lim);
             }
         }
@@ -504,7 +504,7 @@ namespace SqlServerStandIn
             for (int m = 0; m + 1 < lista.Count; m++)
                 if (lista[m].Jest("INSERTED", "DELETED") && lista[m + 1].Sym(".")) { lista.RemoveRange(m, 2); m--; }
             t.RemoveRange(o, k - o);
-            t.Add(new Tok(RT.Slowo, "RETURNING"));
+            t.Add(new Tok(RodzajTokenu.Slowo, "RETURNING"));
             t.AddRange(lista);
         }
 
@@ -520,13 +520,13 @@ namespace SqlServerStandIn
                     if (t[j].Sym("(")) g++;
                     else if (t[j].Sym(")")) { if (--g < 0) break; }
                     else if (g == 0 && (t[j].Sym(",") || t[j].Sym(";") || t[j].Jest("AND", "OR", "THEN", "WHEN", "ELSE", "END", "ORDER", "GROUP", "UNION", "HAVING", "ESCAPE", "COLLATE", "LIMIT", "EXCEPT", "INTERSECT", "RETURNING")
-                        || (t[j].R == RT.Slowo && Poczatki.Contains(t[j].G))))
+                        || (t[j].Rodzaj == RodzajTokenu.Slowo && Poczatki.Contains(t[j].Wielkimi))))
                         break;
                 }
                 if (j < t.Count && t[j].Jest("ESCAPE")) continue;
-                t.Insert(j, new Tok(RT.Symbol, ")"));
-                t.Insert(i + 1, new Tok(RT.Surowy, "tsql_similar("));
-                t[i] = new Tok(RT.Surowy, "SIMILAR TO");
+                t.Insert(j, new Tok(RodzajTokenu.Symbol, ")"));
+                t.Insert(i + 1, new Tok(RodzajTokenu.Surowy, "tsql_similar("));
+                t[i] = new Tok(RodzajTokenu.Surowy, "SIMILAR TO");
             }
         }
 
@@ -540,10 +540,10 @@ namespace SqlServerStandIn
             {
                 if (t[i].Jest("CLUSTERED", "NONCLUSTERED", "ROWGUIDCOL", "SPARSE")) { t.RemoveAt(i--); continue; }
                 if (t[i].Jest("TEXTIMAGE_ON", "FILESTREAM_ON") && i + 1 < t.Count) { t.RemoveRange(i, 2); i--; continue; }
-                if (t[i].Jest("ON") && i + 1 < t.Count && t[i + 1].G == "PRIMARY" && (i + 2 == t.Count || !(t[i + 2].Jest("KEY") || t[i + 2].Sym("("))))
+                if (t[i].Jest("ON") && i + 1 < t.Count && t[i + 1].Wielkimi == "PRIMARY" && (i + 2 == t.Count || !(t[i + 2].Jest("KEY") || t[i + 2].Sym("("))))
                 { t.RemoveRange(i, 2); i--; continue; }
                 if (t[i].Jest("WITH") && i + 1 < t.Count && t[i + 1].Jest("CHECK", "NOCHECK")) { t.RemoveRange(i, 2); i--; continue; }
-                if (t[i].Jest("WITH") && i + 2 < t.Count && t[i + 1].Sym("(") && t[i + 2].R == RT.Slowo && (t[i + 2].G.Contains("_") || t[i + 2].G == "FILLFACTOR"))
+                if (t[i].Jest("WITH") && i + 2 < t.Count && t[i + 1].Sym("(") && t[i + 2].Rodzaj == RodzajTokenu.Slowo && (t[i + 2].Wielkimi.Contains("_") || t[i + 2].Wielkimi == "FILLFACTOR"))
                 { int k = Zamkniecie(t, i + 1); t.RemoveRange(i, k - i + 1); i--; continue; }
                 if (t[i].Jest("NOT") && i + 2 < t.Count && t[i + 1].Jest("FOR") && t[i + 2].Jest("REPLICATION")) { t.RemoveRange(i, 3); i--; continue; }
                 if (t[i].Jest("COLLATE") && i + 1 < t.Count) { t.RemoveRange(i, 2); i--; continue; }
@@ -553,7 +553,7 @@ namespace SqlServerStandIn
             if (t[0].Jest("CREATE"))
             {
                 if (otw < 0) return;
-                w.NoweNazwy.Add(t[otw - 1].T);
+                w.NoweNazwy.Add(t[otw - 1].Tekst);
                 Kolumny(t, otw, Zamkniecie(t, otw), w);
             }
             else
@@ -561,16 +561,16 @@ namespace SqlServerStandIn
                 // ALTER TABLE x ADD a int, b int → ADD a int, ADD b int
                 int a = ZnajdzNaPoziomie(t, 2, t.Count, "ADD");
                 if (a < 0 || t[a + 1].Jest(Ograniczenia)) return;
-                var wnetrze = new List<Tok> { new Tok(RT.Symbol, "(") };
+                var wnetrze = new List<Tok> { new Tok(RodzajTokenu.Symbol, "(") };
                 wnetrze.AddRange(t.GetRange(a + 1, t.Count - a - 1));
-                wnetrze.Add(new Tok(RT.Symbol, ")"));
+                wnetrze.Add(new Tok(RodzajTokenu.Symbol, ")"));
                 Kolumny(wnetrze, 0, wnetrze.Count - 1, w);
                 var args = Argumenty(wnetrze, 0, wnetrze.Count - 1);
                 t.RemoveRange(a, t.Count - a);
                 for (int m = 0; m < args.Count; m++)
                 {
-                    if (m > 0) t.Add(new Tok(RT.Symbol, ","));
-                    t.Add(new Tok(RT.Slowo, "ADD"));
+                    if (m > 0) t.Add(new Tok(RodzajTokenu.Symbol, ","));
+                    t.Add(new Tok(RodzajTokenu.Slowo, "ADD"));
                     t.AddRange(wnetrze.GetRange(args[m].Item1, args[m].Item2 - args[m].Item1));
                 }
             }
@@ -597,14 +597,14 @@ namespace SqlServerStandIn
                 }
                 else
                 {
-                    w.NoweNazwy.Add(el[0].T);
+                    w.NoweNazwy.Add(el[0].Tekst);
                     int typOd = 1, typDo = 2;
                     if (typDo < el.Count && el[typDo].Sym("(")) typDo = Zamkniecie(el, typDo) + 1;
                     if (typOd < el.Count && !el[typOd].Jest("AS"))
                     {
                         var typ = Typ(el.GetRange(typOd, Math.Min(typDo, el.Count) - typOd), true);
                         el.RemoveRange(typOd, Math.Min(typDo, el.Count) - typOd);
-                        el.Insert(typOd, new Tok(RT.Surowy, typ));
+                        el.Insert(typOd, new Tok(RodzajTokenu.Surowy, typ));
                     }
                     for (int j = 0; j < el.Count; j++)
                     {
@@ -619,7 +619,7 @@ namespace SqlServerStandIn
                             ile = k - j + 1;
                         }
                         el.RemoveRange(j, ile);
-                        el.Insert(j, new Tok(RT.Surowy, "GENERATED BY DEFAULT AS IDENTITY (START WITH " + start + " INCREMENT BY " + krok + ")"));
+                        el.Insert(j, new Tok(RodzajTokenu.Surowy, "GENERATED BY DEFAULT AS IDENTITY (START WITH " + start + " INCREMENT BY " + krok + ")"));
                     }
                 }
                 t.RemoveRange(od, doo - od);
@@ -632,16 +632,16 @@ namespace SqlServerStandIn
         {
             for (int i = 0; i + 2 < t.Count; i++)
             {
-                if (!((t[i].R == RT.Slowo || t[i].R == RT.Nazwa) && t[i + 1].Sym("."))) continue;
+                if (!((t[i].Rodzaj == RodzajTokenu.Slowo || t[i].Rodzaj == RodzajTokenu.Nazwa) && t[i + 1].Sym("."))) continue;
                 if (i > 0 && t[i - 1].Sym(".")) continue;
-                string s = t[i].T.ToLowerInvariant();
+                string s = t[i].Tekst.ToLowerInvariant();
                 // catalog.schema.name: the catalog is the current database
-                if (i + 4 < t.Count && t[i + 3].Sym(".") && (t[i + 2].R == RT.Slowo || t[i + 2].R == RT.Nazwa) && !(t[i + 4].Sym("(")))
-                { t.RemoveRange(i, 2); s = t[i].T.ToLowerInvariant(); }
-                if (s == "dbo") t[i] = new Tok(RT.Slowo, "public");
-                else if (s == "sys" && t[i + 2].T.StartsWith("fn_", StringComparison.OrdinalIgnoreCase)) { t.RemoveRange(i, 2); }
-                else if (s == "sys") t[i] = new Tok(RT.Slowo, "tsql_sys");
-                else if (s == "information_schema") t[i] = new Tok(RT.Slowo, "tsql_is");
+                if (i + 4 < t.Count && t[i + 3].Sym(".") && (t[i + 2].Rodzaj == RodzajTokenu.Slowo || t[i + 2].Rodzaj == RodzajTokenu.Nazwa) && !t[i + 4].Sym("("))
+                { t.RemoveRange(i, 2); s = t[i].Tekst.ToLowerInvariant(); }
+                if (s == "dbo") t[i] = new Tok(RodzajTokenu.Slowo, "public");
+                else if (s == "sys" && t[i + 2].Tekst.StartsWith("fn_", StringComparison.OrdinalIgnoreCase)) { t.RemoveRange(i, 2); }
+                else if (s == "sys") t[i] = new Tok(RodzajTokenu.Slowo, "tsql_sys");
+                else if (s == "information_schema") t[i] = new Tok(RodzajTokenu.Slowo, "tsql_is");
             }
         }
 
@@ -667,22 +667,22 @@ namespace SqlServerStandIn
             Tok pop = null;
             foreach (var x in t)
             {
-                if (pop != null && !x.Sym(".") && !pop.Sym(".") && !(x.Sym("(") && pop.R == RT.Slowo)) sb.Append(' ');
-                switch (x.R)
+                if (pop != null && !x.Sym(".") && !pop.Sym(".") && !(x.Sym("(") && pop.Rodzaj == RodzajTokenu.Slowo)) sb.Append(' ');
+                switch (x.Rodzaj)
                 {
-                    case RT.Nazwa: sb.Append(Nazwa(x.T)); break;
-                    case RT.Literal: sb.Append('\'').Append(x.T.Replace("'", "''")).Append('\''); break;
-                    case RT.Zmienna:
+                    case RodzajTokenu.Nazwa: sb.Append(Nazwa(x.Tekst)); break;
+                    case RodzajTokenu.Literal: sb.Append('\'').Append(x.Tekst.Replace("'", "''")).Append('\''); break;
+                    case RodzajTokenu.Zmienna:
                     {
-                        int k = parametry.FindIndex(p => p.Equals(x.T, StringComparison.OrdinalIgnoreCase));
-                        if (k < 0) { parametry.Add(x.T); k = parametry.Count - 1; }
+                        int k = parametry.FindIndex(p => p.Equals(x.Tekst, StringComparison.OrdinalIgnoreCase));
+                        if (k < 0) { parametry.Add(x.Tekst); k = parametry.Count - 1; }
                         sb.Append('$').Append(k + 1);
                         break;
                     }
-                    case RT.Slowo:
-                        sb.Append(x.T.StartsWith("#") ? Nazwa("tmp_" + x.T.TrimStart('#')) : x.T);
+                    case RodzajTokenu.Slowo:
+                        sb.Append(x.Tekst.StartsWith("#") ? Nazwa("tmp_" + x.Tekst.TrimStart('#')) : x.Tekst);
                         break;
-                    default: sb.Append(x.T); break;
+                    default: sb.Append(x.Tekst); break;
                 }
                 pop = x;
             }
@@ -694,8 +694,8 @@ namespace SqlServerStandIn
         {
             var d = new Dictionary<string, string>();
             foreach (var x in t)
-                if ((x.R == RT.Slowo || x.R == RT.Nazwa) && !d.ContainsKey(x.T.ToLowerInvariant()))
-                    d[x.T.ToLowerInvariant()] = x.T;
+                if ((x.Rodzaj == RodzajTokenu.Slowo || x.Rodzaj == RodzajTokenu.Nazwa) && !d.ContainsKey(x.Tekst.ToLowerInvariant()))
+                    d[x.Tekst.ToLowerInvariant()] = x.Tekst;
             return d;
         }
 
@@ -703,15 +703,15 @@ namespace SqlServerStandIn
         public static List<string> Deklaracje(string tekst)
         {
             var t = Tokeny(tekst ?? "");
-            var r = new List<string>();
+            var nazwy = new List<string>();
             int g = 0;
             foreach (var x in t)
             {
                 if (x.Sym("(")) g++;
                 else if (x.Sym(")")) g--;
-                else if (g == 0 && x.R == RT.Zmienna) r.Add(x.T);
+                else if (g == 0 && x.Rodzaj == RodzajTokenu.Zmienna) nazwy.Add(x.Tekst);
             }
-            return r;
+            return nazwy;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace SqlServerStandIn
     /// <summary>Receives what a batch produces (the TDS session writes it as tokens).</summary>
     interface IOdbiorca
     {
-        void Wynik(Wynik w);
+        void Wynik(Wynik wynik);
         void Gotowe(int polecenie, long wiersze, bool liczba);
         void Transakcja(byte typ, long nowa, long stara);
     }
@@ -47,30 +47,30 @@ namespace SqlServerStandIn
             Pg = null;
         }
 
-        public void Wykonaj(string sql, IDictionary<string, object> parametry, IOdbiorca o) =>
-            WykonajTokeny(Przepisywacz.Tokeny(sql), parametry, o);
+        public void Wykonaj(string sql, IDictionary<string, object> parametry, IOdbiorca odbiorca) =>
+            WykonajTokeny(Przepisywacz.Tokeny(sql), parametry, odbiorca);
 
-        void WykonajTokeny(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        void WykonajTokeny(List<Tok> t, IDictionary<string, object> parametry, IOdbiorca odbiorca)
         {
-            foreach (var ins in Przepisywacz.Instrukcje(t))
-                Instrukcja(ins, p, o);
+            foreach (var instrukcja in Przepisywacz.Instrukcje(t))
+                Instrukcja(instrukcja, parametry, odbiorca);
         }
 
         // ------------------------------------------------------------ transactions
-        public void Rozpocznij(IsolationLevel poziom, IOdbiorca o)
+        public void Rozpocznij(IsolationLevel poziom, IOdbiorca odbiorca)
         {
             if (Tx != null) return;
             Tx = Pg.BeginTransaction(poziom);
             Deskryptor = System.Threading.Interlocked.Increment(ref licznik);
-            o?.Transakcja(8, Deskryptor, 0);
+            odbiorca?.Transakcja(8, Deskryptor, 0);
         }
 
-        public void Zakoncz(bool zatwierdz, IOdbiorca o)
+        public void Zakoncz(bool zatwierdz, IOdbiorca odbiorca)
         {
             if (Tx == null) throw new BladTsql(3902, "The " + (zatwierdz ? "COMMIT" : "ROLLBACK") + " TRANSACTION request has no corresponding BEGIN TRANSACTION.");
             if (zatwierdz) Tx.Commit(); else Tx.Rollback();
             Tx.Dispose(); Tx = null;
-            o?.Transakcja((byte)(zatwierdz ? 9 : 10), 0, Deskryptor);
+            odbiorca?.Transakcja((byte)(zatwierdz ? 9 : 10), 0, Deskryptor);
             Deskryptor = 0;
         }
 
@@ -88,137 +88,137 @@ namespace SqlServerStandIn
         }
 
         // ------------------------------------------------------------ one statement
-        void Instrukcja(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        void Instrukcja(List<Tok> t, IDictionary<string, object> parametry, IOdbiorca odbiorca)
         {
-            var x = t[0];
-            if (x.Jest("IF"))
+            var pierwszy = t[0];
+            if (pierwszy.Jest("IF"))
             {
-                int b = Przepisywacz.KoniecWarunku(t, 1);
-                var warunek = new List<Tok> { new Tok(RT.Slowo, "SELECT"), new Tok(RT.Slowo, "CASE"), new Tok(RT.Slowo, "WHEN") };
-                warunek.AddRange(t.GetRange(1, b - 1));
+                int poczatek = Przepisywacz.KoniecWarunku(t, 1);
+                var warunek = new List<Tok> { new Tok(RodzajTokenu.Slowo, "SELECT"), new Tok(RodzajTokenu.Slowo, "CASE"), new Tok(RodzajTokenu.Slowo, "WHEN") };
+                warunek.AddRange(t.GetRange(1, poczatek - 1));
                 warunek.AddRange(Przepisywacz.Tokeny("THEN 1 ELSE 0 END"));
-                bool tak = Convert.ToInt32(Skalar(warunek, p)) == 1;
-                int e = Przepisywacz.KoniecInstrukcji(t, b);
-                int k = e;
+                bool tak = Convert.ToInt32(Skalar(warunek, parametry)) == 1;
+                int koniec = Przepisywacz.KoniecInstrukcji(t, poczatek);
+                int k = koniec;
                 while (k < t.Count && t[k].Sym(";")) k++;
-                if (tak) Blok(t.GetRange(b, e - b), p, o);
-                else if (k < t.Count && t[k].Jest("ELSE")) Blok(t.GetRange(k + 1, t.Count - k - 1), p, o);
+                if (tak) Blok(t.GetRange(poczatek, koniec - poczatek), parametry, odbiorca);
+                else if (k < t.Count && t[k].Jest("ELSE")) Blok(t.GetRange(k + 1, t.Count - k - 1), parametry, odbiorca);
                 return;
             }
-            if (x.Jest("BEGIN", "COMMIT", "ROLLBACK") && (t.Count == 1 || t[1].Jest("TRAN", "TRANSACTION", "WORK") || !x.Jest("BEGIN")))
+            if (pierwszy.Jest("BEGIN", "COMMIT", "ROLLBACK") && (t.Count == 1 || t[1].Jest("TRAN", "TRANSACTION", "WORK") || !pierwszy.Jest("BEGIN")))
             {
-                if (x.Jest("BEGIN")) Rozpocznij(IsolationLevel.ReadCommitted, o);
-                else Zakoncz(x.Jest("COMMIT"), o);
-                o?.Gotowe(CmdInne, 0, false);
+                if (pierwszy.Jest("BEGIN")) Rozpocznij(IsolationLevel.ReadCommitted, odbiorca);
+                else Zakoncz(pierwszy.Jest("COMMIT"), odbiorca);
+                odbiorca?.Gotowe(CmdInne, 0, false);
                 return;
             }
-            if (x.Jest("BEGIN")) { Blok(t, p, o); return; }
-            if (x.Jest("SET"))
+            if (pierwszy.Jest("BEGIN")) { Blok(t, parametry, odbiorca); return; }
+            if (pierwszy.Jest("SET"))
             {
                 if (t.Count > 2 && t[1].Jest("NOCOUNT")) nocount = t[2].Jest("ON");
                 if (t.Count > 3 && t[1].Jest("IDENTITY_INSERT") && t.Last().Jest("OFF"))
                     Przesun(t.GetRange(2, t.Count - 3));
-                o?.Gotowe(CmdInne, 0, false);
+                odbiorca?.Gotowe(CmdInne, 0, false);
                 return;
             }
-            if (x.Jest("PRINT", "USE"))
+            if (pierwszy.Jest("PRINT", "USE"))
             {
-                if (x.Jest("USE") && !string.Equals(t[1].T, Katalog, StringComparison.OrdinalIgnoreCase))
+                if (pierwszy.Jest("USE") && !string.Equals(t[1].Tekst, Katalog, StringComparison.OrdinalIgnoreCase))
                     throw new BladTsql(40508, "USE statement is not supported to switch between databases. Use a new connection to connect to a different database.");
-                o?.Gotowe(CmdInne, 0, false);
+                odbiorca?.Gotowe(CmdInne, 0, false);
                 return;
             }
-            if (x.Jest("CREATE", "DROP") && t.Count == 3 && t[1].Jest("DATABASE"))
+            if (pierwszy.Jest("CREATE", "DROP") && t.Count == 3 && t[1].Jest("DATABASE"))
             {
-                if (Tx != null) throw new BladTsql(226, x.G + " DATABASE statement not allowed within multi-statement transaction.");
-                if (x.Jest("CREATE") && !Bazy.Utworz(t[2].T))
-                    throw new BladTsql(1801, "Database '" + t[2].T + "' already exists. Choose a different database name.");
-                if (x.Jest("DROP") && !Bazy.Usun(t[2].T))
-                    throw new BladTsql(3701, "Cannot drop the database '" + t[2].T + "', because it does not exist or you do not have permission.");
-                o?.Gotowe(CmdInne, 0, false);
+                if (Tx != null) throw new BladTsql(226, pierwszy.Wielkimi + " DATABASE statement not allowed within multi-statement transaction.");
+                if (pierwszy.Jest("CREATE") && !Bazy.Utworz(t[2].Tekst))
+                    throw new BladTsql(1801, "Database '" + t[2].Tekst + "' already exists. Choose a different database name.");
+                if (pierwszy.Jest("DROP") && !Bazy.Usun(t[2].Tekst))
+                    throw new BladTsql(3701, "Cannot drop the database '" + t[2].Tekst + "', because it does not exist or you do not have permission.");
+                odbiorca?.Gotowe(CmdInne, 0, false);
                 return;
             }
-            if (x.Jest("EXEC", "EXECUTE") || x.Jest("SP_ADDEXTENDEDPROPERTY"))
+            if (pierwszy.Jest("EXEC", "EXECUTE") || pierwszy.Jest("SP_ADDEXTENDEDPROPERTY"))
             {
-                int i = x.Jest("EXEC", "EXECUTE") ? 1 : 0;
+                int i = pierwszy.Jest("EXEC", "EXECUTE") ? 1 : 0;
                 if (i + 2 < t.Count && t[i].Jest("SYS", "DBO") && t[i + 1].Sym(".")) i += 2;
                 if (!t[i].Jest("SP_ADDEXTENDEDPROPERTY"))
-                    throw new BladTsql(2812, "Could not find stored procedure '" + t[i].T + "'.");
-                WlasciwoscRozszerzona(t.GetRange(i + 1, t.Count - i - 1), p, o);
+                    throw new BladTsql(2812, "Could not find stored procedure '" + t[i].Tekst + "'.");
+                WlasciwoscRozszerzona(t.GetRange(i + 1, t.Count - i - 1), parametry, odbiorca);
                 return;
             }
-            Zwykla(t, p, o);
+            Zwykla(t, parametry, odbiorca);
         }
 
-        void Blok(List<Tok> t, IDictionary<string, object> p, IOdbiorca o)
+        void Blok(List<Tok> t, IDictionary<string, object> parametry, IOdbiorca odbiorca)
         {
             if (t.Count > 0 && t[0].Jest("BEGIN") && !(t.Count > 1 && t[1].Jest("TRAN", "TRANSACTION")))
                 t = t.GetRange(1, t.Count - 2);
-            WykonajTokeny(t, p, o);
+            WykonajTokeny(t, parametry, odbiorca);
         }
 
         /// <summary>SET IDENTITY_INSERT t OFF: the identity continues after the highest stored value, as on SQL Server</summary>
         void Przesun(List<Tok> tabela)
         {
             var nazwa = Przepisywacz.Przepisz(tabela, Katalog).Sql;
-            using var kol = new NpgsqlCommand("SELECT a.attname FROM pg_attribute a WHERE a.attrelid = $1::regclass AND a.attidentity <> ''", Pg, Tx);
-            kol.Parameters.Add(new NpgsqlParameter { Value = nazwa });
-            var k = kol.ExecuteScalar() as string;
-            if (k == null) return;
-            using var s = new NpgsqlCommand($"SELECT setval(pg_get_serial_sequence($1, $2), COALESCE((SELECT max({Przepisywacz.Nazwa(k)}) FROM {nazwa}), 0) + 1, false)", Pg, Tx);
-            s.Parameters.Add(new NpgsqlParameter { Value = nazwa });
-            s.Parameters.Add(new NpgsqlParameter { Value = k });
-            s.ExecuteScalar();
+            using var zapytanie = new NpgsqlCommand("SELECT a.attname FROM pg_attribute a WHERE a.attrelid = $1::regclass AND a.attidentity <> ''", Pg, Tx);
+            zapytanie.Parameters.Add(new NpgsqlParameter { Value = nazwa });
+            var kolumna = zapytanie.ExecuteScalar() as string;
+            if (kolumna == null) return;
+            using var ustawienie = new NpgsqlCommand($"SELECT setval(pg_get_serial_sequence($1, $2), COALESCE((SELECT max({Przepisywacz.Nazwa(kolumna)}) FROM {nazwa}), 0) + 1, false)", Pg, Tx);
+            ustawienie.Parameters.Add(new NpgsqlParameter { Value = nazwa });
+            ustawienie.Parameters.Add(new NpgsqlParameter { Value = kolumna });
+            ustawienie.ExecuteScalar();
         }
 
         /// <summary>sp_addextendedproperty @name = …, @value = … (database level)</summary>
-        void WlasciwoscRozszerzona(List<Tok> args, IDictionary<string, object> p, IOdbiorca o)
+        void WlasciwoscRozszerzona(List<Tok> argumenty, IDictionary<string, object> parametry, IOdbiorca odbiorca)
         {
             var nazwane = new Dictionary<string, List<Tok>>(StringComparer.OrdinalIgnoreCase);
             var kolejne = new List<List<Tok>>();
             var biezacy = new List<Tok>();
-            args.Add(new Tok(RT.Symbol, ","));
-            foreach (var a in args)
+            argumenty.Add(new Tok(RodzajTokenu.Symbol, ","));
+            foreach (var tok in argumenty)
             {
-                if (!a.Sym(",")) { biezacy.Add(a); continue; }
-                if (biezacy.Count > 2 && biezacy[0].R == RT.Zmienna && biezacy[1].Sym("="))
-                    nazwane[biezacy[0].T.TrimStart('@')] = biezacy.Skip(2).ToList();
+                if (!tok.Sym(",")) { biezacy.Add(tok); continue; }
+                if (biezacy.Count > 2 && biezacy[0].Rodzaj == RodzajTokenu.Zmienna && biezacy[1].Sym("="))
+                    nazwane[biezacy[0].Tekst.TrimStart('@')] = biezacy.Skip(2).ToList();
                 else if (biezacy.Count > 0) kolejne.Add(biezacy);
                 biezacy = new List<Tok>();
             }
             string[] porzadek = { "name", "value", "level0type", "level0name", "level1type", "level1name" };
             for (int i = 0; i < kolejne.Count && i < porzadek.Length; i++) nazwane[porzadek[i]] = kolejne[i];
-            List<Tok> Arg(string n) => nazwane.TryGetValue(n, out var v) ? v : new List<Tok> { new Tok(RT.Slowo, "NULL") };
-            var ins = Przepisywacz.Tokeny("INSERT INTO tsql.wlasciwosci (objtype, objname, name, value) VALUES (");
-            ins.AddRange(Arg("level1type")); ins.Add(new Tok(RT.Symbol, ","));
-            ins.AddRange(Arg("level1name")); ins.Add(new Tok(RT.Symbol, ","));
-            ins.AddRange(Arg("name")); ins.Add(new Tok(RT.Symbol, ","));
-            ins.AddRange(Arg("value")); ins.Add(new Tok(RT.Symbol, ")"));
-            Zwykla(ins, p, null);
-            o?.Gotowe(CmdInne, 0, false);
+            List<Tok> Arg(string n) => nazwane.TryGetValue(n, out var v) ? v : new List<Tok> { new Tok(RodzajTokenu.Slowo, "NULL") };
+            var polecenie = Przepisywacz.Tokeny("INSERT INTO tsql.wlasciwosci (objtype, objname, name, value) VALUES (");
+            polecenie.AddRange(Arg("level1type")); polecenie.Add(new Tok(RodzajTokenu.Symbol, ","));
+            polecenie.AddRange(Arg("level1name")); polecenie.Add(new Tok(RodzajTokenu.Symbol, ","));
+            polecenie.AddRange(Arg("name")); polecenie.Add(new Tok(RodzajTokenu.Symbol, ","));
+            polecenie.AddRange(Arg("value")); polecenie.Add(new Tok(RodzajTokenu.Symbol, ")"));
+            Zwykla(polecenie, parametry, null);
+            odbiorca?.Gotowe(CmdInne, 0, false);
         }
 
-        object Skalar(List<Tok> t, IDictionary<string, object> p)
+        object Skalar(List<Tok> t, IDictionary<string, object> parametry)
         {
             object wynik = null;
-            Uruchom(t, p, w => { if (w.Wiersze.Count > 0) wynik = w.Wiersze[0][0]; }, (c, n, l) => { });
+            Uruchom(t, parametry, w => { if (w.Wiersze.Count > 0) wynik = w.Wiersze[0][0]; }, (c, n, l) => { });
             return wynik;
         }
 
-        void Zwykla(List<Tok> t, IDictionary<string, object> p, IOdbiorca o) =>
-            Uruchom(t, p, w => o?.Wynik(w), (c, n, l) => o?.Gotowe(c, n, l));
+        void Zwykla(List<Tok> t, IDictionary<string, object> parametry, IOdbiorca odbiorca) =>
+            Uruchom(t, parametry, w => odbiorca?.Wynik(w), (c, n, l) => odbiorca?.Gotowe(c, n, l));
 
-        void Uruchom(List<Tok> t, IDictionary<string, object> p, Action<Wynik> wynik, Action<int, long, bool> gotowe)
+        void Uruchom(List<Tok> t, IDictionary<string, object> parametry, Action<Wynik> wynik, Action<int, long, bool> gotowe)
         {
-            var prz = Przepisywacz.Przepisz(t, Katalog);
+            var przepisane = Przepisywacz.Przepisz(t, Katalog);
             var pisownia = Przepisywacz.Pisownia(t);
-            using var cmd = new NpgsqlCommand(prz.Sql, Pg, Tx);
-            foreach (var n in prz.Parametry)
+            using var cmd = new NpgsqlCommand(przepisane.Sql, Pg, Tx);
+            foreach (var nazwa in przepisane.Parametry)
             {
-                object v = null;
-                if (p == null || !p.TryGetValue(n, out v))
-                    throw new BladTsql(137, "Must declare the scalar variable \"" + n + "\".");
-                cmd.Parameters.Add(Parametr(v));
+                object wartosc = null;
+                if (parametry == null || !parametry.TryGetValue(nazwa, out wartosc))
+                    throw new BladTsql(137, "Must declare the scalar variable \"" + nazwa + "\".");
+                cmd.Parameters.Add(Parametr(wartosc));
             }
             int polecenie = t[0].Jest("INSERT") ? CmdInsert : t[0].Jest("UPDATE") ? CmdUpdate : t[0].Jest("DELETE") ? CmdDelete :
                 t[0].Jest("SELECT", "WITH") ? CmdSelect : CmdInne;
@@ -227,18 +227,18 @@ namespace SqlServerStandIn
             biezace = cmd;
             try
             {
-                using (var r = cmd.ExecuteReader())
+                using (var czytnik = cmd.ExecuteReader())
                 {
                     do
                     {
-                        if (r.FieldCount > 0)
+                        if (czytnik.FieldCount > 0)
                         {
-                            var w = Wynik.Czytaj(r, n => pisownia.TryGetValue(n, out var s) ? s : slownik.TryGetValue(n, out s) ? s : n);
+                            var w = Wynik.Czytaj(czytnik, n => pisownia.TryGetValue(n, out var s) ? s : slownik.TryGetValue(n, out s) ? s : n);
                             wynik(w);
                             gotowe(polecenie == CmdInne ? CmdSelect : polecenie, w.Wiersze.Count, !nocount);
                         }
-                        else gotowe(polecenie, Math.Max(0, r.RecordsAffected), !nocount && polecenie != CmdInne);
-                    } while (r.NextResult());
+                        else gotowe(polecenie, Math.Max(0, czytnik.RecordsAffected), !nocount && polecenie != CmdInne);
+                    } while (czytnik.NextResult());
                 }
                 biezace = null;
                 if (Tx != null) Tx.Release("tsql");
@@ -247,10 +247,10 @@ namespace SqlServerStandIn
             {
                 biezace = null;
                 if (Tx != null) Tx.Rollback("tsql");
-                if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + prz.Sql);
+                if (Log) Console.Error.WriteLine("SqlServerStandIn: " + e.SqlState + " " + e.MessageText + "\n  " + przepisane.Sql);
                 throw Blad(e, n => pisownia.TryGetValue(n, out var x) ? x : slownik.TryGetValue(n, out x) ? x : n);
             }
-            if (prz.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, prz.NoweNazwy);
+            if (przepisane.NoweNazwy.Count > 0) Bazy.Zapamietaj(Pg, Katalog, przepisane.NoweNazwy);
         }
 
         static NpgsqlParameter Parametr(object v)

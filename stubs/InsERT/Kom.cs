@@ -71,9 +71,9 @@ namespace InsERT
         {
             lock (obiekty)
             {
-                var o = obiekty[self];
-                obiekty[self] = new KeyValuePair<IntPtr, int>(o.Key, o.Value + 1);
-                return (uint)(o.Value + 1);
+                var wpis = obiekty[self];
+                obiekty[self] = new KeyValuePair<IntPtr, int>(wpis.Key, wpis.Value + 1);
+                return (uint)(wpis.Value + 1);
             }
         }
 
@@ -81,14 +81,14 @@ namespace InsERT
         {
             lock (obiekty)
             {
-                var o = obiekty[self];
-                if (o.Value > 1)
+                var wpis = obiekty[self];
+                if (wpis.Value > 1)
                 {
-                    obiekty[self] = new KeyValuePair<IntPtr, int>(o.Key, o.Value - 1);
-                    return (uint)(o.Value - 1);
+                    obiekty[self] = new KeyValuePair<IntPtr, int>(wpis.Key, wpis.Value - 1);
+                    return (uint)(wpis.Value - 1);
                 }
                 obiekty.Remove(self);
-                Marshal.Release(o.Key);
+                Marshal.Release(wpis.Key);
                 Marshal.FreeHGlobal(self);
                 return 0;
             }

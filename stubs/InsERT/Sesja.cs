@@ -37,14 +37,14 @@ namespace InsERT
         {
             using (var con = Sql.Otworz(Baza))
             {
-                var wl = Sql.Tabela(con, null, "SELECT name, value FROM fn_listextendedproperty(default, default, default, default, default, default, default) WHERE name = @n", "@n", znacznik);
-                if (wl.Rows.Count == 0 || wl.Rows[0]["value"].ToString() != "true")
+                var wlasciwosci = Sql.Tabela(con, null, "SELECT name, value FROM fn_listextendedproperty(default, default, default, default, default, default, default) WHERE name = @n", "@n", znacznik);
+                if (wlasciwosci.Rows.Count == 0 || wlasciwosci.Rows[0]["value"].ToString() != "true")
                     throw new InvalidOperationException("Baza nie jest bazą programu");
-                var uz = Sql.Tabela(con, null, "SELECT uz_Id, uz_Imie, uz_Nazwisko FROM pd_Uzytkownik WHERE (uz_Id = @id OR @id <= 0) AND uz_Status = 1 ORDER BY uz_Id", "@id", Operator);
-                if (uz.Rows.Count == 0)
+                var uzytkownicy = Sql.Tabela(con, null, "SELECT uz_Id, uz_Imie, uz_Nazwisko FROM pd_Uzytkownik WHERE (uz_Id = @id OR @id <= 0) AND uz_Status = 1 ORDER BY uz_Id", "@id", Operator);
+                if (uzytkownicy.Rows.Count == 0)
                     throw new UnauthorizedAccessException("Nieznany operator");
-                object mag = Sql.Wartosc(con, null, "SELECT MIN(mag_Id) FROM sl_Magazyn");
-                return new Sesja(Baza, (int)uz.Rows[0]["uz_Id"], (uz.Rows[0]["uz_Imie"] + " " + uz.Rows[0]["uz_Nazwisko"]).Trim(), mag == null ? 0 : (int)mag);
+                object magazyn = Sql.Wartosc(con, null, "SELECT MIN(mag_Id) FROM sl_Magazyn");
+                return new Sesja(Baza, (int)uzytkownicy.Rows[0]["uz_Id"], (uzytkownicy.Rows[0]["uz_Imie"] + " " + uzytkownicy.Rows[0]["uz_Nazwisko"]).Trim(), magazyn == null ? 0 : (int)magazyn);
             }
         }
     }

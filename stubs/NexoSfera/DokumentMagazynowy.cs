@@ -43,10 +43,10 @@ namespace NexoSfera
         {
             using (var con = Sql.Otworz(sfera.Baza))
             {
-                DataTable d = Sql.Tabela(con, null, "SELECT Typ, Magazyn_Id, NumerPelny FROM ModelDanychContainer.Dokumenty WHERE Id = @id", "@id", id);
-                if (d.Rows.Count == 0)
+                DataTable dokument = Sql.Tabela(con, null, "SELECT Typ, Magazyn_Id, NumerPelny FROM ModelDanychContainer.Dokumenty WHERE Id = @id", "@id", id);
+                if (dokument.Rows.Count == 0)
                     throw new ArgumentException("Nie ma dokumentu " + id);
-                var dok = new DokumentMagazynowy(sfera, (int)d.Rows[0]["Typ"], (int)d.Rows[0]["Magazyn_Id"]) { Id = id, NumerPelny = (string)d.Rows[0]["NumerPelny"] };
+                var dok = new DokumentMagazynowy(sfera, (int)dokument.Rows[0]["Typ"], (int)dokument.Rows[0]["Magazyn_Id"]) { Id = id, NumerPelny = (string)dokument.Rows[0]["NumerPelny"] };
                 foreach (DataRow p in Sql.Tabela(con, null, "SELECT p.Asortyment_Id, p.Ilosc, k.KodDostawy FROM ModelDanychContainer.PozycjeDokumentu p " +
                     "LEFT JOIN nxs_Pozycja k ON k.Pozycja_Id = p.Id WHERE p.Dokument_Id = @id ORDER BY p.Lp", "@id", id).Rows)
                     dok.pozycje.Add(new Pozycja((int)p["Asortyment_Id"], Convert.ToDecimal(p["Ilosc"]), p["KodDostawy"] as string));
@@ -80,10 +80,10 @@ namespace NexoSfera
                 int lp = 0;
                 foreach (Pozycja p in pozycje)
                 {
-                    int pid = Convert.ToInt32(Sql.Wartosc(con, tr, "INSERT INTO ModelDanychContainer.PozycjeDokumentu (Dokument_Id, Lp, Asortyment_Id, Ilosc) VALUES (@d, @lp, @a, @i); SELECT CAST(SCOPE_IDENTITY() AS int)",
+                    int pozycjaId = Convert.ToInt32(Sql.Wartosc(con, tr, "INSERT INTO ModelDanychContainer.PozycjeDokumentu (Dokument_Id, Lp, Asortyment_Id, Ilosc) VALUES (@d, @lp, @a, @i); SELECT CAST(SCOPE_IDENTITY() AS int)",
                         "@d", id, "@lp", ++lp, "@a", p.AsortymentId, "@i", p.Ilosc));
                     if (p.Kod != null)
-                        Sql.Wykonaj(con, tr, "INSERT INTO nxs_Pozycja (Pozycja_Id, KodDostawy) VALUES (@p, @k)", "@p", pid, "@k", p.Kod);
+                        Sql.Wykonaj(con, tr, "INSERT INTO nxs_Pozycja (Pozycja_Id, KodDostawy) VALUES (@p, @k)", "@p", pozycjaId, "@k", p.Kod);
                 }
                 tr.Commit();
                 Id = id;
@@ -117,10 +117,10 @@ namespace NexoSfera
             var braki = new List<string>();
             foreach (var g in pozycje.GroupBy(p => new { p.AsortymentId, p.Kod }))
             {
-                DataTable a = Sql.Tabela(con, tr, "SELECT Symbol, Rodzaj FROM ModelDanychContainer.Asortymenty WHERE Id = @a", "@a", g.Key.AsortymentId);
-                if (a.Rows.Count == 0)
+                DataTable asortyment = Sql.Tabela(con, tr, "SELECT Symbol, Rodzaj FROM ModelDanychContainer.Asortymenty WHERE Id = @a", "@a", g.Key.AsortymentId);
+                if (asortyment.Rows.Count == 0)
                     throw new ArgumentException("Nie ma asortymentu " + g.Key.AsortymentId);
-                if ((int)a.Rows[0]["Rodzaj"] == 2)
+                if ((int)asortyment.Rows[0]["Rodzaj"] == 2)
                     continue;
                 decimal zmiana = znak * g.Sum(p => p.Ilosc);
                 decimal stan = Convert.ToDecimal(Sql.Wartosc(con, tr, "SELECT SUM(Stan) FROM ModelDanychContainer.StanyMagazynowe WHERE Asortyment_Id = @a AND Magazyn_Id = @m",
@@ -130,7 +130,7 @@ namespace NexoSfera
                         "@a", g.Key.AsortymentId, "@m", magazynId, "@k", g.Key.Kod) ?? 0m));
                 if (stan + zmiana < 0)
                 {
-                    braki.Add(a.Rows[0]["Symbol"] + " - brakuje " + (-(stan + zmiana)).ToString("0.####"));
+                    braki.Add(asortyment.Rows[0]["Symbol"] + " - brakuje " + (-(stan + zmiana)).ToString("0.####"));
                     continue;
                 }
                 if (Sql.Wykonaj(con, tr, "UPDATE ModelDanychContainer.StanyMagazynowe SET Stan = Stan + @z WHERE Asortyment_Id = @a AND Magazyn_Id = @m",

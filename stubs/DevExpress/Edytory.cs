@@ -40,8 +40,7 @@ namespace DevExpress.Utils.Menu
             var menu = new ContextMenuStrip();
             foreach (DXMenuItem item in Items)
             {
-                DXMenuItem it = item;
-                menu.Items.Add(new ToolStripMenuItem(it.Caption, it.Image, (s, e) => it.Kliknij()));
+                menu.Items.Add(new ToolStripMenuItem(item.Caption, item.Image, (s, e) => item.Kliknij()));
             }
             menu.Closed += (s, e) => kontrolka.BeginInvoke((Action)menu.Dispose);
             menu.Show(kontrolka, pozycja);

@@ -54,14 +54,14 @@ namespace DevExpress.XtraReports.UI
         /// <summary>The data records: each one is printed from a new page.</summary>
         IList Rekordy()
         {
-            object z = DataSource;
-            while (z is BindingSource bs)
-                z = bs.DataSource;
-            if (z is IListSource ls)
+            object zrodlo = DataSource;
+            while (zrodlo is BindingSource bs)
+                zrodlo = bs.DataSource;
+            if (zrodlo is IListSource ls)
                 return ls.GetList();
-            if (z is IList l)
+            if (zrodlo is IList l)
                 return l;
-            return new[] { z is Type ? null : z };
+            return new[] { zrodlo is Type ? null : zrodlo };
         }
 
         /// <summary>Draws every page of the report.</summary>

@@ -111,28 +111,28 @@ namespace DevExpress.XtraGrid
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            HitTestInfo h = HitTest(e.X, e.Y);
+            HitTestInfo trafienie = HitTest(e.X, e.Y);
             przeciagana = null;
             // a press on a header away from its borders (those resize the column)
-            if (e.Button == MouseButtons.Left && h.Type == DataGridViewHitTestType.ColumnHeader)
+            if (e.Button == MouseButtons.Left && trafienie.Type == DataGridViewHitTestType.ColumnHeader)
             {
-                Rectangle r = GetColumnDisplayRectangle(h.ColumnIndex, false);
+                Rectangle r = GetColumnDisplayRectangle(trafienie.ColumnIndex, false);
                 if (e.X > r.Left + 4 && e.X < r.Right - 4)
-                    przeciagana = Columns[h.ColumnIndex];
+                    przeciagana = Columns[trafienie.ColumnIndex];
             }
-            bool ctrl = e.Button == MouseButtons.Left && MultiSelect && (ModifierKeys & Keys.Control) != 0 && h.Type == DataGridViewHitTestType.Cell;
+            bool ctrl = e.Button == MouseButtons.Left && MultiSelect && (ModifierKeys & Keys.Control) != 0 && trafienie.Type == DataGridViewHitTestType.Cell;
             int[] wybrane = ctrl ? SelectedRows.Cast<DataGridViewRow>().Select(w => w.Index).ToArray() : null;
             base.OnMouseDown(e);
             if (ctrl)
                 foreach (DataGridViewRow w in Rows)
-                    w.Selected = w.Index == h.RowIndex ? !wybrane.Contains(w.Index) : wybrane.Contains(w.Index);
+                    w.Selected = w.Index == trafienie.RowIndex ? !wybrane.Contains(w.Index) : wybrane.Contains(w.Index);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            HitTestInfo h = HitTest(e.X, e.Y);
-            if (przeciagana != null && h.Type == DataGridViewHitTestType.ColumnHeader && h.ColumnIndex != przeciagana.Index)
-                Przesun(przeciagana, Columns[h.ColumnIndex].DisplayIndex);
+            HitTestInfo trafienie = HitTest(e.X, e.Y);
+            if (przeciagana != null && trafienie.Type == DataGridViewHitTestType.ColumnHeader && trafienie.ColumnIndex != przeciagana.Index)
+                Przesun(przeciagana, Columns[trafienie.ColumnIndex].DisplayIndex);
             base.OnMouseUp(e);
         }
 

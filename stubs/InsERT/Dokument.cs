@@ -197,13 +197,13 @@ namespace InsERT
                         throw new InvalidOperationException("Brak towaru na stanie (pozycji: " + braki.Count + ")");
                     return;
                 }
-                foreach (var z in zmiany)
+                foreach (var zmiana in zmiany)
                 {
-                    if (Sql.Wykonaj(con, tr, "UPDATE tw_Stan SET st_Stan = st_Stan + @d WHERE st_TowId = @t AND st_MagId = @m", "@d", z.Ilosc, "@t", z.TowarId, "@m", z.MagazynId) == 0)
-                        Sql.Wykonaj(con, tr, "INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (@t, @m, @d)", "@d", z.Ilosc, "@t", z.TowarId, "@m", z.MagazynId);
-                    if (z.Kod != null &&
-                        Sql.Wykonaj(con, tr, "UPDATE tw_StanDostawy SET std_Stan = std_Stan + @d WHERE std_TowId = @t AND std_MagId = @m AND std_KodDostawy = @k", "@d", z.Ilosc, "@t", z.TowarId, "@m", z.MagazynId, "@k", z.Kod) == 0)
-                        Sql.Wykonaj(con, tr, "INSERT INTO tw_StanDostawy (std_TowId, std_MagId, std_KodDostawy, std_Stan) VALUES (@t, @m, @k, @d)", "@d", z.Ilosc, "@t", z.TowarId, "@m", z.MagazynId, "@k", z.Kod);
+                    if (Sql.Wykonaj(con, tr, "UPDATE tw_Stan SET st_Stan = st_Stan + @d WHERE st_TowId = @t AND st_MagId = @m", "@d", zmiana.Ilosc, "@t", zmiana.TowarId, "@m", zmiana.MagazynId) == 0)
+                        Sql.Wykonaj(con, tr, "INSERT INTO tw_Stan (st_TowId, st_MagId, st_Stan) VALUES (@t, @m, @d)", "@d", zmiana.Ilosc, "@t", zmiana.TowarId, "@m", zmiana.MagazynId);
+                    if (zmiana.Kod != null &&
+                        Sql.Wykonaj(con, tr, "UPDATE tw_StanDostawy SET std_Stan = std_Stan + @d WHERE std_TowId = @t AND std_MagId = @m AND std_KodDostawy = @k", "@d", zmiana.Ilosc, "@t", zmiana.TowarId, "@m", zmiana.MagazynId, "@k", zmiana.Kod) == 0)
+                        Sql.Wykonaj(con, tr, "INSERT INTO tw_StanDostawy (std_TowId, std_MagId, std_KodDostawy, std_Stan) VALUES (@t, @m, @k, @d)", "@d", zmiana.Ilosc, "@t", zmiana.TowarId, "@m", zmiana.MagazynId, "@k", zmiana.Kod);
                 }
                 if (usun)
                 {
@@ -236,10 +236,10 @@ namespace InsERT
                     object stan = Sql.Wartosc(con, tr, "SELECT st_Stan FROM tw_Stan WHERE st_TowId = @t AND st_MagId = @m", "@t", g.Key.TowarId, "@m", g.Key.MagazynId);
                     brak = Math.Max(0m, -(Convert.ToDecimal(stan ?? 0m) + suma));
                 }
-                foreach (var z in g.Where(x => x.Kod != null && x.Ilosc < 0))
+                foreach (var ruch in g.Where(x => x.Kod != null && x.Ilosc < 0))
                 {
-                    object stan = Sql.Wartosc(con, tr, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = @t AND std_MagId = @m AND std_KodDostawy = @k", "@t", z.TowarId, "@m", z.MagazynId, "@k", z.Kod);
-                    brak = Math.Max(brak, -(Convert.ToDecimal(stan ?? 0m) + z.Ilosc));
+                    object stan = Sql.Wartosc(con, tr, "SELECT std_Stan FROM tw_StanDostawy WHERE std_TowId = @t AND std_MagId = @m AND std_KodDostawy = @k", "@t", ruch.TowarId, "@m", ruch.MagazynId, "@k", ruch.Kod);
+                    brak = Math.Max(brak, -(Convert.ToDecimal(stan ?? 0m) + ruch.Ilosc));
                 }
                 if (brak > 0)
                     braki.Add(new BrakSfery { TowarId = g.Key.TowarId, Brak = brak });

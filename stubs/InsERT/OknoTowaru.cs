@@ -23,14 +23,14 @@ namespace InsERT
                 pola.Controls.Add(t);
                 return t;
             }
-            TextBox symbol = Pole("Symbol", towar.Symbol, 20), nazwaPole = Pole("Nazwa", nazwa, 50), jmPole = Pole("Jm", jm, 10);
+            TextBox symbolPole = Pole("Symbol", towar.Symbol, 20), nazwaPole = Pole("Nazwa", nazwa, 50), jmPole = Pole("Jm", jm, 10);
 
             Controls.Add(pola);
             Przyciski(tylkoDoOdczytu, () =>
             {
-                if (symbol.Text.Trim().Length == 0 || nazwaPole.Text.Trim().Length == 0)
+                if (symbolPole.Text.Trim().Length == 0 || nazwaPole.Text.Trim().Length == 0)
                     throw new ArgumentException("Symbol i nazwa towaru są wymagane.");
-                towar.ZapiszKartoteke(symbol.Text.Trim(), nazwaPole.Text.Trim(), jmPole.Text.Trim());
+                towar.ZapiszKartoteke(symbolPole.Text.Trim(), nazwaPole.Text.Trim(), jmPole.Text.Trim());
             });
         }
     }
